@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses the base scene controller behaviour unchanged.
+/// </summary>
+public class CellEmptyControl : CoreSceneController {
+
+}

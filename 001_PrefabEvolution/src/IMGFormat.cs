@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum IMGFormat {
+	Tga,
+	Jpg
+}
