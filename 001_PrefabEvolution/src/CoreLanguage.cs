@@ -187,6 +187,17 @@ public partial class CoreLanguage {
 	public static Sprite[] flags = null;
 
 	/// <summary>
+	/// Registers the module and loads the flag sprites that GetFlag hands out.
+	/// </summary>
+	public static void StaticInit() {
+		if(!initialized) {
+			CoreModuleManager.AddModuleVersion(moduleName, moduleVersion);
+			flags = Resources.LoadAll<Sprite>("CoreLanguageFlags");
+			initialized = true;
+		}
+	}
+
+	/// <summary>
 	/// Flag indexes follow alphabetical order of the language names; the flags array must hold at
 	/// least 14 sprites in that order. Unknown names give null.
 	/// </summary>

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using LanguageEditorXML;
 
 /// <summary>
 /// One panel of the language editor; SetContent rebuilds all rows under content from type and data,

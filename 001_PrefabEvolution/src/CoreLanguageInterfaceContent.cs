@@ -113,7 +113,7 @@ public class CoreLanguageEditorPanelEntry : MonoBehaviour
 		passList.Add(pathType);
 		frontPassList.Add(pathType == 1 ? 0 : 3);
 
-		pathImageContainer.DestroyChildren();
+		pathImageContainer.DestroyAllChildren();
 
 		for (int i = 0, c = passList.Count; i < c; i++)
 		{

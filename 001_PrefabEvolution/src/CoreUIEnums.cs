@@ -19,15 +19,7 @@ public enum CoreUIWidgetShowType {
 	Always
 }
 
-/// <summary>
-/// MarkerDisplayType and CoreMarkerDisplayType have identical members.
-/// </summary>
 public enum MarkerDisplayType {
-	NONE,
-	ALL
-}
-
-public enum CoreMarkerDisplayType {
 	NONE,
 	ALL
 }

@@ -1,0 +1,67 @@
+// The start: does Unity's part and no more. It loads the start scene named in CoreSceneData and
+// makes what each loaded scene holds (SceneObjects), runs the player loop frame by frame and takes from standard input one line at a time:
+// a KeyCode name puts that key down for one frame, a number runs that many frames. The log goes to
+// standard output; the program stops at the end of input.
+using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main()
+	{
+		StandInPlayer.sceneLoaded += name => SceneObjects.Make(name);
+		StandInPlayer.LoadScene(CoreSceneData.startScene.sceneName);
+
+		string line;
+		while ((line = Console.ReadLine()) != null && !Application.quitRequested)
+		{
+			line = line.Trim();
+			if (line.Length == 0)
+			{
+				continue;
+			}
+			int frames;
+			KeyCode key;
+			if (int.TryParse(line, out frames))
+			{
+				RunFrames(frames);
+			}
+			else if (Enum.TryParse(line, true, out key))
+			{
+				Input.PressKey(key);
+				RunFrames(1);
+			}
+			else
+			{
+				Console.Error.WriteLine("Unknown input \"" + line + "\": give a KeyCode name or a number of frames.");
+			}
+		}
+		PrintSummary();
+		return 0;
+	}
+
+	/// <summary>What the run left: the modules that registered, the scene and its state, the news.</summary>
+	static void PrintSummary()
+	{
+		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
+		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
+		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
+	}
+
+	/// <summary>Runs frames at the pace of the fixed time step, so downloads have real time to finish.</summary>
+	static void RunFrames(int count)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int i = 0; i < count && !Application.quitRequested; i++)
+		{
+			StandInPlayer.Frame();
+			int wait = (int)((i + 1) * StandInPlayer.frameStep * 1000 - clock.ElapsedMilliseconds);
+			if (wait > 0)
+			{
+				Thread.Sleep(wait);
+			}
+		}
+	}
+}

@@ -1,0 +1,109 @@
+// Stand-in for Unity's Application: paths, platform, OpenURL (logged) and scene loading by name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
+		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+	}
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+		Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = Hugarian
+	}
+
+	public static class Application
+	{
+		static string _dataPath;
+		static string _persistentDataPath;
+
+		public static bool isPlaying { get; set; } = true;
+		public static bool isEditor { get { return false; } }
+		public static bool isWebPlayer { get { return false; } }
+		public static bool isMobilePlatform { get { return false; } }
+		public static string productName { get; set; } = "Player";
+		public static string companyName { get; set; } = "DefaultCompany";
+		public static string version { get; set; } = "1.0";
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
+				if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
+				return RuntimePlatform.LinuxPlayer;
+			}
+		}
+
+		/// <summary>The repo's Assets folder, found upward from the working directory.</summary>
+		public static string dataPath
+		{
+			get
+			{
+				if (_dataPath == null)
+				{
+					for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+					{
+						if (Directory.Exists(Path.Combine(d.FullName, "Assets"))) { _dataPath = Path.Combine(d.FullName, "Assets"); break; }
+					}
+					if (_dataPath == null) _dataPath = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+				}
+				return _dataPath;
+			}
+			set { _dataPath = value; }
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (_persistentDataPath == null)
+				{
+					_persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), companyName, productName);
+				}
+				Directory.CreateDirectory(_persistentDataPath);
+				return _persistentDataPath;
+			}
+			set { _persistentDataPath = value; }
+		}
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+
+		/// <summary>Stand-in for the editor's build settings: the scene paths in the build.</summary>
+		public static readonly List<string> scenesInBuild = new List<string>();
+
+		/// <summary>The scene loaded now; the host names the first one with StandInPlayer.LoadScene.</summary>
+		public static string loadedLevelName { get; internal set; } = string.Empty;
+		public static int loadedLevel { get { return scenesInBuild.FindIndex(s => System.IO.Path.GetFileNameWithoutExtension(s) == loadedLevelName); } }
+		public static bool isLoadingLevel { get { return StandInPlayer.pendingScene != null; } }
+
+		/// <summary>Loads the scene at the end of the frame: every object not kept by DontDestroyOnLoad goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
+		public static void LoadLevel(string name) { StandInPlayer.pendingScene = name; }
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			LoadLevel(name);
+			return StandInPlayer.pendingSceneOperation = new AsyncOperation();
+		}
+		public static AsyncOperation LoadLevelAdditiveAsync(string name)
+		{
+			Debug.Log("Application.LoadLevelAdditiveAsync: " + name + " (no scene files; nothing is added)");
+			return new AsyncOperation { isDone = true };
+		}
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+		public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
+		/// <summary>Set by Quit; the host stops its loop on it.</summary>
+		public static bool quitRequested { get; private set; }
+	}
+}

@@ -1,0 +1,124 @@
+// Stand-in for Unity's Component, Behaviour and MonoBehaviour: lookups on the owning GameObject, enabling, coroutines and Invoke.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform { get { return gameObject.transform; } }
+		public new string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
+		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
+
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
+		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject.GetComponentsInChildren(includeInactive, results); }
+		public void GetComponentsInChildren<T>(List<T> results) { gameObject.GetComponentsInChildren(results); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
+		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+		public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
+		public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
+		public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+
+		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
+
+		internal virtual Component CloneComponent() { return (Component)MemberwiseClone(); }
+
+		internal override void DestroyNow()
+		{
+			if (destroyed) return;
+			if (this is Transform) { gameObject.DestroyNow(); return; }
+			if (this is MonoBehaviour) StandInPlayer.SendDestroy((MonoBehaviour)this);
+			destroyed = true;
+			gameObject.components.Remove(this);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		bool _enabled = true;
+		public bool enabled
+		{
+			get { return _enabled; }
+			set
+			{
+				if (_enabled == value) return;
+				_enabled = value;
+				if (this is MonoBehaviour && gameObject != null && gameObject.activeInHierarchy && !destroyed)
+				{
+					if (value) StandInPlayer.Activate(this); else StandInPlayer.Disable((MonoBehaviour)this);
+				}
+			}
+		}
+		public bool isActiveAndEnabled { get { return _enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, onEnableCalled, started;
+		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+		public bool useGUILayout { get; set; } = true;
+
+		internal override Component CloneComponent()
+		{
+			MonoBehaviour copy = (MonoBehaviour)base.CloneComponent();
+			copy.awoken = copy.onEnableCalled = copy.started = false;
+			typeof(MonoBehaviour).GetField("coroutines", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(copy, new List<Coroutine>());
+			return copy;
+		}
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) throw new NullReferenceException("routine is null");
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, routine);
+			coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			System.Reflection.MethodInfo m = StandInPlayer.FindMethod(GetType(), methodName);
+			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+			if (c != null) c.methodName = methodName;
+			return c;
+		}
+		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.root == routine) c.Stop(); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
+		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
+
+		public void Invoke(string methodName, float time) { StandInPlayer.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { StandInPlayer.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { StandInPlayer.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { StandInPlayer.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return StandInPlayer.IsInvoking(this, methodName); }
+		public bool IsInvoking() { return StandInPlayer.IsInvoking(this, null); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}

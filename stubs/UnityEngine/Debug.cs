@@ -1,0 +1,40 @@
+// Stand-in for Unity's Debug: the log goes to the console.
+using System;
+
+namespace UnityEngine
+{
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public static class Debug
+	{
+		/// <summary>Raised for every message, as Application.logMessageReceived is in Unity.</summary>
+		public static event Action<string, string, LogType> messageLogged;
+
+		static void Write(LogType type, object message)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			string prefix = type == LogType.Log ? string.Empty : type + ": ";
+			Console.WriteLine(prefix + text);
+			if (messageLogged != null) messageLogged(text, Environment.StackTrace, type);
+		}
+
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void Log(object message, Object context) { Write(LogType.Log, message); }
+		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, args.Length == 0 ? format : string.Format(format, args)); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
+		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, args.Length == 0 ? format : string.Format(format, args)); }
+		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+		public static void Break() { }
+	}
+}

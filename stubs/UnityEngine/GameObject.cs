@@ -1,0 +1,308 @@
+// Stand-in for Unity's GameObject: components, activation, Find, SendMessage and copies for Instantiate.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public sealed class GameObject : Object
+	{
+		internal static readonly List<GameObject> all = new List<GameObject>();
+		internal readonly List<Component> components = new List<Component>();
+		bool _activeSelf = true;
+		internal bool keepOnLoad;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		public GameObject(string name, params Type[] components) : this(name, true)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+		GameObject(string name, bool register)
+		{
+			this.name = name;
+			Transform t = new Transform();
+			t.gameObject = this;
+			components.Add(t);
+			if (register) all.Add(this);
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+		public bool isStatic { get; set; }
+		public bool activeSelf { get { return _activeSelf; } }
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool activeInHierarchy
+		{
+			get { return _activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+		public bool CompareTag(string tag) { return this.tag == tag; }
+
+		public void SetActive(bool value)
+		{
+			if (_activeSelf == value) return;
+			bool parentActive = transform.parent == null || transform.parent.gameObject.activeInHierarchy;
+			_activeSelf = value;
+			if (!parentActive || destroyed) return;
+			if (value) StandInPlayer.Activate(this); else StandInPlayer.Deactivate(this);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type componentType)
+		{
+			if (componentType == typeof(Transform)) return transform;
+			Component c;
+			if (componentType == typeof(RectTransform))
+			{
+				if (transform is RectTransform) return transform;
+				RectTransform rt = new RectTransform();
+				rt.gameObject = this;
+				rt.TakeOver(transform);
+				components[0] = rt;
+				return rt;
+			}
+			c = (Component)Activator.CreateInstance(componentType, true);
+			FillSerializedFields(c, 0);
+			c.gameObject = this;
+			c.name = name;
+			components.Add(c);
+			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
+				{
+					if (t != null && GetComponent(t) == null) AddComponent(t);
+				}
+			}
+			if (activeInHierarchy) StandInPlayer.Activate(c);
+			return c;
+		}
+
+		/// <summary>As Unity's serializer does for a new component: serialized fields that are null
+		/// become "" (strings), empty arrays and lists, and new instances of serializable classes.</summary>
+		static void FillSerializedFields(object o, int depth)
+		{
+			if (depth > 6) return;
+			for (Type type = o.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(o) != null) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					Type t = f.FieldType;
+					if (t == typeof(string)) f.SetValue(o, string.Empty);
+					else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+					else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+						&& t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(t);
+						f.SetValue(o, value);
+						FillSerializedFields(value, depth + 1);
+					}
+				}
+			}
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components)
+			{
+				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			}
+			return null;
+		}
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components)
+			{
+				if (!c.destroyed && c.GetType().Name == type) return c;
+			}
+			return null;
+		}
+		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
+		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
+		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			List<Component> found = new List<Component>();
+			CollectInChildren(this, type, includeInactive, found);
+			return found.ToArray();
+		}
+		static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> found)
+		{
+			if (!includeInactive && !go.activeInHierarchy) return;
+			found.AddRange(go.GetComponents(type));
+			foreach (Transform child in go.transform.children.ToArray()) CollectInChildren(child.gameObject, type, includeInactive, found);
+		}
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+		public Component GetComponentInParent(Type type) { return GetComponentsInParent(type, false).FirstOrDefault(); }
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive) { return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray(); }
+		public Component[] GetComponentsInParent(Type type, bool includeInactive)
+		{
+			List<Component> found = new List<Component>();
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents(type));
+			}
+			return found.ToArray();
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in components.ToArray())
+			{
+				if (c is MonoBehaviour) received |= StandInPlayer.Invoke((MonoBehaviour)c, methodName, value, true);
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+		}
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!activeInHierarchy) return;
+			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, parameter, options);
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
+				foreach (GameObject root in all.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
+				{
+					Transform t = root.transform.Find(parts[1]);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+				return null;
+			}
+			return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag) { return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+
+		internal override void DestroyNow()
+		{
+			if (destroyed) return;
+			if (activeInHierarchy) StandInPlayer.Deactivate(this);
+			DestroyTree();
+			if (transform.parent != null) transform.parent.children.Remove(transform);
+			transform.parentTransform = null;
+		}
+		void DestroyTree()
+		{
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
+			foreach (Component c in components.ToArray())
+			{
+				if (c is MonoBehaviour) StandInPlayer.SendDestroy((MonoBehaviour)c);
+				c.destroyed = true;
+			}
+			destroyed = true;
+			all.Remove(this);
+		}
+
+		/// <summary>Copies a GameObject with its children and components, as Instantiate does;
+		/// references inside the copied tree point to the copies.</summary>
+		internal static GameObject Clone(GameObject original, Transform parent)
+		{
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			GameObject copy = CopyTree(original, map);
+			copy.name = original.name + "(Clone)";
+			foreach (Object o in map.Values)
+			{
+				if (o is Component && !(o is Transform)) Remap(o, map);
+			}
+			copy.transform.SetParent(parent, false);
+			if (copy.activeInHierarchy) StandInPlayer.Activate(copy);
+			return copy;
+		}
+		static GameObject CopyTree(GameObject original, Dictionary<Object, Object> map)
+		{
+			GameObject go = new GameObject(original.name, false);
+			go._activeSelf = original._activeSelf;
+			go.tag = original.tag;
+			go.layer = original.layer;
+			map[original] = go;
+			foreach (Component c in original.components)
+			{
+				if (c.destroyed) continue;
+				if (c is Transform)
+				{
+					Transform source = (Transform)c;
+					if (source is RectTransform) go.AddComponent(typeof(RectTransform));
+					go.transform.CopyLocal(source);
+					map[c] = go.transform;
+					continue;
+				}
+				Component clone = c.CloneComponent();
+				clone.gameObject = go;
+				go.components.Add(clone);
+				map[c] = clone;
+			}
+			foreach (Transform child in original.transform.children)
+			{
+				GameObject childCopy = CopyTree(child.gameObject, map);
+				childCopy.transform.parentTransform = go.transform;
+				go.transform.children.Add(childCopy.transform);
+			}
+			all.Add(go);
+			return go;
+		}
+		static void Remap(Object o, Dictionary<Object, Object> map)
+		{
+			for (Type type = o.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (typeof(Object).IsAssignableFrom(f.FieldType))
+					{
+						Object value = f.GetValue(o) as Object;
+						Object mapped;
+						if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped)) f.SetValue(o, mapped);
+					}
+					else if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && f.GetValue(o) != null)
+					{
+						Array values = (Array)((Array)f.GetValue(o)).Clone();
+						for (int i = 0; i < values.Length; i++)
+						{
+							Object value = values.GetValue(i) as Object;
+							Object mapped;
+							if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped)) values.SetValue(mapped, i);
+						}
+						f.SetValue(o, values);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,136 @@
+// Stand-in for Unity's Input and Screen: fed by the host (the player or a test) through the Press*,
+// Set* and touch members; key and button "down" and "up" states last one frame.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> releaseAtEnd = new HashSet<KeyCode>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static readonly List<Touch> touchList = new List<Touch>();
+
+		public static Vector3 mousePosition { get; set; }
+		public static Vector2 mouseScrollDelta { get; set; }
+		public static string inputString { get; set; } = string.Empty;
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static bool simulateMouseWithTouches { get; set; } = true;
+		public static bool touchSupported { get { return touchList.Count > 0; } }
+		public static DeviceOrientation deviceOrientation { get; set; }
+
+		/// <summary>Host: the key is down for this frame only.</summary>
+		public static void PressKey(KeyCode key)
+		{
+			KeyDown(key);
+			releaseAtEnd.Add(key);
+		}
+		/// <summary>Host: the key goes down and stays held until KeyUp.</summary>
+		public static void KeyDown(KeyCode key)
+		{
+			if (held.Add(key)) down.Add(key);
+		}
+		/// <summary>Host: the key is released this frame.</summary>
+		public static void KeyUp(KeyCode key)
+		{
+			if (held.Remove(key)) up.Add(key);
+		}
+		/// <summary>Host: sets an axis value (e.g. "Horizontal", "Mouse ScrollWheel").</summary>
+		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+		/// <summary>Host: the touches of this frame.</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			touchList.Clear();
+			touchList.AddRange(touches);
+		}
+
+		/// <summary>Called by the player loop at the end of a frame.</summary>
+		internal static void EndFrame()
+		{
+			down.Clear();
+			up.Clear();
+			foreach (KeyCode k in releaseAtEnd) KeyUp(k);
+			releaseAtEnd.Clear();
+			inputString = string.Empty;
+		}
+
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool GetKey(string name) { return GetKey(Parse(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
+		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
+		static KeyCode Parse(string name)
+		{
+			KeyCode k;
+			if (name.Length == 1) name = name.ToUpperInvariant();
+			return Enum.TryParse(name.Replace(" ", string.Empty), true, out k) ? k : KeyCode.None;
+		}
+		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0; }
+		public static bool GetButtonDown(string buttonName) { return GetAxisRaw(buttonName) != 0; }
+		public static bool GetButtonUp(string buttonName) { return false; }
+		public static bool anyKey { get { return held.Count > 0; } }
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+
+		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
+		public static float GetAxisRaw(string axisName)
+		{
+			float v;
+			return axes.TryGetValue(axisName, out v) ? v : 0f;
+		}
+
+		public static int touchCount { get { return touchList.Count; } }
+		public static Touch[] touches { get { return touchList.ToArray(); } }
+		public static Touch GetTouch(int index) { return touchList[index]; }
+	}
+
+	public sealed class Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1024;
+		public static int height { get; private set; } = 768;
+		public static float dpi { get; set; } = 96f;
+		public static bool fullScreen { get; set; }
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		public static int sleepTimeout { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			fullScreen = fullscreen;
+		}
+	}
+}

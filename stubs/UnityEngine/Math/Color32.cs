@@ -1,0 +1,60 @@
+// Stand-in for Unity's Color32: plain value type with real math, members the project calls.
+using System;
+using System.Globalization;
+
+namespace UnityEngine;
+
+[Serializable]
+public struct Color32 : IEquatable<Color32>
+{
+    public byte r;
+    public byte g;
+    public byte b;
+    public byte a;
+
+    public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+    public byte this[int index]
+    {
+        get
+        {
+            switch (index)
+            {
+                case 0: return r;
+                case 1: return g;
+                case 2: return b;
+                case 3: return a;
+                default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
+            }
+        }
+        set
+        {
+            switch (index)
+            {
+                case 0: r = value; break;
+                case 1: g = value; break;
+                case 2: b = value; break;
+                case 3: a = value; break;
+                default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
+            }
+        }
+    }
+
+    public static implicit operator Color32(Color c) => new Color32(
+        (byte)Mathf.Round(Mathf.Clamp01(c.r) * 255F), (byte)Mathf.Round(Mathf.Clamp01(c.g) * 255F),
+        (byte)Mathf.Round(Mathf.Clamp01(c.b) * 255F), (byte)Mathf.Round(Mathf.Clamp01(c.a) * 255F));
+
+    public static implicit operator Color(Color32 c) => new Color(c.r / 255F, c.g / 255F, c.b / 255F, c.a / 255F);
+
+    public static Color32 Lerp(Color32 a, Color32 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+
+    public static Color32 LerpUnclamped(Color32 a, Color32 b, float t) => new Color32(
+        (byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
+
+    public override bool Equals(object other) => other is Color32 c && Equals(c);
+    public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
+    public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);
+
+    public override string ToString() =>
+        string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
+}

@@ -1,0 +1,280 @@
+// Stand-in for Unity's Quaternion: plain value type with real math, members the project calls.
+using System;
+using System.Xml.Serialization;
+
+namespace UnityEngine;
+
+[Serializable]
+public struct Quaternion : IEquatable<Quaternion>
+{
+    public const float kEpsilon = 0.000001F;
+
+    public float x;
+    public float y;
+    public float z;
+    public float w;
+
+    public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+    public float this[int index]
+    {
+        get
+        {
+            switch (index)
+            {
+                case 0: return x;
+                case 1: return y;
+                case 2: return z;
+                case 3: return w;
+                default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+            }
+        }
+        set
+        {
+            switch (index)
+            {
+                case 0: x = value; break;
+                case 1: y = value; break;
+                case 2: z = value; break;
+                case 3: w = value; break;
+                default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+            }
+        }
+    }
+
+    public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
+
+    public static Quaternion identity => new Quaternion(0F, 0F, 0F, 1F);
+
+    public static Quaternion operator *(Quaternion lhs, Quaternion rhs) => new Quaternion(
+        lhs.w * rhs.x + lhs.x * rhs.w + lhs.y * rhs.z - lhs.z * rhs.y,
+        lhs.w * rhs.y + lhs.y * rhs.w + lhs.z * rhs.x - lhs.x * rhs.z,
+        lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
+        lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
+
+    public static Vector3 operator *(Quaternion rotation, Vector3 point)
+    {
+        float x = rotation.x * 2F, y = rotation.y * 2F, z = rotation.z * 2F;
+        float xx = rotation.x * x, yy = rotation.y * y, zz = rotation.z * z;
+        float xy = rotation.x * y, xz = rotation.x * z, yz = rotation.y * z;
+        float wx = rotation.w * x, wy = rotation.w * y, wz = rotation.w * z;
+        Vector3 res;
+        res.x = (1F - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z;
+        res.y = (xy + wz) * point.x + (1F - (xx + zz)) * point.y + (yz - wx) * point.z;
+        res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1F - (xx + yy)) * point.z;
+        return res;
+    }
+
+    private static bool IsEqualUsingDot(float dot) => dot > 1.0f - kEpsilon;
+
+    public static bool operator ==(Quaternion lhs, Quaternion rhs) => IsEqualUsingDot(Dot(lhs, rhs));
+    public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
+
+    public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+
+    public static float Angle(Quaternion a, Quaternion b)
+    {
+        float dot = Math.Min(Math.Abs(Dot(a, b)), 1.0F);
+        return IsEqualUsingDot(dot) ? 0.0f : (float)Math.Acos(dot) * 2.0F * Mathf.Rad2Deg;
+    }
+
+    public static Quaternion AngleAxis(float angle, Vector3 axis)
+    {
+        float mag = axis.magnitude;
+        if (mag < Vector3.kEpsilon) return identity;
+        axis /= mag;
+        float half = angle * Mathf.Deg2Rad * 0.5F;
+        float s = (float)Math.Sin(half);
+        return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
+    }
+
+    public void ToAngleAxis(out float angle, out Vector3 axis)
+    {
+        Quaternion q = Normalize(this);
+        float w = Mathf.Clamp(q.w, -1F, 1F);
+        angle = 2.0F * (float)Math.Acos(w) * Mathf.Rad2Deg;
+        float s = (float)Math.Sqrt(1F - w * w);
+        axis = s > 0.00001F ? new Vector3(q.x / s, q.y / s, q.z / s) : Vector3.right;
+    }
+
+    public static Quaternion Euler(float x, float y, float z)
+    {
+        float hx = x * Mathf.Deg2Rad * 0.5F, hy = y * Mathf.Deg2Rad * 0.5F, hz = z * Mathf.Deg2Rad * 0.5F;
+        Quaternion qX = new Quaternion((float)Math.Sin(hx), 0F, 0F, (float)Math.Cos(hx));
+        Quaternion qY = new Quaternion(0F, (float)Math.Sin(hy), 0F, (float)Math.Cos(hy));
+        Quaternion qZ = new Quaternion(0F, 0F, (float)Math.Sin(hz), (float)Math.Cos(hz));
+        return qY * qX * qZ;
+    }
+
+    public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+
+    [XmlIgnore]
+    public Vector3 eulerAngles
+    {
+        get
+        {
+            float m01 = 2F * (x * y - w * z), m02 = 2F * (x * z + w * y);
+            float m00 = 1F - 2F * (y * y + z * z), m10 = 2F * (x * y + w * z);
+            float m11 = 1F - 2F * (x * x + z * z), m12 = 2F * (y * z - w * x);
+            float m22 = 1F - 2F * (x * x + y * y);
+            Vector3 v;
+            if (m12 < 0.999F)
+            {
+                if (m12 > -0.999F)
+                {
+                    v.x = (float)Math.Asin(-m12);
+                    v.y = (float)Math.Atan2(m02, m22);
+                    v.z = (float)Math.Atan2(m10, m11);
+                }
+                else
+                {
+                    v.x = Mathf.PI * 0.5F;
+                    v.y = (float)Math.Atan2(m01, m00);
+                    v.z = 0F;
+                }
+            }
+            else
+            {
+                v.x = -Mathf.PI * 0.5F;
+                v.y = (float)Math.Atan2(-m01, m00);
+                v.z = 0F;
+            }
+            return MakePositive(v * Mathf.Rad2Deg);
+        }
+        set { this = Euler(value); }
+    }
+
+    private static Vector3 MakePositive(Vector3 euler)
+    {
+        const float negativeFlip = -0.0001F * Mathf.Rad2Deg;
+        const float positiveFlip = 360.0F + negativeFlip;
+        for (int i = 0; i < 3; i++)
+        {
+            if (euler[i] < negativeFlip) euler[i] += 360.0F;
+            else if (euler[i] > positiveFlip) euler[i] -= 360.0F;
+        }
+        return euler;
+    }
+
+    public static Quaternion Inverse(Quaternion rotation) => new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
+
+    public static Quaternion Normalize(Quaternion q)
+    {
+        float mag = (float)Math.Sqrt(Dot(q, q));
+        if (mag < Mathf.Epsilon) return identity;
+        return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
+    }
+
+    public void Normalize() { this = Normalize(this); }
+    public Quaternion normalized => Normalize(this);
+
+    public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+
+    public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+    {
+        if (Dot(a, b) < 0F) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+        return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
+    }
+
+    public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
+
+    public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+    {
+        float dot = Dot(a, b);
+        if (dot < 0F)
+        {
+            dot = -dot;
+            b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+        }
+        if (dot < 0.95F)
+        {
+            float angle = (float)Math.Acos(dot);
+            float sinadiv = 1F / (float)Math.Sin(angle);
+            float sinat = (float)Math.Sin(angle * t);
+            float sinaomt = (float)Math.Sin(angle * (1F - t));
+            return new Quaternion((a.x * sinaomt + b.x * sinat) * sinadiv, (a.y * sinaomt + b.y * sinat) * sinadiv,
+                (a.z * sinaomt + b.z * sinat) * sinadiv, (a.w * sinaomt + b.w * sinat) * sinadiv);
+        }
+        return LerpUnclamped(a, b, t);
+    }
+
+    public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+    {
+        float angle = Angle(from, to);
+        if (angle == 0.0f) return to;
+        return SlerpUnclamped(from, to, Math.Min(1.0f, maxDegreesDelta / angle));
+    }
+
+    public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+    {
+        Vector3 from = fromDirection.normalized, to = toDirection.normalized;
+        if (from.sqrMagnitude == 0F || to.sqrMagnitude == 0F) return identity;
+        float d = Vector3.Dot(from, to);
+        if (d >= 1F - kEpsilon) return identity;
+        if (d <= -1F + kEpsilon)
+        {
+            Vector3 axis = Vector3.Cross(Vector3.right, from);
+            if (axis.sqrMagnitude < kEpsilon) axis = Vector3.Cross(Vector3.up, from);
+            return AngleAxis(180F, axis);
+        }
+        Vector3 c = Vector3.Cross(from, to);
+        return Normalize(new Quaternion(c.x, c.y, c.z, 1F + d));
+    }
+
+    public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+
+    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+    {
+        float mag = forward.magnitude;
+        if (mag < Vector3.kEpsilon) return identity;
+        Vector3 zAxis = forward / mag;
+        Vector3 xAxis = Vector3.Cross(upwards, zAxis);
+        float xMag = xAxis.magnitude;
+        if (xMag < Vector3.kEpsilon) return FromToRotation(Vector3.forward, zAxis);
+        xAxis /= xMag;
+        Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
+        return FromBasis(xAxis, yAxis, zAxis);
+    }
+
+    public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
+    public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
+
+    internal static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
+    {
+        float m00 = c0.x, m10 = c0.y, m20 = c0.z;
+        float m01 = c1.x, m11 = c1.y, m21 = c1.z;
+        float m02 = c2.x, m12 = c2.y, m22 = c2.z;
+        float trace = m00 + m11 + m22;
+        Quaternion q;
+        if (trace > 0F)
+        {
+            float s = (float)Math.Sqrt(trace + 1F) * 2F;
+            q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25F * s);
+        }
+        else if (m00 > m11 && m00 > m22)
+        {
+            float s = (float)Math.Sqrt(1F + m00 - m11 - m22) * 2F;
+            q = new Quaternion(0.25F * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+        }
+        else if (m11 > m22)
+        {
+            float s = (float)Math.Sqrt(1F + m11 - m00 - m22) * 2F;
+            q = new Quaternion((m01 + m10) / s, 0.25F * s, (m12 + m21) / s, (m02 - m20) / s);
+        }
+        else
+        {
+            float s = (float)Math.Sqrt(1F + m22 - m00 - m11) * 2F;
+            q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25F * s, (m10 - m01) / s);
+        }
+        return Normalize(q);
+    }
+
+    public override bool Equals(object other) => other is Quaternion q && Equals(q);
+    public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
+    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+
+    public override string ToString() => ToString("F1");
+    public string ToString(string format) =>
+        "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ", " +
+        Mathf.Format(z, format) + ", " + Mathf.Format(w, format) + ")";
+}

@@ -1,0 +1,76 @@
+// Stand-in for Unity's physics, GUIUtility clipboard and mesh holders: there is no physics world,
+// so a ray hits nothing; meshes hold the data set.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Bounds bounds { get; set; }
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+	}
+
+	public static class GUIUtility
+	{
+		/// <summary>The clipboard; the stand-in keeps it in the process.</summary>
+		public static string systemCopyBuffer { get; set; } = string.Empty;
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public int[] triangles { get; set; } = new int[0];
+		public Bounds bounds { get; set; }
+		public bool isReadable { get { return true; } }
+		public int vertexCount { get { return vertices.Length; } }
+		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; }
+		public void RecalculateNormals() { }
+		public void RecalculateBounds()
+		{
+			if (vertices.Length == 0) { bounds = new Bounds(); return; }
+			Bounds b = new Bounds(vertices[0], Vector3.zero);
+			foreach (Vector3 v in vertices) b.Encapsulate(v);
+			bounds = b;
+		}
+	}
+
+	public class MeshFilter : Component
+	{
+		Mesh _mesh;
+		public Mesh sharedMesh { get; set; }
+		public Mesh mesh
+		{
+			get
+			{
+				if (_mesh == null)
+				{
+					_mesh = sharedMesh == null ? new Mesh() : (Mesh)Object.Instantiate(sharedMesh);
+					sharedMesh = _mesh;
+				}
+				return _mesh;
+			}
+			set { _mesh = value; sharedMesh = value; }
+		}
+	}
+}

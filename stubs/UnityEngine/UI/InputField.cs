@@ -1,0 +1,68 @@
+// Stand-in for uGUI's InputField: setting text raises onValueChanged when it changes; Append adds typed characters; a click focuses it.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class InputField : Selectable, IPointerClickHandler
+	{
+		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		string m_Text = string.Empty;
+		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public LineType lineType { get; set; } = LineType.SingleLine;
+		public bool multiLine { get { return lineType != LineType.SingleLine; } }
+		public bool isFocused { get; private set; }
+
+		// As in Unity: null is kept as empty, NULs are dropped and a single line loses newlines and tabs.
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				if (m_Text == value) return;
+				value = (value ?? string.Empty).Replace("\0", string.Empty);
+				if (!multiLine) value = value.Replace("\n", string.Empty).Replace("\t", string.Empty);
+				if (m_Text == value) return;
+				m_Text = value;
+				m_OnValueChanged.Invoke(m_Text);
+			}
+		}
+
+		public void ActivateInputField()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			isFocused = true;
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			ActivateInputField();
+		}
+
+		protected override void OnDisable() { isFocused = false; base.OnDisable(); }
+
+		// As in Unity: control characters other than tab and newlines are skipped.
+		protected virtual void Append(string input)
+		{
+			foreach (char c in input) if (c >= ' ' || c == '\t' || c == '\r' || c == '\n') Append(c);
+		}
+
+		// Typed characters go at the end, as the stand-in has no caret.
+		protected virtual void Append(char input)
+		{
+			if (input == '\0' || (!multiLine && (input == '\n' || input == '\r' || input == '\t'))) return;
+			m_Text += input;
+			m_OnValueChanged.Invoke(m_Text);
+		}
+
+		internal override Component CloneComponent() { InputField copy = (InputField)base.CloneComponent(); copy.m_OnValueChanged = new OnChangeEvent(); copy.isFocused = false; return copy; }
+	}
+}

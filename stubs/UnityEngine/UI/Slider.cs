@@ -1,0 +1,34 @@
+// Stand-in for uGUI's Slider: value is clamped to minValue..maxValue (rounded for wholeNumbers) and raises onValueChanged when it changes.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float> { }
+
+		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
+		bool m_WholeNumbers;
+		SliderEvent m_OnValueChanged = new SliderEvent();
+
+		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		// As in Unity, changing a bound or wholeNumbers clamps the value again, which may raise onValueChanged.
+		public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
+		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
+		public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
+		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+
+		void Set(float input)
+		{
+			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+			if (m_WholeNumbers) newValue = Mathf.Round(newValue);
+			if (m_Value == newValue) return;
+			m_Value = newValue;
+			m_OnValueChanged.Invoke(newValue);
+		}
+
+		internal override Component CloneComponent() { Slider copy = (Slider)base.CloneComponent(); copy.m_OnValueChanged = new SliderEvent(); return copy; }
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for uGUI's Text: plain holder of the string and settings; no glyphs are laid out.
+namespace UnityEngine.UI
+{
+	public class Text : MaskableGraphic
+	{
+		string m_Text = string.Empty;
+
+		// As in Unity: null is kept as an empty string.
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public int fontSize { get; set; } = 14;
+		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
+		public bool resizeTextForBestFit { get; set; }
+		public int resizeTextMinSize { get; set; } = 10;
+		public int resizeTextMaxSize { get; set; } = 40;
+	}
+}
