@@ -19,7 +19,7 @@ public class CoreSceneData
 	public static bool autoCreateThumbnails = true; //if set to true, a thumbnail will be generated after each scene- or state-change. 
 	public static bool saveThumbnailsToPlayerPrefs = true;
 	public static bool saveThumbnailsToAssets = true; //only works in edit mode
-	public static bool thumbnailCropEmptySpace = true; //if set to true the empty space of the thumbnaiul will be cropped
+	public static bool thumbnailCropEmptySpace = false; //if set to true the empty space of the thumbnaiul will be cropped
 	public static int thumbnailWidth = 128;
 	public static int thumbnailHeight = 128;
 	//endMarker - do not alter or delete this line!

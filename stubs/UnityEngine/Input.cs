@@ -26,7 +26,11 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> releaseAtEnd = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>
+		{
+			{ "Horizontal", 0 }, { "Vertical", 0 }, { "Fire1", 0 }, { "Fire2", 0 }, { "Fire3", 0 }, { "Jump", 0 },
+			{ "Mouse X", 0 }, { "Mouse Y", 0 }, { "Mouse ScrollWheel", 0 }, { "Submit", 0 }, { "Cancel", 0 }
+		};
 		static readonly List<Touch> touchList = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
@@ -43,17 +47,19 @@ namespace UnityEngine
 			KeyDown(key);
 			releaseAtEnd.Add(key);
 		}
-		/// <summary>Host: the key goes down and stays held until KeyUp.</summary>
+		/// <summary>Host: the key goes down and stays held until KeyUp; a character key also types its character.</summary>
 		public static void KeyDown(KeyCode key)
 		{
-			if (held.Add(key)) down.Add(key);
+			if (!held.Add(key)) return;
+			down.Add(key);
+			if ((key >= KeyCode.A && key <= KeyCode.Z) || (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) || key == KeyCode.Space) inputString += (char)key;
 		}
 		/// <summary>Host: the key is released this frame.</summary>
 		public static void KeyUp(KeyCode key)
 		{
 			if (held.Remove(key)) up.Add(key);
 		}
-		/// <summary>Host: sets an axis value (e.g. "Horizontal", "Mouse ScrollWheel").</summary>
+		/// <summary>Host: sets an axis value (e.g. "Horizontal", "Mouse ScrollWheel"); the axis is then set up.</summary>
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 		/// <summary>Host: the touches of this frame.</summary>
 		public static void SetTouches(params Touch[] touches)
@@ -87,9 +93,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0; }
-		public static bool GetButtonDown(string buttonName) { return GetAxisRaw(buttonName) != 0; }
-		public static bool GetButtonUp(string buttonName) { return false; }
 		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 
@@ -97,7 +100,8 @@ namespace UnityEngine
 		public static float GetAxisRaw(string axisName)
 		{
 			float v;
-			return axes.TryGetValue(axisName, out v) ? v : 0f;
+			if (!axes.TryGetValue(axisName, out v)) throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+			return v;
 		}
 
 		public static int touchCount { get { return touchList.Count; } }

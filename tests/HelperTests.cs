@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class HelperTests
+{
+	[Fact]
+	public void EveryCurveRunsFromZeroToOneWithItsShape()
+	{
+		for (int type = 1; type <= 12; type++)
+		{
+			for (int ease = 0; ease < 4; ease++)
+			{
+				Assert.Equal(0f, Transition.Calc(type, ease, 0f), 4);
+				Assert.Equal(1f, Transition.Calc(type, ease, 1f), 4);
+				// Values before the start and after the end are held at the ends.
+				Assert.Equal(0f, Transition.Calc(type, ease, -0.5f), 4);
+				Assert.Equal(1f, Transition.Calc(type, ease, 1.5f), 4);
+			}
+		}
+		for (int type = (int)TransitionType.QUAD; type <= (int)TransitionType.CIRC; type++)
+		{
+			Assert.True(Transition.Calc(type, (int)TransitionEase.IN, 0.25f) < 0.25f);
+			Assert.True(Transition.Calc(type, (int)TransitionEase.OUT, 0.25f) > 0.25f);
+			Assert.Equal(0.5f, Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.5f), 4);
+			Assert.Equal(1f - Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.2f), Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.8f), 4);
+		}
+		Assert.Equal(0.125f, Transition.EaseInCubic(0.5f), 4);
+		Assert.Equal(0.875f, Transition.EaseOutCubic(0.5f), 4);
+		Assert.True(Transition.Calc((int)TransitionType.BACK, (int)TransitionEase.OUT, 0.8f) > 1f);
+	}
+
+	[Fact]
+	public void PingPongCurvesReturnToTheStart()
+	{
+		Assert.Equal(1f, Transition.Calc(2, 2, 0.5f, (int)TransitionPingPong.MIRROR), 4);
+		Assert.Equal(0f, Transition.Calc(2, 2, 1f, (int)TransitionPingPong.MIRROR), 4);
+		Assert.Equal(Transition.Calc(2, 2, 0.3f, 1), Transition.Calc(2, 2, 0.7f, 1), 4);
+		Assert.Equal(0f, Transition.Calc(TransitionCurve.easeInEaseOut, 2, 1f, 2), 4);
+		Assert.Equal(1f, new Transition { type = 3, ease = 0 }.Trans(1f), 4);
+	}
+
+	[Fact]
+	public void GeometryAnglesAndCircles()
+	{
+		Vector3 circle = GeometrySupplier.CircleByPoints(new Vector2(1, 0), new Vector2(-1, 0), new Vector2(0, 1));
+		Assert.Equal(0f, circle.x, 4);
+		Assert.Equal(0f, circle.y, 4);
+		Assert.Equal(1f, circle.z, 4);
+		// Three points on a line: the two farthest apart are the diameter.
+		Assert.Equal(2f, GeometrySupplier.CircleByPoints(new Vector2(0, 0), new Vector2(1, 0), new Vector2(4, 0)).z, 4);
+
+		Assert.Equal(0f, GeometrySupplier.GetAngleBetweenPoints(new Vector2(0, 0), new Vector2(0, 5)), 4);
+		Assert.Equal(90f, GeometrySupplier.GetAngleBetweenPoints(new Vector2(0, 0), new Vector2(5, 0)), 4);
+
+		Assert.Equal(new Vector3(350, 10, 360), GeometrySupplier.EulerMod360(new Vector3(-10, 370, 360)));
+		Assert.Equal(30f, GeometrySupplier.ClampAngle(30, 0, 90));
+		Assert.Equal(90f, GeometrySupplier.ClampAngle(120, 0, 90));
+		Assert.Equal(300f, GeometrySupplier.ClampAngle(300, 270, 90));
+		Assert.Equal(new Vector3(5, 2, 3), new Vector3(1, 2, 3).ChangeX(5));
+	}
+
+	[Fact]
+	public void RectsFitWithTheirRatioAndTestTheMouse()
+	{
+		Rect fitted = RectSupplier.FittingInsideWithoutRatioLost(1920, 1080, new Rect(0, 0, 256, 256));
+		Assert.Equal(new Rect(0, 56, 256, 144), fitted);
+		Assert.Equal(new Rect(110, 0, 180, 360), RectSupplier.FittingInsideWithoutRatioLost(100, 200, new Rect(0, 0, 400, 360)));
+
+		Input.mousePosition = new Vector3(10, 10, 0);
+		Assert.True(RectSupplier.MouseInside(new Rect(0, 0, 50, 50)));
+		Input.mousePosition = new Vector3(60, 10, 0);
+		Assert.False(RectSupplier.MouseInside(new Rect(0, 0, 50, 50)));
+	}
+}
