@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Easing curves (Penner-style). Calc maps a percent onto a curve: the percent is clamped to 0..1,
 /// 0 gives 0 and 1 gives 1. The ints are the codes of TransitionType, TransitionEase and
-/// TransitionPingPong in TransitionEnums.cs, repeated here as constants. An instance holds one
+/// TransitionPingPong in TransitionEnums.cs, named here as constants. An instance holds one
 /// curve as settings, as CoreCameraTransition does.
 /// </summary>
 [System.Serializable]
@@ -20,28 +20,28 @@ public class Transition {
 	public int ease;
 
 	// TransitionType
-	private const int NONE = 0;
-	private const int LINEAR = 1;
-	private const int QUAD = 2;
-	private const int CUBIC = 3;
-	private const int QUART = 4;
-	private const int QUINT = 5;
-	private const int SINE = 6;
-	private const int EXPO = 7;
-	private const int CIRC = 8;
-	private const int ELASTIC = 9;
-	private const int BACK = 10;
-	private const int BOUNCE = 11;
-	private const int POW = 12;
+	private const int NONE = (int)TransitionType.NONE;
+	private const int LINEAR = (int)TransitionType.LINEAR;
+	private const int QUAD = (int)TransitionType.QUAD;
+	private const int CUBIC = (int)TransitionType.CUBIC;
+	private const int QUART = (int)TransitionType.QUART;
+	private const int QUINT = (int)TransitionType.QUINT;
+	private const int SINE = (int)TransitionType.SINE;
+	private const int EXPO = (int)TransitionType.EXPO;
+	private const int CIRC = (int)TransitionType.CIRC;
+	private const int ELASTIC = (int)TransitionType.ELASTIC;
+	private const int BACK = (int)TransitionType.BACK;
+	private const int BOUNCE = (int)TransitionType.BOUNCE;
+	private const int POW = (int)TransitionType.POW;
 	// TransitionEase
-	private const int OUT = 0;
-	private const int IN = 1;
-	private const int IN_OUT = 2;
-	private const int OUT_IN = 3;
+	private const int OUT = (int)TransitionEase.OUT;
+	private const int IN = (int)TransitionEase.IN;
+	private const int IN_OUT = (int)TransitionEase.IN_OUT;
+	private const int OUT_IN = (int)TransitionEase.OUT_IN;
 	// TransitionPingPong
-	private const int NO_PINGPONG = 0;
-	private const int MIRROR = 1;
-	private const int INVERS = 2;
+	private const int NO_PINGPONG = (int)TransitionPingPong.NONE;
+	private const int MIRROR = (int)TransitionPingPong.MIRROR;
+	private const int INVERS = (int)TransitionPingPong.INVERS;
 
 	private const float defaultBackOvershoot = 1.70158f;
 	private const float defaultElasticPeriod = 0.3f;
