@@ -34,6 +34,8 @@ public class InputTests : StandIn
 		StandInPlayer.Frames(2);
 		Assert.Equal(new[] { 1f }, values);
 
+		// A press within a quarter second of the start would pair with time 0.
+		StandInPlayer.Frames(20);
 		values.Clear();
 		Input.PressKey(KeyCode.D);
 		StandInPlayer.Frames(2);
