@@ -122,6 +122,7 @@ namespace UnityEngine
 	{
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
+		public RenderTextureFormat format { get; set; }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public bool Create() { return true; }
 		public void Release() { }

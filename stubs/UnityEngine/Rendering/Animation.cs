@@ -1,0 +1,87 @@
+// Stand-in for Unity's legacy Animation, AnimationState and AnimationClip: plain state per clip; nothing is animated.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public class AnimationClip : Object
+	{
+		public AnimationClip() { name = string.Empty; }
+		/// <summary>Seconds; 0 until set.</summary>
+		public float length { get; set; }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class AnimationState
+	{
+		internal AnimationState(AnimationClip clip, WrapMode wrapMode) { this.clip = clip; name = clip.name; this.wrapMode = wrapMode; }
+
+		public AnimationClip clip { get; private set; }
+		public string name { get; set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; }
+		public float time { get; set; }
+		public float speed { get; set; } = 1f;
+		public WrapMode wrapMode { get; set; }
+		public float length { get { return clip.length; } }
+		/// <summary>time / length; 0 for a clip of no length.</summary>
+		public float normalizedTime
+		{
+			get { return length == 0 ? 0f : time / length; }
+			set { time = value * length; }
+		}
+		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
+	}
+
+	public class Animation : Behaviour
+	{
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+		/// <summary>The default clip; its state is there by its name.</summary>
+		public AnimationClip clip { get; set; }
+		public WrapMode wrapMode { get; set; }
+
+		/// <summary>The state of the clip of that name; null for a name that is no clip.</summary>
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState state;
+				if (states.TryGetValue(name, out state)) return state;
+				if (clip == null || clip.name != name) return null;
+				state = new AnimationState(clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode);
+				states[name] = state;
+				return state;
+			}
+		}
+
+		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		/// <summary>Plays the default clip; false without one.</summary>
+		public bool Play() { return clip != null && Play(clip.name); }
+		/// <summary>Turns the state on at full weight and the others off, as PlayMode.StopSameLayer does.</summary>
+		public bool Play(string animation)
+		{
+			AnimationState state = this[animation];
+			if (state == null) return false;
+			foreach (AnimationState s in states.Values) if (s != state) Rewind(s);
+			state.enabled = true;
+			state.weight = 1f;
+			return true;
+		}
+		/// <summary>Stops every state and sets it back to its start.</summary>
+		public void Stop() { foreach (AnimationState s in states.Values) Rewind(s); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) Rewind(s); }
+		static void Rewind(AnimationState s) { s.enabled = false; s.time = 0f; }
+
+		internal override Component CloneComponent()
+		{
+			Animation copy = (Animation)base.CloneComponent();
+			copy.states = new Dictionary<string, AnimationState>();
+			foreach (var kv in states) copy.states[kv.Key] = kv.Value.Copy();
+			return copy;
+		}
+	}
+}

@@ -1,0 +1,80 @@
+// Stand-in for Unity's Animator and AnimatorStateInfo: the state played per layer and the parameters set; nothing is animated.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct AnimatorStateInfo
+	{
+		string name;
+		float m_NormalizedTime, m_Length;
+		internal AnimatorStateInfo(string name, float normalizedTime, float length) { this.name = name; m_NormalizedTime = normalizedTime; m_Length = length; }
+
+		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float length { get { return m_Length; } }
+		/// <summary>The state's name, or a path ending in "." and the name (as "Base Layer.Name").</summary>
+		public bool IsName(string name)
+		{
+			if (string.IsNullOrEmpty(this.name) || name == null) return false;
+			return name == this.name || name.EndsWith("." + this.name);
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		sealed class LayerState { internal string name = string.Empty; internal float normalizedTime; }
+
+		Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, int> ints = new Dictionary<string, int>();
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+		public float speed { get; set; } = 1f;
+
+		LayerState Layer(int layer)
+		{
+			if (layer < 0) layer = 0;
+			LayerState s;
+			if (!layers.TryGetValue(layer, out s)) layers[layer] = s = new LayerState();
+			return s;
+		}
+
+		/// <summary>Makes stateName the layer's state (layer -1 is the first); without a normalized time a
+		/// new state starts at 0 and the state playing goes on where it is.</summary>
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			LayerState s = Layer(layer);
+			if (float.IsNegativeInfinity(normalizedTime)) { if (s.name != stateName) s.normalizedTime = 0f; }
+			else s.normalizedTime = normalizedTime;
+			s.name = stateName;
+		}
+		/// <summary>Sets the normalized time of the first layer's state.</summary>
+		public void ForceStateNormalizedTime(float normalizedTime) { Layer(0).normalizedTime = normalizedTime; }
+		/// <summary>The layer's state as played; a state's length is 1 second, as an empty state's is.</summary>
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			LayerState s = Layer(layerIndex);
+			return new AnimatorStateInfo(s.name, s.normalizedTime, 1f);
+		}
+
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+		public void SetInteger(string name, int value) { ints[name] = value; }
+		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
+		public void SetBool(string name, bool value) { bools[name] = value; }
+		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+		/// <summary>A trigger is a bool that stays set until reset (nothing consumes it here).</summary>
+		public void SetTrigger(string name) { bools[name] = true; }
+		public void ResetTrigger(string name) { bools[name] = false; }
+
+		internal override Component CloneComponent()
+		{
+			Animator copy = (Animator)base.CloneComponent();
+			copy.layers = new Dictionary<int, LayerState>();
+			foreach (var kv in layers) copy.layers[kv.Key] = new LayerState { name = kv.Value.name, normalizedTime = kv.Value.normalizedTime };
+			copy.floats = new Dictionary<string, float>(floats);
+			copy.ints = new Dictionary<string, int>(ints);
+			copy.bools = new Dictionary<string, bool>(bools);
+			return copy;
+		}
+	}
+}

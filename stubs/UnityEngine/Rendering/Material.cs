@@ -1,0 +1,100 @@
+// Stand-in for Unity's Material and Shader: plain holders of the property values set; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>A property never set reads as the common shaders' default: color white, float 0, vector zero,
+	/// texture null, offset zero, scale one.</summary>
+	public class Material : Object
+	{
+		// The property tables; Instantiate copies a Material memberwise, so a copy that finds
+		// tables of another owner takes its own before use.
+		sealed class Properties
+		{
+			internal Material owner;
+			internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+			internal readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+			internal readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+			internal readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+			internal readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+			internal Properties(Material owner) { this.owner = owner; }
+			internal Properties CopyFor(Material owner)
+			{
+				Properties p = new Properties(owner);
+				foreach (var kv in floats) p.floats[kv.Key] = kv.Value;
+				foreach (var kv in vectors) p.vectors[kv.Key] = kv.Value;
+				foreach (var kv in textures) p.textures[kv.Key] = kv.Value;
+				foreach (var kv in offsets) p.offsets[kv.Key] = kv.Value;
+				foreach (var kv in scales) p.scales[kv.Key] = kv.Value;
+				return p;
+			}
+		}
+
+		Properties _properties;
+		Properties properties { get { if (!ReferenceEquals(_properties.owner, this)) _properties = _properties.CopyFor(this); return _properties; } }
+
+		public Material(Shader shader) { name = string.Empty; this.shader = shader; _properties = new Properties(this); }
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			_properties = source.properties.CopyFor(this);
+		}
+
+		public Shader shader { get; set; }
+		/// <summary>2000 (Geometry) until set.</summary>
+		public int renderQueue { get; set; } = 2000;
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+		public bool HasProperty(string propertyName)
+		{
+			Properties p = properties;
+			return p.floats.ContainsKey(propertyName) || p.vectors.ContainsKey(propertyName) || p.textures.ContainsKey(propertyName)
+				|| p.offsets.ContainsKey(propertyName) || p.scales.ContainsKey(propertyName);
+		}
+
+		public void SetFloat(string propertyName, float value) { properties.floats[propertyName] = value; }
+		public float GetFloat(string propertyName) { float v; return properties.floats.TryGetValue(propertyName, out v) ? v : 0f; }
+		// Colors and vectors share one table, as in Unity.
+		public void SetColor(string propertyName, Color color) { properties.vectors[propertyName] = color; }
+		public Color GetColor(string propertyName) { Vector4 v; return properties.vectors.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
+		public void SetVector(string propertyName, Vector4 vector) { properties.vectors[propertyName] = vector; }
+		public Vector4 GetVector(string propertyName) { Vector4 v; return properties.vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
+		public void SetTexture(string propertyName, Texture texture) { properties.textures[propertyName] = texture; }
+		public Texture GetTexture(string propertyName) { Texture t; return properties.textures.TryGetValue(propertyName, out t) ? t : null; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { properties.offsets[propertyName] = offset; }
+		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return properties.offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+		public void SetTextureScale(string propertyName, Vector2 scale) { properties.scales[propertyName] = scale; }
+		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return properties.scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
+	}
+
+	public sealed class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+		static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
+		static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
+
+		internal Shader(string name) { this.name = name; }
+
+		/// <summary>Every name is found: the same Shader for the same name.</summary>
+		public static Shader Find(string name)
+		{
+			Shader s;
+			if (!found.TryGetValue(name, out s) || s.destroyed) found[name] = s = new Shader(name);
+			return s;
+		}
+
+		public static void SetGlobalFloat(string propertyName, float value) { globalFloats[propertyName] = value; }
+		public static float GetGlobalFloat(string propertyName) { float v; return globalFloats.TryGetValue(propertyName, out v) ? v : 0f; }
+		// Colors and vectors share one table, as in Unity.
+		public static void SetGlobalVector(string propertyName, Vector4 vec) { globalVectors[propertyName] = vec; }
+		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
+		public static void SetGlobalColor(string propertyName, Color color) { globalVectors[propertyName] = color; }
+		public static Color GetGlobalColor(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? (Color)v : new Color(0, 0, 0, 0); }
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's RenderSettings and Graphics: fog and ambient settings as plain values; nothing is rendered.
+namespace UnityEngine
+{
+	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+
+	public static class RenderSettings
+	{
+		public static bool fog { get; set; }
+		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
+		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
+		public static float fogDensity { get; set; } = 0.01f;
+		public static float fogStartDistance { get; set; }
+		public static float fogEndDistance { get; set; } = 300f;
+		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static Material skybox { get; set; }
+	}
+
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
+	}
+}
