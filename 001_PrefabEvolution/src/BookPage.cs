@@ -1,5 +1,4 @@
 using System;
-using SharedBookDataTypes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UIExtensions;
 
 /// <summary>
 /// Drives the collagen assembly scene: inner strands, outer collagen, fibrils and fibers all run

@@ -231,22 +231,32 @@ namespace UnityEngine
 			all.Remove(this);
 		}
 
-		/// <summary>Copies a GameObject with its children and components, as Instantiate does;
-		/// references inside the copied tree point to the copies.</summary>
+		/// <summary>Copies a GameObject with its children and components, as Instantiate does:
+		/// built-in components copy their state; scripts are made anew and get their serialized
+		/// fields copied (public or [SerializeField], deep for serializable classes, arrays and
+		/// lists), so fields Unity does not serialize keep their initial values. References to
+		/// objects inside the copied tree point to the copies.</summary>
 		internal static GameObject Clone(GameObject original, Transform parent)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = CopyTree(original, map);
+			List<Component> scripts = new List<Component>();
+			GameObject copy = CopyTree(original, map, scripts);
 			copy.name = original.name + "(Clone)";
-			foreach (Object o in map.Values)
+			foreach (KeyValuePair<Object, Object> pair in map)
 			{
-				if (o is Component && !(o is Transform)) Remap(o, map);
+				if (!(pair.Value is Component) || pair.Value is Transform) continue;
+				if (scripts.Contains((Component)pair.Key))
+				{
+					CopySerializedFields(pair.Key, pair.Value, map, 0);
+					if (pair.Key is Behaviour) ((Behaviour)pair.Value)._enabled = ((Behaviour)pair.Key)._enabled;
+				}
+				else Remap(pair.Value, map);
 			}
 			copy.transform.SetParent(parent, false);
 			if (copy.activeInHierarchy) StandInPlayer.Activate(copy);
 			return copy;
 		}
-		static GameObject CopyTree(GameObject original, Dictionary<Object, Object> map)
+		static GameObject CopyTree(GameObject original, Dictionary<Object, Object> map, List<Component> scripts)
 		{
 			GameObject go = new GameObject(original.name, false);
 			go._activeSelf = original._activeSelf;
@@ -264,19 +274,93 @@ namespace UnityEngine
 					map[c] = go.transform;
 					continue;
 				}
-				Component clone = c.CloneComponent();
+				Component clone;
+				if (c.GetType().Assembly == typeof(Object).Assembly)
+				{
+					clone = c.CloneComponent();
+				}
+				else
+				{
+					clone = (Component)Activator.CreateInstance(c.GetType(), true);
+					scripts.Add(c);
+				}
 				clone.gameObject = go;
 				go.components.Add(clone);
 				map[c] = clone;
 			}
 			foreach (Transform child in original.transform.children)
 			{
-				GameObject childCopy = CopyTree(child.gameObject, map);
+				GameObject childCopy = CopyTree(child.gameObject, map, scripts);
 				childCopy.transform.parentTransform = go.transform;
 				go.transform.children.Add(childCopy.transform);
 			}
 			all.Add(go);
 			return go;
+		}
+		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+		static void CopySerializedFields(object source, object target, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type type = source.GetType(); type != null && type.Assembly != typeof(Object).Assembly && type != typeof(object); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					object value;
+					if (CopyValue(f.GetValue(source), map, depth, out value)) f.SetValue(target, value);
+				}
+			}
+		}
+		static bool CopyValue(object value, Dictionary<Object, Object> map, int depth, out object copy)
+		{
+			copy = value;
+			if (value == null || value is string || value.GetType().IsValueType) return true;
+			Object o = value as Object;
+			if (!ReferenceEquals(o, null))
+			{
+				Object mapped;
+				if (map.TryGetValue(o, out mapped)) copy = mapped;
+				return true;
+			}
+			if (depth > 6) return false;
+			Type type = value.GetType();
+			if (type.IsArray)
+			{
+				Array source = (Array)value;
+				Array array = Array.CreateInstance(type.GetElementType(), source.Length);
+				for (int i = 0; i < source.Length; i++)
+				{
+					object element;
+					if (CopyValue(source.GetValue(i), map, depth + 1, out element)) array.SetValue(element, i);
+				}
+				copy = array;
+				return true;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (object item in (System.Collections.IList)value)
+				{
+					object element;
+					list.Add(CopyValue(item, map, depth + 1, out element) ? element : null);
+				}
+				copy = list;
+				return true;
+			}
+			if (type.Assembly == typeof(Object).Assembly)
+			{
+				// Unity's own serializable classes: events start without runtime listeners, the rest copy their values.
+				copy = typeof(Events.UnityEventBase).IsAssignableFrom(type) ? Activator.CreateInstance(type, true) : memberwiseClone.Invoke(value, null);
+				return true;
+			}
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
+			{
+				copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) copy = Activator.CreateInstance(type, true);
+				CopySerializedFields(value, copy, map, depth + 1);
+				return true;
+			}
+			return false;
 		}
 		static void Remap(Object o, Dictionary<Object, Object> map)
 		{
@@ -289,17 +373,6 @@ namespace UnityEngine
 						Object value = f.GetValue(o) as Object;
 						Object mapped;
 						if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped)) f.SetValue(o, mapped);
-					}
-					else if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && f.GetValue(o) != null)
-					{
-						Array values = (Array)((Array)f.GetValue(o)).Clone();
-						for (int i = 0; i < values.Length; i++)
-						{
-							Object value = values.GetValue(i) as Object;
-							Object mapped;
-							if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped)) values.SetValue(mapped, i);
-						}
-						f.SetValue(o, values);
 					}
 				}
 			}

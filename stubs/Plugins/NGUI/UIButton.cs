@@ -1,0 +1,21 @@
+// Stand-in for NGUI's UIButton: enabled means the button's collider is on (the component itself when it has none).
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+	public bool isEnabled
+	{
+		get
+		{
+			if (!enabled) return false;
+			Collider c = GetComponent<Collider>();
+			return c == null || c.enabled;
+		}
+		set
+		{
+			Collider c = GetComponent<Collider>();
+			if (c != null) c.enabled = value;
+			else enabled = value;
+		}
+	}
+}

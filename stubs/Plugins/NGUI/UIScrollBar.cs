@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UIScrollBar: a slider that also holds the size of its bar, from 0 to 1.
+using UnityEngine;
+
+public class UIScrollBar : UISlider
+{
+	[SerializeField] float mSize = 1f;
+
+	public float barSize { get { return mSize; } set { mSize = Mathf.Clamp01(value); } }
+}

@@ -1,0 +1,11 @@
+// Stand-in for NGUI's UISprite: holds its sprite name; with no atlases loaded its sprite data has that name and no borders.
+using UnityEngine;
+
+public class UISprite : UIBasicSprite
+{
+	[SerializeField] string mSpriteName = string.Empty;
+
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? string.Empty; } }
+
+	public UISpriteData GetAtlasSprite() { return new UISpriteData { name = mSpriteName }; }
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI's UITexture: a widget that holds its texture and the part of it shown (uvRect); nothing is drawn.
+using UnityEngine;
+
+public class UITexture : UIBasicSprite
+{
+	[SerializeField] Texture mTexture;
+	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
+	[SerializeField] bool mFixedAspect;
+
+	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Rect uvRect { get { return mRect; } set { mRect = value; } }
+	public bool fixedAspect { get { return mFixedAspect; } set { mFixedAspect = value; } }
+}
