@@ -28,12 +28,9 @@ namespace UnityEngine
 		public static bool isPlaying { get; set; } = true;
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static string productName { get; set; } = "Player";
 		public static string companyName { get; set; } = "DefaultCompany";
 		public static string version { get; set; } = "1.0";
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		public static RuntimePlatform platform
@@ -77,16 +74,12 @@ namespace UnityEngine
 			}
 			set { _persistentDataPath = value; }
 		}
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
 		/// <summary>Stand-in for the editor's build settings: the scene paths in the build.</summary>
 		public static readonly List<string> scenesInBuild = new List<string>();
 
 		/// <summary>The scene loaded now; the host names the first one with StandInPlayer.LoadScene.</summary>
 		public static string loadedLevelName { get; internal set; } = string.Empty;
-		public static int loadedLevel { get { return scenesInBuild.FindIndex(s => System.IO.Path.GetFileNameWithoutExtension(s) == loadedLevelName); } }
-		public static bool isLoadingLevel { get { return StandInPlayer.pendingScene != null; } }
 
 		/// <summary>Loads the scene at the end of the frame: every object not kept by DontDestroyOnLoad goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
 		public static void LoadLevel(string name) { StandInPlayer.pendingScene = name; }

@@ -26,7 +26,6 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
 
@@ -92,18 +91,13 @@ namespace UnityEngine
 			Rect p = pixelRect;
 			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect p = pixelRect;
-			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
-		}
+
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
 			return new Ray(near, far - near);
 		}
-		public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
 
 		/// <summary>Nothing is drawn: rendering leaves the target as it is.</summary>
 		public void Render() { }

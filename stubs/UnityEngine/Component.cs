@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public new string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -36,10 +35,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
 
 		internal virtual Component CloneComponent() { return (Component)MemberwiseClone(); }
 
@@ -76,7 +71,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnableCalled, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		public bool useGUILayout { get; set; } = true;
 
 		internal override Component CloneComponent()
 		{
@@ -107,18 +101,8 @@ namespace UnityEngine
 			if (c != null) c.methodName = methodName;
 			return c;
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.root == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) { StandInPlayer.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StandInPlayer.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { StandInPlayer.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { StandInPlayer.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return StandInPlayer.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return StandInPlayer.IsInvoking(this, null); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

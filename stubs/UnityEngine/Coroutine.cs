@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class YieldInstruction { }
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class WaitForSeconds : YieldInstruction
 	{
@@ -23,20 +22,6 @@ namespace UnityEngine
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
-	}
-
-	public class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
 	}
 
 	public class AsyncOperation : YieldInstruction

@@ -7,18 +7,13 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Raised for every message, as Application.logMessageReceived is in Unity.</summary>
-		public static event Action<string, string, LogType> messageLogged;
-
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			string prefix = type == LogType.Log ? string.Empty : type + ": ";
 			Console.WriteLine(prefix + text);
-			if (messageLogged != null) messageLogged(text, Environment.StackTrace, type);
 		}
 
-		public static bool isDebugBuild { get { return true; } }
 
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
@@ -31,10 +26,5 @@ namespace UnityEngine
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, args.Length == 0 ? format : string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void Break() { }
 	}
 }

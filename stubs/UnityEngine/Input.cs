@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public struct Touch
 	{
@@ -34,12 +33,7 @@ namespace UnityEngine
 		static readonly List<Touch> touchList = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static Vector2 mouseScrollDelta { get; set; }
 		public static string inputString { get; set; } = string.Empty;
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool touchSupported { get { return touchList.Count > 0; } }
-		public static DeviceOrientation deviceOrientation { get; set; }
 
 		/// <summary>Host: the key is down for this frame only.</summary>
 		public static void PressKey(KeyCode key)
@@ -94,7 +88,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 		public static float GetAxisRaw(string axisName)
@@ -109,13 +102,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return touchList[index]; }
 	}
 
-	public sealed class Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
-
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1024;
@@ -123,13 +109,6 @@ namespace UnityEngine
 		public static float dpi { get; set; } = 96f;
 		public static bool fullScreen { get; set; }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;

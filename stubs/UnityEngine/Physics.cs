@@ -14,7 +14,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public Bounds bounds { get; set; }
 	}
 
@@ -23,9 +22,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 	}
 
 	public static class GUIUtility

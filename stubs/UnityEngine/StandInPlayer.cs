@@ -14,9 +14,6 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-
-		class InvokeEntry { public MonoBehaviour target; public string method; public float time; public float repeat; }
 
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOperation;
@@ -38,13 +35,6 @@ namespace UnityEngine
 					b.started = true;
 					Invoke(b, "Start", null, false);
 				}
-			}
-			foreach (InvokeEntry e in invokes.ToArray())
-			{
-				if (e.time > Time.time) continue;
-				if (e.target == null) { invokes.Remove(e); continue; }
-				if (e.repeat >= 0) e.time += Mathf.Max(e.repeat, 0.0001f); else invokes.Remove(e);
-				if (e.target.isActiveAndEnabled || e.repeat < 0) Invoke(e.target, e.method, null, false);
 			}
 			ForEachEnabled("Update");
 			StepCoroutines(false);
@@ -70,7 +60,6 @@ namespace UnityEngine
 			}
 			Application.loadedLevelName = name;
 			if (sceneLoaded != null) sceneLoaded(name);
-			foreach (MonoBehaviour b in behaviours.ToArray()) Invoke(b, "OnLevelWasLoaded", Application.loadedLevel, true);
 			if (pendingSceneOperation != null) pendingSceneOperation.isDone = true;
 			pendingSceneOperation = null;
 		}
@@ -88,7 +77,6 @@ namespace UnityEngine
 			GameObject.all.Clear();
 			behaviours.Clear();
 			destroyQueue.Clear();
-			invokes.Clear();
 			pendingScene = null;
 			Application.loadedLevelName = string.Empty;
 		}
@@ -200,16 +188,8 @@ namespace UnityEngine
 			Disable(b);
 			if (b.awoken) Invoke(b, "OnDestroy", null, false);
 			behaviours.Remove(b);
-			CancelInvoke(b, null);
 		}
 
 		internal static void QueueDestroy(Object obj, float time) { destroyQueue.Add(new KeyValuePair<Object, float>(obj, time)); }
-
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat)
-		{
-			invokes.Add(new InvokeEntry { target = b, method = method, time = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string method) { invokes.RemoveAll(e => e.target == b && (method == null || e.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour b, string method) { return invokes.Any(e => e.target == b && (method == null || e.method == method)); }
 	}
 }

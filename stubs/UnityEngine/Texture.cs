@@ -15,8 +15,6 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -66,7 +64,6 @@ namespace UnityEngine
 					pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, pixels.Length); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -124,8 +121,6 @@ namespace UnityEngine
 			}
 		}
 		public byte[] EncodeToPNG() { return Encode(SKEncodedImageFormat.Png, 100); }
-		public byte[] EncodeToJPG() { return Encode(SKEncodedImageFormat.Jpeg, 75); }
-		public byte[] EncodeToJPG(int quality) { return Encode(SKEncodedImageFormat.Jpeg, quality); }
 	}
 
 	public class Sprite : Object

@@ -75,7 +75,6 @@ namespace UnityEngine
 			if (wasActive && !isActive) StandInPlayer.Deactivate(gameObject);
 			else if (!wasActive && isActive) StandInPlayer.Activate(gameObject);
 		}
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string name)
@@ -91,8 +90,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform parent) { for (Transform t = this; t != null; t = t.parentTransform) if (t == parent) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
@@ -145,9 +142,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-		public Vector3 InverseTransformVector(Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
 
 		internal void CopyLocal(Transform source)
 		{
@@ -168,8 +162,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public enum Edge { Left, Right, Top, Bottom }
-		public enum Axis { Horizontal, Vertical }
 
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -180,11 +172,7 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Vector3 anchoredPosition3D
-		{
-			get { return localPosition; }
-			set { localPosition = value; }
-		}
+
 		Vector2 parentSize
 		{
 			get
@@ -211,24 +199,8 @@ namespace UnityEngine
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
 			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 d = sizeDelta;
-			Vector2 p = Vector2.Scale(parentSize, anchorMax - anchorMin);
-			if (axis == Axis.Horizontal) d.x = size - p.x; else d.y = size - p.y;
-			sizeDelta = d;
-		}
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			bool horizontal = edge == Edge.Left || edge == Edge.Right;
-			bool end = edge == Edge.Right || edge == Edge.Top;
-			Vector2 min = anchorMin, max = anchorMax, d = sizeDelta, pos = anchoredPosition;
-			int i = horizontal ? 0 : 1;
-			min[i] = max[i] = end ? 1 : 0;
-			d[i] = size;
-			pos[i] = end ? -inset - size * (1 - pivot[i]) : inset + size * pivot[i];
-			anchorMin = min; anchorMax = max; sizeDelta = d; anchoredPosition = pos;
-		}
+
+
 		public void GetLocalCorners(Vector3[] corners)
 		{
 			Rect r = rect;
