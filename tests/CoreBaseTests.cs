@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -162,5 +163,38 @@ public class CoreBaseTests : StandIn
 		CoreEventSystem.DispatchEvent(UIScreenEvent.RESOLUTION_CHANGE);
 		Assert.Null(received);
 		Assert.Equal(3, plainCalls);
+	}
+
+	[Fact]
+	public void DataFilesAreCreatedAndEditedAtTheirMarkers()
+	{
+		Application.dataPath = Path.Combine(folder, "Assets");
+		try
+		{
+			string path = Path.Combine(folder, "Assets", "_coreData", "CoreModuleData.cs");
+			CoreModuleManager.AddModuleInitializer("CoreUI");
+			CoreModuleManager.AddModuleInitializer("CoreCamera");
+			CoreModuleManager.AddModuleInitializer("CoreUI");
+			string text = File.ReadAllText(path);
+			Assert.Equal(text.IndexOf("\"CoreUI\""), text.LastIndexOf("\"CoreUI\""));
+			Assert.True(text.IndexOf("\"CoreUI\"") < text.IndexOf("\"CoreCamera\""));
+			Assert.True(text.IndexOf("\"CoreCamera\"") < text.IndexOf(CoreDataManager.insertMarker));
+			Assert.StartsWith("// Generated", text);
+
+			CoreModuleManager.RemoveModuleInitializer("CoreUI");
+			Assert.DoesNotContain("CoreUI\"", File.ReadAllText(path));
+
+			CoreDataManager.AddDataFileLineBeforeMarker("CoreModuleData", "\tpublic static int x = 1;", CoreDataManager.endMarker, "public static int x =");
+			CoreDataManager.AddDataFileLineBeforeMarker("CoreModuleData", "\tpublic static int x = 2;", CoreDataManager.endMarker, "public static int x =");
+			string[] lines = File.ReadAllLines(path);
+			int x = Array.FindIndex(lines, l => l.Contains("public static int x"));
+			Assert.Equal("\tpublic static int x = 1;", lines[x]);
+			Assert.Contains(CoreDataManager.endMarker, lines[x + 1]);
+			Assert.False(CoreDataManager.CreateDataFile("CoreModuleData", new string[0]));
+		}
+		finally
+		{
+			Application.dataPath = null;
+		}
 	}
 }
