@@ -14,31 +14,6 @@ public struct Color : IEquatable<Color>
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1F; }
 
-    public float this[int index]
-    {
-        get
-        {
-            switch (index)
-            {
-                case 0: return r;
-                case 1: return g;
-                case 2: return b;
-                case 3: return a;
-                default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-            }
-        }
-        set
-        {
-            switch (index)
-            {
-                case 0: r = value; break;
-                case 1: g = value; break;
-                case 2: b = value; break;
-                case 3: a = value; break;
-                default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-            }
-        }
-    }
 
     public static Color red => new Color(1F, 0F, 0F, 1F);
     public static Color green => new Color(0F, 1F, 0F, 1F);

@@ -14,31 +14,6 @@ public struct Color32 : IEquatable<Color32>
 
     public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-    public byte this[int index]
-    {
-        get
-        {
-            switch (index)
-            {
-                case 0: return r;
-                case 1: return g;
-                case 2: return b;
-                case 3: return a;
-                default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
-            }
-        }
-        set
-        {
-            switch (index)
-            {
-                case 0: r = value; break;
-                case 1: g = value; break;
-                case 2: b = value; break;
-                case 3: a = value; break;
-                default: throw new IndexOutOfRangeException("Invalid Color32 index(" + index + ")!");
-            }
-        }
-    }
 
     public static implicit operator Color32(Color c) => new Color32(
         (byte)Mathf.Round(Mathf.Clamp01(c.r) * 255F), (byte)Mathf.Round(Mathf.Clamp01(c.g) * 255F),
