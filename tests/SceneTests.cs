@@ -164,4 +164,23 @@ public class SceneTests : StandIn
 		Assert.Equal(7, marker.vertexNumber);
 		Assert.Null(go.GetComponent<Marker>());
 	}
+
+	[Fact]
+	public void CameraTransitionsPlayToTheirGoalAndCallBack()
+	{
+		SceneObjects.Make("additiveSceneTest");
+		CoreCameraTransitionInstance transition = new GameObject("transition").AddComponent<CoreCameraTransitionInstance>();
+		CoreCameraValues goal = CoreCamera.instance.GetValues();
+		goal.zoom = 25;
+		transition.coreCameraTransition.goalValues = goal;
+		int callbacks = 0;
+		transition.callBackActionWhenFinished = () => callbacks++;
+
+		transition.Play();
+		Assert.True(transition.isPlaying);
+		RunUntil(() => !transition.isPlaying, 120);
+
+		Assert.Equal(1, callbacks);
+		Assert.Equal(25f, Vector3.Distance(CoreCamera.instance.transform.position, goal.center), 3);
+	}
 }
