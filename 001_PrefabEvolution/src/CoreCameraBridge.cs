@@ -13,7 +13,8 @@ public class CoreCameraBridge {
     {
         get
         {
-			// Checked once and cached; a module registered after the first read is not seen.
+			// Asked again until the module has registered, then cached, so calls made before
+			// CoreCamera starts do not leave later calls doing nothing.
 			if (!checkedForModule)
 			{
 				_moduleInstalled = CoreModuleManager.ModuleInstalled("CoreCamera");
@@ -22,7 +23,7 @@ public class CoreCameraBridge {
                     coreCameraInputManagerType = ClassSupplier.GetClass("CoreCameraInputManager");
                     coreCameraType = ClassSupplier.GetClass("CoreCamera");
                 }
-				checkedForModule = true;
+				checkedForModule = _moduleInstalled;
 			}
 			return _moduleInstalled;
         }
