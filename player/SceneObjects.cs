@@ -25,7 +25,9 @@ public static class SceneObjects
 		cameraBackground.fadeRawImage = Child("FadeImage", background).AddComponent<RawImage>();
 		cameraBackground.fadeAspectRatioFitter = cameraBackground.fadeRawImage.gameObject.AddComponent<AspectRatioFitter>();
 
-		Child("CoreCameraLight", cameraObject);
+		GameObject light = Child("CoreCameraLight", cameraObject);
+		light.AddComponent<Light>().type = LightType.Directional;
+		light.AddComponent<CoreCameraLight>();
 
 		GameObject colorBlend = Child("CoreCameraColorBlend", cameraObject);
 		colorBlend.AddComponent<RectTransform>();

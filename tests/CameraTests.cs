@@ -1,0 +1,228 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CameraTests : StandIn
+{
+	CoreCamera StartCamera()
+	{
+		SceneObjects.Make("additiveSceneTest");
+		return CoreCamera.instance;
+	}
+
+	/// <summary>A CoreInput on the rig's input child that hands its rule's value to the camera input.</summary>
+	static void Bind(CoreCamera camera, CoreInputRule rule, UnityEngine.Events.UnityAction<float> call)
+	{
+		CoreInput input = camera.transform.Find("CoreCameraInput").gameObject.AddComponent<CoreInput>();
+		input.rules = new[] { rule };
+		input.callFunction.AddListener(call);
+	}
+
+	static void Axis(string name, float value)
+	{
+		Input.SetAxis(name, value);
+		StandInPlayer.Frame();
+		Input.SetAxis(name, 0);
+		StandInPlayer.Frames(2);
+	}
+
+	[Fact]
+	public void InputRulesTurnAndZoomTheRigWithinItsLimitsUntilLocked()
+	{
+		CoreCamera camera = StartCamera();
+		CoreCameraValues values = camera.GetValues();
+		values.zoomLimit = new Vector2(5, 20);
+		values.rotationLimitX = new Vector2(0, 90);
+		values.fieldOfView = 40;
+		values.farClipPlane = 500;
+		camera.SetValues(values);
+		Assert.Equal(40f, camera.camera.fieldOfView);
+		Assert.Equal(500f, camera.camera.farClipPlane);
+
+		Bind(camera, new CoreInputRule { ruleType = CoreInputRule.RuleType.Mouse, mouseRule = CoreInputRule.MouseRules.ScrollWheel }, camera.cameraInputManager.UserZoom);
+		Bind(camera, new CoreInputRule { ruleType = CoreInputRule.RuleType.Axis, axisName = "Mouse X" }, camera.cameraInputManager.UserRotateHorizontal);
+		try
+		{
+			Axis("Mouse ScrollWheel", 0.02f);
+			Assert.Equal(8f, camera.GetValues().zoom, 3);
+			Axis("Mouse ScrollWheel", 0.2f);
+			Axis("Mouse X", 0.5f);
+			Assert.Equal(5f, camera.GetValues().zoom, 3);
+			Assert.Equal(90f, camera.GetValues().rotate.x, 3);
+			Assert.Equal(0f, Vector3.Distance(new Vector3(-5, 0, 0), camera.transform.position), 3);
+
+			// A free orbit keeps no limits but never zooms through its center.
+			values = camera.GetValues();
+			values.type = CoreCameraType.ORBIT_FREE;
+			camera.SetValues(values);
+			Axis("Mouse ScrollWheel", 0.04f);
+			Assert.Equal(1f, camera.GetValues().zoom, 3);
+			Axis("Mouse ScrollWheel", 0.04f);
+			Assert.Equal(0f, camera.GetValues().zoom, 3);
+
+			CoreCameraInputManager.lockAll = true;
+			Axis("Mouse X", 0.1f);
+			Assert.Equal(90f, camera.GetValues().rotate.x, 3);
+		}
+		finally
+		{
+			CoreCameraInputManager.lockAll = false;
+		}
+	}
+
+	[Fact]
+	public void BridgeCallsReachTheCameraOnceItHasRegistered()
+	{
+		CoreModuleManager.moduleVersions.RemoveAll(m => m.id == CoreCamera.moduleName);
+		SetStatic(typeof(CoreCameraBridge), "checkedForModule", false);
+		try
+		{
+			// A module started before the camera calls in vain, and later calls still arrive.
+			CoreCameraBridge.LockAllCameraInputs(true);
+			Assert.False(CoreCameraInputManager.lockAll);
+
+			CoreCamera camera = StartCamera();
+			CoreCameraBridge.LockAllCameraInputs(true);
+			Assert.True(CoreCameraInputManager.lockAll);
+
+			Texture2D shot = CoreCameraBridge.CreateScreenshot(64, 32, false, false);
+			Assert.Equal(new Vector2(64, 32), new Vector2(shot.width, shot.height));
+			Assert.True(CoreCameraBackground.instance.gameObject.activeSelf);
+
+			// The view is centred in the given rect: the orbit center shows in its middle.
+			CoreCameraBridge.SetScreenRect(new Rect(0, 0, Screen.width / 2, Screen.height));
+			StandInPlayer.Frame();
+			Vector3 center = camera.camera.WorldToScreenPoint(camera.GetValues().center);
+			Assert.Equal(Screen.width / 4f, center.x, 1);
+			Assert.Equal(Screen.height / 2f, center.y, 1);
+		}
+		finally
+		{
+			CoreCameraInputManager.lockAll = false;
+		}
+	}
+
+	[Fact]
+	public void BackgroundSetterAndFaderReachTheBackgroundUntilDisabled()
+	{
+		StartCamera();
+		Texture2D wide = new Texture2D(200, 100);
+		Texture2D square = new Texture2D(50, 50);
+		GameObject go = new GameObject("background");
+		CoreCameraBackgroundSetter setter = go.AddComponent<CoreCameraBackgroundSetter>();
+		setter.texture = wide;
+		setter.autoAspect = true;
+		setter.fillMode = CoreCameraBackground.FillMode.ENVELOPE;
+		CoreCameraBackgroundFader fader = go.AddComponent<CoreCameraBackgroundFader>();
+		fader.texture = square;
+		fader.color = Color.red;
+		fader.fadePercent = 0.5f;
+		try
+		{
+			StandInPlayer.Frame();
+
+			CoreCameraBackground background = CoreCameraBackground.instance;
+			Assert.Same(wide, background.rawImage.texture);
+			Assert.Equal(2f, background.aspectRatioFitter.aspectRatio, 3);
+			Assert.True(background.fadeRawImage.gameObject.activeSelf);
+			Assert.Same(square, background.fadeRawImage.texture);
+			Assert.Equal(0.5f, background.fadeRawImage.color.a, 3);
+			Assert.Equal(1f, background.fadeAspectRatioFitter.aspectRatio, 3);
+
+			// Disabled, the fader takes its fade away and the setter returns the default image.
+			fader.enabled = false;
+			setter.enabled = false;
+			Assert.False(background.fadeRawImage.gameObject.activeSelf);
+			Assert.Same(CoreCameraBackground.defaultTexture, background.rawImage.texture);
+			Assert.NotNull(CoreCameraBackground.defaultTexture);
+		}
+		finally
+		{
+			// The fill settings are static and outlive the scene.
+			CoreCameraBackground.autoAspect = false;
+		}
+	}
+
+	[Fact]
+	public void TransitionBlendsItsColourInAndOut()
+	{
+		CoreCamera camera = StartCamera();
+		CoreCameraTransition transition = new CoreCameraTransition { goalValues = camera.GetValues() };
+		transition.colorBlends = new[]
+		{
+			new CoreCameraTransitionColorBlend { position = 0.5f, blendIn = true, color = Color.black, duration = 0.5f },
+			new CoreCameraTransitionColorBlend { position = 0.5f, color = Color.black, duration = 0.5f }
+		};
+		Image image = CoreCameraColorBlend.instance.blendingImage;
+		transition.Play();
+		StandInPlayer.Frames(15);
+		Assert.True(image.enabled);
+		Assert.InRange(image.color.a, 0.4f, 0.6f);
+		StandInPlayer.Frames(15);
+		Assert.InRange(image.color.a, 0.9f, 1f);
+		StandInPlayer.Frames(40);
+		Assert.False(transition.isPlaying);
+		Assert.False(image.enabled);
+		Assert.Equal(camera.camera.nearClipPlane / 0.9999f, camera.colorBlend.transform.localPosition.z, 4);
+	}
+
+	[Fact]
+	public void LightTakesItsValuesAndKeepsItsWorldDirectionWhenUnbound()
+	{
+		CoreCamera camera = StartCamera();
+		try
+		{
+			Light light = CoreCameraLight.instance.GetComponent<Light>();
+			Assert.Equal(CoreCameraLight.defaultColor, light.color);
+			CoreCameraLight.color = new Color(1, 0.5f, 0);
+			CoreCameraLight.intensity = 2;
+			StandInPlayer.Frame();
+			Assert.Equal(new Vector4(2, 1, 0, 1), Shader.GetGlobalVector("_coreCameraLightColor"));
+
+			CoreCameraLight.boundToCamera = false;
+			CoreCameraLight.eulerAngles = new Vector3(90, 0, 0);
+			CoreCameraValues values = camera.GetValues();
+			values.rotate = new Vector2(45, 30);
+			camera.SetValues(values);
+			StandInPlayer.Frame();
+			Assert.Equal(0f, Vector3.Distance(Vector3.up, Shader.GetGlobalVector("_coreCameraLightDirection")), 3);
+		}
+		finally
+		{
+			CoreCameraLight.boundToCamera = true;
+		}
+	}
+
+	[Fact]
+	public void ObjectRotatorTurnsWithTheCameraInputWithinItsLimit()
+	{
+		CoreCamera camera = StartCamera();
+		camera.cameraInputManager.rotateEaseOut = false;
+		CoreCameraObjectRotator rotator = new GameObject("object").AddComponent<CoreCameraObjectRotator>();
+		rotator.useRotationLimitX = true;
+		StandInPlayer.Frame();
+
+		camera.cameraInputManager.UserRotateHorizontal(0.2f);
+		StandInPlayer.Frames(3);
+		Assert.Equal(288f, rotator.transform.eulerAngles.y, 2);
+		camera.cameraInputManager.UserRotateHorizontal(0.2f);
+		StandInPlayer.Frames(3);
+		Assert.Equal(270f, rotator.transform.eulerAngles.y, 2);
+	}
+
+	[Fact]
+	public void TransitionStarterPlaysTheTransitionOfItsNumberKey()
+	{
+		CoreCamera camera = StartCamera();
+		TransitionStarter starter = new GameObject("starter").AddComponent<TransitionStarter>();
+		starter.t1 = new GameObject("t1").AddComponent<CoreCameraTransitionInstance>();
+		starter.t1.coreCameraTransition.goalValues = camera.GetValues();
+		starter.t1.coreCameraTransition.goalValues.zoom = 25;
+		StandInPlayer.Frame();
+
+		Input.PressKey(KeyCode.Alpha1);
+		StandInPlayer.Frame();
+		Assert.Same(starter.t1.coreCameraTransition, camera.currentTransition);
+		Assert.True(starter.t1.isPlaying);
+	}
+}
