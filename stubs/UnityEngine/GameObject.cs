@@ -30,6 +30,10 @@ namespace UnityEngine
 			if (register) all.Add(this);
 		}
 
+		/// <summary>A prefab asset: in no scene, inactive until the loader sets its flag.</summary>
+		internal static GameObject CreateAsset(string name) { GameObject go = new GameObject(name, false); go._activeSelf = false; return go; }
+		internal bool activeSelfQuiet { set { _activeSelf = value; } }
+
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
@@ -237,6 +241,7 @@ namespace UnityEngine
 					if (pair.Key is Behaviour) ((Behaviour)pair.Value)._enabled = ((Behaviour)pair.Key)._enabled;
 				}
 				else Remap(pair.Value, map);
+				CopyPersistentCalls(pair.Key, pair.Value, map);
 			}
 			copy.transform.SetParent(parent, false);
 			if (copy.activeInHierarchy) StandInPlayer.Activate(copy);
@@ -255,7 +260,7 @@ namespace UnityEngine
 				if (c is Transform)
 				{
 					Transform source = (Transform)c;
-					if (source is RectTransform) go.AddComponent(typeof(RectTransform));
+					if (source is RectTransform) ((RectTransform)go.AddComponent(typeof(RectTransform))).CopyRect((RectTransform)source);
 					go.transform.CopyLocal(source);
 					map[c] = go.transform;
 					continue;
@@ -347,6 +352,25 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
+		}
+		/// <summary>The persistent calls of every event on a component go to the copy, aimed at the
+		/// copies of targets inside the tree.</summary>
+		static void CopyPersistentCalls(Object source, Object target, Dictionary<Object, Object> map)
+		{
+			for (Type type = source.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+			{
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
+					Events.UnityEventBase from = f.GetValue(source) as Events.UnityEventBase, to = f.GetValue(target) as Events.UnityEventBase;
+					if (from == null || to == null || from == to) continue;
+					foreach (Events.PersistentCall call in from.persistentCalls)
+					{
+						Object mapped;
+						to.persistentCalls.Add(new Events.PersistentCall { target = map.TryGetValue(call.target, out mapped) ? mapped : call.target, methodName = call.methodName, argument = call.argument, hasArgument = call.hasArgument });
+					}
+				}
+			}
 		}
 		static void Remap(Object o, Dictionary<Object, Object> map)
 		{

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources and TextAsset: reads every folder named Resources (any case) under
-// Application.dataPath; text files load as TextAsset, images as Texture2D or Sprite. There are no
-// prefabs, so a GameObject loads as null.
+// Application.dataPath; text files load as TextAsset, images as Texture2D or Sprite, "<name>.prefab"
+// files as GameObject prefabs (PrefabLoader). A prefab that is missing loads as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +70,11 @@ namespace UnityEngine
 					return s;
 				}
 				return tex;
+			}
+			if (Path.GetExtension(f) == ".prefab")
+			{
+				if (type.IsAssignableFrom(typeof(GameObject))) return PrefabLoader.Load(f);
+				return typeof(Component).IsAssignableFrom(type) ? PrefabLoader.Load(f).GetComponent(type) : null;
 			}
 			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
 			return new TextAsset(File.ReadAllBytes(f)) { name = name };

@@ -167,6 +167,7 @@ namespace UnityEngine
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+		internal void CopyRect(RectTransform source) { anchorMin = source.anchorMin; anchorMax = source.anchorMax; pivot = source.pivot; sizeDelta = source.sizeDelta; }
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPosition.x, localPosition.y); }

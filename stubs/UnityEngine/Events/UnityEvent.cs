@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEventBase and UnityEvent: runtime listeners that Invoke really calls, in the order added.
+// Persistent calls (set in a prefab: target, method, optional argument) are called first, as in Unity.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -15,6 +17,22 @@ namespace UnityEngine.Events
 			if (call != null) listeners.RemoveAll(d => d.Target == call.Target && d.Method == call.Method);
 		}
 		public void RemoveAllListeners() { listeners.Clear(); }
+
+		internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+		// A call on a destroyed target is skipped; without a fixed argument a one-argument method
+		// gets the event's own argument.
+		internal void InvokePersistent(object dynamicArgument)
+		{
+			foreach (PersistentCall call in persistentCalls.ToArray())
+			{
+				if (call.target == null) continue;
+				MethodInfo m = call.Method();
+				if (m == null) { Debug.LogError("UnityEvent: no method " + call.methodName + " on " + call.target.GetType().Name); continue; }
+				object[] args = m.GetParameters().Length == 0 ? null : new[] { call.hasArgument ? call.argument : dynamicArgument };
+				m.Invoke(call.target, args);
+			}
+		}
 
 		// As in Unity: the list is taken when Invoke starts, and a listener on a destroyed Object is skipped.
 		internal List<T> Calls<T>() where T : Delegate
@@ -35,7 +53,7 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) { Add(call); }
 		public void RemoveListener(UnityAction call) { Remove(call); }
-		public void Invoke() { foreach (UnityAction a in Calls<UnityAction>()) a(); }
+		public void Invoke() { InvokePersistent(null); foreach (UnityAction a in Calls<UnityAction>()) a(); }
 	}
 
 	[Serializable]
@@ -43,6 +61,31 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls<UnityAction<T0>>()) a(arg0); }
+		public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in Calls<UnityAction<T0>>()) a(arg0); }
+	}
+}
+
+namespace UnityEngine.Events
+{
+	internal class PersistentCall
+	{
+		public Object target;
+		public string methodName;
+		public object argument;
+		public bool hasArgument;
+
+		public MethodInfo Method()
+		{
+			MethodInfo[] methods = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public);
+			foreach (MethodInfo m in methods)
+			{
+				if (m.Name == methodName && m.GetParameters().Length == (hasArgument ? 1 : 0)) return m;
+			}
+			foreach (MethodInfo m in methods)
+			{
+				if (m.Name == methodName && m.GetParameters().Length <= 1) return m;
+			}
+			return null;
+		}
 	}
 }
