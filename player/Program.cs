@@ -42,11 +42,12 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
 		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
+		Console.WriteLine("-- open boxes: " + string.Join(", ", CoreUIInfoboxManager.infoboxes.FindAll(b => b != null && !b.isClosing).ConvertAll(b => b.name)));
 		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
 	}
 

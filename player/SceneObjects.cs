@@ -1,7 +1,9 @@
 // The objects that every scene of the program holds, made as the scene would make them: the root
 // "Core" with CoreBase, and under Core/Modules the camera rig that the camera module keeps in the
-// scene (its helper children, saved there when the editor first ran CoreCamera). The loading scene
-// also holds CoreLoadingScene.
+// scene (its helper children, saved there when the editor first ran CoreCamera) and CoreUI with its
+// canvas (from the prefab "CoreUICanvas", saved there by CoreUI.RebuildObjectTree). The loading
+// scene also holds CoreLoadingScene.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,7 +15,8 @@ public static class SceneObjects
 		core.SetActive(false);
 		core.AddComponent<CoreBase>();
 
-		GameObject cameraObject = Child("CoreCamera", Child("Modules", core));
+		GameObject modules = Child("Modules", core);
+		GameObject cameraObject = Child("CoreCamera", modules);
 		Child("CoreCameraInput", cameraObject);
 
 		GameObject background = Child("CoreCameraBackground", cameraObject);
@@ -35,12 +38,30 @@ public static class SceneObjects
 
 		cameraObject.AddComponent<CoreCamera>();
 
+		GameObject ui = Child("CoreUI", modules);
+		RectTransform canvas = Object.Instantiate(Resources.Load<GameObject>("CoreUICanvas"), ui.transform, false).GetComponent<RectTransform>();
+		canvas.name = "CoreUICanvas";
+		CoreUI coreUI = ui.AddComponent<CoreUI>();
+		Serialize(coreUI, "actualVersion", CoreUI.moduleVersion);
+		Serialize(coreUI, "canvasTransform", canvas);
+		Serialize(coreUI, "mainContainer", canvas.Find("MainContainer"));
+		Serialize(coreUI, "markerContainer", canvas.Find("MainContainer/MarkerContainer"));
+		Serialize(coreUI, "contentContainer", canvas.Find("MainContainer/ContentContainer"));
+		Serialize(coreUI, "infoboxContainer", canvas.Find("MainContainer/InfoboxContainer"));
+		Serialize(coreUI, "navigatorTransform", canvas.Find("MainContainer/Navigator"));
+
 		if (sceneName == CoreSceneData.loadingSceneName)
 		{
 			new GameObject("LoadingScene").AddComponent<CoreLoadingScene>();
 		}
 		core.SetActive(true);
 		return core;
+	}
+
+	/// <summary>A serialized field's value, as the scene file holds it.</summary>
+	static void Serialize(Object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	static GameObject Child(string name, GameObject parent)

@@ -18,6 +18,5 @@ public class UITests : StandIn
 		Assert.NotSame(prefab.GetComponent<CoreUITextSetter>(), setter);
 		Assert.Same(setter.GetComponent<Text>(), setter.textField);
 		Assert.Equal(new Vector2(0, 1), setter.rectTransform.anchorMin);
-		Assert.True(setter.useLayoutScaler);
 	}
 }

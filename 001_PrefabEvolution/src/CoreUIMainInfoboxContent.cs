@@ -1,14 +1,20 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The main infobox: shows the language term last chosen (a marker, a slider title, an event
-/// button) or the options menu.
+/// The main infobox at the side of the screen: shows the language term last chosen (a marker, a
+/// slider title, an event button, the navigator) paragraph by paragraph, or the options menu; its
+/// button panel holds the main panel (reset, play/pause, fast-forward, markers, scene selection,
+/// settings).
 /// </summary>
-public class CoreUIMainInfoboxContent : MonoBehaviour {
+public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 
 	public static CoreUIMainInfoboxContent instance;
 
 	private static CoreLanguageTerm _languageTerm;
+	/// <summary>
+	/// Setting a term shows it in the main infobox.
+	/// </summary>
 	public static CoreLanguageTerm languageTerm {
 		get {
 			return _languageTerm;
@@ -21,19 +27,15 @@ public class CoreUIMainInfoboxContent : MonoBehaviour {
 		}
 	}
 
+	private GameObject languageTermContent;
+	private GameObject optionsMenuContent;
+	private CoreUIMainInfoboxPanelContent panelContent;
+
 	private bool _showingOptions;
 	public bool showingOptions {
 		get {
 			return _showingOptions;
 		}
-	}
-
-	public void ShowLanguageTermContent () {
-		_showingOptions = false;
-	}
-
-	public void ShowOptionsContent () {
-		_showingOptions = true;
 	}
 
 	void Awake () {
@@ -44,5 +46,79 @@ public class CoreUIMainInfoboxContent : MonoBehaviour {
 		if (instance == this) {
 			instance = null;
 		}
+	}
+
+	public void Start () {
+		Init();
+
+		infobox.gameObject.name = "MainInfobox";
+		infobox.SetOptions(false, false, false, true, false, false, false, true);
+		infobox.SetRelativePosition(0.7f, 0f, 1f, 1f);
+
+		panelContent = CoreUISupplier.InstantiateObject<CoreUIMainInfoboxPanelContent>(CoreUILayout.coreUIMainInfoboxPanelContent, infobox.buttonPanel, true);
+		languageTermContent = CoreUISupplier.InstantiateObject(CoreUILayout.coreUILanguageTermContent, transform, true);
+		optionsMenuContent = CoreUISupplier.InstantiateObject(CoreUILayout.coreUIOptionsMenuContent, transform, true);
+
+		if (_showingOptions) {
+			ShowOptionsContent();
+		} else {
+			ShowLanguageTermContent();
+		}
+	}
+
+	/// <summary>
+	/// Shows the chosen term: its title in the box's title, each paragraph of its content for the
+	/// current scene in the prefab of the paragraph's type.
+	/// </summary>
+	public void ShowLanguageTermContent () {
+		_showingOptions = false;
+		if (languageTermContent == null) {
+			return;
+		}
+		optionsMenuContent.SetActive(false);
+		languageTermContent.SetActive(true);
+
+		foreach (Transform child in TransformSupplier.GetChilds(languageTermContent.transform)) {
+			Destroy(child.gameObject);
+		}
+		if (_languageTerm == null || _languageTerm == CoreLanguageTerm.emptyTerm) {
+			infobox.titleTextSetter.SetNormalText(string.Empty);
+			return;
+		}
+		infobox.titleTextSetter.SetTermText(_languageTerm.name);
+
+		RectTransform container = languageTermContent.transform as RectTransform;
+		CoreLanguageParagraphOld[] paragraphs = _languageTerm.sceneRelatedContent.paragraphs;
+		for (int i = 0; i < paragraphs.Length; i++) {
+			switch (paragraphs[i].type) {
+				case CoreLanguageParagraphType.PICTURE:
+					RawImage picture = CoreUISupplier.InstantiateObject<RawImage>(CoreUILayout.coreUITermPicture, container, false);
+					picture.texture = _languageTerm.GetParagraphPicture(i);
+					break;
+				case CoreLanguageParagraphType.WEB_LINK:
+					CoreUILayout.CreateLinkButton(_languageTerm.GetParagraphText(i), _languageTerm.GetParagraphUrl(i), container);
+					break;
+				default:
+					GameObject prefab = paragraphs[i].type == CoreLanguageParagraphType.HEADLINE ? CoreUILayout.coreUITermHeadline
+						: paragraphs[i].type == CoreLanguageParagraphType.LIST_ELEMENT ? CoreUILayout.coreUITermListElement
+						: CoreUILayout.coreUITermText;
+					CoreUISupplier.InstantiateObject<CoreUITextSetter>(prefab, container, false).SetTermText(_languageTerm.name, i);
+					break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows the options menu from its root.
+	/// </summary>
+	public void ShowOptionsContent () {
+		_showingOptions = true;
+		if (optionsMenuContent == null) {
+			return;
+		}
+		CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.root;
+		languageTermContent.SetActive(false);
+		optionsMenuContent.SetActive(true);
+		infobox.titleTextSetter.SetTermText("core_options");
 	}
 }

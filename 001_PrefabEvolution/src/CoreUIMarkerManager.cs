@@ -113,7 +113,7 @@ public class CoreUIMarkerManager : MonoBehaviour
 		for(int i = 0; i < markerList.Count; i++)
 		{
 			CoreUIMarker marker = markerList[i];
-			if(CoreMarker.displayType == CoreMarker.MarkerDisplayTypes.none)
+			if(CoreMarker.displayType == CoreMarkerDisplayType.NONE)
 			{
 				markerList.Remove(marker);
 				marker.Close();
@@ -140,7 +140,7 @@ public class CoreUIMarkerManager : MonoBehaviour
 		}
 		
 		
-		if(CoreMarker.displayType != CoreMarker.MarkerDisplayTypes.none)
+		if(CoreMarker.displayType != CoreMarkerDisplayType.NONE)
 		for(int i = 0; i < copyList.Count; i++)
 		{
 			CoreUIMarker marker = CoreUISupplier.InstantiateObject<CoreUIMarker>(CoreUILayout.coreUIMarker, transform, false);

@@ -59,6 +59,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
+			// As in Unity, a copy made under a parent is woken there.
+			if (original is GameObject && !worldPositionStays && !IsNull(original)) return (T)(Object)GameObject.Clone((GameObject)(Object)original, parent);
 			T copy = Instantiate(original);
 			Transform t = copy is GameObject ? (copy as GameObject).transform : (copy as Component).transform;
 			t.SetParent(parent, worldPositionStays);
