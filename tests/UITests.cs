@@ -5,18 +5,247 @@ using Xunit;
 
 public class UITests : StandIn
 {
-	[Fact]
-	public void PrefabLoadsAsAnAssetAndItsCopyPointsAtItsOwnParts()
+	public UITests()
 	{
-		GameObject prefab = ResourceSupplier.LoadGameObject("CoreUITermText");
-		Assert.Equal("CoreUITermText", prefab.name);
-		Assert.Same(prefab, Resources.Load<GameObject>("CoreUITermText"));
-		Assert.Null(GameObject.Find("CoreUITermText"));
-		Assert.Null(ResourceSupplier.LoadGameObject("NoSuchPrefab"));
+		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		Application.systemLanguage = SystemLanguage.English;
+		Screen.SetResolution(1280, 720, false);
+	}
 
-		CoreUITextSetter setter = CoreUISupplier.InstantiateObject<CoreUITextSetter>(prefab, null);
-		Assert.NotSame(prefab.GetComponent<CoreUITextSetter>(), setter);
-		Assert.Same(setter.GetComponent<Text>(), setter.textField);
-		Assert.Equal(new Vector2(0, 1), setter.rectTransform.anchorMin);
+	/// <summary>The scene as the player starts it, once the boxes that CoreUI opens have started.</summary>
+	static GameObject StartCore()
+	{
+		SetStatic(typeof(CoreUI), "showedWelcomeInfobox", false);
+		SetStatic(typeof(CoreSceneManager), "_currentSceneEstimated", false);
+		GameObject core = null;
+		System.Action<string> makeScene = name => core = SceneObjects.Make(name);
+		StandInPlayer.sceneLoaded += makeScene;
+		StandInPlayer.LoadScene(CoreSceneData.startScene.sceneName);
+		StandInPlayer.sceneLoaded -= makeScene;
+		RunUntil(() => CoreUIMainInfoboxContent.instance != null);
+		StandInPlayer.Frame();
+		StandInPlayer.Frame();
+		return core;
+	}
+
+	static string[] OpenBoxes()
+	{
+		return CoreUIInfoboxManager.infoboxes.Where(b => b != null && !b.isClosing).Select(b => b.name).ToArray();
+	}
+
+	static CoreUITextButton[] Buttons(CoreUIInfobox infobox)
+	{
+		return infobox.buttonPanel.GetComponentsInChildren<CoreUITextButton>();
+	}
+
+	[Fact]
+	public void CoreUIStartsFromCoreBaseAndOpensTheMainAndWelcomeBoxes()
+	{
+		GameObject core = StartCore();
+
+		Assert.Contains(CoreModuleManager.moduleVersions, m => m.id == CoreUI.moduleName);
+		Assert.Same(core.transform.Find("Modules/CoreUI").GetComponent<CoreUI>(), CoreUI.instance);
+		// The scene's canvas is kept: the stored version matches, so nothing is rebuilt.
+		Assert.Single(CoreUI.instance.GetComponentsInChildren<Canvas>());
+		Assert.Equal(new[] { "MainInfobox", "CoreUIWelcomeInfoboxContent" }, OpenBoxes());
+		Assert.Equal(CoreUIMainInfoboxPanelContent.ButtonType.SETTINGS, CoreUI.mainInfoBoxPanelButtons.Last());
+		Assert.NotNull(CoreUIOptionsMenu.GetOptionsEntry("version_info"));
+		Assert.NotNull(CoreUINavigator.instance);
+		Assert.Equal("Start", CoreUINavigator.instance.textSetter.textField.text);
+
+		// A CoreUI without its tree builds it from the canvas prefab.
+		CoreUI bare = new GameObject("bare").AddComponent<CoreUI>();
+		bare.RebuildObjectTree();
+		Assert.NotNull(bare.transform.Find("CoreUICanvas/MainContainer/InfoboxContainer").GetComponent<CoreUIInfoboxManager>());
+	}
+
+	[Fact]
+	public void EscapeOpensAndClosesTheQuitBoxWhoseButtonsQuitOrClose()
+	{
+		StartCore();
+		Input.PressKey(KeyCode.Escape);
+		StandInPlayer.Frame();
+		StandInPlayer.Frame();
+		Assert.Contains("QuitInfobox", OpenBoxes());
+
+		Input.PressKey(KeyCode.Escape);
+		StandInPlayer.Frame();
+		RunUntil(() => CoreUIQuitInfoboxContent.instance == null);
+		Assert.DoesNotContain("QuitInfobox", OpenBoxes());
+
+		CoreUIInfobox quit = CoreUIInfoboxManager.CreateQuitInfobox();
+		StandInPlayer.Frame();
+		CoreUITextButton[] buttons = Buttons(quit);
+		Assert.Equal(new[] { "Yes", "No" }, buttons.Select(b => b.text.text));
+		buttons[1].button.onClick.Invoke();
+		Assert.True(quit.isClosing);
+
+		CoreUIInfoboxManager.CreateQuitInfobox();
+		StandInPlayer.Frame();
+		try
+		{
+			Buttons(CoreUIQuitInfoboxContent.instance.infobox)[0].button.onClick.Invoke();
+			Assert.True(Application.quitRequested);
+		}
+		finally
+		{
+			typeof(Application).GetProperty("quitRequested").SetValue(null, false);
+		}
+	}
+
+	[Fact]
+	public void LayoutSizesFollowTheScreenAndTheUserSizes()
+	{
+		StartCore();
+		CoreUILayout.userFontSize = 0.5f;
+		CoreUILayout.userTouchSize = 0.5f;
+		CoreUILayout.UpdateSizes();
+		// Scaled to the reference height of 720.
+		Assert.Equal(10f, CoreUILayout.layoutSize, 3);
+
+		Screen.SetResolution(1280, 1440, false);
+		CoreEventSystem.DispatchEvent("CoreScreenEvent_resolutionChange");
+		Assert.False(CoreUILayout.isLandscape);
+		// Portrait scales by the width: 10 / 1280 * 1280.
+		Assert.Equal(10f, CoreUILayout.layoutSize, 3);
+		Screen.SetResolution(2560, 1440, false);
+		CoreEventSystem.DispatchEvent("CoreScreenEvent_resolutionChange");
+		Assert.Equal(20f, CoreUILayout.layoutSize, 3);
+		Assert.Equal(20, CoreUINavigator.instance.textSetter.textField.fontSize);
+
+		// 0 gives 0.7 times, 1 twice the preferred size, 0.75 half way from preferred to twice.
+		CoreUILayout.userTouchSize = 0f;
+		CoreUILayout.userFontSize = 0.75f;
+		CoreUILayout.UpdateSizes();
+		Assert.Equal(14f, CoreUILayout.layoutSize, 3);
+		Assert.Equal(30f, CoreUILayout.textSize, 3);
+		CoreUILayout.userFontSize = 1f;
+		CoreUILayout.UpdateSizes();
+		Assert.Equal(40f, CoreUILayout.textSize, 3);
+
+		// Without reference scaling a desktop screen keeps 10.
+		SetStatic(typeof(CoreUILayout), "scaleWithScreenSize", false);
+		try
+		{
+			CoreUILayout.Reset();
+			Assert.Equal(10f, CoreUILayout.layoutSize, 3);
+			Assert.Equal(10f, CoreUILayout.textSize, 3);
+		}
+		finally
+		{
+			SetStatic(typeof(CoreUILayout), "scaleWithScreenSize", true);
+		}
+	}
+
+	[Fact]
+	public void TextSettersShowPlainTermAndMixedTextAndMirrorRightToLeft()
+	{
+		StartCore();
+		CoreUITextSetter setter = CoreUISupplier.InstantiateObject<CoreUITextSetter>(CoreUILayout.coreUITermText, CoreUIContentContainer.rectTransform);
+		StandInPlayer.Frame();
+
+		setter.SetNormalText("plain");
+		Assert.Equal("plain", setter.textField.text);
+		setter.SetTermText("core_system", "yes");
+		Assert.Equal("Yes", setter.textField.text);
+		setter.SetTermText("core_options");
+		Assert.Equal("Options", setter.textField.text);
+		setter.SetTermText("core_system", 2);
+		Assert.Equal("No", setter.textField.text);
+
+		// Mixed text: tags by title, paragraph id (before an index) and index; whitespace inside a
+		// tag is dropped; an unknown term shows "[]" and an unclosed tag is shown as written.
+		setter.SetCombinedText("<term>termID: core_options</term>: <term>termID:core_system,paragraphID:yes,paragraphIndex:2</term>/<term>termID:core_system,paragraphIndex:2</term>!");
+		Assert.Equal("Options: Yes/No!", setter.textField.text);
+		setter.SetCombinedText("a <term>termID:nothing</term> b <term>termID:core_options");
+		Assert.Equal("a [] b <term>termID:core_options", setter.textField.text);
+
+		// A right-to-left language reverses the text and mirrors a left alignment.
+		object current = typeof(CoreLanguageSystem).GetField("_currentLanguage", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		CoreLanguageInfo arabic = new CoreLanguageInfo { id = CoreLanguageID.A };
+		SetStatic(typeof(CoreLanguageSystem), "_currentLanguage", arabic);
+		try
+		{
+			setter.SetNormalText("abc");
+			Assert.Equal("cba", setter.textField.text);
+			Assert.Equal(TextAnchor.UpperRight, setter.textField.alignment);
+		}
+		finally
+		{
+			SetStatic(typeof(CoreLanguageSystem), "_currentLanguage", current);
+		}
+	}
+
+	[Fact]
+	public void MainPanelButtonsResetPlayMarkSettingsAndSelectScenes()
+	{
+		StartCore();
+		CoreUIMainInfoboxPanelContent panel = Object.FindObjectOfType<CoreUIMainInfoboxPanelContent>();
+		bool paused = CoreBasePrefs.applicationPaused;
+		int playPause = 0, restart = 0;
+		System.Action onPlayPause = () => playPause++;
+		System.Action<CoreEvent> onRestart = e => restart++;
+		CoreEventSystem.AddEventListener("playPause", onPlayPause);
+		CoreEventSystem.AddEventListener("CoreSceneEvent_restartScene", onRestart);
+		try
+		{
+			Assert.True(panel.pauseButton.gameObject.activeSelf != panel.playButton.gameObject.activeSelf);
+			(paused ? panel.playButton : panel.pauseButton).onClick.Invoke();
+			Assert.Equal(!paused, CoreBasePrefs.applicationPaused);
+			Assert.Equal(1, playPause);
+			Assert.Equal(!paused, panel.playButton.gameObject.activeSelf);
+
+			panel.resetButton.onClick.Invoke();
+			Assert.Equal(1, restart);
+
+			panel.FastForwardButtonPointer(true);
+			Assert.True(CoreBasePrefs.fastForward);
+			panel.FastForwardButtonPointer(false);
+
+			CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+			panel.showMarkerButton.onClick.Invoke();
+			Assert.Equal(CoreMarkerDisplayType.NONE, CoreMarker.displayType);
+			Assert.True(panel.hideMarkerButton.gameObject.activeSelf);
+
+			panel.settingsButton.onClick.Invoke();
+			Assert.True(CoreUIMainInfoboxContent.instance.showingOptions);
+			panel.settingsButton.onClick.Invoke();
+			Assert.False(CoreUIMainInfoboxContent.instance.showingOptions);
+
+			panel.sceneSelectionButton.onClick.Invoke();
+			StandInPlayer.Frame();
+			Assert.Contains("SceneSelectionInfobox", OpenBoxes());
+		}
+		finally
+		{
+			CoreBasePrefs.applicationPaused = paused;
+			CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+			CoreEventSystem.RemoveEventListener("playPause", onPlayPause, true);
+			CoreEventSystem.RemoveEventListener("CoreSceneEvent_restartScene", onRestart, true);
+		}
+	}
+
+	[Fact]
+	public void NewsAndUpdateEventsOpenTheirBoxes()
+	{
+		StartCore();
+		CoreNewsManager.news = new[] { new CoreNewsEntry { date = "2026-12-01", paragraphs = new[] { new CoreLanguageParagraphOld { text = "first" }, new CoreLanguageParagraphOld { text = "second" } } } };
+		CoreEventSystem.DispatchEvent("coreBase_newNews");
+		StandInPlayer.Frame();
+		Assert.Contains("NewsInfobox", OpenBoxes());
+		CoreUINewsInfoboxContent news = CoreUINewsInfoboxContent.instance;
+		Assert.Equal("1/1 - 2026-12-01", news.dateText.textField.text);
+		Assert.Equal(new[] { "first", "second" }, news.contentContainer.GetComponentsInChildren<CoreUITextSetter>().Select(t => t.textField.text));
+		// A second signal does not open a second box.
+		CoreEventSystem.DispatchEvent("coreBase_newNews");
+		Assert.Single(OpenBoxes(), "NewsInfobox");
+
+		CoreUpdateManager.newVersion = new CoreVersionEntry { version = "2.0", whatsNew = "more", download = "http://localhost/get" };
+		CoreEventSystem.DispatchEvent("coreBase_newVersion");
+		StandInPlayer.Frame();
+		CoreUIUpdateInfoboxContent update = CoreUIUpdateInfoboxContent.instance;
+		Assert.Equal("UpdateInfobox", update.infobox.name);
+		Assert.Equal("2.0", update.newVersion.textField.text);
+		Assert.Equal(new[] { "Ignore", "Download" }, Buttons(update.infobox).Select(b => b.text.text));
 	}
 }

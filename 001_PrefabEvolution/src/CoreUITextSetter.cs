@@ -290,6 +290,7 @@ public class CoreUITextSetter : MonoBehaviour {
 		if (textType != TextType.TERM || !_useLanguageTermTitle || _termID != termID) {
 			_useLanguageTermTitle = true;
 			_termID = termID;
+			_textGuid = null;
 			_textType = TextType.TERM;
 			ReloadTerm();
 		}
@@ -306,6 +307,7 @@ public class CoreUITextSetter : MonoBehaviour {
 			_useLanguageTermParagraphID = false;
 			_termID = termID;
 			_languageTermParagraphIndex = paragraphIndex;
+			_textGuid = null;
 			_textType = TextType.TERM;
 			ReloadTerm();
 		}
@@ -322,6 +324,7 @@ public class CoreUITextSetter : MonoBehaviour {
 			_useLanguageTermParagraphID = true;
 			_termID = termID;
 			_languageTermParagraphID = paragraphID;
+			_textGuid = null;
 			_textType = TextType.TERM;
 			ReloadTerm();
 		}
@@ -462,9 +465,12 @@ public class CoreUITextSetter : MonoBehaviour {
 							return true;
 						}
 					} else {
-						// Index mode takes the first paragraph but never stores its text, so this
-						// path always returns false.
-						p = article.paragraphs[0];
+						p = _languageTermParagraphIndex >= 0 && _languageTermParagraphIndex < article.paragraphs.Count ? article.paragraphs[_languageTermParagraphIndex] : null;
+						if (p != null && p.linkedText != null) {
+							coreLanguageText = p.linkedText;
+							_textGuid = coreLanguageText.guid;
+							return true;
+						}
 					}
 				}
 			}

@@ -367,7 +367,9 @@ namespace UnityEngine
 					foreach (Events.PersistentCall call in from.persistentCalls)
 					{
 						Object mapped;
-						to.persistentCalls.Add(new Events.PersistentCall { target = map.TryGetValue(call.target, out mapped) ? mapped : call.target, methodName = call.methodName, argument = call.argument, hasArgument = call.hasArgument });
+						Object argument = call.argument as Object, mappedArgument;
+						to.persistentCalls.Add(new Events.PersistentCall { target = map.TryGetValue(call.target, out mapped) ? mapped : call.target, methodName = call.methodName,
+							argument = !ReferenceEquals(argument, null) && map.TryGetValue(argument, out mappedArgument) ? mappedArgument : call.argument, hasArgument = call.hasArgument });
 					}
 				}
 			}
