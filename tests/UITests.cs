@@ -248,4 +248,186 @@ public class UITests : StandIn
 		Assert.Equal("2.0", update.newVersion.textField.text);
 		Assert.Equal(new[] { "Ignore", "Download" }, Buttons(update.infobox).Select(b => b.text.text));
 	}
+
+	[Fact]
+	public void OptionsMenuShowsAboutAndVersionsResetsPrefsAndChecksForUpdates()
+	{
+		// The update entry is for standalone players (Windows and macOS).
+		bool standalone = CoreBase.isStandalone;
+		SetStatic(typeof(CoreBase), "_isStandalone", true);
+		StartCore();
+		SetStatic(typeof(CoreBase), "_isStandalone", standalone);
+		CoreUIMainInfoboxContent.instance.ShowOptionsContent();
+		StandInPlayer.Frame();
+		CoreUIOptionsMenuContent menu = Object.FindObjectOfType<CoreUIOptionsMenuContent>();
+		System.Func<string, Button> entry = id => menu.GetComponentsInChildren<CoreUIOptionsButton>().First(b => b.optionsEntry != null && b.optionsEntry.uniqueID == id).button;
+		Assert.Equal("Options", CoreUIMainInfoboxContent.instance.infobox.titleTextSetter.textField.text);
+
+		entry("about").onClick.Invoke();
+		StandInPlayer.Frame();
+		StandInPlayer.Frame();
+		Assert.StartsWith("http://", menu.GetComponentInChildren<CoreUILinkButton>().url);
+
+		menu.BackClick();
+		StandInPlayer.Frame();
+		entry("system").onClick.Invoke();
+		StandInPlayer.Frame();
+		entry("version_info").onClick.Invoke();
+		StandInPlayer.Frame();
+		StandInPlayer.Frame();
+		string[] rows = menu.GetComponentInChildren<CoreUIVersionsInfoboxContent>().GetComponentsInChildren<CoreUITextSetter>().Select(t => t.textField.text).ToArray();
+		Assert.Contains("\t" + CoreBase.applicationName, rows);
+		Assert.Contains("\tCoreUI", rows);
+
+		PlayerPrefs.SetInt("someSetting", 1);
+		CoreUILayout.userFontSize = 1;
+		CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.GetOptionsEntry("settings");
+		StandInPlayer.Frame();
+		entry("reset").onClick.Invoke();
+		Assert.False(PlayerPrefs.HasKey("someSetting"));
+		Assert.Equal(0.5f, CoreUILayout.userFontSize);
+		Assert.Equal("system", CoreUIOptionsMenu.currentOptionsEntry.uniqueID);
+
+		// A check that finds no versions file still answers the user, with the update box.
+		string versions = CoreBaseData.versionsLocation;
+		CoreBaseData.versionsLocation = new System.Uri(System.IO.Path.Combine(folder, "missing.xml")).AbsoluteUri;
+		try
+		{
+			CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.root;
+			StandInPlayer.Frame();
+			entry("update").onClick.Invoke();
+			RunUntil(() => CoreUIUpdateInfoboxContent.instance != null && CoreUIUpdateInfoboxContent.instance.infobox.name == "UpdateInfobox");
+			Assert.False(CoreUIMainInfoboxContent.instance.showingOptions);
+			Assert.Equal(new[] { "Reload", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
+		}
+		finally
+		{
+			CoreBaseData.versionsLocation = versions;
+		}
+	}
+
+	class EventRecorder : CoreSceneController
+	{
+		public System.Collections.Generic.List<string> events = new System.Collections.Generic.List<string>();
+		public override void TriggerEvent(string eventName) { events.Add(eventName); }
+	}
+
+	[Fact]
+	public void EventButtonsTriggerTheGlobalEvent()
+	{
+		EventRecorder recorder = new GameObject("controller").AddComponent<EventRecorder>();
+		GameObject go = new GameObject("eventButton");
+		go.AddComponent<RectTransform>();
+		Button button = go.AddComponent<Button>();
+		CoreUIEventButton eventButton = go.AddComponent<CoreUIEventButton>();
+		eventButton.eventName = "openValve";
+		button.onClick.AddListener(eventButton.ButtonClick);
+		try
+		{
+			button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			Assert.Equal(new[] { "openValve" }, recorder.events);
+		}
+		finally
+		{
+			Object.DestroyImmediate(recorder.gameObject);
+		}
+	}
+
+	[Fact]
+	public void MarkerLabelsFollowTheMarkers()
+	{
+		StartCore();
+		Camera camera = new GameObject("camera").AddComponent<Camera>();
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		CoreMarker marker = new GameObject("marker").AddComponent<CoreMarker>();
+		marker.text = "valve";
+		try
+		{
+			StandInPlayer.Frame();
+			StandInPlayer.Frame();
+			CoreUIMarker label = CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>();
+			Assert.Same(marker, label.markerInstance);
+			Assert.Equal("valve", label.textSetter.textField.text);
+
+			CoreMarker.displayType = CoreMarkerDisplayType.NONE;
+			StandInPlayer.Frame();
+			StandInPlayer.Frame();
+			Assert.Null(CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>());
+			CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+			StandInPlayer.Frame();
+			Assert.NotNull(CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>());
+
+			Object.Destroy(marker.gameObject);
+			StandInPlayer.Frame();
+			StandInPlayer.Frame();
+			Assert.Null(CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>());
+		}
+		finally
+		{
+			CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+		}
+	}
+
+	static T MakeSlider<T>() where T : CoreUISlider
+	{
+		GameObject go = new GameObject("slider");
+		go.SetActive(false);
+		go.AddComponent<RectTransform>();
+		Slider slider = go.AddComponent<Slider>();
+		T widget = go.AddComponent<T>();
+		widget.slider = slider;
+		widget.sliderArea = new GameObject("area").AddComponent<RectTransform>();
+		widget.sliderHandle = new GameObject("handle").AddComponent<RectTransform>();
+		widget.titleButton = go.AddComponent<CoreUIButton>();
+		go.SetActive(true);
+		return widget;
+	}
+
+	[Fact]
+	public void SlidersScaleTheirValuesAndFollowTheWidgetDisplayTypes()
+	{
+		CoreUISpeedSlider speed = MakeSlider<CoreUISpeedSlider>();
+		speed.maxValue = 8;
+		Assert.Same(speed, CoreUISpeedSlider.instance);
+		// Half way is normal speed; below it the value falls quadratically, above it rises to the maximum.
+		speed.percentValue = 0.5f;
+		Assert.Equal(1f, speed.value, 3);
+		speed.percentValue = 0.25f;
+		Assert.Equal(0.25f, speed.value, 3);
+		speed.value = 4;
+		Assert.Equal(4f, speed.value, 3);
+		speed.value = 20;
+		Assert.Equal(1f, speed.percentValue, 3);
+
+		MicronutrientSlider micronutrients = MakeSlider<MicronutrientSlider>();
+		micronutrients.maxValue = 2;
+		micronutrients.value = 1;
+		Assert.Same(micronutrients, MicronutrientSlider.instance);
+		Assert.Equal(0.5f, micronutrients.percentValue, 3);
+
+		CoreUIWidgetDisplayType control = CoreUIWidget.controlDisplayType;
+		try
+		{
+			micronutrients.showType = CoreUIWidgetShowType.MediumAndFull;
+			StandInPlayer.Frame();
+			Assert.False(micronutrients.isHiding || micronutrients.hidingPercent > 0);
+			CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Minimal;
+			RunUntil(() => micronutrients.hidingPercent == 1);
+			Assert.False(micronutrients.hidden);
+			CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Medium;
+			RunUntil(() => micronutrients.hidingPercent == 0);
+
+			// Hidden by the scene, it stays hidden whatever the display type.
+			micronutrients.hidden = true;
+			CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Full;
+			RunUntil(() => micronutrients.hidingPercent == 1);
+			micronutrients.hidden = false;
+			RunUntil(() => micronutrients.hidingPercent == 0);
+		}
+		finally
+		{
+			CoreUIWidget.controlDisplayType = control;
+		}
+	}
 }
