@@ -430,4 +430,106 @@ public class UITests : StandIn
 			CoreUIWidget.controlDisplayType = control;
 		}
 	}
+
+	static T UIObject<T>(string name, Vector2 position) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<RectTransform>().anchoredPosition = position;
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void ControlsSwitchPasteAndTabOn()
+	{
+		CoreUICheckBox checkBox = UIObject<Button>("checkBox", Vector2.zero).gameObject.AddComponent<CoreUICheckBox>();
+		checkBox.button = checkBox.GetComponent<Button>();
+		checkBox.checkedImage = UIObject<Image>("checked", Vector2.zero);
+		checkBox.uncheckedImage = UIObject<Image>("unchecked", Vector2.zero);
+		bool? reported = null;
+		checkBox.callbackFunction = value => reported = value;
+		StandInPlayer.Frame();
+		checkBox.Switch();
+		Assert.True(checkBox.isChecked && reported == true);
+		Assert.Same(checkBox.checkedImage, checkBox.button.targetGraphic);
+		checkBox.switchable = false;
+		checkBox.Switch();
+		Assert.True(checkBox.isChecked);
+
+		CoreUISwitch toggle = UIObject<CoreUISwitch>("switch", Vector2.zero);
+		toggle.background = UIObject<Image>("background", Vector2.zero);
+		toggle.thumb = UIObject<Image>("thumb", Vector2.zero);
+		StandInPlayer.Frame();
+		// A press and release without moving switches it on.
+		toggle.OnPointerDown(null);
+		toggle.OnPointerUp(null);
+		Assert.True(toggle.switchedOn);
+		Assert.Equal(toggle.activeBackgroundColor, toggle.background.color);
+
+		CoreUIInputField field = UIObject<CoreUIInputField>("field", Vector2.zero);
+		GUIUtility.systemCopyBuffer = "pasted\ntext";
+		Input.KeyDown(KeyCode.LeftControl);
+		Input.PressKey(KeyCode.V);
+		// The field hands on the typed input of this frame, as its key events arrive.
+		typeof(InputField).GetMethod("Append", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(string) }, null).Invoke(field, new object[] { "v" });
+		Input.KeyUp(KeyCode.LeftControl);
+		StandInPlayer.Frame();
+		Assert.Equal("pasted text", field.text);
+
+		// Tab goes to the selectable below and puts an input field's caret there.
+		UnityEngine.EventSystems.EventSystem events = new GameObject("events").AddComponent<UnityEngine.EventSystems.EventSystem>();
+		InputField below = UIObject<InputField>("below", new Vector2(0, -200));
+		events.gameObject.AddComponent<TabNavigation>();
+		StandInPlayer.Frame();
+		events.SetSelectedGameObject(field.gameObject, null);
+		Input.PressKey(KeyCode.Tab);
+		StandInPlayer.Frame();
+		Assert.Same(below.gameObject, events.currentSelectedGameObject);
+		Assert.True(below.isFocused);
+	}
+
+	[Fact]
+	public void NGUIHelpersAnchorCleanBBCodeAndMeasureTheDisplay()
+	{
+		UIWidget target = new GameObject("target").AddComponent<UIWidget>();
+		UIWidget widget = new GameObject("widget").AddComponent<UIWidget>();
+		NGUISupplier.SetAnchors(widget, target, 10, -10, 5, -5);
+		Assert.Same(target.transform, widget.leftAnchor.target);
+		Assert.Equal(1f, widget.rightAnchor.relative);
+		Assert.Equal(-10, widget.rightAnchor.absolute);
+		NGUIAnchorInfo info = NGUISupplier.GetAnchorInfo(widget);
+		NGUISupplier.SetAnchors(widget, null, false);
+		Assert.Null(widget.topAnchor.target);
+		NGUISupplier.SetAnchorInfo(widget, info);
+		Assert.Same(target.transform, widget.topAnchor.target);
+		Assert.Equal(-5, widget.topAnchor.absolute);
+
+		Assert.Equal("[ff0000]red[-] [s]x[/s]", NGUISupplier.CleanBBCode("[center][color=#ff0000]red[/color] [strike]x[/strike][/center]"));
+		string text = null;
+		Assert.True(NGUISupplier.CleanSingleText(ref text) == false && text == string.Empty);
+
+		// The UI height is the root's; the width follows the screen's shape, and the event goes out on a change.
+		int changes = 0;
+		System.Action onChange = () => changes++;
+		CoreEventSystem.AddEventListener("UIScreenEvent_resolutionChange", onChange);
+		try
+		{
+			GameObject rootObject = new GameObject("root");
+			rootObject.SetActive(false);
+			rootObject.AddComponent<UIRoot>().manualHeight = 1080;
+			rootObject.AddComponent<UIDisplayInfo>();
+			rootObject.SetActive(true);
+			Assert.Equal(1920, UIDisplayInfo.screenWidth);
+			Assert.Equal(new Vector2(0, 0), UIDisplayInfo.ConvertScreenToUIPoint(new Vector2(640, 360)));
+			StandInPlayer.Frame();
+			Assert.Equal(0, changes);
+			Screen.SetResolution(1440, 1080, false);
+			StandInPlayer.Frame();
+			Assert.Equal(1440, UIDisplayInfo.screenWidth);
+			Assert.Equal(1, changes);
+		}
+		finally
+		{
+			CoreEventSystem.RemoveEventListener("UIScreenEvent_resolutionChange", onChange, true);
+		}
+	}
 }
