@@ -7,6 +7,11 @@ public class CameraTests : StandIn
 	CoreCamera StartCamera()
 	{
 		SceneObjects.Make("additiveSceneTest");
+		// The user closes the welcome box, which blocks input to the camera, and points at the scene.
+		StandInPlayer.Frame();
+		CoreUIInfoboxManager.infoboxes.ForEach(box => box.Close());
+		Input.mousePosition = new Vector3(Screen.width * 0.75f, Screen.height / 2f, 0);
+		StandInPlayer.Frames(60);
 		return CoreCamera.instance;
 	}
 
@@ -89,7 +94,9 @@ public class CameraTests : StandIn
 			Assert.Equal(new Vector2(64, 32), new Vector2(shot.width, shot.height));
 			Assert.True(CoreCameraBackground.instance.gameObject.activeSelf);
 
-			// The view is centred in the given rect: the orbit center shows in its middle.
+			// The view is centred in the given rect: the orbit center shows in its middle. The UI's
+			// content area hands on its own rect every frame unless told not to, as a 3D cell does.
+			CoreUIContentContainer.instance.adjustCameraRect = false;
 			CoreCameraBridge.SetScreenRect(new Rect(0, 0, Screen.width / 2, Screen.height));
 			StandInPlayer.Frame();
 			Vector3 center = camera.camera.WorldToScreenPoint(camera.GetValues().center);
