@@ -55,7 +55,7 @@ public class HeartMuscleCellLightning : MonoBehaviour
 	private float pausableTimeOld = 0;
 	private float timeDeltaTime = 0;
 	
-	private ParticleBillboardsCS particleBillboards;
+	private ParticleBillboards particleBillboards;
 	
 	private int numParticles = 0;
 	private ParticleStateX_BLI[] particles;
@@ -106,7 +106,7 @@ public class HeartMuscleCellLightning : MonoBehaviour
 			Debug.LogError("BillboardObject not set!");
 		}
 		
-		particleBillboards = billboardObject.GetComponent<ParticleBillboardsCS>();
+		particleBillboards = billboardObject.GetComponent<ParticleBillboards>();
 		if (!particleBillboards){
 			Debug.LogError("ParticleBillboards not found!");
 		}
@@ -234,16 +234,6 @@ public class HeartMuscleCellLightning : MonoBehaviour
         }
 
         --numParticles;
-    }
-
-    class ParticleStateX_BLI
-    {
-        public Billboard billboard;
-
-        public int triangleIdx;
-        public Vector2 bary;
-        public float elapsedTime;
-        public float lifeTime;
     }
 
 	bool isPaused;

@@ -47,6 +47,12 @@ public class ParticleBillboards : MonoBehaviour {
 
 	public bool everySecondFrame = false;
 
+	/// <summary>
+	/// When set, the billboard mesh's material is drawn at renderQueue instead of its own queue.
+	/// </summary>
+	public bool overrideRenderQueue = false;
+	public int renderQueue = 0;
+
 	public void Awake()
 	{
 		myGameObject = new GameObject();
@@ -240,6 +246,8 @@ public class ParticleBillboards : MonoBehaviour {
 		if (everySecondFrame == true && jk % 2 == 0)
 			return;
 
+		if (overrideRenderQueue)
+			myGameObject.GetComponent<Renderer>().material.renderQueue = renderQueue;
 	
 		// Only the first numBillboards quads get triangles; unused vertices remain in the buffer
 		// but are never drawn.

@@ -12,5 +12,7 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public bool mute { get; set; }
 		public bool loop { get; set; }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
 	}
 }
