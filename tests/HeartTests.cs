@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HeartTests : StandIn
+{
+	static T Field<T>(object o, string name)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) return (T)f.GetValue(o);
+		}
+		throw new MissingFieldException(name);
+	}
+
+	// An inactive object, so that Awake runs once the test has set the fields and activates it.
+	static GameObject Off(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent);
+		return go;
+	}
+
+	static Camera MainCamera()
+	{
+		GameObject go = new GameObject("Main Camera", typeof(Camera));
+		go.tag = "MainCamera";
+		return go.GetComponent<Camera>();
+	}
+
+	static ParticleBillboards Billboards(string materialName)
+	{
+		GameObject go = Off("Billboards");
+		ParticleBillboards billboards = go.AddComponent<ParticleBillboards>();
+		billboards.billboardMaterial = new Material(Shader.Find("Particles/Additive")) { name = materialName };
+		go.SetActive(true);
+		return billboards;
+	}
+
+	static Mesh DrawnMesh()
+	{
+		return GameObject.Find("Billboard Mesh").GetComponent<MeshFilter>().sharedMesh;
+	}
+
+	static Vector3 QuadCentre(Mesh mesh, int quad)
+	{
+		Vector3[] v = mesh.vertices;
+		return (v[quad * 4] + v[quad * 4 + 1] + v[quad * 4 + 2] + v[quad * 4 + 3]) / 4f;
+	}
+
+	static Spline Line(params Vector3[] points)
+	{
+		Spline spline = new GameObject("Spline").AddComponent<Spline>();
+		foreach (Vector3 p in points)
+		{
+			new GameObject("Node").transform.SetParent(spline.transform);
+			spline.transform.GetChild(spline.transform.childCount - 1).position = p;
+		}
+		return spline;
+	}
+
+	static GameObject MeshObject(string name, Vector3[] vertices, int[] triangles)
+	{
+		GameObject go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+		go.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = vertices, triangles = triangles };
+		return go;
+	}
+
+	// -- Rules: the phases of a heart cycle and their curves ---------------------------------
+
+	[Fact]
+	public void PhasesFollowEachOtherOverOneCycleWithOneActiveAtATime()
+	{
+		HeartPhase[] main = HeartPhases.GetMainPhases();
+		// As many as the chart labels, I to IVc.
+		Assert.Equal(7, main.Length);
+		Assert.Equal(0f, main[0].startPercent);
+		Assert.Equal(1f, main[6].endPercent);
+		for (int i = 1; i < main.Length; i++)
+		{
+			Assert.Equal(main[i - 1].endPercent, main[i].startPercent);
+		}
+		for (float p = 0f; p < 1f; p += 0.005f)
+		{
+			Assert.Single(main, phase => phase.IsActive(p));
+		}
+		Assert.True(main[2].IsActive(main[2].startPercent));
+		Assert.False(main[2].IsActive(main[2].endPercent));
+
+		// The heart sounds: the first as the cycle starts, the second as relaxation (III) starts.
+		HeartPhase[] sounds = HeartPhases.GetSoundPhases();
+		Assert.Equal(2, sounds.Length);
+		Assert.True(sounds[0].IsActive(0f));
+		Assert.True(sounds[1].IsActive(main[3].startPercent));
+		Assert.False(sounds[1].IsActive(main[3].startPercent - 0.01f));
+
+		// Pressure phases share the main phases' bounds and carry their curves.
+		HeartPhase[] ventricle = HeartPhases.GetMainPressurePhases();
+		HeartPhase[] aorta = HeartPhases.GetAortaPressurePhases();
+		Assert.Equal(main.Select(p => p.startPercent), ventricle.Select(p => p.startPercent));
+		Assert.Equal(main.Select(p => p.startPercent), aorta.Select(p => p.startPercent));
+		Assert.Null(main[0].curveFunction);
+		Assert.Equal(HeartPhases.GetAortaPressureCurve(0.5f), aorta[4].curveFunction(0.5f));
+	}
+
+	[Fact]
+	public void PressureCurvesRiseInSystoleAndCloseTheCycle()
+	{
+		Func<float, float> ventricle = HeartPhases.GetMainPressurePhases()[0].curveFunction;
+		Func<float, float> aorta = HeartPhases.GetAortaPressureCurve;
+		for (float p = 0f; p <= 1f; p += 0.01f)
+		{
+			Assert.InRange(ventricle(p), 0f, 1f);
+			Assert.InRange(aorta(p), 0f, 1f);
+		}
+		// The end of one cycle is the start of the next; percents past 1 wrap.
+		Assert.Equal(ventricle(0f), ventricle(0.99999f), 3);
+		Assert.Equal(aorta(0f), aorta(0.99999f), 3);
+		Assert.Equal(aorta(0.2f), aorta(1.2f), 4);
+		// The ventricle climbs to the aorta's pressure during contraction (I) and leads during the
+		// ejection; in the filling the aorta stays far above it.
+		Assert.True(ventricle(0.01f) < ventricle(0.05f));
+		Assert.True(ventricle(0.12f) >= aorta(0.12f));
+		Assert.True(aorta(0.5f) > 5 * ventricle(0.5f));
+		// The incisura: the aorta's dip where its valve closes.
+		Assert.True(aorta(0.315f) < aorta(0.3f) && aorta(0.315f) < aorta(0.33f));
+	}
+
+	[Fact]
+	public void PhaseTexturesTakeTheirShareOfTheChartAndFillBelowTheCurve()
+	{
+		HeartPhase ejection = HeartPhases.GetMainPressurePhases()[1];
+		Texture2D texture = ejection.CreateTexture(200, 100);
+		Assert.Equal(Mathf.RoundToInt((ejection.endPercent - ejection.startPercent) * 200), texture.width);
+		Assert.Equal(100, texture.height);
+		int x = texture.width / 2;
+		float curve = ejection.curveFunction(Mathf.Lerp(ejection.startPercent, ejection.endPercent, (x + 0.5f) / texture.width)) * 100;
+		Assert.Equal(Color.white, texture.GetPixel(x, (int)curve - 1));
+		Assert.Equal(0f, texture.GetPixel(x, (int)curve + 1).a);
+
+		// Without a curve the whole block is filled.
+		Texture2D block = HeartPhases.GetMainPhases()[0].CreateTexture(200, 10);
+		Assert.All(block.GetPixels(), c => Assert.Equal(Color.white, c));
+	}
+
+	// -- Job: the phase charts ---------------------------------------------------------------
+
+	[Fact]
+	public void PhaseChartsMarkTheActivePhaseAndFollowTheCurves()
+	{
+		List<CoreLanguageArticle> articles = CoreLanguageArticle.CreateContainer().articles;
+		try
+		{
+			CoreLanguageArticle names = new CoreLanguageArticle { id = "heart_phase_names" };
+			foreach (string n in new[] { "Anspannung", "Austreibung schnell", "Austreibung langsam", "Entspannung", "Füllung schnell", "Füllung langsam", "Vorhofsystole" })
+			{
+				names.paragraphs.Add(new CoreLanguageParagraph { linkedText = new CoreLanguageText(n) });
+			}
+			CoreLanguageArticle.SetArticles(new[] { names });
+
+			HeartAnimatorBase.globalAnimPercent = 1.2f;
+			HeartUIPhases.shiftPercent = 0f;
+
+			GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+			((RectTransform)canvas.transform).sizeDelta = new Vector2(400, 100);
+
+			Func<string, Func<GameObject, HeartUIPhases>, HeartUIPhases> chart = (name, add) =>
+			{
+				GameObject go = Off(name, canvas.transform);
+				RectTransform area = go.AddComponent<RectTransform>();
+				area.anchorMin = Vector2.zero;
+				area.anchorMax = Vector2.one;
+				area.sizeDelta = Vector2.zero;
+				GameObject image = new GameObject("Image", typeof(RectTransform), typeof(Image));
+				image.transform.SetParent(go.transform);
+				GameObject label = new GameObject("Label", typeof(RectTransform), typeof(Text), typeof(CoreUITextSetter));
+				label.transform.SetParent(image.transform);
+				HeartUIPhases c = add(go);
+				c.imagePrefab = image;
+				c.knob = new GameObject("Knob", typeof(RectTransform)).GetComponent<RectTransform>();
+				go.SetActive(true);
+				return c;
+			};
+			HeartUIPhaseNumbers numbers = (HeartUIPhaseNumbers)chart("Numbers", go => go.AddComponent<HeartUIPhaseNumbers>());
+			HeartUIPhaseName name = (HeartUIPhaseName)chart("Name", go => go.AddComponent<HeartUIPhaseName>());
+			name.textSetter = new GameObject("Name text", typeof(Text), typeof(CoreUITextSetter)).GetComponent<CoreUITextSetter>();
+			HeartUIPressurePhases pressure = (HeartUIPressurePhases)chart("Pressure", go => go.AddComponent<HeartUIPressurePhases>());
+			pressure.textAorta = new GameObject("Aorta", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.textInzisur = new GameObject("Inzisur", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.textHerzkammer = new GameObject("Herzkammer", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.aortaKnob = new GameObject("Aorta knob", typeof(RectTransform)).GetComponent<RectTransform>();
+			StandInPlayer.Frames(3);
+
+			// 0.2 of the cycle is the reduced ejection, IIb.
+			HeartPhase[] phases = HeartPhases.GetMainPhases();
+			Image[] images = Field<Image[]>(numbers, "images");
+			Assert.Equal(8, images.Length);
+			for (int i = 0; i < phases.Length; i++)
+			{
+				Assert.Equal(phases[i].startPercent * 400, images[i].rectTransform.anchoredPosition.x, 3);
+				Assert.Equal(Mathf.RoundToInt((phases[i].endPercent - phases[i].startPercent) * 400), images[i].sprite.texture.width);
+				Assert.Equal(i == 2 ? new Color(0.5f, 0.5f, 0.5f, 0.5f) : new Color(0.3f, 0.3f, 0.3f, 0.3f), images[i].color);
+			}
+			Assert.Equal("IIb", images[2].GetComponentInChildren<CoreUITextSetter>().text);
+			Assert.Equal("Austreibung langsam", name.textSetter.text);
+			// The knobs sit at the cycle's percent, as high as the pressures then.
+			Assert.Equal(0.2f * 400, pressure.knob.anchoredPosition.x, 2);
+			Assert.Equal(HeartPhases.GetMainPressurePhases()[0].curveFunction(0.2f) * 100, pressure.knob.anchoredPosition.y, 2);
+			Assert.Equal(HeartPhases.GetAortaPressureCurve(0.2f) * 100, pressure.aortaKnob.anchoredPosition.y, 2);
+
+			// Scrolled by half the width, the last phase wraps round: its copy stands one width left.
+			HeartUIPhases.shiftPercent = 0.5f;
+			HeartAnimatorBase.globalAnimPercent = 0.9f;
+			StandInPlayer.Frames(2);
+			Assert.Equal(((0.85f + 0.5f) % 1f) * 400, images[6].rectTransform.anchoredPosition.x, 2);
+			Assert.Equal(((0.4f + 0.5f) % 1f - 1f) * 400, images[7].rectTransform.anchoredPosition.x, 2);
+			Assert.Equal("IVa", images[7].GetComponentInChildren<Text>().text);
+			Assert.Equal("Vorhofsystole", name.textSetter.text);
+		}
+		finally
+		{
+			CoreLanguageArticle.SetArticles(articles);
+			HeartUIPhases.shiftPercent = 0f;
+		}
+	}
+
+	// -- Job: billboard particles on meshes and splines ---------------------------------------
+
+	[Fact]
+	public void ParticlesSitOnTheMeshAndFlowAlongTheSpline()
+	{
+		MainCamera();
+		ParticleBillboards billboards = Billboards("Micronutrient");
+		GameObject cell = MeshObject("Cell", new[] { new Vector3(0, 0, 5), new Vector3(1, 0, 5), new Vector3(0, 1, 5) }, new[] { 0, 1, 2 });
+		cell.transform.position = new Vector3(10, 0, 0);
+
+		GameObject go = Off("Mesh particles");
+		PBMesh onMesh = go.AddComponent<PBMesh>();
+		onMesh.meshGO = cell;
+		onMesh.particleBillboards = billboards;
+		onMesh.particleCount = 6;
+		go.SetActive(true);
+		go = Off("Spline particles");
+		PBSpline onSpline = go.AddComponent<PBSpline>();
+		onSpline.spline = Line(new Vector3(0, 0, 5), new Vector3(1, 0, 5), new Vector3(2, 0, 5));
+		onSpline.particleBillboards = billboards;
+		onSpline.particleCount = 4;
+		go.SetActive(true);
+		StandInPlayer.Frame();
+
+		// One quad of two triangles per particle, in the order the emitters ran.
+		Mesh drawn = DrawnMesh();
+		Assert.Equal(10 * 6, drawn.triangles.Length);
+		Vector3[] corners = cell.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => cell.transform.TransformPoint(v)).ToArray();
+		for (int i = 0; i < 6; i++)
+		{
+			Assert.Contains(corners, c => Vector3.Distance(c, QuadCentre(drawn, i)) <= 0.11f);
+		}
+		List<PBBaseParticle> flowing = Field<List<PBBaseParticle>>(onSpline, "particles");
+		for (int i = 0; i < 4; i++)
+		{
+			Vector3 expected = onSpline.spline.GetPositionOnSpline(flowing[i].percent);
+			Assert.True(Vector3.Distance(expected, QuadCentre(drawn, 6 + i)) < 1e-4f);
+			Assert.InRange(expected.x, 0f, 2f);
+		}
+
+		// The particles follow the mesh when it moves.
+		cell.transform.position += new Vector3(0, 3, 0);
+		StandInPlayer.Frame();
+		for (int i = 0; i < 6; i++)
+		{
+			Assert.Contains(corners, c => Vector3.Distance(c + new Vector3(0, 3, 0), QuadCentre(DrawnMesh(), i)) <= 0.11f);
+		}
+	}
+
+	// -- Rules: particle and billboard lifetimes ------------------------------------------------
+
+	[Fact]
+	public void ParticlesAgeOverTheirLifeAndAreBornAgain()
+	{
+		MainCamera();
+		GameObject go = Off("Particles");
+		PBSpline emitter = go.AddComponent<PBSpline>();
+		emitter.spline = Line(Vector3.zero, Vector3.right);
+		emitter.particleBillboards = Billboards("Micronutrient");
+		emitter.particleCount = 3;
+		emitter.minLifeDuration = emitter.maxLifeDuration = 0.5f;
+		go.SetActive(true);
+		StandInPlayer.Frame();
+
+		List<PBBaseParticle> particles = Field<List<PBBaseParticle>>(emitter, "particles");
+		PBBaseParticle[] first = particles.ToArray();
+		float[] percents = first.Select(p => p.percent).ToArray();
+		StandInPlayer.Frames(6);
+		// Six frames are a fifth of half a second; a particle at the end of its life starts anew.
+		for (int i = 0; i < 3; i++)
+		{
+			if (percents[i] + 0.2f < 1f)
+			{
+				Assert.Same(first[i], particles[i]);
+				Assert.Equal(percents[i] + 0.2f, particles[i].percent, 3);
+			}
+			else
+			{
+				Assert.NotSame(first[i], particles[i]);
+				Assert.True(particles[i].percent < 0.2f);
+			}
+		}
+		StandInPlayer.Frames(30);
+		Assert.All(first, p => Assert.DoesNotContain(p, particles));
+
+		// Born and dying particles have no size; halfway they are full-sized.
+		PBBaseParticle particle = new PBBaseParticle(emitter, 0.8f, 1f, 0f, null);
+		Assert.Equal(0f, particle.size);
+		particle.percent = 0.5f;
+		Assert.Equal(0.8f, particle.size, 4);
+		particle.percent = 1f;
+		Assert.Equal(0f, particle.size, 4);
+
+		emitter.particleCount = 1;
+		StandInPlayer.Frame();
+		Assert.Single(particles);
+		Assert.Equal(6, DrawnMesh().triangles.Length);
+	}
+
+	[Fact]
+	public void SparksAreDrawnUntilTheirLifeTimeEndsAndKeepItWhilePaused()
+	{
+		string dataPath = Application.dataPath;
+		try
+		{
+			// Two places on the first triangle, as triangle index and barycentric u and v.
+			Application.dataPath = Path.Combine(folder, "Assets");
+			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources", "Precalc"));
+			using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(Application.dataPath, "Resources", "Precalc", "flashes.bytes"))))
+			{
+				w.Write(2); w.Write(0); w.Write(0);
+				w.Write(0.2f); w.Write(0.5f);
+				w.Write(0.3f); w.Write(0.25f);
+			}
+			Camera camera = MainCamera();
+			GameObject cell = MeshObject("Cell", new[] { new Vector3(0, 0, 5), new Vector3(1, 0, 5), new Vector3(0, 1, 5) }, new[] { 0, 1, 2 });
+
+			GameObject go = Off("Lightning");
+			HeartMuscleCellLightning lightning = go.AddComponent<HeartMuscleCellLightning>();
+			lightning.FilenameBinary = "Precalc/flashes";
+			lightning.mainGameObject = cell;
+			lightning.billboardObject = Billboards("Spark").gameObject;
+			lightning.myCamera = camera;
+			lightning.numSimultanousSpawns = 3;
+			lightning.lifeTime = 0.05f;
+			lightning.minSpawnDelay = lightning.maxSpawnDelay = 1f;
+			go.SetActive(true);
+			StandInPlayer.Frame();
+
+			// Three sparks, on one of the two places, moved 0.02 toward the camera.
+			Mesh drawn = DrawnMesh();
+			Assert.Equal(3 * 6, drawn.triangles.Length);
+			Vector3[] places = { new Vector3(0.3f, 0.5f, 4.98f), new Vector3(0.25f, 0.25f, 4.98f) };
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Contains(places, p => Vector3.Distance(p, QuadCentre(drawn, i)) < 1e-4f);
+			}
+			// They live 0.05 s, three frames, and are gone in the fourth.
+			StandInPlayer.Frames(2);
+			Assert.Equal(3 * 6, DrawnMesh().triangles.Length);
+			StandInPlayer.Frames(2);
+			Assert.Empty(DrawnMesh().triangles);
+
+			// The next ones come a second later; while paused the clock stands and they stay.
+			RunUntil(() => DrawnMesh().triangles.Length == 3 * 6, 70);
+			lightning.doPause = true;
+			StandInPlayer.Frames(30);
+			Assert.Equal(3 * 6, DrawnMesh().triangles.Length);
+			lightning.doPause = false;
+			StandInPlayer.Frames(4);
+			Assert.Empty(DrawnMesh().triangles);
+		}
+		finally
+		{
+			Application.dataPath = dataPath;
+		}
+	}
+}
