@@ -388,4 +388,77 @@ public class HeartTests : StandIn
 			Application.dataPath = dataPath;
 		}
 	}
+
+	// -- Job: material and transparency effects -----------------------------------------------
+
+	static MegaMorph Morph(string name, params string[] materials)
+	{
+		GameObject go = new GameObject(name, typeof(MeshRenderer));
+		go.GetComponent<Renderer>().sharedMaterials = materials.Select(m => new Material(Shader.Find("Standard")) { name = m }).ToArray();
+		MegaMorph morph = go.AddComponent<MegaMorph>();
+		morph.SetPercent(0, 0f);
+		return morph;
+	}
+
+	[Fact]
+	public void CellFadesThroughItsTransparentMaterialsAndEffectsSetQueuesAndBounds()
+	{
+		Camera camera = MainCamera();
+		GameObject go = Off("Cell");
+		HeartMuscleCellWithParticlesControl cell = go.AddComponent<HeartMuscleCellWithParticlesControl>();
+		cell.gelbes_etwas = Morph("gelbes_etwas", "retikulum");
+		cell.muskel_Zelle_001 = Morph("muskel_Zelle_001", "zelle", "aterie");
+		cell.musklestrang = Morph("musklestrang", "muskel_wand");
+		cell.zelle_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "zelle_trans" };
+		cell.aterie_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "aterie_trans" };
+		cell.lightning = Off("Lightning").AddComponent<HeartMuscleCellLightning>();
+		cell.micronutrientParticles = Off("Micronutrients").AddComponent<PBSpline>();
+		go.SetActive(true);
+		Renderer cellRenderer = cell.muskel_Zelle_001.GetComponent<Renderer>();
+		// Awake swaps the transparent set in first.
+		Assert.Equal(new[] { "zelle_trans (Instance)", "aterie_trans (Instance)" }, cellRenderer.sharedMaterials.Select(m => m.name));
+
+		// Fully opaque: the cell's own materials come back.
+		cell.lightningStrength = 0.5f;
+		cell.micronutrientParticleStrength = 0.1f;
+		cell.animPercent = -0.25f;
+		StandInPlayer.Frame();
+		Assert.Equal(new[] { "zelle (Instance)", "aterie (Instance)" }, cellRenderer.sharedMaterials.Select(m => m.name));
+		Assert.Equal(500, cell.lightning.numSimultanousSpawns);
+		Assert.Equal(100, cell.micronutrientParticles.particleCount);
+		// The morphs play at the cycle percent, wrapped into 0..1; undamped they span 0.01 to 100.
+		Assert.Equal(0.75f, cell.animPercent, 4);
+		Assert.Equal(Mathf.Lerp(0.01f, 100f, 0.5f), cell.musklestrang.GetPercent(0), 2);
+
+		cell.alpha = 0.25f;
+		StandInPlayer.Frame();
+		Assert.Equal("zelle_trans (Instance)", cellRenderer.sharedMaterials[0].name);
+		Assert.All(cellRenderer.sharedMaterials, m => Assert.Equal(0.25f, m.GetColor("_Color").a, 4));
+
+		// The transparency fix puts the objects' own materials in the late queue.
+		GameObject glass = new GameObject("Glass", typeof(MeshRenderer));
+		glass.GetComponent<Renderer>().sharedMaterial = cell.zelle_trans;
+		FixTransparency fix = Off("Fix").AddComponent<FixTransparency>();
+		fix.objects = new[] { glass, null };
+		fix.gameObject.SetActive(true);
+		StandInPlayer.Frame();
+		Assert.Equal(4000, glass.GetComponent<Renderer>().sharedMaterial.renderQueue);
+		Assert.Equal(2000, cell.zelle_trans.renderQueue);
+
+		// Billboards can be put in another queue.
+		ParticleBillboards billboards = Billboards("Spark");
+		billboards.overrideRenderQueue = true;
+		billboards.renderQueue = 3100;
+		StandInPlayer.Frame();
+		Assert.Equal(3100, GameObject.Find("Billboard Mesh").GetComponent<Renderer>().sharedMaterial.renderQueue);
+
+		// Never culled: the bounds stand midway along the camera's view, wherever it looks.
+		GameObject vessel = MeshObject("Vessel", new[] { Vector3.zero, Vector3.one, Vector3.up }, new[] { 0, 1, 2 });
+		vessel.AddComponent<NoCulling>();
+		camera.transform.rotation = Quaternion.Euler(0, 90, 0);
+		StandInPlayer.Frame();
+		Bounds bounds = vessel.GetComponent<MeshFilter>().sharedMesh.bounds;
+		Assert.True(Vector3.Distance(new Vector3((1000f - 0.3f) / 2, 0, 0), bounds.center) < 0.01f);
+		Assert.Equal(500f, bounds.size.x, 3);
+	}
 }
