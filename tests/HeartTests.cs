@@ -461,4 +461,237 @@ public class HeartTests : StandIn
 		Assert.True(Vector3.Distance(new Vector3((1000f - 0.3f) / 2, 0, 0), bounds.center) < 0.01f);
 		Assert.Equal(500f, bounds.size.x, 3);
 	}
+
+	// -- The scenes' controls and prefabs, as the scenes hold them --------------------------------
+
+	static GameObject prefabs;
+
+	// A prefab stands under an inactive holder: its copies come out active, as a prefab's do.
+	static GameObject Prefab(string name)
+	{
+		if (!prefabs) prefabs = Off("Prefabs");
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(prefabs.transform);
+		return go;
+	}
+
+	static PrefabInstantiator Instantiator(GameObject prefab)
+	{
+		PrefabInstantiator instantiator = new GameObject(prefab.name + " Instantiator").AddComponent<PrefabInstantiator>();
+		instantiator.objectToInstantiate = prefab;
+		instantiator.executeOnStart = false;
+		instantiator.deleteMyGameObjectWhenDone = instantiator.deleteMeWhenDone = false;
+		return instantiator;
+	}
+
+	static T Widget<T>(string name) where T : CoreUIObject
+	{
+		return new GameObject(name, typeof(RectTransform), typeof(CanvasGroup)).AddComponent<T>();
+	}
+
+	static CoreUIEventButton Button(string name)
+	{
+		CoreUIWidget widget = Widget<CoreUIWidget>(name);
+		widget.gameObject.AddComponent<Button>();
+		CoreUIEventButton button = widget.gameObject.AddComponent<CoreUIEventButton>();
+		button.coreUIWidget = widget;
+		return button;
+	}
+
+	// The slider's parts and its value-changed call, as the slider prefab joins them.
+	static T Slider<T>(string name) where T : CoreUISlider
+	{
+		T slider = Widget<T>(name);
+		slider.slider = new GameObject("Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+		slider.slider.transform.SetParent(slider.transform);
+		slider.slider.onValueChanged.AddListener(v => slider.SliderValueChanged());
+		slider.sliderArea = new GameObject("Area", typeof(RectTransform)).GetComponent<RectTransform>();
+		slider.sliderHandle = new GameObject("Handle", typeof(RectTransform)).GetComponent<RectTransform>();
+		slider.titleButton = new GameObject("Title").AddComponent<CoreUIButton>();
+		return slider;
+	}
+
+	static void Scene()
+	{
+		SceneObjects.Make("heartScene");
+		SetStatic(typeof(CoreSceneController), "firstStart", false);
+	}
+
+	// -- Job: the blood circuit ------------------------------------------------------------------
+
+	[Fact]
+	public void BloodCircuitOpensTheHeartAndBlinksTheChosenCircuit()
+	{
+		Scene();
+		HeartAnimatorBase.globalPlaySounds = true;
+		GameObject full = Prefab("HeartFull");
+		full.AddComponent<HeartAnimatorBase>();
+		GameObject cut = Prefab("HeartCut");
+		HeartArrows arrows = new GameObject("Arrows").AddComponent<HeartArrows>();
+		arrows.transform.SetParent(cut.transform);
+		arrows.entries = Enumerable.Range(0, 6).Select(i => new GameObject("In" + i)).ToArray();
+		arrows.exits = Enumerable.Range(0, 6).Select(i => new GameObject("Out" + i)).ToArray();
+		foreach (GameObject a in arrows.entries.Concat(arrows.exits)) a.transform.SetParent(arrows.transform);
+		cut.AddComponent<HeartAnimatorCut>().arrows = arrows;
+
+		GameObject go = new GameObject("BloodCircuit");
+		BloodCircuitControl control = go.AddComponent<BloodCircuitControl>();
+		Material lung = new Material(Shader.Find("Standard")) { name = "lung" };
+		Material body = new Material(Shader.Find("Standard")) { name = "body" };
+		control.smallCircuitObjectsToHighlight = new[] { new GameObject("Lung", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
+		control.smallCircuitObjectsToHighlight[0].sharedMaterial = lung;
+		control.bigCircuitObjectsToHighlight = new[] { new GameObject("Body", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
+		control.bigCircuitObjectsToHighlight[0].sharedMaterial = body;
+		control.highlightMaterial = new Material(Shader.Find("Standard")) { name = "highlight" };
+		control.heartFullInstantiator = Instantiator(full);
+		control.heartCutInstantiator = Instantiator(cut);
+		control.openCloseButton = Button("OpenClose");
+		StandInPlayer.Frame();
+
+		// The full heart first, silent.
+		Assert.NotNull(control.heartFullInstantiator.instantiatedObject.GetComponent<HeartAnimatorBase>());
+		Assert.False(control.openCloseButton.isActive);
+		Assert.False(HeartAnimatorBase.globalPlaySounds);
+
+		// Opened: the cut heart, showing only the arrows out of the two chambers.
+		control.openCloseButton.Execute();
+		StandInPlayer.Frame();
+		Assert.True(control.heartFullInstantiator.instantiatedObject == null);
+		HeartAnimatorCut heartCut = control.heartCutInstantiator.instantiatedObject.GetComponent<HeartAnimatorCut>();
+		Assert.True(control.openCloseButton.isActive);
+		Assert.Equal(new[] { false, true, false, true, false, false }, heartCut.arrows.exits.Select(a => a.activeSelf));
+		Assert.All(heartCut.arrows.entries, a => Assert.False(a.activeSelf));
+		control.openCloseButton.Execute();
+		StandInPlayer.Frame();
+		Assert.True(control.heartCutInstantiator.instantiatedObject == null);
+		Assert.NotNull(control.heartFullInstantiator.instantiatedObject);
+
+		// The small circuit blinks four times, 0.3 s on and 0.3 s off, and ends as it was.
+		MeshRenderer lungRenderer = control.smallCircuitObjectsToHighlight[0];
+		CoreSceneController.TriggerGlobalEvent("BC_highlightSmallCircuit");
+		int blinks = 0, frames = 0;
+		bool on = false;
+		for (int i = 0; i < 200; i++)
+		{
+			StandInPlayer.Frame();
+			bool highlighted = lungRenderer.sharedMaterial == control.highlightMaterial;
+			if (highlighted && !on) blinks++;
+			if (highlighted) frames++;
+			on = highlighted;
+			Assert.Equal("body (Instance)", control.bigCircuitObjectsToHighlight[0].sharedMaterial.name);
+		}
+		Assert.Equal(4, blinks);
+		Assert.InRange(frames, 4 * 17, 4 * 19);
+		Assert.Equal("lung (Instance)", lungRenderer.sharedMaterial.name);
+
+		// The big circuit next; a switch midway leaves the small one as it was.
+		CoreSceneController.TriggerGlobalEvent("BC_highlightSmallCircuit");
+		StandInPlayer.Frame();
+		CoreSceneController.TriggerGlobalEvent("BC_highlightBigCircuit");
+		StandInPlayer.Frame();
+		Assert.Equal("lung (Instance)", lungRenderer.sharedMaterial.name);
+		Assert.Same(control.highlightMaterial, control.bigCircuitObjectsToHighlight[0].sharedMaterial);
+	}
+
+	// -- Job: the blood components centrifuge ------------------------------------------------------
+
+	[Fact]
+	public void CentrifugeSeparatesTheBloodAndTheShakerMixesItAgain()
+	{
+		Scene();
+		GameObject go = new GameObject("BloodComponents");
+		BloodComponentsControl control = go.AddComponent<BloodComponentsControl>();
+		control.testTube = new GameObject("TestTube");
+		TestTubeLiquidControl liquid = new GameObject("Liquid").AddComponent<TestTubeLiquidControl>();
+		liquid.transform.SetParent(control.testTube.transform);
+		control.zentrifuge = new GameObject("Zentrifuge", typeof(MeshRenderer));
+		control.separateButton = Button("Separate");
+		control.mixButton = Button("Mix");
+		StandInPlayer.Frame();
+		Assert.False(control.zentrifuge.GetComponent<Renderer>().enabled);
+
+		CoreSceneController.TriggerGlobalEvent("BC_separate");
+		Assert.False(control.separateButton.interactable);
+		Assert.True(control.mixButton.interactable);
+		// Twelve tubes come down into the centrifuge and spin with it.
+		RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.Spin, 200);
+		Assert.True(control.zentrifuge.GetComponent<Renderer>().enabled);
+		Assert.Equal(12, control.zentrifuge.transform.childCount);
+		RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.Outtro, 300);
+		Assert.All(UnityEngine.Object.FindObjectsOfType<TestTubeLiquidControl>(), l => Assert.Equal(1f, l.lerp));
+		RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.None, 200);
+		StandInPlayer.Frame();
+
+		// Separated, the scene's own tube is back in its place, the copies and centrifuge gone.
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<TestTubeLiquidControl>());
+		Assert.Equal(1f, liquid.lerp);
+		Assert.Same(go.transform, control.testTube.transform.parent);
+		Assert.Equal(new Vector3(0, 4f, 3.8f), control.testTube.transform.localPosition);
+		Assert.False(control.zentrifuge.GetComponent<Renderer>().enabled);
+
+		// Separating again changes nothing; mixing shakes the tube back to one liquid.
+		CoreSceneController.TriggerGlobalEvent("BC_separate");
+		Assert.Equal(BloodComponentsControl.ZentrifugStates.None, control.zentrifugState);
+		CoreSceneController.TriggerGlobalEvent("BC_mix");
+		StandInPlayer.Frames(30);
+		Assert.InRange(liquid.lerp, 0.01f, 0.99f);
+		RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.None, 200);
+		Assert.Equal(0f, liquid.lerp);
+		Assert.True(control.separateButton.interactable);
+		Assert.False(control.mixButton.interactable);
+	}
+
+	// -- Job: the pump cycle ---------------------------------------------------------------------
+
+	[Fact]
+	public void PumpCyclePlaysTheHeartWithTheEngineAndTurnsTheValve()
+	{
+		Scene();
+		GameObject go = new GameObject("PumpCycle");
+		PumpCycleControl control = go.AddComponent<PumpCycleControl>();
+		control.engineAnimation = new GameObject("Engine", typeof(Animator)).AddComponent<EngineAnimation>();
+		control.engineAnimation.animator = control.engineAnimation.GetComponent<Animator>();
+		control.engineAnimation.flashSpriteSheet = new GameObject("Flash", typeof(MeshRenderer)).AddComponent<SpriteSheet>();
+		control.engineAnimation.flashSpriteSheet.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent")) { name = "flash" };
+		control.engineAnimation.flashSpriteSheet.columns = 4;
+		control.engineAnimation.flashSpriteSheet.rows = 2;
+		control.positionSlider = Slider<CoreUISlider>("Position");
+		control.playPauseButton = Button("PlayPause");
+		control.heartRotator = new GameObject("HeartRotator").transform;
+		control.valve = new GameObject("Valve").transform;
+		StandInPlayer.Frames(2);
+
+		// Playing: a cycle in 2 s, the engine 0.17 ahead, its flash twice as fast.
+		Assert.True(control.playPauseButton.isActive);
+		Assert.Equal(2 * StandInPlayer.frameStep * 0.5f, control.positionSlider.percentValue, 4);
+		Assert.Equal(control.positionSlider.percentValue, HeartAnimatorBase.globalAnimPercent, 4);
+		Assert.Equal(0.17f + HeartAnimatorBase.globalAnimPercent, control.engineAnimation.animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
+		Assert.Equal(2 * control.engineAnimation.percent, control.engineAnimation.flashSpriteSheet.percent, 4);
+		// Flash percent 0.35 is the third of eight frames, in the top row.
+		Assert.Equal(new Vector2(0.5f, 0.5f), control.engineAnimation.flashSpriteSheet.GetComponent<Renderer>().sharedMaterial.mainTextureOffset);
+
+		// Dragging the slider stops the play; the valve is half open in the rapid filling.
+		control.positionSlider.slider.value = 0.475f;
+		Assert.False(control.playPauseButton.isActive);
+		StandInPlayer.Frames(3);
+		Assert.Equal(0.475f, HeartAnimatorBase.globalAnimPercent, 4);
+		Assert.Equal(45f, control.valve.localEulerAngles.z, 2);
+		control.positionSlider.percentValue = 0.2f;
+		StandInPlayer.Frame();
+		Assert.Equal(0f, control.valve.localEulerAngles.z, 2);
+		control.positionSlider.percentValue = 0.7f;
+		StandInPlayer.Frame();
+		Assert.Equal(90f, control.valve.localEulerAngles.z, 2);
+
+		control.playPauseButton.Execute();
+		StandInPlayer.Frames(6);
+		Assert.True(control.playPauseButton.isActive);
+		Assert.Equal(0.7f + 6 * StandInPlayer.frameStep * 0.5f, HeartAnimatorBase.globalAnimPercent, 3);
+
+		// A sideways drag turns the heart, and the engine with it, up to 60 degrees.
+		CoreCamera.instance.cameraInputManager.UserRotateHorizontal(1f);
+		StandInPlayer.Frames(3);
+		Assert.Equal(300f, control.heartRotator.eulerAngles.y, 2);
+		Assert.Equal(300f, control.engineAnimation.transform.eulerAngles.y, 2);
+	}
 }

@@ -1,17 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
+using ZentrifugStates = BloodComponentsControl.ZentrifugStates;
 
 public class TestTubeControl : MonoBehaviour {
-
-	private enum ZentrifugStates {
-		None,
-		Start,
-		Intro,
-		Spin,
-		Outtro,	
-		StartMix,
-		Mix,
-	}
 
 	private enum ZoomStates {
 		None,
