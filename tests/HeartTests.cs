@@ -694,4 +694,125 @@ public class HeartTests : StandIn
 		Assert.Equal(300f, control.heartRotator.eulerAngles.y, 2);
 		Assert.Equal(300f, control.engineAnimation.transform.eulerAngles.y, 2);
 	}
+
+	// -- Job: the heart muscle zoom --------------------------------------------------------------
+
+	static CoreCameraTransitionInstance Zoom(string name, float zoom)
+	{
+		CoreCameraTransitionInstance transition = new GameObject(name).AddComponent<CoreCameraTransitionInstance>();
+		CoreCameraValues goal = CoreCamera.instance.GetValues();
+		goal.zoom = zoom;
+		transition.coreCameraTransition.goalValues = goal;
+		transition.coreCameraTransition.transition.type = (int)TransitionType.QUAD;
+		transition.coreCameraTransition.transition.ease = (int)TransitionEase.IN_OUT;
+		return transition;
+	}
+
+	[Fact]
+	public void HeartMuscleZoomGoesFromHeartToCellToMitochondrionAndBack()
+	{
+		Scene();
+		HeartAnimatorBase.globalAnimPercent = 0f;
+		GameObject heart = Prefab("Heart");
+		heart.AddComponent<HeartAnimatorCut>();
+
+		GameObject cellPrefab = Prefab("Cell");
+		HeartMuscleCellWithParticlesControl cellPrefabControl = cellPrefab.AddComponent<HeartMuscleCellWithParticlesControl>();
+		foreach (MegaMorph morph in new[] { cellPrefabControl.gelbes_etwas = Morph("gelbes_etwas", "retikulum"), cellPrefabControl.muskel_Zelle_001 = Morph("muskel_Zelle_001", "zelle", "aterie"), cellPrefabControl.musklestrang = Morph("musklestrang", "muskel_wand") })
+		{
+			morph.transform.SetParent(cellPrefab.transform);
+		}
+		cellPrefabControl.zelle_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "zelle_trans" };
+		cellPrefabControl.aterie_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "aterie_trans" };
+		cellPrefabControl.lightning = Off("Lightning", cellPrefab.transform).AddComponent<HeartMuscleCellLightning>();
+		cellPrefabControl.micronutrientParticles = Off("Micronutrients", cellPrefab.transform).AddComponent<PBSpline>();
+
+		GameObject mitoPrefab = Prefab("Mito");
+		MitochondrionLightning mitoPrefabLightning = mitoPrefab.AddComponent<MitochondrionLightning>();
+		mitoPrefabLightning.particleSystem = mitoPrefab.AddComponent<ParticleSystem>();
+		mitoPrefabLightning.targetMeshFilter = MeshObject("Mitochondrion", new[] { Vector3.zero, Vector3.one, Vector3.up }, new[] { 0, 1, 2 }).GetComponent<MeshFilter>();
+		mitoPrefabLightning.targetMeshFilter.transform.SetParent(mitoPrefab.transform);
+
+		GameObject go = Off("HeartMuscleZoom");
+		HeartMuscleZoomControl control = go.AddComponent<HeartMuscleZoomControl>();
+		control.heartInstantiator = Instantiator(heart);
+		control.cellInstantiator = Instantiator(cellPrefab);
+		control.mitoInstantiator = Instantiator(mitoPrefab);
+		control.transZoomToHeart = Zoom("ToHeart", 30);
+		control.transZoomInHeart = Zoom("InHeart", 10);
+		control.transZoomFromCell = Zoom("FromCell", 40);
+		control.transZoomToCellFromHeart = Zoom("ToCellFromHeart", 20);
+		control.transZoomToCellFromMito = Zoom("ToCellFromMito", 20);
+		control.transZoomToMito = Zoom("ToMito", 5);
+		control.backgroundSetter = new GameObject("Background").AddComponent<CoreCameraBackgroundSetter>();
+		control.controls = new GameObject("Controls").AddComponent<HeartControlsBase>();
+		control.controls.playPauseButton = Button("PlayPause");
+		control.controls.speedSlider = Slider<CoreUISpeedSlider>("Speed");
+		control.micronutrientSlider = Slider<MicronutrientSlider>("Micronutrients");
+		go.SetActive(true);
+		HeartAnimatorCut heartCut = control.heartInstantiator.instantiatedObject.GetComponent<HeartAnimatorCut>();
+		HeartMuscleCellWithParticlesControl cell = control.cellInstantiator.instantiatedObject.GetComponent<HeartMuscleCellWithParticlesControl>();
+		MitochondrionLightning mito = control.mitoInstantiator.instantiatedObject.GetComponent<MitochondrionLightning>();
+		control.controls.speedSlider.maxValue = 4f;
+		control.controls.speedSlider.value = 1f;
+		control.micronutrientSlider.percentValue = 1f;
+		StandInPlayer.Frame();
+
+		// The heart first; the controls play its cycle at the slider's speed.
+		Assert.True(heartCut.gameObject.activeSelf);
+		Assert.False(cell.gameObject.activeSelf || mito.gameObject.activeSelf);
+		Assert.True(control.micronutrientSlider.hidden);
+		Assert.False(control.backgroundSetter.enabled);
+		Assert.False(HeartAnimatorBase.globalPlaySounds);
+		float percent = HeartAnimatorBase.globalAnimPercent;
+		Assert.InRange(percent, 0.001f, 0.1f);
+		StandInPlayer.Frames(6);
+		Assert.Equal(percent + 6 * StandInPlayer.frameStep * 0.5f, HeartAnimatorBase.globalAnimPercent, 4);
+		control.controls.speedSlider.value = 2f;
+		StandInPlayer.Frames(6);
+		Assert.Equal(percent + 18 * StandInPlayer.frameStep * 0.5f, HeartAnimatorBase.globalAnimPercent, 4);
+
+		// In: into the heart, then the cell, which plays with the heart and gets the micronutrients.
+		CoreSceneController.TriggerGlobalEvent("HMZ_zoomIn");
+		RunUntil(() => cell.gameObject.activeSelf && !control.transZoomToCellFromHeart.isPlaying, 300);
+		Assert.False(heartCut.gameObject.activeSelf);
+		Assert.False(control.micronutrientSlider.hidden);
+		Assert.True(control.backgroundSetter.enabled);
+		StandInPlayer.Frame();
+		Assert.Equal(HeartAnimatorBase.globalAnimPercent, cell.animPercent, 4);
+		Assert.Equal(1f, cell.micronutrientParticleStrength);
+		Assert.Equal(1000, cell.micronutrientParticles.particleCount);
+		Assert.Equal(0f, cell.animationDamping);
+
+		// In: the mitochondrion; the cell fades to a quarter, the heart stops, the controls hide.
+		CoreSceneController.TriggerGlobalEvent("HMZ_zoomIn");
+		Assert.False(control.controls.isPlaying);
+		Assert.True(control.controls.playPauseButton.hidden && control.controls.speedSlider.hidden);
+		StandInPlayer.Frames(20);
+		Assert.InRange(cell.alpha, 0.26f, 0.99f);
+		RunUntil(() => !control.transZoomToMito.isPlaying, 120);
+		StandInPlayer.Frame();
+		Assert.True(mito.gameObject.activeSelf);
+		Assert.Equal(0f, HeartAnimatorBase.globalAnimPercent);
+		Assert.Equal(500, mito.particleCount);
+		Assert.InRange(cell.alpha, 0.25f, 0.27f);
+		Assert.Equal(0.25f, cell.muskel_Zelle_001.GetComponent<Renderer>().sharedMaterials[0].GetColor("_Color").a, 1);
+
+		// Out: back to the cell, which plays again, opaque.
+		CoreSceneController.TriggerGlobalEvent("HMZ_zoomOut");
+		Assert.True(control.controls.isPlaying);
+		RunUntil(() => !control.transZoomToCellFromMito.isPlaying, 120);
+		StandInPlayer.Frame();
+		Assert.Equal(1f, cell.alpha);
+		Assert.False(mito.gameObject.activeSelf);
+		Assert.True(HeartAnimatorBase.globalAnimPercent > 0f);
+
+		// Out: the heart; a zoom out there does nothing.
+		CoreSceneController.TriggerGlobalEvent("HMZ_zoomOut");
+		Assert.True(heartCut.gameObject.activeSelf);
+		Assert.False(cell.gameObject.activeSelf);
+		Assert.True(control.transZoomToHeart.isPlaying);
+		CoreSceneController.TriggerGlobalEvent("HMZ_zoomOut");
+		Assert.True(heartCut.gameObject.activeSelf);
+	}
 }
