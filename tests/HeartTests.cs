@@ -196,6 +196,9 @@ public class HeartTests : StandIn
 			pressure.textInzisur = new GameObject("Inzisur", typeof(RectTransform)).GetComponent<RectTransform>();
 			pressure.textHerzkammer = new GameObject("Herzkammer", typeof(RectTransform)).GetComponent<RectTransform>();
 			pressure.aortaKnob = new GameObject("Aorta knob", typeof(RectTransform)).GetComponent<RectTransform>();
+			HeartUISoundPhases sounds = (HeartUISoundPhases)chart("Sounds", go => go.AddComponent<HeartUISoundPhases>());
+			HeartUIPhaseLines lines = (HeartUIPhaseLines)chart("Lines", go => go.AddComponent<HeartUIPhaseLines>());
+			lines.imagePrefab.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(4, 100), new Rect(0, 0, 4, 100), Vector2.zero);
 			StandInPlayer.Frames(3);
 
 			// 0.2 of the cycle is the reduced ejection, IIb.
@@ -214,6 +217,12 @@ public class HeartTests : StandIn
 			Assert.Equal(0.2f * 400, pressure.knob.anchoredPosition.x, 2);
 			Assert.Equal(HeartPhases.GetMainPressurePhases()[0].curveFunction(0.2f) * 100, pressure.knob.anchoredPosition.y, 2);
 			Assert.Equal(HeartPhases.GetAortaPressureCurve(0.2f) * 100, pressure.aortaKnob.anchoredPosition.y, 2);
+			// Neither heart sound sounds then; the lines keep their own sprites and a flat knob.
+			Assert.Equal(3, Field<Image[]>(sounds, "images").Length);
+			Assert.All(Field<Image[]>(sounds, "images"), i => Assert.Equal(Color.white, i.color));
+			Assert.Equal(0.3f * 400, Field<Image[]>(lines, "images")[3].rectTransform.anchoredPosition.x, 2);
+			Assert.Equal(4f, Field<Image[]>(lines, "images")[3].rectTransform.sizeDelta.x);
+			Assert.Equal(100f, lines.knob.anchoredPosition.y);
 
 			// Scrolled by half the width, the last phase wraps round: its copy stands one width left.
 			HeartUIPhases.shiftPercent = 0.5f;
@@ -330,21 +339,27 @@ public class HeartTests : StandIn
 		Assert.Equal(6, DrawnMesh().triangles.Length);
 	}
 
+	// Two places on the first triangle, as triangle index and barycentric u and v, in a Resources
+	// folder at Precalc/flashes.
+	void WriteFlashPlaces()
+	{
+		Application.dataPath = Path.Combine(folder, "Assets");
+		Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources", "Precalc"));
+		using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(Application.dataPath, "Resources", "Precalc", "flashes.bytes"))))
+		{
+			w.Write(2); w.Write(0); w.Write(0);
+			w.Write(0.2f); w.Write(0.5f);
+			w.Write(0.3f); w.Write(0.25f);
+		}
+	}
+
 	[Fact]
 	public void SparksAreDrawnUntilTheirLifeTimeEndsAndKeepItWhilePaused()
 	{
 		string dataPath = Application.dataPath;
 		try
 		{
-			// Two places on the first triangle, as triangle index and barycentric u and v.
-			Application.dataPath = Path.Combine(folder, "Assets");
-			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources", "Precalc"));
-			using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(Application.dataPath, "Resources", "Precalc", "flashes.bytes"))))
-			{
-				w.Write(2); w.Write(0); w.Write(0);
-				w.Write(0.2f); w.Write(0.5f);
-				w.Write(0.3f); w.Write(0.25f);
-			}
+			WriteFlashPlaces();
 			Camera camera = MainCamera();
 			GameObject cell = MeshObject("Cell", new[] { new Vector3(0, 0, 5), new Vector3(1, 0, 5), new Vector3(0, 1, 5) }, new[] { 0, 1, 2 });
 
@@ -814,5 +829,102 @@ public class HeartTests : StandIn
 		Assert.True(control.transZoomToHeart.isPlaying);
 		CoreSceneController.TriggerGlobalEvent("HMZ_zoomOut");
 		Assert.True(heartCut.gameObject.activeSelf);
+	}
+
+	// -- Job: the cell scenes --------------------------------------------------------------------
+
+	[Fact]
+	public void CellSceneShowsTheOpaqueCutOrTransparentCell()
+	{
+		Scene();
+		CoreMarker.displayType = CoreMarkerDisplayType.INTERACTIVE;
+		Book_CellController control = new GameObject("Cell").AddComponent<Book_CellController>();
+		control.cellFull = new GameObject("Full");
+		control.cellCut = new GameObject("Cut");
+		control.cellTransparent = new GameObject("Transparent");
+		control.micronutrientSlider = Slider<MicronutrientSlider>("Micronutrients");
+		control.micronutrientSlider.hidden = true;
+		StandInPlayer.Frame();
+
+		// The cut cell first, with the micronutrient slider.
+		Assert.Equal(new[] { false, true, false }, new[] { control.cellFull, control.cellCut, control.cellTransparent }.Select(c => c.activeSelf));
+		Assert.False(control.micronutrientSlider.hidden);
+		CoreSceneController.TriggerGlobalEvent("CL_transparent");
+		Assert.Equal(new[] { false, false, true }, new[] { control.cellFull, control.cellCut, control.cellTransparent }.Select(c => c.activeSelf));
+		CoreSceneController.SetGlobalState("CL_opaque");
+		Assert.Equal(new[] { true, false, false }, new[] { control.cellFull, control.cellCut, control.cellTransparent }.Select(c => c.activeSelf));
+		CoreSceneController.TriggerGlobalEvent("CL_unknown");
+		Assert.Equal(Book_CellController.CellState.CELL_OPAQUE, control.cellState);
+
+		// Leaving the scene puts back the marker display that it found.
+		CoreMarker.displayType = CoreMarkerDisplayType.NONE;
+		UnityEngine.Object.Destroy(control.gameObject);
+		StandInPlayer.Frame();
+		Assert.Equal(CoreMarkerDisplayType.INTERACTIVE, CoreMarker.displayType);
+		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+	}
+
+	// -- Job: the muscle tissue with its sparks ----------------------------------------------------
+
+	[Fact]
+	public void MuscleTissueBeatsWithSparksAndPausesBoth()
+	{
+		string dataPath = Application.dataPath;
+		try
+		{
+			Scene();
+			WriteFlashPlaces();
+			Camera camera = MainCamera();
+			GameObject tissue = Prefab("Gewebe");
+			MegaMorph[] fibres = { Morph("Faser1"), Morph("Faser2") };
+			foreach (MegaMorph m in fibres) m.transform.SetParent(tissue.transform);
+
+			GameObject emitter = new GameObject("BlitzEmitter");
+			Blitzer blitzer = emitter.AddComponent<Blitzer>();
+			blitzer.FilenameBinary = "Precalc/flashes";
+			blitzer.mainGameObject = MeshObject("Muskel", new[] { new Vector3(0, 0, 5), new Vector3(1, 0, 5), new Vector3(0, 1, 5) }, new[] { 0, 1, 2 });
+			blitzer.billboardObject = Billboards("Spark").gameObject;
+			blitzer.myCamera = camera;
+
+			Book_MuskelgewebeController control = new GameObject("Muskelgewebe").AddComponent<Book_MuskelgewebeController>();
+			control.gewebeInstantiator = Instantiator(tissue);
+			control.blitzEmitter = emitter;
+			control.playPauseButton = Button("PlayPause");
+			control.bpm = 60;
+			control.blitzKraft = 5;
+			control.wasserschaden = 50;
+			StandInPlayer.Frames(30);
+
+			// Half a beat at 60 a minute; the fibres contract to 80 % with this much water damage.
+			MegaMorph[] gewebe = control.gewebeInstantiator.instantiatedObject.GetComponentsInChildren<MegaMorph>();
+			float contraction = gewebe[0].GetPercent(0);
+			Assert.InRange(contraction, 1f, 80f);
+			Assert.Equal(contraction, gewebe[1].GetPercent(0));
+			Assert.Equal(5, blitzer.numSimultanousSpawns);
+			Assert.True(control.playPauseButton.isActive);
+			RunUntil(() => DrawnMesh().triangles.Length > 0, 10);
+			Assert.Equal(0, DrawnMesh().triangles.Length / 6 % 5);
+
+			// Paused: the beat and the sparks stand still.
+			control.playPauseButton.Execute();
+			Assert.True(blitzer.doPause);
+			int sparks = DrawnMesh().triangles.Length;
+			StandInPlayer.Frames(20);
+			Assert.Equal(contraction, gewebe[0].GetPercent(0), 4);
+			Assert.Equal(sparks, DrawnMesh().triangles.Length);
+			control.playPauseButton.Execute();
+			StandInPlayer.Frames(5);
+			Assert.False(blitzer.doPause);
+			Assert.NotEqual(contraction, gewebe[0].GetPercent(0));
+
+			// Leaving the scene takes the sparks' mesh with it.
+			UnityEngine.Object.Destroy(control.gameObject);
+			StandInPlayer.Frames(2);
+			Assert.Null(GameObject.Find("Billboard Mesh"));
+		}
+		finally
+		{
+			Application.dataPath = dataPath;
+		}
 	}
 }
