@@ -905,9 +905,10 @@ public class HeartTests : StandIn
 			RunUntil(() => DrawnMesh().triangles.Length > 0, 10);
 			Assert.Equal(0, DrawnMesh().triangles.Length / 6 % 5);
 
-			// Paused: the beat and the sparks stand still.
+			// Paused: the beat and the sparks stand still, after those at their end are gone.
 			control.playPauseButton.Execute();
 			Assert.True(blitzer.doPause);
+			StandInPlayer.Frame();
 			int sparks = DrawnMesh().triangles.Length;
 			StandInPlayer.Frames(20);
 			Assert.Equal(contraction, gewebe[0].GetPercent(0), 4);
