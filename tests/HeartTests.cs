@@ -108,6 +108,19 @@ public class HeartTests : StandIn
 		Assert.Equal(main.Select(p => p.startPercent), aorta.Select(p => p.startPercent));
 		Assert.Null(main[0].curveFunction);
 		Assert.Equal(HeartPhases.GetAortaPressureCurve(0.5f), aorta[4].curveFunction(0.5f));
+
+		// A heart sounds each tone once, as its phase begins.
+		HeartAnimatorBase.globalPlaySounds = true;
+		HeartAnimatorBase.globalAnimPercent = 0.9f;
+		HeartAnimatorBase heart = new GameObject("Heart").AddComponent<HeartAnimatorBase>();
+		heart.heartSounds = new[] { heart.gameObject.AddComponent<AudioSource>(), heart.gameObject.AddComponent<AudioSource>() };
+		StandInPlayer.Frame();
+		HeartAnimatorBase.globalAnimPercent = 1.05f;
+		StandInPlayer.Frame();
+		Assert.Equal(new[] { true, false }, heart.heartSounds.Select(a => a.isPlaying));
+		HeartAnimatorBase.globalAnimPercent = 1.32f;
+		StandInPlayer.Frame();
+		Assert.True(heart.heartSounds[1].isPlaying);
 	}
 
 	[Fact]
@@ -540,7 +553,10 @@ public class HeartTests : StandIn
 		Scene();
 		HeartAnimatorBase.globalPlaySounds = true;
 		GameObject full = Prefab("HeartFull");
-		full.AddComponent<HeartAnimatorBase>();
+		HeartAnimatorBase fullAnimator = full.AddComponent<HeartAnimatorBase>();
+		fullAnimator.animator = full.AddComponent<Animator>();
+		fullAnimator.animationStateName = "Beat";
+		fullAnimator.heartSounds = new[] { full.AddComponent<AudioSource>(), full.AddComponent<AudioSource>() };
 		GameObject cut = Prefab("HeartCut");
 		HeartArrows arrows = new GameObject("Arrows").AddComponent<HeartArrows>();
 		arrows.transform.SetParent(cut.transform);
@@ -563,10 +579,15 @@ public class HeartTests : StandIn
 		control.openCloseButton = Button("OpenClose");
 		StandInPlayer.Frame();
 
-		// The full heart first, silent.
-		Assert.NotNull(control.heartFullInstantiator.instantiatedObject.GetComponent<HeartAnimatorBase>());
+		// The full heart first, beating at the cycle's percent, silent.
+		HeartAnimatorBase.globalAnimPercent = 1.31f;
+		StandInPlayer.Frame();
+		HeartAnimatorBase heartFull = control.heartFullInstantiator.instantiatedObject.GetComponent<HeartAnimatorBase>();
+		Assert.Equal(0.31f, heartFull.animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 4);
+		Assert.True(heartFull.animator.GetCurrentAnimatorStateInfo(0).IsName("Beat"));
 		Assert.False(control.openCloseButton.isActive);
 		Assert.False(HeartAnimatorBase.globalPlaySounds);
+		Assert.All(heartFull.heartSounds, a => Assert.False(a.isPlaying));
 
 		// Opened: the cut heart, showing only the arrows out of the two chambers.
 		control.openCloseButton.Execute();
