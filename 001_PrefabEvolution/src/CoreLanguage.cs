@@ -187,13 +187,51 @@ public partial class CoreLanguage {
 	public static Sprite[] flags = null;
 
 	/// <summary>
-	/// Registers the module and loads the flag sprites that GetFlag hands out.
+	/// Registers the module, loads the flag sprites that GetFlag hands out and the language files
+	/// in the Resources folder "CoreLanguage" (languages of the same name are merged), then picks
+	/// the saved language, else the system language, else the start language of CoreLanguageData.
 	/// </summary>
 	public static void StaticInit() {
 		if(!initialized) {
 			CoreModuleManager.AddModuleVersion(moduleName, moduleVersion);
 			flags = Resources.LoadAll<Sprite>("CoreLanguageFlags");
 			initialized = true;
+
+			// SetActualLanguage hands the language on to CoreLanguageSystem by its info.
+			CoreLanguageInfo.Init();
+
+			System.Type coreLanguageDataType = ClassSupplier.GetClass("CoreLanguageData");
+			_supportedLanguages = ClassSupplier.GetStaticFieldOfClass(coreLanguageDataType, "supportedLanguages") as string[];
+
+			List<CoreLanguage> loadedLanguages = new List<CoreLanguage>();
+			foreach(TextAsset languageFile in Resources.LoadAll<TextAsset>(moduleName)) {
+				CoreLanguageContainer container = XMLSupplier.DeserializeObject<CoreLanguageContainer>(languageFile.text);
+				if(container == null || container.languages == null) {
+					continue;
+				}
+				foreach(CoreLanguage language in container.languages) {
+					if(!_supportedLanguages.Contains(ALL) && !_supportedLanguages.Contains(language.name)) {
+						continue;
+					}
+					CoreLanguage loadedLanguage = loadedLanguages.Find(l => l.name == language.name);
+					if(loadedLanguage == null) {
+						loadedLanguages.Add(language);
+					} else {
+						loadedLanguage.MergeWith(language);
+					}
+				}
+			}
+			languages = loadedLanguages.ToArray();
+			foreach(CoreLanguage language in languages) {
+				language.Init();
+			}
+
+			string fallbackLanguageName = ClassSupplier.GetStaticFieldOfClass(coreLanguageDataType, "fallbackLanguage") as string;
+			fallbackLanguage = loadedLanguages.Find(l => l.name == fallbackLanguageName) ?? emptyLanguage;
+
+			if(SetActualLanguage(PlayerPrefs.GetString("CoreLanguage_selectedLanguage", null)) == null && SetActualLanguage(Application.systemLanguage.ToString()) == null) {
+				SetActualLanguage(ClassSupplier.GetStaticFieldOfClass(coreLanguageDataType, "startLanguage") as string);
+			}
 		}
 	}
 

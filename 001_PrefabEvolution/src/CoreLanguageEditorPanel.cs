@@ -159,6 +159,9 @@ public class CoreLanguageEditorPanel : MonoBehaviour
                         AddLabel("Saving package to \"" + savePath + "\"");
 
                         XMLSupplier.SerializeObjectToFile(newPackage, savePath);
+
+                        // Lists the saved package in CoreLanguageData, so the next start loads it.
+                        CoreLanguageRegistrar.UpdateLanguagePackages();
                     }
                 }
 

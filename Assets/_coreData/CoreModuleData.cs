@@ -5,6 +5,7 @@ public class CoreModuleData
 		"CoreSceneManager",
 		"CoreUI",
 		"CoreCamera",
+		"CoreLanguage",
 		//insertMarker - do not alter or delete this line!
 	};
 	//endMarker - do not alter or delete this line!
