@@ -176,4 +176,209 @@ public class LanguageTests : StandIn
 		Assert.Same(CoreLanguageTerm.emptyTerm, CoreLanguage.GetLanguageTerm(null));
 		Assert.Equal(string.Empty, CoreLanguage.GetLanguageTerm("missing").GetParagraphText(0));
 	}
+
+	static T Part<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform));
+		go.transform.SetParent(parent);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The language editor's scene objects: the editor with its panel and link prefabs, built under
+	/// an inactive holder as prefabs are.
+	/// </summary>
+	static CoreLanguageEditor MakeEditor()
+	{
+		Transform prefabs = new GameObject("prefabs").transform;
+		prefabs.gameObject.SetActive(false);
+
+		CoreLanguageEditorPanelEntry entry = Part<CoreLanguageEditorPanelEntry>(prefabs, "entry");
+		entry.expandButton = Part<CoreUIButton>(entry.transform, "expand");
+		entry.expandButtonImage = Part<UnityEngine.UI.Image>(entry.transform, "expandImage");
+		entry.typeImage = Part<UnityEngine.UI.Image>(entry.transform, "type");
+		entry.warningImage = Part<RectTransform>(entry.transform, "warning").gameObject;
+		entry.infoButton = Part<CoreUIButton>(entry.transform, "info");
+		entry.descriptionText = Part<UnityEngine.UI.Text>(entry.transform, "description");
+		entry.valueField = Part<UnityEngine.UI.InputField>(entry.transform, "value");
+		entry.pathImageContainer = Part<RectTransform>(entry.transform, "paths");
+		entry.pathImagePrefab = Part<UnityEngine.UI.Image>(prefabs, "pathImage").gameObject;
+		entry.pathImages = new Sprite[4];
+
+		CoreLanguageEditorPanelInput input = Part<CoreLanguageEditorPanelInput>(prefabs, "input");
+		input.description = Part<UnityEngine.UI.Text>(input.transform, "description");
+		input.inputField = Part<UnityEngine.UI.InputField>(input.transform, "field");
+		input.executeButton = Part<UnityEngine.UI.Button>(input.transform, "execute");
+		input.buttonText = Part<UnityEngine.UI.Text>(input.executeButton.transform, "text");
+
+		CoreLanguageEditorPanelSwitch switchElement = Part<CoreLanguageEditorPanelSwitch>(prefabs, "switch");
+		switchElement.description = Part<UnityEngine.UI.Text>(switchElement.transform, "description");
+		switchElement.switchedImage = Part<UnityEngine.UI.Image>(switchElement.transform, "switched");
+
+		CoreLanguageEditorPanel panel = Part<CoreLanguageEditorPanel>(prefabs, "panel");
+		panel.maskLayoutSetter = panel.gameObject.AddComponent<CoreUILayoutSetter>();
+		panel.canvasGroup = panel.gameObject.AddComponent<CanvasGroup>();
+		panel.closeButton = Part<CoreUIButton>(panel.transform, "close");
+		panel.refreshButton = Part<CoreUIButton>(panel.transform, "refresh");
+		panel.titel = Part<UnityEngine.UI.Text>(panel.transform, "title");
+		panel.typeImage = Part<UnityEngine.UI.Image>(panel.transform, "type");
+		panel.scrollRect = Part<UnityEngine.UI.ScrollRect>(panel.transform, "scroll");
+		panel.scrollRect.viewport = Part<RectTransform>(panel.scrollRect.transform, "viewport");
+		panel.content = Part<RectTransform>(panel.scrollRect.viewport, "content");
+		panel.scrollRect.content = panel.content;
+		panel.entryPrefab = entry.gameObject;
+		panel.labelPrefab = Part<UnityEngine.UI.Text>(prefabs, "label").gameObject;
+		panel.inputPrefab = input.gameObject;
+		panel.switchPrefab = switchElement.gameObject;
+		panel.spacePrefab = Part<CoreUILayoutSetter>(prefabs, "space").gameObject;
+
+		CoreLanguageEditorPanelLink link = Part<CoreLanguageEditorPanelLink>(prefabs, "link");
+		link.myRectTransform = link.transform as RectTransform;
+		link.imageRectTransform = Part<RectTransform>(link.transform, "image");
+		link.imageLayoutElement = link.imageRectTransform.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
+		link.highlight = Part<RectTransform>(link.transform, "highlight");
+
+		GameObject editorObject = new GameObject("LanguageEditor", typeof(RectTransform));
+		editorObject.SetActive(false);
+		CoreLanguageEditor editor = editorObject.AddComponent<CoreLanguageEditor>();
+		editor.panelContent = Part<RectTransform>(editorObject.transform, "panels");
+		editor.linkContainer = Part<RectTransform>(editorObject.transform, "links");
+		editor.panelPrefab = panel.gameObject;
+		editor.linkPrefab = link.gameObject;
+		CoreLanguageEditor.allPanels.Clear();
+		CoreLanguageEditor.allLinks.Clear();
+		editorObject.SetActive(true);
+		return editor;
+	}
+
+	static string[] Values(CoreLanguageEditorPanel panel)
+	{
+		return panel.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.valueField.text).ToArray();
+	}
+
+	static string[] Labels(CoreLanguageEditorPanel panel)
+	{
+		return Enumerable.Range(0, panel.content.childCount).Select(i => panel.content.GetChild(i).GetComponent<UnityEngine.UI.Text>()).Where(t => t != null).Select(t => t.text).ToArray();
+	}
+
+	[Fact]
+	public void EditorPanelsShowPackagesArticlesParagraphsTextsAndSearchResults()
+	{
+		MakeEditor();
+		CoreLanguageEditorPanel packages = CoreLanguageEditor.allPanels.Single();
+		Assert.Equal("Loaded Packages", packages.titel.text);
+		Assert.Equal(new[] { "coreLanguagePackage", "appLanguagePackage" }, Values(packages));
+
+		// The info button of an entry opens the next panel, linked to it.
+		CoreLanguageEditorPanelEntry appEntry = packages.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>()[1];
+		appEntry.infoButton.Execute();
+		CoreLanguageEditorPanel package = CoreLanguageEditor.allPanels[1];
+		Assert.Equal("Package", package.titel.text);
+		Assert.Contains("Articles (2)", package.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
+		Assert.Contains("heart_phase_names", Values(package));
+		Assert.NotNull(package.link);
+
+		CoreLanguageArticle heart = CoreLanguageArticle.GetArticleById("heart_phase_names");
+		CoreLanguageEditorPanel article = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ArticleInfo, heart.guid);
+		Assert.Equal("heart_phase_names", Labels(article)[0]);
+		Assert.Equal(new[] { "I", "IIa", "IIb", "III", "IVa", "IVb", "IVc" }, Values(article).Skip(2));
+
+		// Renaming a paragraph through its panel rebuilds every panel.
+		CoreLanguageParagraph phase = heart.paragraphs[0];
+		CoreLanguageEditorPanel paragraph = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ParagraphInfo, phase.guid);
+		CoreLanguageEditorPanelInput rename = paragraph.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
+		rename.inputField.text = "phase1";
+		rename.Execute();
+		Assert.Equal("phase1", phase.id);
+		Assert.Contains("phase1", Values(article));
+
+		CoreLanguageEditorPanel text = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.TextInfo, phase.linkedText.guid);
+		Assert.Equal("Isovolumetric contra", Labels(text)[0]);
+		Assert.Equal(new[] { "Isovolumetric contra", "Anspannungsphase" }, Values(text).Skip(2));
+		Assert.Contains("pararaph not found", Labels(CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ParagraphInfo, "nothing"))[0]);
+
+		// Search in the texts of the current language.
+		CoreLanguageEditorPanel search = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.Search);
+		CoreLanguageEditorPanelSwitch[] switches = search.content.GetComponentsInChildren<CoreLanguageEditorPanelSwitch>();
+		switches[3].Switch();
+		switches[4].Switch();
+		CoreLanguageEditorPanelInput searchInput = search.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
+		searchInput.inputField.text = "filling";
+		searchInput.Execute();
+		CoreLanguageEditorPanel result = CoreLanguageEditor.allPanels.Last();
+		Assert.Equal("Search Result", result.titel.text);
+		Assert.Contains("Text entries: (2)", result.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
+		Assert.Equal("filling", PlayerPrefs.GetString("CoreLanguageEditorSearchValue"));
+
+		// Closing fades the panel out and destroys it.
+		CoreLanguageEditor.CloseAllPanels();
+		Assert.Empty(CoreLanguageEditor.allPanels);
+		RunUntil(() => result == null);
+	}
+
+	static void CopyFolder(string from, string to)
+	{
+		foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+		{
+			Directory.CreateDirectory(dir.Replace(from, to));
+		}
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			File.Copy(file, file.Replace(from, to));
+		}
+	}
+
+	[Fact]
+	public void AnOldLanguageFileIsImportedSavedAsPackageAndLoadedOnTheNextStart()
+	{
+		// A project folder of its own, where the editor saves as Unity's does: relative to it.
+		string project = Path.Combine(folder, "project");
+		string coreData = Path.Combine(project, "Assets", "_coreData");
+		CopyFolder(Path.Combine(Application.dataPath, "_coreData", "resources"), Path.Combine(coreData, "resources"));
+		File.Copy(Path.Combine(Application.dataPath, "_coreData", "CoreLanguageData.cs"), Path.Combine(coreData, "CoreLanguageData.cs"));
+		File.Copy(Path.Combine(coreData, "resources", "CoreLanguage", "markerTerms.xml"), Path.Combine(coreData, "resources", "oldTerms.xml"));
+		Directory.CreateDirectory(Path.Combine(coreData, "resources", "language"));
+		string workingDirectory = Directory.GetCurrentDirectory();
+		Directory.SetCurrentDirectory(project);
+		Application.dataPath = Path.Combine(project, "Assets");
+		try
+		{
+			MakeEditor();
+			int articles = CoreLanguageArticle.CreateContainer().articles.Count;
+			CoreLanguageEditorPanel import = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ImportOldFile);
+			CoreLanguageEditorPanelInput input = import.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
+			input.inputField.text = "oldTerms";
+			input.Execute();
+
+			CoreLanguageEditorPanel result = CoreLanguageEditor.allPanels.Last();
+			Assert.Contains(Labels(result), l => l.Contains("Language converted successfully"));
+			Assert.True(File.Exists(Path.Combine(coreData, "resources", "language", "oldTerms_LanguagePackage.xml")));
+			// The conversion leaves the loaded texts as they were.
+			Assert.Equal(articles, CoreLanguageArticle.CreateContainer().articles.Count);
+			Assert.Null(CoreLanguageArticle.GetArticleById("vitamin_c"));
+			Assert.Contains("File not found", Labels(CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ImportOldFileResult, "missing")).Last());
+
+			// The registrar lists the package in CoreLanguageData and registers the module.
+			string[] data = File.ReadAllLines(Path.Combine(coreData, "CoreLanguageData.cs"));
+			int list = Array.FindIndex(data, l => l.Contains("public static string[] autoImportedResources ="));
+			Assert.Equal(new[] { "\t\t\"language/oldTerms_LanguagePackage\",", "\t};" }, data.Skip(list + 1).Take(2));
+			Assert.Contains("\"CoreLanguage\",", File.ReadAllText(Path.Combine(coreData, "CoreModuleData.cs")));
+
+			// The next start, with the list as the data file now gives it.
+			SetStatic(typeof(CoreLanguageData), "autoImportedResources", new[] { data[list + 1].Trim().Trim(',', '"') });
+			CoreLanguagePackage.allPackages.Clear();
+			Start();
+			Assert.Equal("oldTerms", CoreLanguagePackage.allPackages.Last().id);
+			Assert.Equal("Hydrogen bond", CoreLanguageArticle.GetTitleText("hydrogen_bond").currentTextContent);
+			CoreLanguageSystem.currentLanguage = CoreLanguageInfo.GetLanguageInfoByName("German");
+			Assert.StartsWith("Vitamin C wird", CoreLanguageArticle.GetParagraphText("vitamin_c", "text").currentTextContent);
+		}
+		finally
+		{
+			SetStatic(typeof(CoreLanguageData), "autoImportedResources", new string[0]);
+			Directory.SetCurrentDirectory(workingDirectory);
+			Application.dataPath = null;
+		}
+	}
 }
