@@ -381,4 +381,40 @@ public class LanguageTests : StandIn
 			Application.dataPath = null;
 		}
 	}
+
+	[Fact]
+	public void RegistrarWritesItsTemplateOnceAndListsTheSavedPackages()
+	{
+		Application.dataPath = Path.Combine(folder, "Assets");
+		try
+		{
+			string path = Path.Combine(folder, "Assets", "_coreData", "CoreLanguageData.cs");
+			string nl = Environment.NewLine;
+			CoreLanguageRegistrar.UpdateLanguagePackages();
+			string text = File.ReadAllText(path);
+			Assert.Contains("\tpublic static string startLanguage = CoreLanguage.ENGLISH;", text);
+			Assert.Contains("so do not edit this" + nl + "\t};" + nl + "\t" + CoreDataManager.endMarker, text);
+			Assert.Contains("\"CoreLanguage\",", File.ReadAllText(Path.Combine(folder, "Assets", "_coreData", "CoreModuleData.cs")));
+
+			// Saved packages are listed in name order; the settings keep their edited values.
+			string language = Path.Combine(folder, "Assets", "_coreData", "resources", "language");
+			Directory.CreateDirectory(language);
+			File.WriteAllText(Path.Combine(language, "b_LanguagePackage.xml"), string.Empty);
+			File.WriteAllText(Path.Combine(language, "a_LanguagePackage.xml"), string.Empty);
+			File.WriteAllText(Path.Combine(language, "notes.xml"), string.Empty);
+			File.WriteAllText(path, text.Replace("startLanguage = CoreLanguage.ENGLISH", "startLanguage = CoreLanguage.GERMAN"));
+			CoreLanguageRegistrar.UpdateLanguagePackages();
+			CoreLanguageRegistrar.UpdateLanguagePackages();
+			text = File.ReadAllText(path);
+			Assert.Contains("startLanguage = CoreLanguage.GERMAN;", text);
+			Assert.Contains("so do not edit this" + nl + "\t\t\"language/a_LanguagePackage\"," + nl + "\t\t\"language/b_LanguagePackage\"," + nl + "\t};" + nl + "\t" + CoreDataManager.endMarker, text);
+
+			CoreLanguageRegistrar.Uninstall();
+			Assert.DoesNotContain("CoreLanguage", File.ReadAllText(Path.Combine(folder, "Assets", "_coreData", "CoreModuleData.cs")));
+		}
+		finally
+		{
+			Application.dataPath = null;
+		}
+	}
 }
