@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Lays RNA-like parts along a spline from the ribosome, then morphs the spline's own nodes onto
 /// flyOutSpline.
 /// </summary>
-public class AlphaCollagenControl  :MonoBehaviour {
+public class RNAControl  :MonoBehaviour {
 
 	public enum RNAState {
 		BUILD,
@@ -24,6 +24,9 @@ public class AlphaCollagenControl  :MonoBehaviour {
 	public float productionPercent;
 
 	public RNAState state;
+
+	public CoreMarker marker;
+	public bool dontHideMarker;
 
 	private List<Transform> childNodes = new List<Transform>();
 
@@ -50,7 +53,7 @@ public class AlphaCollagenControl  :MonoBehaviour {
 		DestroyImmediate (gameObject,false);
 	}
 
-	public Transform GetLastPart() {
+	public Transform GetFrontTransform() {
 		return dnaPartsLeft[dnaPartsLeft.Length-1].transform;
 	}
 
@@ -149,6 +152,12 @@ public class AlphaCollagenControl  :MonoBehaviour {
 					currChild.transform.position = childPos;					
 
 			}
+		}
+
+		// The marker names the strand while it is built; once it flies out it is hidden, unless a
+		// camera follows this strand.
+		if (marker != null) {
+			marker.hidden = state == RNAState.FLY_OUT && !dontHideMarker;
 		}
 	}
 
