@@ -1,0 +1,397 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CollagenTests : StandIn
+{
+	// The objects of the scene "additiveSceneTest" that the collagen stages' serialized fields name.
+	CS_GlobalControl global;
+	CS_StartControl start;
+	CS_ChromosomeControl chromosome;
+	CS_DNAControl dna;
+	CS_ERControl er;
+	CS_CollagenCombineControl combine;
+	MicronutrientSlider micronutrients;
+	CoreUISpeedSlider speed;
+	CoreUIEventButton previousButton, nextButton, switchButton;
+
+	// The scene's objects are made under an inactive root, so that each wakes once its fields are set, as in a loaded scene.
+	static Transform root;
+
+	// Prefabs are kept active under an inactive holder, so that their copies wake as copies of an asset do.
+	static Transform assets;
+
+	static GameObject Go(string name, Transform parent = null, bool shape = false)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent != null ? parent : root, false);
+		if (shape) go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent = null) where T : Component
+	{
+		return Go(name, parent).AddComponent<T>();
+	}
+
+	static Spline MakeSpline(string name, Transform parent, params Vector3[] nodes)
+	{
+		Spline spline = Add<Spline>(name, parent);
+		for (int i = 0; i < nodes.Length; i++)
+		{
+			GameObject node = Go("node" + i, spline.transform);
+			node.transform.position = nodes[i];
+			node.AddComponent<DNATestSplineNodeMove>();
+		}
+		return spline;
+	}
+
+	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4)
+	{
+		return MakeSpline(name, parent, Enumerable.Range(0, nodes).Select(i => Vector3.Lerp(from, to, i / (nodes - 1f))).ToArray());
+	}
+
+	// Each transition's goal is told apart by its zoom.
+	static float zoomCount = 10;
+	static CoreCameraTransitionInstance Trans(string name)
+	{
+		CoreCameraTransitionInstance t = Add<CoreCameraTransitionInstance>(name);
+		t.coreCameraTransition.goalValues = new CoreCameraValues();
+		t.coreCameraTransition.goalValues.zoom = zoomCount++;
+		return t;
+	}
+
+	static GameObject UIObject(string name)
+	{
+		GameObject go = Go(name);
+		go.AddComponent<RectTransform>();
+		go.AddComponent<CanvasGroup>();
+		return go;
+	}
+
+	static CoreUIEventButton Button(string eventName)
+	{
+		GameObject go = UIObject(eventName);
+		go.AddComponent<Button>();
+		CoreUIEventButton button = go.AddComponent<CoreUIEventButton>();
+		button.coreUIWidget = go.AddComponent<CoreUIWidget>();
+		button.eventName = eventName;
+		return button;
+	}
+
+	static CoreUIEventButton[] Buttons(params string[] eventNames)
+	{
+		return eventNames.Select(Button).ToArray();
+	}
+
+	static T Slider<T>(float maxValue) where T : CoreUISlider
+	{
+		GameObject go = UIObject(typeof(T).Name);
+		T slider = go.AddComponent<T>();
+		slider.slider = Go("slider", go.transform).AddComponent<Slider>();
+		slider.sliderArea = UIObject("area").GetComponent<RectTransform>();
+		slider.sliderHandle = UIObject("handle").GetComponent<RectTransform>();
+		slider.titleButton = Add<CoreUIButton>("title");
+		slider.maxValue = maxValue;
+		return slider;
+	}
+
+	static CS_SingleChromosome Chromosome(string name)
+	{
+		CS_SingleChromosome c = Go(name, null, true).AddComponent<CS_SingleChromosome>();
+		c.chromosomeRenderer = c.GetComponent<Renderer>();
+		c.vitamineC = Go("vitC", c.transform);
+		c.vitamineCHalo = Go("halo", c.transform, true).transform;
+		c.vitamineCSFlypline = Line("fly", c.transform, new Vector3(0, 0, 0), new Vector3(0, 0, 40));
+		c.dnaBallControl = Add<DNABallControl>("dnaBall", c.transform);
+		c.dnaBallControl.ball = Go("ball", c.dnaBallControl.transform).transform;
+		return c;
+	}
+
+	static VitaminCBackgroundControl Background()
+	{
+		VitaminCBackgroundControl b = Add<VitaminCBackgroundControl>("freeVitCs");
+		GameObject prefab = Go("freeVitC", assets);
+		b.freeVitCPrefab = prefab.AddComponent<CS_FreeVitC>();
+		b.freeVitCPrefab.halo = Go("halo", prefab.transform);
+		b.count = 20;
+		return b;
+	}
+
+	static ACollControl StrandPrefab()
+	{
+		GameObject part = Go("aminoAcid", assets);
+		AminoAcidBridgeControl bridge = part.AddComponent<AminoAcidBridgeControl>();
+		bridge.vitC = Go("vitC", part.transform, true);
+		bridge.vitCGlow = Go("glow", part.transform, true);
+		bridge.bridge = Go("bridge", part.transform, true);
+		GameObject strand = Go("strand", assets);
+		ACollControl a = strand.AddComponent<ACollControl>();
+		a.partPrefabs = new[] { part };
+		a.partCount = 30;
+		a.partSize = 1f;
+		a.waitAt = 0.5f;
+		a.spline = Line("spline", strand.transform, Vector3.zero, new Vector3(0, 40, 0));
+		a.marker = Add<CoreMarker>("marker", strand.transform);
+		a.showMarker = true;
+		return a;
+	}
+
+	static TranslationFactoryControl Factory(int index)
+	{
+		TranslationFactoryControl f = Add<TranslationFactoryControl>("factory" + index);
+		f.strandPrefab = StrandPrefab();
+		f.ribosome = Go("ribosome", f.transform).transform;
+		f.drillSpline = Line("drill" + index, null, new Vector3(index, 0, 0), new Vector3(index, 0, 100), 6);
+		f.markerBuildPosition = Go("markerBuild", f.transform).transform;
+		return f;
+	}
+
+	// The log of the player loop, where an exception in a message ends up.
+	readonly System.IO.StringWriter log = new System.IO.StringWriter();
+	readonly System.IO.TextWriter console = System.Console.Out;
+
+	void AssertNoExceptionLogged()
+	{
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Exception: ", log.ToString());
+	}
+
+	void MakeScene()
+	{
+		System.Console.SetOut(log);
+		SceneObjects.Make("additiveSceneTest");
+		root = new GameObject("additiveSceneTest").transform;
+		root.gameObject.SetActive(false);
+		assets = new GameObject("assets").transform;
+		assets.gameObject.SetActive(false);
+		micronutrients = Slider<MicronutrientSlider>(1f);
+		micronutrients.value = 1f;
+		speed = Slider<CoreUISpeedSlider>(10f);
+
+		GameObject globalObject = Go("CS_GlobalControl");
+		global = globalObject.AddComponent<CS_GlobalControl>();
+		global.skipIntroButton = UIObject("skipIntro").AddComponent<CoreUIObject>();
+		global.previousStateButton = previousButton = Button("CS_previousState");
+		global.nextStateButton = nextButton = Button("CS_nextState");
+		global.switchViewButton = switchButton = Button("CS_switchView");
+
+		start = global.startControl = Add<CS_StartControl>("start");
+		start.cell = Go("cell");
+		start.freeVitCs = Background();
+		start.transStart = Trans("transStart");
+		start.mainChromosomeControl = Chromosome("mainChromosome");
+		start.singleVitC = Go("singleVitC");
+		start.cellCoreInner = Go("cellCoreInner");
+
+		chromosome = global.chromosomeControl = Add<CS_ChromosomeControl>("chromosome");
+		chromosome.freeVitCs = Background();
+		chromosome.transToVitC = Trans("transToVitC");
+		chromosome.transToChromosome = Trans("transToChromosome");
+		chromosome.showChromosome = Trans("showChromosome");
+		chromosome.showVitC = Trans("showVitC");
+		chromosome.mainChromosomeControl = start.mainChromosomeControl;
+		chromosome.otherChromosomeControls = Enumerable.Range(0, 10).Select(i => Chromosome("chromosome" + i)).ToArray();
+		chromosome.startControl = start;
+		chromosome.cellCoreInside = Go("cellCoreInside");
+		chromosome.marker = Go("marker");
+		chromosome.eventButtons = Buttons("CS_ch_chomosome", "CS_ch_vitC");
+
+		dna = global.dNAControl = Add<CS_DNAControl>("dna");
+		dna.chromosomeControl = chromosome;
+		dna.dnaPartLeft1 = dna.dnaPartLeft2 = Go("left");
+		dna.dnaPartRight1 = dna.dnaPartRight2 = Go("right");
+		dna.partCount = 20;
+		dna.freeBase = Go("freeBases");
+		dna.freeBase1 = dna.freeBase2 = Go("freeBase");
+		dna.freeBasesCount = 10;
+		dna.freeBaseContainer = dna.freeBase.transform;
+		dna.dnaBaseContainer = Go("dnaBases").transform;
+		dna.polymerasis = Go("polymerase");
+		dna.polymerasisAttractor = dna.polymerasis.transform;
+		dna.polymerasisStart = Go("polymeraseStart").transform;
+		dna.polymerasisEnd = Go("polymeraseEnd").transform;
+		dna.spline = Line("dnaSpline", null, Vector3.zero, new Vector3(0, 0, 10));
+		dna.betweenSpline1 = Line("between1", null, Vector3.right, new Vector3(1, 0, 10));
+		dna.betweenSpline2 = Line("between2", null, Vector3.right * 2, new Vector3(2, 0, 10));
+		dna.endSpline = Line("end", null, Vector3.right * 3, new Vector3(3, 0, 10));
+		dna.flyOutSpline = Line("rnaFlyOut", null, Vector3.zero, new Vector3(0, 50, 0));
+		dna.vitamineC = Go("dnaVitC");
+		dna.cellCoreInside = Go("dnaCellCore");
+		GameObject rnaObject = Go("rna", assets);
+		RNAControl rna = dna.rnaPrefab = rnaObject.AddComponent<RNAControl>();
+		rna.dnaPartLeft1 = rna.dnaPartLeft2 = Go("rnaPart");
+		rna.spline = Line("rnaSpline", rnaObject.transform, Vector3.zero, new Vector3(0, 0, 5), 20);
+		rna.partCount = 10;
+		rna.marker = Add<CoreMarker>("rnaMarker", rnaObject.transform);
+		dna.transZoomToVitC = Trans("transZoomToVitC");
+		dna.transTopView = Trans("transTopView");
+		dna.transOverlook = Trans("transOverlook");
+		dna.transQuickOverlook = Trans("transQuickOverlook");
+		dna.transPolymeraseCloseUp = Trans("transPolymeraseCloseUp");
+		dna.transVitCCloseUp = Trans("transVitCCloseUp");
+		dna.transFreeBaseCloseUp = Trans("transFreeBaseCloseUp");
+		dna.eventButtons = Buttons("CS_dna_overlook", "CS_dna_vitC", "CS_dna_polymerase", "CS_dna_freeBase");
+
+		er = global.eRControl = Add<CS_ERControl>("er");
+		er.dNAControl = dna;
+		er.cell = Go("erCell");
+		er.aminoAcid = Go("aminoAcid");
+		er.factory1 = Factory(1);
+		er.factory2 = Factory(2);
+		er.factory3 = Factory(3);
+		er.eRBackground = Go("erBackground");
+		er.freeObjectPrefabs = new[] { Go("freeObject") };
+		er.freeObjectCount = 10;
+		er.drillSplines = Go("drillSplines");
+		foreach (TranslationFactoryControl f in new[] { er.factory1, er.factory2, er.factory3 }) f.drillSpline.transform.SetParent(er.drillSplines.transform, true);
+		er.transBindToRNA = Trans("transBindToRNA");
+		er.transTranslationFar = Trans("transTranslationFar");
+		er.transTranslation = Trans("transTranslation");
+		er.transTranslationQuick = Trans("transTranslationQuick");
+		er.transVitCCloseUp = Trans("erTransVitCCloseUp");
+		er.transOHBridgeCloseUp = Trans("transOHBridgeCloseUp");
+		er.transRibosomeCloseUp = Trans("transRibosomeCloseUp");
+		er.transGetHO = Trans("transGetHO");
+		er.transVerdrillung = Trans("transVerdrillung");
+		er.collagenMarker = Add<CoreMarker>("collagenMarker");
+		er.eventButtons = Buttons("CS_er_translation", "CS_er_ribosome", "CS_er_getHO", "CS_er_vitC", "CS_er_ohBridge", "CS_er_verdrillung");
+
+		combine = global.combineControl = Add<CS_CollagenCombineControl>("combine");
+		combine.erControl = er;
+		combine.flyOutSpline = Line("collagenFlyOut", null, new Vector3(0, -30, -240), new Vector3(0, 0, -100));
+		combine.collagenFloatControl = Go("inner", null, true).AddComponent<CollagenInnerControl>();
+		combine.collagenFloatControl.flyOutSpline = combine.flyOutSpline;
+		combine.outerCollagenControl = Go("outer", null, true).AddComponent<CollagenOuterControl>();
+		combine.outerCollagenControl.vitCs = new[] { Go("vitC1", combine.outerCollagenControl.transform), Go("vitC2", combine.outerCollagenControl.transform) };
+		combine.collagenFibrilleControl = Go("fibril", null, true).AddComponent<CollagenFibrilleControl>();
+		combine.collagenFibrilleOneMatControl = Go("fibrilOneMat", null, true).AddComponent<CollagenFibrilleControl>();
+		GameObject fiberObject = Go("fiber", null, true);
+		Mesh rod = new Mesh();
+		rod.vertices = new[] { new Vector3(1, 0, 0), new Vector3(-1, 0, 0), new Vector3(1, 0, 10), new Vector3(-1, 0, 10) };
+		fiberObject.AddComponent<MeshFilter>().sharedMesh = rod;
+		CollagenFiberControl fiber = combine.collagenFiberControl = fiberObject.AddComponent<CollagenFiberControl>();
+		fiber.bender = fiberObject.AddComponent<SplineBender>();
+		combine.fiberSpline = Go("fiberSplines");
+		fiber.fiberSpline = Line("fiberSpline", combine.fiberSpline.transform, Vector3.zero, new Vector3(0, 0, 30));
+		fiber.moveSpline = Line("fiberMoveSpline", null, Vector3.zero, new Vector3(100, 0, 0));
+		combine.fiberMoveSpline = fiber.moveSpline.gameObject;
+		combine.flowFibers = new CollagenFiberControl[0];
+		combine.cell = Go("combineCell");
+		combine.buildPosition = Go("buildPosition").transform;
+		combine.buildFiberPosition = Go("buildFiberPosition").transform;
+		combine.vitC = Go("combineVitC");
+		combine.transBindToCollagene = Trans("transBindToCollagene");
+		combine.transStartIntro = Trans("transStartIntro");
+		combine.transStart = Trans("combineTransStart");
+		combine.transStartQuick = Trans("transStartQuick");
+		combine.transProductionState1 = Trans("transProductionState1");
+		combine.transVitCCloseUp = Trans("combineTransVitCCloseUp");
+		combine.transProductionState2 = Trans("transProductionState2");
+		combine.transFollowFibrille = Trans("transFollowFibrille");
+		combine.transProductionState3 = Trans("transProductionState3");
+		combine.transOverview = Trans("transOverview");
+		combine.transFollowProduction = Trans("transFollowProduction");
+		combine.eventButtons = Buttons("CS_combine_overview", "CS_combine_start", "CS_combine_stage1", "CS_combine_vitCCloseUp", "CS_combine_followProduction");
+
+		root.gameObject.SetActive(true);
+		StandInPlayer.Frame();
+	}
+
+	static float Zoom(CoreCameraTransitionInstance t)
+	{
+		return t.coreCameraTransition.goalValues.zoom;
+	}
+
+	static float CameraZoom()
+	{
+		return CoreCamera.instance.GetValues().zoom;
+	}
+
+	[Fact]
+	public void StagesFollowEachOtherWithTheirIntrosEventsAndCameras()
+	{
+		MakeScene();
+		Assert.Equal(CS_GlobalControl.States.Start, global.state);
+		Assert.True(start.cell.activeSelf);
+		Assert.Equal(Zoom(start.transStart), CameraZoom());
+		Assert.False(micronutrients.hidden);
+		Assert.True(speed.hidden);
+		Assert.False(previousButton.interactable);
+		Assert.True(switchButton.hidden);
+
+		// Forward from the start the chromosome stage plays its intro; skipping it snaps the camera.
+		nextButton.Execute();
+		Assert.Equal(CS_GlobalControl.States.Chromosome, global.state);
+		Assert.True(chromosome.transToVitC.isPlaying);
+		Assert.False(global.skipIntroButton.hidden);
+		Assert.False(switchButton.interactable);
+		CoreSceneController.TriggerGlobalEvent("CS_skipIntro");
+		Assert.Equal(Zoom(chromosome.transToChromosome), CameraZoom());
+		Assert.True(global.skipIntroButton.hidden);
+		Assert.True(switchButton.interactable);
+		Assert.False(start.cell.activeSelf);
+		Assert.False(chromosome.eventButtons[0].hidden);
+		CoreSceneController.TriggerGlobalEvent("CS_ch_vitC");
+		Assert.True(chromosome.showVitC.isPlaying);
+		Assert.True(chromosome.eventButtons[1].isActive);
+		switchButton.Execute();
+		Assert.True(chromosome.showChromosome.isPlaying);
+		Assert.True(chromosome.eventButtons[0].isActive);
+
+		// The DNA intro zooms to the vitamin C, unwinds the DNA and then makes RNA.
+		nextButton.Execute();
+		Assert.Equal(CS_GlobalControl.States.DNA, global.state);
+		Assert.True(dna.transZoomToVitC.isPlaying);
+		Assert.True(micronutrients.hidden);
+		RunUntil(() => dna.transOverlook.isPlaying, 200);
+		Assert.True(dna.polymerasis.activeSelf);
+		Assert.False(chromosome.cellCoreInside.activeSelf);
+		RunUntil(() => !speed.hidden, 600);
+		Assert.True(global.skipIntroButton.hidden);
+		Assert.False(dna.eventButtons[0].hidden);
+		CoreSceneController.TriggerGlobalEvent("CS_dna_polymerase");
+		Assert.True(dna.transPolymeraseCloseUp.isPlaying);
+		switchButton.Execute();
+		Assert.True(dna.transFreeBaseCloseUp.isPlaying);
+		Assert.True(dna.eventButtons[3].isActive);
+
+		// The reticulum's intro follows the DNA stage; skipped, the factories start at once.
+		nextButton.Execute();
+		Assert.Equal(CS_GlobalControl.States.ER, global.state);
+		Assert.True(dna.transQuickOverlook.isPlaying);
+		CoreSceneController.TriggerGlobalEvent("CS_skipIntro");
+		Assert.Equal(Zoom(er.transTranslation), CameraZoom());
+		Assert.True(er.factory1.gameObject.activeSelf);
+		StandInPlayer.Frame();
+		Assert.NotNull(er.factory1.GetVitCOfInterest());
+		Assert.False(dna.polymerasis.activeSelf);
+		Assert.False(micronutrients.hidden);
+		CoreSceneController.TriggerGlobalEvent("CS_er_getHO");
+		Assert.True(er.transGetHO.isPlaying);
+		switchButton.Execute();
+		Assert.True(er.transVitCCloseUp.isPlaying);
+
+		// The combine stage begins with the reticulum twisting its chains and ends the flow.
+		nextButton.Execute();
+		Assert.Equal(CS_GlobalControl.States.Combine, global.state);
+		Assert.True(er.transVerdrillung.isPlaying);
+		Assert.False(nextButton.interactable);
+		CoreSceneController.TriggerGlobalEvent("CS_skipIntro");
+		Assert.False(er.factory1.gameObject.activeSelf);
+		Assert.Equal(Zoom(combine.transStartQuick), CameraZoom());
+		Assert.True(combine.outerCollagenControl.gameObject.activeSelf);
+		CoreSceneController.TriggerGlobalEvent("CS_combine_vitCCloseUp");
+		Assert.Same(combine.outerCollagenControl.GetVitc2Transform(), combine.transVitCCloseUp.coreCameraTransition.goalValues.centerTransform);
+		Assert.True(combine.eventButtons[3].isActive);
+
+		// Back to the reticulum: no intro, and the combine stage is cleared.
+		previousButton.Execute();
+		Assert.Equal(CS_GlobalControl.States.ER, global.state);
+		Assert.True(global.skipIntroButton.hidden);
+		Assert.False(combine.cell.activeSelf);
+		Assert.True(er.factory1.gameObject.activeSelf);
+		AssertNoExceptionLogged();
+	}
+}
