@@ -158,7 +158,7 @@ public class CollagenTests : StandIn
 		Assert.DoesNotContain("Exception: ", log.ToString());
 	}
 
-	void MakeScene()
+	void BeginScene()
 	{
 		System.Console.SetOut(log);
 		SceneObjects.Make("additiveSceneTest");
@@ -168,6 +168,11 @@ public class CollagenTests : StandIn
 		assets.gameObject.SetActive(false);
 		micronutrients = Slider<MicronutrientSlider>(1f);
 		micronutrients.value = 1f;
+	}
+
+	void MakeScene()
+	{
+		BeginScene();
 		speed = Slider<CoreUISpeedSlider>(10f);
 
 		GameObject globalObject = Go("CS_GlobalControl");
@@ -392,6 +397,89 @@ public class CollagenTests : StandIn
 		Assert.True(global.skipIntroButton.hidden);
 		Assert.False(combine.cell.activeSelf);
 		Assert.True(er.factory1.gameObject.activeSelf);
+		AssertNoExceptionLogged();
+	}
+
+	[Fact]
+	public void AlphaChainsAreBuiltTurnedOntoTheDrillSplineAndFlyOffGettingTheirBridges()
+	{
+		BeginScene();
+		micronutrients.value = 0.5f;
+		TranslationFactoryControl factory = Factory(1);
+		root.gameObject.SetActive(true);
+		factory.Init();
+		StandInPlayer.Frame();
+		ACollControl[] strands = factory.GetComponentsInChildren<ACollControl>();
+		Assert.Equal(new[] { ACollControl.ACollState.BUILD, ACollControl.ACollState.GET_HO, ACollControl.ACollState.FLY }, strands.Select(a => a.state));
+		for (float p = 0f; p <= 1f; p += 0.05f)
+		{
+			factory.SetProductionPercent(p, 0.05f);
+			StandInPlayer.Frame();
+		}
+
+		// Every third of the 30 parts carries a bridge; the slider's half of them shows its vitamin C.
+		Renderer[] vitCs = factory.transform.Cast<Transform>().Where(t => t.name == "vitC").Select(t => t.GetComponent<Renderer>()).ToArray();
+		Assert.Equal(30, vitCs.Length);
+		Assert.Equal(15, vitCs.Count(r => r.enabled));
+
+		// The wrap steps every strand on: the one built now sits on the drill spline, its front 30 parts from the end.
+		factory.SetProductionPercent(0.45f, 0.05f);
+		StandInPlayer.Frame();
+		Assert.Equal(new[] { ACollControl.ACollState.GET_HO, ACollControl.ACollState.FLY, ACollControl.ACollState.BUILD }, strands.Select(a => a.state));
+		Assert.Equal(0f, Vector3.Distance(new Vector3(1, 0, 70), strands[0].GetFlyOutTransform().position), 2);
+		Assert.Same(strands[1].GetFlyOutTransform(), factory.currentlyFlyingOutFrontTransform);
+		float flownAt045 = strands[1].GetFlyOutTransform().position.x;
+		Assert.True(flownAt045 > 1f);
+
+		// The OH bridge of interest has bound to a part of the chain getting its bridges, 0.02 above it.
+		Transform bridge = factory.GetOHBridgeOfInterest();
+		Assert.Same(strands[0].GetVisibleOH(), bridge);
+		float nearest = strands[0].transform.Cast<Transform>().Where(t => t.name.StartsWith("aminoAcid")).Min(t => Vector3.Distance(t.position, bridge.position));
+		Assert.InRange(nearest, 0f, 0.025f);
+		// From 0.6 the strand being built is the one whose bridges get their vitamin C.
+		factory.SetProductionPercent(0.7f, 0.05f);
+		StandInPlayer.Frame();
+		Assert.True(strands[1].GetFlyOutTransform().position.x - flownAt045 > 5f);
+		Assert.Same(strands[2].GetVisibleVitC(), factory.GetVitCOfInterest());
+		AssertNoExceptionLogged();
+	}
+
+	[Fact]
+	public void TubeIsLaidAlongItsSplineAndCarriesTransportersAlongIt()
+	{
+		BeginScene();
+		TubeAlongSpline tube = Add<TubeAlongSpline>("tube");
+		tube.spline = Add<Spline>("spline");
+		tube.startPoint = Go("start").transform;
+		tube.endPoint = Go("end").transform;
+		tube.endPoint.position = new Vector3(0, 0, 20);
+		tube.splineParts = 5;
+		tube.splineRandomRadius = 0f;
+		GameObject transporter = Go("transporter", assets);
+		Animation animation = transporter.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = "walk" };
+		tube.transporterPrefab = transporter;
+		root.gameObject.SetActive(true);
+		StandInPlayer.Frame();
+
+		// Four parts of at most 5 units, each with four levels of detail; the mesh is a ring of the radius around the line.
+		Transform[] parts = tube.transform.Cast<Transform>().Where(t => t.name.StartsWith("part ")).ToArray();
+		Assert.Equal(4, parts.Length);
+		Assert.All(parts, p => Assert.Equal(4, p.GetComponent<LODGroup>().GetLODs().Length));
+		Mesh mesh = parts[1].Find("maxDetail").GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(6 * 17, mesh.vertexCount);
+		Assert.All(mesh.vertices, v => Assert.Equal(0.5f, new Vector2(v.x, v.y).magnitude, 3));
+		Assert.Equal(5f, mesh.vertices.Min(v => v.z), 3);
+		Assert.Equal(10f, mesh.vertices.Max(v => v.z), 3);
+
+		// Transporters every 4.8 units move at speed 1; the one at the end leaves and a new one starts when the last is 4.8 in.
+		float[] Along() => tube.transform.Cast<Transform>().Where(t => t.name.StartsWith("transporter")).Select(t => t.position.z).OrderBy(z => z).ToArray();
+		Assert.Equal(new[] { 0f, 4.8f, 9.6f, 14.4f, 19.2f }, Along().Select(z => (float)System.Math.Round(z - Time.deltaTime, 2)));
+		StandInPlayer.Frames(60);
+		Assert.Equal(4, Along().Length);
+		StandInPlayer.Frames(4 * 60);
+		Assert.Equal(5, Along().Length);
+		Assert.InRange(Along()[0], 0f, 0.3f);
 		AssertNoExceptionLogged();
 	}
 }
