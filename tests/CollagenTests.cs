@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class CollagenTests : StandIn
+public class CollagenTests : StandIn, System.IDisposable
 {
 	// The objects of the scene "additiveSceneTest" that the collagen stages' serialized fields name.
 	CS_GlobalControl global;
@@ -152,15 +152,25 @@ public class CollagenTests : StandIn
 	readonly System.IO.StringWriter log = new System.IO.StringWriter();
 	readonly System.IO.TextWriter console = System.Console.Out;
 
-	void AssertNoExceptionLogged()
+	void System.IDisposable.Dispose()
 	{
 		System.Console.SetOut(console);
-		Assert.DoesNotContain("Exception: ", log.ToString());
+		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+		Dispose();
+	}
+
+	void AssertNoExceptionLogged()
+	{
+		string text = log.ToString();
+		int at = text.IndexOf("Exception: ");
+		Assert.True(at < 0, at < 0 ? null : text.Substring(at, System.Math.Min(1000, text.Length - at)));
 	}
 
 	void BeginScene()
 	{
 		System.Console.SetOut(log);
+		// The scene's markers are drawn by the UI, which these jobs leave out.
+		CoreMarker.displayType = CoreMarkerDisplayType.NONE;
 		SceneObjects.Make("additiveSceneTest");
 		root = new GameObject("additiveSceneTest").transform;
 		root.gameObject.SetActive(false);
