@@ -492,4 +492,48 @@ public class CollagenTests : StandIn, System.IDisposable
 		Assert.InRange(Along()[0], 0f, 0.3f);
 		AssertNoExceptionLogged();
 	}
+
+	[Fact]
+	public void IntrosFollowTheProductionCycleOfTheStageBefore()
+	{
+		MakeScene();
+		global.SetState("DNA", true);
+		speed.value = 10f;
+		RNAControl[] rnas = dna.GetComponentsInChildren<RNAControl>(true);
+		Assert.Equal(2, rnas.Length);
+		RNAControl.RNAState firstState = rnas[0].state;
+		Assert.NotEqual(firstState, rnas[1].state);
+
+		// A DNA cycle wraps keeping its overshoot, and the two RNA strands swap building and flying out.
+		float last = dna.productionPercent;
+		bool wrapped = false;
+		RunUntil(() => { wrapped |= dna.productionPercent < last; last = dna.productionPercent; return wrapped; }, 300);
+		Assert.InRange(dna.productionPercent, 0.0001f, 0.01f);
+		Assert.NotEqual(firstState, rnas[0].state);
+		Assert.Equal(dna.productionPercent, rnas[1].productionPercent);
+		Assert.Same(dna.currentlyFlyingRNA, rnas.First(r => r.state == RNAControl.RNAState.FLY_OUT));
+
+		// The reticulum's intro waits for the next wrap, follows the front of the RNA flying out, whose marker stays, and starts
+		// the reticulum at 0.9 of that cycle.
+		nextButton.Execute();
+		RunUntil(() => er.transBindToRNA.isPlaying, 300);
+		Assert.Same(dna.currentlyFlyingRNA.GetFrontTransform(), er.transBindToRNA.coreCameraTransition.goalValues.centerTransform);
+		StandInPlayer.Frame();
+		Assert.False(dna.currentlyFlyingRNA.marker.hidden);
+		RunUntil(() => er.factory1.gameObject.activeSelf, 1200);
+		Assert.Equal(0f, dna.productionPercent);
+		Assert.True(er.transTranslation.isPlaying);
+		Assert.True(global.skipIntroButton.hidden);
+
+		// The combine intro waits for the reticulum's wrap and follows the alpha chain flying off, then builds the collagen.
+		nextButton.Execute();
+		RunUntil(() => combine.transBindToCollagene.isPlaying, 1200);
+		Assert.Same(er.factory1.currentlyFlyingOutFrontTransform, combine.transBindToCollagene.coreCameraTransition.goalValues.centerTransform);
+		RunUntil(() => combine.transStart.isPlaying, 1200);
+		Assert.False(er.factory1.gameObject.activeSelf);
+		Assert.True(combine.eventButtons[0].hidden);
+		RunUntil(() => global.skipIntroButton.hidden, 300);
+		Assert.False(combine.eventButtons[0].hidden);
+		AssertNoExceptionLogged();
+	}
 }
