@@ -536,4 +536,34 @@ public class CollagenTests : StandIn, System.IDisposable
 		Assert.False(combine.eventButtons[0].hidden);
 		AssertNoExceptionLogged();
 	}
+
+	[Fact]
+	public void MicronutrientSliderSetsTheShareOfEachStage()
+	{
+		MakeScene();
+		micronutrients.value = 0.35f;
+
+		// Of 10 other chromosomes 0 to 3 take up vitamin C; 7 of 20 free vitamin C show.
+		global.SetState("Chromosome", true);
+		StandInPlayer.Frame();
+		Assert.Equal(new[] { true, true, true, true, false, false, false, false, false, false }, chromosome.otherChromosomeControls.Select(c => c.IsAnimating()));
+		Assert.Equal(7, chromosome.freeVitCs.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+
+		// Less vitamin C shakes the drill splines more: 4 units at none, 0 at full.
+		global.SetState("ER", true);
+		StandInPlayer.Frame();
+		Assert.All(er.drillSplines.GetComponentsInChildren<DNATestSplineNodeMove>(), m => Assert.Equal(2.6f, m.movementStrength, 4));
+
+		// Outside the cell 174 of the 499 free vitamin C show; the molecules and fibrils left to chance are activated by the
+		// same share, every fourth and the special ones always, also when the stage is built again.
+		global.SetState("Combine", true);
+		global.SetState("ER", true);
+		global.SetState("Combine", true);
+		StandInPlayer.Frame();
+		Assert.Equal(174, root.Cast<Transform>().Count(t => t.name == "combineVitC(Clone)" && t.gameObject.activeSelf));
+		Assert.Equal(6 + 7, root.GetComponentsInChildren<CollagenOuterControl>().Count(c => c.activatedByVitamineC));
+		Assert.Equal(10 + 11, root.GetComponentsInChildren<CollagenFibrilleControl>().Count(c => c.activatedByVitamineC));
+		Assert.Equal(1 + 4, combine.fiberSpline.transform.childCount);
+		AssertNoExceptionLogged();
+	}
 }

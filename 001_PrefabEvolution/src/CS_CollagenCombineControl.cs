@@ -167,6 +167,7 @@ public class CS_CollagenCombineControl : CoreSceneController, CS_IStateControl {
 				GameObject.DestroyImmediate(freeVitC[i],false);			
 		}
 		for (int i = 0; i < collagenFiberControls.Count; i++) {
+			GameObject.DestroyImmediate(collagenFiberControls[i].fiberSpline.gameObject,false);
 			GameObject.DestroyImmediate(collagenFiberControls[i].gameObject,false);
 		}
 		collagenFiberControls.Clear();
@@ -178,12 +179,14 @@ public class CS_CollagenCombineControl : CoreSceneController, CS_IStateControl {
 				GameObject.DestroyImmediate(collagenFibrilleControls[i].gameObject,false);
 		}
 		collagenFibrilleControls.Clear();
+		randomCollagenFibrilleControls.Clear();
 		// The last outer control is outerCollagenControl itself (Init uses it for index outerCount
 		// - 1), so the loop stops one short to keep it.
 		for (int i = 0; i < collagenOuterFloatControls.Count - 1; i++) {
 			GameObject.DestroyImmediate(collagenOuterFloatControls[i].gameObject,false);
 		}
 		collagenOuterFloatControls.Clear();
+		randomCollagenOuterFloatControls.Clear();
 		// Index 0 is the scene's collagenFloatControl; only the clones from index 1 up are
 		// destroyed. Kill destroys the original separately.
 		for (int i = 1; i < collagenFloatControls.Count; i++) {

@@ -50,7 +50,8 @@ public class CS_ERControl : CoreSceneController, CS_IStateControl {
 
 	protected override void Start ()
 	{
-		movers = this.drillSplines.GetComponentsInChildren<DNATestSplineNodeMove>();
+		// Inactive ones too: Reset has already hidden the drill splines when Start runs.
+		movers = this.drillSplines.GetComponentsInChildren<DNATestSplineNodeMove>(true);
 	}
 
 	/// <summary>
