@@ -35,21 +35,21 @@ public class CollagenTests : StandIn, System.IDisposable
 		return Go(name, parent).AddComponent<T>();
 	}
 
-	static Spline MakeSpline(string name, Transform parent, params Vector3[] nodes)
+	static Spline MakeSpline(string name, Transform parent, bool moving, params Vector3[] nodes)
 	{
 		Spline spline = Add<Spline>(name, parent);
 		for (int i = 0; i < nodes.Length; i++)
 		{
 			GameObject node = Go("node" + i, spline.transform);
 			node.transform.position = nodes[i];
-			node.AddComponent<DNATestSplineNodeMove>();
+			if (moving) node.AddComponent<DNATestSplineNodeMove>();
 		}
 		return spline;
 	}
 
-	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4)
+	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4, bool moving = false)
 	{
-		return MakeSpline(name, parent, Enumerable.Range(0, nodes).Select(i => Vector3.Lerp(from, to, i / (nodes - 1f))).ToArray());
+		return MakeSpline(name, parent, moving, Enumerable.Range(0, nodes).Select(i => Vector3.Lerp(from, to, i / (nodes - 1f))).ToArray());
 	}
 
 	// Each transition's goal is told apart by its zoom.
@@ -143,7 +143,7 @@ public class CollagenTests : StandIn, System.IDisposable
 		TranslationFactoryControl f = Add<TranslationFactoryControl>("factory" + index);
 		f.strandPrefab = StrandPrefab();
 		f.ribosome = Go("ribosome", f.transform).transform;
-		f.drillSpline = Line("drill" + index, null, new Vector3(index, 0, 0), new Vector3(index, 0, 100), 6);
+		f.drillSpline = Line("drill" + index, null, new Vector3(index, 0, 0), new Vector3(index, 0, 100), 6, true);
 		f.markerBuildPosition = Go("markerBuild", f.transform).transform;
 		return f;
 	}
@@ -227,7 +227,7 @@ public class CollagenTests : StandIn, System.IDisposable
 		dna.polymerasisAttractor = dna.polymerasis.transform;
 		dna.polymerasisStart = Go("polymeraseStart").transform;
 		dna.polymerasisEnd = Go("polymeraseEnd").transform;
-		dna.spline = Line("dnaSpline", null, Vector3.zero, new Vector3(0, 0, 10));
+		dna.spline = Line("dnaSpline", null, Vector3.zero, new Vector3(0, 0, 10), 4, true);
 		dna.betweenSpline1 = Line("between1", null, Vector3.right, new Vector3(1, 0, 10));
 		dna.betweenSpline2 = Line("between2", null, Vector3.right * 2, new Vector3(2, 0, 10));
 		dna.endSpline = Line("end", null, Vector3.right * 3, new Vector3(3, 0, 10));
@@ -564,6 +564,56 @@ public class CollagenTests : StandIn, System.IDisposable
 		Assert.Equal(6 + 7, root.GetComponentsInChildren<CollagenOuterControl>().Count(c => c.activatedByVitamineC));
 		Assert.Equal(10 + 11, root.GetComponentsInChildren<CollagenFibrilleControl>().Count(c => c.activatedByVitamineC));
 		Assert.Equal(1 + 4, combine.fiberSpline.transform.childCount);
+		AssertNoExceptionLogged();
+	}
+
+	[Fact]
+	public void PartsKeepToTheirSplines()
+	{
+		BeginScene();
+		CS_SingleChromosome chromosome = Chromosome("chromosome");
+		CollagenInnerControl inner = Go("inner", null, true).AddComponent<CollagenInnerControl>();
+		inner.flyOutSpline = Line("flyOut", null, Vector3.zero, new Vector3(0, 0, 100));
+		inner.floatingPosition = new Vector3(0, 5, 0);
+		inner.productionPercent = -0.5f;
+		CollagenFiberControl fiber = Go("fiber", null, true).AddComponent<CollagenFiberControl>();
+		Mesh rod = new Mesh();
+		rod.vertices = new[] { new Vector3(1, 0, 0), new Vector3(1, 0, 10) };
+		fiber.gameObject.AddComponent<MeshFilter>().sharedMesh = rod;
+		fiber.bender = fiber.gameObject.AddComponent<SplineBender>();
+		fiber.bender.isPrefab = false;
+		fiber.fiberSpline = Line("fiberSpline", null, Vector3.zero, new Vector3(0, 0, 30));
+		fiber.moveSpline = Line("moveSpline", null, Vector3.zero, new Vector3(100, 0, 0));
+		fiber.productionPercent = 0.5f;
+		fiber.vitCPercent = 0f;
+		root.gameObject.SetActive(true);
+		chromosome.Reset();
+		chromosome.Init(true);
+		StandInPlayer.Frame();
+
+		// The vitamin C flies from the spline's end to its start in 4 seconds, then its halo grows and the DNA ball shows.
+		Assert.True(chromosome.vitamineC.transform.position.z > 39f);
+		Assert.False(chromosome.dnaBallControl.ball.gameObject.activeSelf);
+		StandInPlayer.Frames(250);
+		Assert.Equal(Vector3.zero, chromosome.vitamineC.transform.position);
+		Assert.True(chromosome.dnaBallControl.ball.gameObject.activeSelf);
+		Assert.True(chromosome.vitamineCHalo.GetComponent<Renderer>().material.GetColor("_TintColor").r > 0f);
+
+		// A collagen molecule waits hidden, floats, then leaves along the spline up to 0.96, where the outer collagen starts.
+		Assert.False(inner.GetComponent<Renderer>().enabled);
+		inner.productionPercent = 0.5f;
+		StandInPlayer.Frame();
+		Assert.True(inner.GetComponent<Renderer>().enabled);
+		Assert.Equal(inner.floatingPosition, inner.transform.position);
+		inner.productionPercent = 0.9999f;
+		StandInPlayer.Frame();
+		Assert.Equal(0f, Vector3.Distance(new Vector3(0, 0, 96), inner.transform.position), 1);
+
+		// A fiber's spline travels along the move spline and its mesh lies along it, half as thick without vitamin C.
+		Assert.Equal(new Vector3(50, 0, 0), fiber.fiberSpline.transform.position);
+		Vector3[] bent = fiber.GetComponent<MeshFilter>().sharedMesh.vertices.Select(v => fiber.transform.TransformPoint(v)).ToArray();
+		Assert.Equal(0f, Vector3.Distance(new Vector3(50.5f, 0, 0), bent[0]), 3);
+		Assert.Equal(0f, Vector3.Distance(new Vector3(50.5f, 0, 30), bent[1]), 3);
 		AssertNoExceptionLogged();
 	}
 }
