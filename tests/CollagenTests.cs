@@ -35,21 +35,17 @@ public class CollagenTests : StandIn, System.IDisposable
 		return Go(name, parent).AddComponent<T>();
 	}
 
-	static Spline MakeSpline(string name, Transform parent, bool moving, params Vector3[] nodes)
+	// A straight spline of evenly spaced nodes; moving nodes carry DNATestSplineNodeMove.
+	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4, bool moving = false)
 	{
 		Spline spline = Add<Spline>(name, parent);
-		for (int i = 0; i < nodes.Length; i++)
+		for (int i = 0; i < nodes; i++)
 		{
 			GameObject node = Go("node" + i, spline.transform);
-			node.transform.position = nodes[i];
+			node.transform.position = Vector3.Lerp(from, to, i / (nodes - 1f));
 			if (moving) node.AddComponent<DNATestSplineNodeMove>();
 		}
 		return spline;
-	}
-
-	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4, bool moving = false)
-	{
-		return MakeSpline(name, parent, moving, Enumerable.Range(0, nodes).Select(i => Vector3.Lerp(from, to, i / (nodes - 1f))).ToArray());
 	}
 
 	// Each transition's goal is told apart by its zoom.
