@@ -151,7 +151,6 @@ public class CollagenTests : StandIn, System.IDisposable
 	void System.IDisposable.Dispose()
 	{
 		System.Console.SetOut(console);
-		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
 		Dispose();
 	}
 
@@ -165,8 +164,6 @@ public class CollagenTests : StandIn, System.IDisposable
 	void BeginScene()
 	{
 		System.Console.SetOut(log);
-		// The scene's markers are drawn by the UI, which these jobs leave out.
-		CoreMarker.displayType = CoreMarkerDisplayType.NONE;
 		SceneObjects.Make("additiveSceneTest");
 		root = new GameObject("additiveSceneTest").transform;
 		root.gameObject.SetActive(false);
