@@ -949,4 +949,30 @@ public class HeartTests : StandIn
 			Application.dataPath = dataPath;
 		}
 	}
+
+	[Fact]
+	public void FollowersSpreadAlongTheSplineAndMoveWithTheHeartCycle()
+	{
+		GameObject go = Off("Followers");
+		MultiFollowSpline followers = go.AddComponent<MultiFollowSpline>();
+		followers.spline = Line(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(3, 0, 0), new Vector3(4, 0, 0));
+		followers.follower = new GameObject("Blood cell");
+		followers.count = 4;
+		HeartAnimatorBase.globalAnimPercent = 0.5f;
+		try
+		{
+			go.SetActive(true);
+			StandInPlayer.Frame();
+			Assert.Equal(4, go.transform.childCount);
+			Assert.Equal(1.5f, go.transform.GetChild(1).position.x, 2);
+
+			HeartAnimatorBase.globalAnimPercent = 1f;
+			StandInPlayer.Frame();
+			Assert.Equal(2f, go.transform.GetChild(1).position.x, 2);
+		}
+		finally
+		{
+			HeartAnimatorBase.globalAnimPercent = 0;
+		}
+	}
 }
