@@ -279,6 +279,18 @@ public class UITests : StandIn
 		Assert.Contains("\t" + CoreBase.applicationName, rows);
 		Assert.Contains("\tCoreUI", rows);
 
+		// Each language has its entry; choosing one switches the language and the menu's texts.
+		CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.GetOptionsEntry("language");
+		StandInPlayer.Frame();
+		entry("language_German").onClick.Invoke();
+		StandInPlayer.Frame();
+		Assert.Equal(CoreLanguage.GERMAN, CoreLanguage.actualLanguage.name);
+		Assert.Equal("German", CoreLanguageSystem.currentLanguage.name);
+		Assert.Equal(CoreLanguage.GERMAN, PlayerPrefs.GetString("CoreLanguage_selectedLanguage"));
+		CoreUIMainInfoboxContent.instance.ShowOptionsContent();
+		StandInPlayer.Frame();
+		Assert.Equal("Optionen", CoreUIMainInfoboxContent.instance.infobox.titleTextSetter.textField.text);
+
 		PlayerPrefs.SetInt("someSetting", 1);
 		CoreUILayout.userFontSize = 1;
 		CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.GetOptionsEntry("settings");
@@ -298,7 +310,7 @@ public class UITests : StandIn
 			entry("update").onClick.Invoke();
 			RunUntil(() => CoreUIUpdateInfoboxContent.instance != null && CoreUIUpdateInfoboxContent.instance.infobox.name == "UpdateInfobox");
 			Assert.False(CoreUIMainInfoboxContent.instance.showingOptions);
-			Assert.Equal(new[] { "Reload", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
+			Assert.Equal(new[] { "Neu laden", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
 		}
 		finally
 		{

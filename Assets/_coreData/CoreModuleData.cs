@@ -3,9 +3,9 @@ public class CoreModuleData
 {
 	public static string[] moduleInitializerTypeNames = new string[] {
 		"CoreSceneManager",
+		"CoreLanguage",
 		"CoreUI",
 		"CoreCamera",
-		"CoreLanguage",
 		//insertMarker - do not alter or delete this line!
 	};
 	//endMarker - do not alter or delete this line!
