@@ -87,6 +87,9 @@ public class BookContentData : GuidObject
 
 		List<BookContentData> readables = new List<BookContentData> ();
 		List<BookContentData> unreadables = new List<BookContentData> ();
+		foreach (T item in listToSort) {
+			unreadables.Add (item as BookContentData);
+		}
 
 		// Referrers come in chapter order: each chapter's picture, then its opener page, then its
 		// sections.

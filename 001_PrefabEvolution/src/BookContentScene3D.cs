@@ -135,7 +135,7 @@ public class BookContentScene3D : BookContentZoomable
             // acting during those states. The y value is flipped because the panel rect runs
             // bottom-up.
             var actualPanelRectMonobehavior = swipeContainer == null && !BookPageView.IsDragOrSpring () && BookControl.currentView != BookView.Sketch ? new Rect (actualPanelRect.x, Screen.height - actualPanelRect.height - actualPanelRect.y, actualPanelRect.width, actualPanelRect.height) : new Rect ();
-            var cameraInputs = CoreCamera.instance.GetComponentsInChildren<CoreCameraInput> ();
+            var cameraInputs = CoreCamera.instance.GetComponentsInChildren<CoreInput> ();
             foreach (var cameraInput in cameraInputs)
                 foreach (var rule in cameraInput.rules) {
                     rule.useRegion = true;
@@ -263,7 +263,7 @@ public class BookContentScene3D : BookContentZoomable
         // The anchors are saved before the panel is unanchored, so that RemoveSwipeContainer can
         // restore them.
         defalutAnchorInfo = NGUISupplier.GetAnchorInfo (uiRect);
-        NGUISupplier.SetAnchors (uiPanel);
+        NGUISupplier.SetAnchors (uiPanel, null);
         thisShadowSprite.depth = 0;
 
         swipeContainerActive = true;
@@ -355,6 +355,6 @@ public class BookContentScene3D : BookContentZoomable
 
     public void ThreeFingersZoomOut (CoreEvent c)
     {
-        GoUnFullscreen ();
+        GoUnFullscreen (false);
     }
 }

@@ -253,9 +253,9 @@ public class BookContentZoomable : BookContent
     // 100x200 image.
     if (viewSize.x / fullScreenSize.x * fullScreenSize.y > viewSize.y)
     {
-      // CROPPED fills the view on the short side and overflows on the other; otherwise the whole
+      // Envelope fills the view on the short side and overflows on the other; otherwise the whole
       // image fits inside the view.
-      if(scaleMode == BookContentScaleMode.CROPPED)
+      if(scaleMode == BookContentScaleMode.Envelope)
       {
         croppedSize = new Vector2(viewSize.x, viewSize.x / fullScreenSize.x * fullScreenSize.y);
         // Offsets the overflowing image along its long axis: centerPercent 0.5 centers it, 0 and 1
@@ -270,7 +270,7 @@ public class BookContentZoomable : BookContent
     }
     else
     {
-      if(scaleMode == BookContentScaleMode.CROPPED)
+      if(scaleMode == BookContentScaleMode.Envelope)
       {
         croppedSize = new Vector2(viewSize.y / fullScreenSize.y * fullScreenSize.x, viewSize.y);
         thumbPosition = (centerPercent - 0.5f) * new Vector2(uiPanel.finalClipRegion.z - actualDimensions.x, 0);

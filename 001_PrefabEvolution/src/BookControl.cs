@@ -90,6 +90,7 @@ public class BookControl : MonoBehaviour
 
         // Data must be initialised before the views are instantiated and reconstructed.
         BookData.instance.Init();
+        BookLanguageSystem.LoadMarkings();
 
         Book3DSceneManager.Init();
 

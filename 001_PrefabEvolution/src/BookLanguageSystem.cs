@@ -55,7 +55,7 @@ public class BookLanguageSystem
 
             // Needs BookData.instance to exist; setting the language before the book data is
             // loaded throws here.
-            for (int i = 0; i < BookData.instance.texts.Length; i++)
+            for (int i = 0; i < BookData.instance.texts.Count; i++)
             {
                 BookData.instance.texts[i].Reset();
             }
@@ -398,14 +398,14 @@ public class BookLanguageSystem
     }
 
     /// <summary>
-    /// Flattens the markings of every entry in textData into one file per book id, tagged with the
-    /// book version, presumably so stored markings can be matched to the book version they were
-    /// made on. An empty textData still writes a file with no markings.
+    /// Flattens the markings of every text of the book into one file per book id, tagged with the
+    /// book version, so stored markings can be matched to the book version they were made on.
+    /// A book without markings still writes a file with no markings.
     /// </summary>
     public static void SaveMarkings()
     {
         List<BookContentTextMarkingData> markings = new List<BookContentTextMarkingData>();
-        foreach (BookTextData textData in BookLanguageSystem.textData)
+        foreach (BookTextData textData in BookData.instance.texts)
         {
             foreach (BookContentTextMarkingData markingData in textData.markingData)
             {
@@ -413,5 +413,27 @@ public class BookLanguageSystem
             }
         }
         XMLSupplier.SerializeObjectToFileInPersistentDataPath(new BookTextMarkingsData { bookVersion = BookData.instance.version, markings = markings.ToArray() }, BookData.instance.id + "_NoteData", true);
+    }
+
+    /// <summary>
+    /// Hands the markings saved for this book to their texts, if they were made on this version
+    /// of the book.
+    /// </summary>
+    public static void LoadMarkings()
+    {
+        BookTextMarkingsData saved = XMLSupplier.DeserializeObjectFromFileInPersistentDataPath<BookTextMarkingsData>(BookData.instance.id + "_NoteData", false);
+        if (saved == null || saved.markings == null || saved.bookVersion != BookData.instance.version)
+        {
+            return;
+        }
+
+        foreach (BookContentTextMarkingData markingData in saved.markings)
+        {
+            markingData.textData = BookData.GetTextDataByGuid(markingData.textId);
+            if (markingData.textData != null)
+            {
+                markingData.textData.markingData.Add(markingData);
+            }
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class BookMediaFile {
@@ -39,20 +41,40 @@ public class BookMediaFile {
     }
 
     public static BookMediaFile GetMediaFile(BookMediaFileType mediaType, string fileName) {
-        // The argument is discarded here, so lookup always compares against an empty name.
-        fileName = string.Empty;
         foreach (BookMediaFile mediaFile in allMediaFiles) {
             if (mediaFile.mediaType == mediaType && mediaFile.fileName == fileName) {
                 return mediaFile;
             }
         }
-        // A file created with an empty name is not registered, so each call without a match builds
-        // a new instance.
+        // A file created with an empty name is not registered, so each call with an empty name
+        // builds a new instance.
         return new BookMediaFile(mediaType, fileName);
     }
 
+    /// <summary>
+    /// Loads the file from its folder in the project's media folder into picture, which keeps
+    /// its identity, so the users of picture see the loaded image.
+    /// </summary>
     public void UpdateContent() {
-        return;
+        if (string.IsNullOrEmpty(fileName)) {
+            return;
+        }
+        _loading = true;
+        CoreBase.instance.StartCoroutine(LoadFile());
+    }
+
+    private IEnumerator LoadFile() {
+        string folder = mediaType == BookMediaFileType.PICTURE ? "pictures" : mediaType == BookMediaFileType.VIDEO ? "videos" : mediaType == BookMediaFileType.SCENE3D ? "3dThumbnails" : "pageThumbnails";
+        string path = Path.Combine(BookEditor.mediaPath, folder, Path.HasExtension(fileName) ? fileName : fileName + ".png");
+        WWW www = new WWW(new Uri(path).AbsoluteUri);
+        yield return www;
+
+        if (www.error == null) {
+            fileSize = www.bytes.Length;
+            picture.LoadImage(www.bytes);
+            picture.name = fileName;
+        }
+        ImageLoadingCallback(picture, www);
     }
 
     /// <summary>

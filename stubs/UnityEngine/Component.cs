@@ -80,6 +80,8 @@ namespace UnityEngine
 			return copy;
 		}
 
+		public static void print(object message) { Debug.Log(message); }
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");

@@ -104,4 +104,45 @@ public class UILabel : UIWidget
 		if (line.Count > 0 || lines.Count > 0) lines.Add(line);
 		return lines;
 	}
+
+	// The index in the text of the character under a world position, the nearest one on its line; -1 above or below the printed lines.
+	public int GetCharacterIndexAtPosition(Vector3 worldPos, bool precise)
+	{
+		Vector3 p = cachedTransform.InverseTransformPoint(worldPos);
+		Vector4 d = drawingDimensions;
+		int row = Mathf.FloorToInt((d.w - p.y) / lineHeight), col = Mathf.FloorToInt((p.x - d.x) / charWidth);
+		List<List<int>> lines = LayoutIndices();
+		if (row < 0 || row >= lines.Count || lines[row].Count == 0) return -1;
+		return lines[row][Mathf.Clamp(col, 0, lines[row].Count - 1)];
+	}
+
+	// The same lines as Layout, each character given as its index in the text.
+	List<List<int>> LayoutIndices()
+	{
+		List<List<int>> lines = new List<List<int>>();
+		List<char> chars = new List<char>();
+		List<int> line = new List<int>();
+		int max = mOverflow == Overflow.ResizeFreely ? int.MaxValue : Mathf.Max(1, Mathf.FloorToInt(mWidth / charWidth));
+		for (int i = 0; i < mText.Length; i++)
+		{
+			Match m = code.Match(mText, i);
+			if (m.Success) { i += m.Length - 1; continue; }
+			char c = mText[i];
+			if (c == '\r') continue;
+			if (c == '\n') { lines.Add(line); line = new List<int>(); chars.Clear(); continue; }
+			if (line.Count == max)
+			{
+				int cut = chars.LastIndexOf(' ') + 1;
+				if (cut <= 0 || cut >= line.Count) cut = line.Count;
+				lines.Add(line.GetRange(0, cut));
+				line = line.GetRange(cut, line.Count - cut);
+				chars.RemoveRange(0, cut);
+				if (c == ' ' && line.Count == 0) continue;
+			}
+			line.Add(i);
+			chars.Add(c);
+		}
+		if (line.Count > 0 || lines.Count > 0) lines.Add(line);
+		return lines;
+	}
 }
