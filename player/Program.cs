@@ -9,10 +9,10 @@ using UnityEngine;
 
 public static class Program
 {
-	public static int Main()
+	public static int Main(string[] args)
 	{
 		StandInPlayer.sceneLoaded += name => SceneObjects.Make(name);
-		StandInPlayer.LoadScene(CoreSceneData.startScene.sceneName);
+		StandInPlayer.LoadScene(args.Length > 0 ? args[0] : CoreSceneData.startScene.sceneName);
 
 		string line;
 		while ((line = Console.ReadLine()) != null && !Application.quitRequested)
@@ -42,12 +42,18 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
 		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
 		Console.WriteLine("-- open boxes: " + string.Join(", ", CoreUIInfoboxManager.infoboxes.FindAll(b => b != null && !b.isClosing).ConvertAll(b => b.name)));
+		if (BookData.instance != null)
+		{
+			BookPageData page = BookControl.currentView == BookView.ChapterView || BookPageView.activePage == null ? null : BookPageView.activePage.pageData;
+			Console.WriteLine("-- book: " + BookData.instance.id + ", " + BookData.instance.chapters.Count + " chapters, " + BookData.GetAllPages().Count + " pages; "
+				+ (page == null ? "chapter view at chapter " + (BookChapterView.activeChapterIndex + 1) : BookControl.currentView + " on page " + (page.pageNum + 1) + " (chapter " + (page.parentChapterData.index + 1) + ")"));
+		}
 		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
 	}
 

@@ -55,7 +55,123 @@ public static class SceneObjects
 			new GameObject("LoadingScene").AddComponent<CoreLoadingScene>();
 		}
 		core.SetActive(true);
+		if (sceneName == bookSceneName)
+		{
+			MakeBook();
+		}
 		return core;
+	}
+
+	/// <summary>The book's scene: started with its name as the player's argument.</summary>
+	public const string bookSceneName = "Book";
+
+	/// <summary>
+	/// What the book's scene holds: the NGUI root with its camera (the views go under it), the book's
+	/// root with BookControl (the reader on the intern book, with the developer keys), the toolbar
+	/// with its four contents, the note of a marking and the editor's main toolbar, which the reader
+	/// hides.
+	/// </summary>
+	static void MakeBook()
+	{
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.SetActive(false);
+		uiRoot.AddComponent<UIRoot>();
+		uiRoot.AddComponent<UIDisplayInfo>();
+		Camera uiCamera = Child("Camera", uiRoot).AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = 1f;
+		uiCamera.gameObject.AddComponent<UICamera>();
+		UICamera.currentCamera = uiCamera;
+		uiRoot.SetActive(true);
+
+		GameObject book = new GameObject("Book");
+		book.SetActive(false);
+		BookControl control = book.AddComponent<BookControl>();
+		control.internProject = true;
+		control.startDeveloperMode = true;
+
+		GameObject canvas = Child("BookCanvas", book);
+		canvas.AddComponent<RectTransform>();
+		canvas.AddComponent<Canvas>();
+
+		BookToolbar toolbar = Child("BookToolbar", canvas).AddComponent<BookToolbar>();
+		toolbar.topPanelRepresentative = Child("ToolbarRepresentative", uiRoot).AddComponent<UIPanel>();
+		toolbar.topPanel = Child("TopPanel", toolbar.gameObject);
+		toolbar.topPanel.AddComponent<RectTransform>();
+		toolbar.topPanelLayoutSetter = toolbar.topPanel.AddComponent<CoreUILayoutSetter>();
+		toolbar.topPanelLayoutSetter.rectTransform = toolbar.topPanel.GetComponent<RectTransform>();
+
+		toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
+		toolbar.chapterViewContent.titleTextSetter = TextSetter("Title", toolbar.chapterViewContent.gameObject);
+
+		BookToolbarPageViewContent pageContent = toolbar.pageViewContent = Child("PageViewContent", toolbar.topPanel).AddComponent<BookToolbarPageViewContent>();
+		pageContent.titleTextSetter = TextSetter("Title", pageContent.gameObject);
+		pageContent.closeButton = Button("CloseButton", pageContent.gameObject);
+		pageContent.sketchButton = Button("SketchButton", pageContent.gameObject);
+		pageContent.markingButton = Button("MarkingButton", pageContent.gameObject);
+
+		BookToolbarSketchContent sketchContent = toolbar.sketchContent = Child("SketchContent", toolbar.topPanel).AddComponent<BookToolbarSketchContent>();
+		foreach (FieldInfo field in typeof(BookToolbarSketchContent).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (field.FieldType == typeof(Button)) field.SetValue(sketchContent, Button(field.Name, sketchContent.gameObject));
+			else if (field.FieldType == typeof(Image)) field.SetValue(sketchContent, Child(field.Name, sketchContent.gameObject).AddComponent<Image>());
+		}
+		sketchContent.sizeSlider = Child("SizeSlider", sketchContent.gameObject).AddComponent<Slider>();
+		sketchContent.selectionRadiusImage = Child("SelectionRadius", sketchContent.gameObject).AddComponent<RectTransform>();
+
+		BookToolbarMarkingContent markingContent = toolbar.markingContent = Child("MarkingContent", toolbar.topPanel).AddComponent<BookToolbarMarkingContent>();
+		foreach (FieldInfo field in typeof(BookToolbarMarkingContent).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (field.FieldType == typeof(Button)) field.SetValue(markingContent, Button(field.Name, markingContent.gameObject));
+			else if (field.FieldType == typeof(Image)) field.SetValue(markingContent, Child(field.Name, markingContent.gameObject).AddComponent<Image>());
+		}
+
+		GameObject noteObject = Child("MarkingNote", uiRoot);
+		noteObject.SetActive(false);
+		BookMarkingNote note = noteObject.AddComponent<BookMarkingNote>();
+		note.panel = noteObject.AddComponent<UIPanel>();
+		note.scrollView = Child("ScrollView", noteObject).AddComponent<UIScrollView>();
+		note.minSpace = Child("MinSpace", note.scrollView.gameObject).AddComponent<UIWidget>();
+		note.input = Child("Input", note.scrollView.gameObject).AddComponent<UIInput>();
+		note.input.label = Child("Label", note.input.gameObject).AddComponent<UILabel>();
+		note.background = Child("Background", noteObject).AddComponent<UISprite>();
+		note.shieldCollider = Child("Shield", noteObject).AddComponent<BoxCollider>();
+		noteObject.SetActive(true);
+
+		GameObject editor = Child("BookEditor", canvas);
+		BookEditorToolbarMain main = Child("BookEditorToolbarMain", editor).AddComponent<BookEditorToolbarMain>();
+		main.gameObject.SetActive(false);
+		main.gameObject.AddComponent<RectTransform>();
+		main.nGUICamera = uiCamera;
+		foreach (FieldInfo field in typeof(BookEditorToolbarMain).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (field.FieldType == typeof(CoreUIIconButton))
+			{
+				CoreUIIconButton button = Child(field.Name, main.gameObject).AddComponent<CoreUIIconButton>();
+				button.image = button.gameObject.AddComponent<Image>();
+				field.SetValue(main, button);
+			}
+			else if (field.FieldType == typeof(GameObject)) field.SetValue(main, Child(field.Name, main.gameObject));
+		}
+		main.gameObject.SetActive(true);
+
+		book.SetActive(true);
+	}
+
+	static CoreUITextSetter TextSetter(string name, GameObject parent)
+	{
+		GameObject go = Child(name, parent);
+		go.AddComponent<RectTransform>();
+		CoreUITextSetter setter = go.AddComponent<CoreUITextSetter>();
+		setter.textField = go.AddComponent<Text>();
+		return setter;
+	}
+
+	static Button Button(string name, GameObject parent)
+	{
+		GameObject go = Child(name, parent);
+		go.AddComponent<Image>();
+		return go.AddComponent<Button>();
 	}
 
 	/// <summary>A serialized field's value, as the scene file holds it.</summary>
