@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -7,17 +8,25 @@ public class BookTests : StandIn
 {
 	public BookTests()
 	{
-		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
-		CoreLanguagePackage.allPackages.Clear();
-		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
-		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
-		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
-		Application.systemLanguage = SystemLanguage.English;
+		ResetLanguage();
 		CoreLanguageSystem.StaticInit();
 		SetStatic(typeof(BookSketchData), "instance", null);
 		BookControl.developerMode = false;
 		BookControl.editMode = false;
 		BookControl.loadExternalProject = false;
+	}
+
+	/// <summary>The language system starts again (with the scene's CoreBase or by hand) in English.</summary>
+	public static void ResetLanguage()
+	{
+		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		SetStatic(typeof(CoreLanguage), "initialized", false);
+		CoreLanguagePackage.allPackages.Clear();
+		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
+		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
+		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
+		Application.systemLanguage = SystemLanguage.English;
+		PlayerPrefs.DeleteAll();
 	}
 
 	static BookData LoadInternBook()
@@ -98,5 +107,126 @@ public class BookTests : StandIn
 		Assert.Equal(book.texts.Select(t => t.textId), copy.texts.Select(t => t.textId));
 		// Pages made at Init (section openers) are not saved.
 		Assert.Equal(book.chapters[0].sections[0].pages.Count, copy.chapters[0].sections[0].pages.Count);
+	}
+}
+
+public class BookSceneTests : StandIn, IDisposable
+{
+	void IDisposable.Dispose()
+	{
+		// The book's elements leave the resolution event, as they do when the book is left.
+		foreach (BookInteractionElement element in BookInteractionElement.bookInteractionElements.ToArray())
+		{
+			element.Kill();
+		}
+		CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Full;
+		CoreUIWidget.informationDisplayType = CoreUIWidgetDisplayType.Full;
+		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+		Dispose();
+	}
+
+	public BookSceneTests()
+	{
+		// The core's text setters start the language system before the book loads.
+		BookTests.ResetLanguage();
+		CoreLanguageSystem.StaticInit();
+		BookChapterView.chapters.Clear();
+		BookPageView.pages.Clear();
+		BookPageView.chapterData = null;
+		BookPageView.activePage = null;
+		BookChapterView.activeChapterIndex = -1;
+		BookInteractionElement.activeElementHierarchy.Clear();
+		BookInteractionElement.bookInteractionElements.Clear();
+		SetStatic(typeof(BookSketchData), "instance", null);
+		StandInPlayer.LoadScene(SceneObjects.bookSceneName);
+	}
+
+	static void StartBook()
+	{
+		SceneObjects.Make(SceneObjects.bookSceneName);
+		RunUntil(() => BookControl.chapterView != null && BookChapterView.activeChapter != null);
+		// Keys count after the input's first quarter second.
+		StandInPlayer.Frames(20);
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.PressKey(key);
+		StandInPlayer.Frame();
+	}
+
+	static T[] ContentsOf<T>(BookPageData page) where T : BookContent
+	{
+		return page.instance.GetComponentsInChildren<T>();
+	}
+
+	[Fact]
+	public void LoadTheBookIntoTheChapterView()
+	{
+		StartBook();
+		Assert.Equal("internBook", BookData.instance.id);
+		Assert.Equal(2, BookChapterView.chapters.Count);
+		BookChapter chapter = BookChapterView.activeChapter;
+		Assert.Equal("The cell", chapter.bookChapterHead.chapterTitle.text);
+		Assert.Equal(5, chapter.thumbs.Count);
+		Assert.Equal("2", chapter.thumbs[0].pageNrLabel.text);
+		Assert.False(BookEditorToolbarMain.instance.transform.parent.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ChapterViewTurnsByKeysAndDotsAndOpensPagesFromThumbs()
+	{
+		StartBook();
+		Press(KeyCode.RightArrow);
+		Assert.Equal(1, BookChapterView.activeChapterIndex);
+		Assert.Equal(2, BookChapterView.activeChapter.thumbs.Count);
+		StandInPlayer.Frame();
+		Assert.Equal(1f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
+		Press(KeyCode.LeftArrow);
+		Assert.Equal(0, BookChapterView.activeChapterIndex);
+
+		BookPageThumb thumb = BookChapterView.activeChapter.thumbs[2];
+		thumb.Click();
+		RunUntil(() => BookControl.currentView == BookView.PageView && BookPageView.activePage != null);
+		Assert.Same(thumb.pageData, BookPageView.activePage.pageData);
+	}
+
+	[Fact]
+	public void PageReaderTurnsPagesAcrossSectionsAndChaptersAndLaysOutTheCells()
+	{
+		StartBook();
+		BookControl.SetView(BookView.PageView, 0, 3);
+		StandInPlayer.Frames(5);
+		BookPageData page = BookPageView.activePage.pageData;
+		Assert.Equal(3, page.pageNum);
+
+		// Two text cells side by side: the second goes on where the first ends.
+		BookContentText[] texts = ContentsOf<BookContentText>(page);
+		Assert.Equal(2, texts.Length);
+		Assert.Equal(new[] { 0.5f, 0.5f }, page.contentCell.children.Select(c => c.percentSize));
+		Assert.Equal(texts[0].endIndex, texts[1].startIndex);
+		Assert.True(texts[0].endIndex > texts[0].startIndex);
+		Assert.Equal(string.Empty, texts[0].headlineLabel.text);
+		// The text began on the page before, under its headline.
+		BookContentText first = ContentsOf<BookContentText>(BookData.GetPageDataByPageNumber(2)).Single();
+		Assert.Equal("Inside the cell", first.headlineLabel.text);
+		Assert.Equal(first.endIndex, texts[0].startIndex);
+
+		Press(KeyCode.RightArrow);
+		Assert.Equal(4, BookPageView.activePage.pageData.pageNum);
+		Assert.True(BookPageView.activePage.pageData.isSectionOpener);
+		Press(KeyCode.RightArrow);
+		Press(KeyCode.RightArrow);
+		StandInPlayer.Frames(5);
+		Assert.Equal(6, BookPageView.activePage.pageData.pageNum);
+		Assert.Equal(1, BookPageView.chapterData.index);
+		Press(KeyCode.LeftArrow);
+		StandInPlayer.Frames(5);
+		Assert.Equal(5, BookPageView.activePage.pageData.pageNum);
+
+		// A picture cell numbers its figure within the chapter.
+		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
+		Assert.Same(BookData.instance.pictures[1], picture.pictureData);
+		Assert.StartsWith("[b][999999]Figure 1.1[-]", picture.transform.parent.GetComponentInChildren<UILabel>().text);
 	}
 }

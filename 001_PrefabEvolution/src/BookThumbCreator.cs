@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
 /// Developer tool: Ctrl+L walks every page backwards from the last chapter's last page, waiting
@@ -115,7 +116,25 @@ public class BookThumbCreator : MonoBehaviour {
 		return texture;
 	}
 	
+	/// <summary>
+	/// Captures the rendered page, scales it down and stores it where BookPageData reads its
+	/// thumbnail: in the project's media folder, or for the intern book in its Resources folder.
+	/// </summary>
 	public IEnumerator CreateThumbnailOfCurrentPage(){
 		yield return new WaitForEndOfFrame();
+
+		Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+		screenshot.Apply();
+		Texture2D thumbnail = ScaleDownTexture(screenshot, 256);
+
+		BookPageData pageData = BookPageView.activePage.pageData;
+		string thumbName = "thumb" + StringSupplier.AddZeros(pageData.parentChapterData.index, 3) + "-" + StringSupplier.AddZeros(pageData.indexInChapter, 4);
+		string folder = BookControl.loadExternalProject ? Path.Combine(BookEditor.mediaPath, "pageThumbnails") : Path.Combine(Application.dataPath, "book/resources/" + BookEditor.internPageThumbnailsPath);
+		Directory.CreateDirectory(folder);
+		File.WriteAllBytes(Path.Combine(folder, thumbName + ".png"), thumbnail.EncodeToPNG());
+		Object.Destroy(thumbnail);
+
+		ThumbnailCreationOfPageComplete();
 	}
 }
