@@ -137,6 +137,10 @@ public class BookSceneTests : StandIn, IDisposable
 		BookChapterView.activeChapterIndex = -1;
 		BookInteractionElement.activeElementHierarchy.Clear();
 		BookInteractionElement.bookInteractionElements.Clear();
+		BookInteractionElement.interactionPossible = true;
+		BookInteractionElement.zoomingElement = null;
+		BookContentText.quickMarking = false;
+		BookMarkingNote.isActive = false;
 		SetStatic(typeof(BookSketchData), "instance", null);
 		StandInPlayer.LoadScene(SceneObjects.bookSceneName);
 	}
@@ -145,8 +149,13 @@ public class BookSceneTests : StandIn, IDisposable
 	{
 		SceneObjects.Make(SceneObjects.bookSceneName);
 		RunUntil(() => BookControl.chapterView != null && BookChapterView.activeChapter != null);
-		// Keys count after the input's first quarter second.
+		// The reader closes the boxes that the core opens; keys count after the input's first quarter second.
+		foreach (CoreUIInfobox infobox in CoreUIInfoboxManager.infoboxes.ToArray())
+		{
+			infobox.Close();
+		}
 		StandInPlayer.Frames(20);
+		RunUntil(() => BookControl.interactable);
 	}
 
 	static void Press(KeyCode key)
@@ -228,5 +237,150 @@ public class BookSceneTests : StandIn, IDisposable
 		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
 		Assert.Same(BookData.instance.pictures[1], picture.pictureData);
 		Assert.StartsWith("[b][999999]Figure 1.1[-]", picture.transform.parent.GetComponentInChildren<UILabel>().text);
+	}
+
+	static void OpenPage(int chapterIndex, int pageIndex)
+	{
+		BookControl.SetView(BookView.PageView, chapterIndex, pageIndex);
+		StandInPlayer.Frames(5);
+	}
+
+	/// <summary>The screen point of a position in the UI's world (the root's centre is the screen's).</summary>
+	static Vector3 ScreenPoint(Vector3 world)
+	{
+		return new Vector3((world.x / UIDisplayInfo.screenWidth + 0.5f) * Screen.width, (world.y / UIDisplayInfo.screenHeight + 0.5f) * Screen.height);
+	}
+
+	[Fact]
+	public void ToolbarFollowsTheViewsAndEscapeLeavesThem()
+	{
+		StartBook();
+		Assert.Same(BookToolbar.instance.chapterViewContent, BookToolbar.currentContent);
+		OpenPage(0, 2);
+		BookToolbar.instance.pageViewContent.SketchButtonClick();
+		Assert.Same(BookToolbar.instance.sketchContent, BookToolbar.currentContent);
+		Assert.Equal(BookView.Sketch, BookControl.currentView);
+
+		Press(KeyCode.Escape);
+		Assert.Equal(BookView.PageView, BookControl.currentView);
+		Press(KeyCode.Escape);
+		RunUntil(() => BookControl.currentView == BookView.ChapterView && BookToolbar.currentContent == BookToolbar.instance.chapterViewContent);
+		Assert.Same(BookData.GetPageDataByPageNumber(2).thumbInstance, BookChapterView.activeChapter.thumbs[1]);
+	}
+
+	[Fact]
+	public void PictureZoomsToFullscreenWithItsCaptionAndBack()
+	{
+		StartBook();
+		OpenPage(0, 5);
+		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
+		Assert.Same(BookData.instance.pictures[1].picture, picture.uiTexture.mainTexture);
+
+		picture.Click();
+		Assert.Equal(BookView.Inner_Content, BookControl.currentView);
+		RunUntil(() => picture.IsFullscreen());
+		StandInPlayer.Frame();
+		Assert.StartsWith("Figure 1.1 A cell under the microscope", BookContentDescription.currentContentDescription.topLabel.text);
+
+		Press(KeyCode.Escape);
+		RunUntil(() => !picture.IsFullscreen() && BookContentDescription.currentContentDescription == null);
+	}
+
+	[Fact]
+	public void SketchesUndoAndAreSavedPerPageAndLanguage()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		BookPageSketchControl sketch = BookPageSketchControl.currentSketchControl;
+		BookToolbar.instance.pageViewContent.SketchButtonClick();
+		BookToolbar.instance.sketchContent.DrawButtonClick();
+		foreach (Vector3 point in new[] { new Vector3(100, 100), new Vector3(200, 150), new Vector3(300, 120) })
+		{
+			Input.mousePosition = point;
+			if (point.x == 100) sketch.OnPress(true); else sketch.OnDrag(Vector2.zero);
+			StandInPlayer.Frame();
+		}
+		sketch.OnPress(false);
+		RunUntil(() => sketch.undoPossible);
+		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
+
+		BookToolbar.instance.sketchContent.UndoButtonClick();
+		StandInPlayer.Frame();
+		Assert.Empty(sketch.GetComponentsInChildren<BookSketchLine>());
+		BookToolbar.instance.sketchContent.RedoButtonClick();
+		StandInPlayer.Frame();
+		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
+
+		BookToolbar.instance.sketchContent.CloseButtonClick();
+		string saved = File.ReadAllText(Path.Combine(folder, "internBook_SketchData"));
+		Assert.Contains(BookPageView.activePage.pageData.guid, saved);
+		Assert.Contains("l=\"EN\"", saved);
+
+		// Read again, the page has its line in English and none in German.
+		SetStatic(typeof(BookSketchData), "instance", null);
+		BookPageSketchData pageSketch = BookSketchData.GetPageSketchData(BookPageView.activePage.pageData.guid);
+		Assert.Equal(3, StringSupplier.StringToVector2Array(pageSketch.currentLineStates.Single().dataString).Length);
+		CoreLanguageSystem.currentLanguage = CoreLanguageInfo.GetLanguageInfoById(CoreLanguageID.DE);
+		Assert.Null(pageSketch.currentLineStates);
+	}
+
+	[Fact]
+	public void MarkingsAreMadeColouredNotedCopiedAndDeletedAndSaved()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		BookToolbar.instance.pageViewContent.MarkingButtonClick();
+		Assert.True(BookContentText.quickMarking);
+		BookContentText text = ContentsOf<BookContentText>(BookPageView.activePage.pageData).Single();
+
+		// Press on the first line of the text and drag along it.
+		Vector3 topLeft = text.textLabel.worldCorners[1];
+		UICamera.currentTouchID = -1;
+		Input.mousePosition = ScreenPoint(topLeft + new Vector3(2, -5));
+		text.OnPress(true);
+		Input.mousePosition = ScreenPoint(topLeft + new Vector3(90, -5));
+		text.OnDrag(new Vector2(88, 0));
+		text.OnPress(false);
+		BookContentTextMarkingData marking = BookTextData.currentMarking;
+		Assert.Equal(0, marking.startIndex);
+		Assert.True(marking.endIndex > 5);
+		Assert.NotEmpty(text.GetComponentsInChildren<BookContentTextMarkingInstance>());
+		StandInPlayer.Frame();
+
+		BookToolbar.instance.markingContent.ColorButtonClick(3);
+		BookToolbar.instance.markingContent.CopyButtonClick();
+		Assert.Equal(BookData.instance.texts[1].bbCodeText.Substring(0, marking.endIndex + 1), GUIUtility.systemCopyBuffer);
+
+		BookToolbar.instance.markingContent.NoteButtonClick();
+		Assert.True(BookMarkingNote.isActive);
+		BookMarkingNote.instance.input.value = "Organelles!";
+		BookMarkingNote.instance.Hide();
+
+		// Saved for the book's version, and read back when the book loads again.
+		BookData.instance.texts[1].markingData.Clear();
+		BookLanguageSystem.LoadMarkings();
+		BookContentTextMarkingData loaded = BookData.instance.texts[1].markingData.Single();
+		Assert.Equal(new object[] { 3, "Organelles!", marking.endIndex }, new object[] { loaded.color, loaded.note, loaded.endIndex });
+
+		BookTextData.SetCurrentMarking(loaded);
+		StandInPlayer.Frame();
+		BookToolbar.instance.markingContent.DeleteButtonClick();
+		Assert.Empty(BookData.instance.texts[1].markingData);
+		Assert.DoesNotContain("<Marking ", File.ReadAllText(Path.Combine(folder, "internBook_NoteData")));
+	}
+
+	[Fact]
+	public void SharePagesImageAndCopyBookXmlByKey()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		new GameObject("ShareButton").AddComponent<BookToolbarShareButton>().Share();
+		RunUntil(() => BookShare.instance != null);
+		RunUntil(() => BookShare.instance == null);
+
+		Press(KeyCode.J);
+		BookData copy = XMLSupplier.DeserializeObject<BookData>(GUIUtility.systemCopyBuffer, true);
+		Assert.Equal("internBook", copy.id);
+		Assert.Equal(2, copy.chapters.Count);
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources and TextAsset: reads every folder named Resources (any case) under
 // Application.dataPath; text files load as TextAsset, images as Texture2D or Sprite, "<name>.prefab"
-// files as GameObject prefabs (PrefabLoader). A prefab that is missing loads as null.
+// files as GameObject prefabs (PrefabLoader), "<name>.mat" files as Materials (of no shader; the file's
+// text is not read). A prefab that is missing loads as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +76,10 @@ namespace UnityEngine
 			{
 				if (type.IsAssignableFrom(typeof(GameObject))) return PrefabLoader.Load(f);
 				return typeof(Component).IsAssignableFrom(type) ? PrefabLoader.Load(f).GetComponent(type) : null;
+			}
+			if (Path.GetExtension(f) == ".mat")
+			{
+				return type.IsAssignableFrom(typeof(Material)) ? new Material((Shader)null) { name = name } : null;
 			}
 			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
 			return new TextAsset(File.ReadAllBytes(f)) { name = name };
