@@ -148,6 +148,11 @@ public class BookSceneTests : StandIn, IDisposable
 	static void StartBook()
 	{
 		SceneObjects.Make(SceneObjects.bookSceneName);
+		WaitForTheBook();
+	}
+
+	static void WaitForTheBook()
+	{
 		RunUntil(() => BookControl.chapterView != null && BookChapterView.activeChapter != null);
 		// The reader closes the boxes that the core opens; keys count after the input's first quarter second.
 		foreach (CoreUIInfobox infobox in CoreUIInfoboxManager.infoboxes.ToArray())
@@ -382,5 +387,70 @@ public class BookSceneTests : StandIn, IDisposable
 		BookData copy = XMLSupplier.DeserializeObject<BookData>(GUIUtility.systemCopyBuffer, true);
 		Assert.Equal("internBook", copy.id);
 		Assert.Equal(2, copy.chapters.Count);
+	}
+
+	/// <summary>The scene on the external project "MyBook": the intern book's XML and picture in the project's folder.</summary>
+	void StartExternalBook()
+	{
+		string project = Path.Combine(folder, BookControl.projectName);
+		Directory.CreateDirectory(Path.Combine(project, "Media", "pictures"));
+		File.WriteAllText(Path.Combine(project, "BookData.xml"), ResourceSupplier.LoadText(BookEditor.internBookDataPath));
+		File.WriteAllBytes(Path.Combine(project, "Media", "pictures", "placeholder.png"), ResourceSupplier.LoadTexture2D(BookEditor.internPicturesPath + "/placeholder").EncodeToPNG());
+		SceneObjects.Make(SceneObjects.bookSceneName);
+		UnityEngine.Object.FindObjectOfType<BookControl>().internProject = false;
+		BookControl.loadExternalProject = true;
+		WaitForTheBook();
+	}
+
+	[Fact]
+	public void PageThumbnailsAreMadeForEveryPageOfTheExternalProject()
+	{
+		StartExternalBook();
+		BookPictureData picture = BookData.instance.pictures[1];
+		RunUntil(() => !picture.mediaFile.loading);
+		Assert.False(picture.mediaFile.fileNotFound);
+		Assert.Equal(4, picture.picture.width);
+
+		Input.KeyDown(KeyCode.LeftControl);
+		Press(KeyCode.L);
+		Input.KeyUp(KeyCode.LeftControl);
+		Assert.True(BookThumbCreator.creatingThumbnailsInProgress);
+		RunUntil(() => !BookThumbCreator.creatingThumbnailsInProgress, 1200);
+
+		string[] thumbs = Directory.GetFiles(Path.Combine(BookEditor.mediaPath, "pageThumbnails")).Select(Path.GetFileName).OrderBy(n => n).ToArray();
+		Assert.Equal(new[] { "thumb000-0000.png", "thumb000-0001.png", "thumb000-0002.png", "thumb000-0003.png", "thumb000-0004.png", "thumb000-0005.png", "thumb001-0000.png", "thumb001-0001.png", "thumb001-0002.png" }, thumbs);
+		BookPageData first = BookData.GetPageDataByPageNumber(0);
+		RunUntil(() => !first.mediaFile.loading);
+		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
+	}
+
+	[Fact]
+	public void BookUndoAndRedoRestoreTheBookWithItsTextsAndSaveKeepsIt()
+	{
+		StartExternalBook();
+		BookEditor.SaveUndoState();
+		Assert.False(BookEditor.undoPossible);
+
+		BookData.instance.chapters[0].title = "Cells";
+		BookData.instance.chapters[0].sections[0].pages.RemoveAt(1);
+		BookEditor.SaveUndoState();
+		Assert.True(BookEditor.unsavedChangesMade);
+
+		BookEditor.DoUndo();
+		Assert.Equal("The cell", BookData.instance.chapters[0].title);
+		Assert.Equal(2, BookData.instance.chapters[0].sections[0].pages.Count);
+		Assert.Equal(6, BookChapterView.chapters[0].chapterData.pages.Count);
+		Assert.True(BookEditor.redoPossible);
+
+		BookEditor.DoRedo();
+		Assert.Equal("Cells", BookData.instance.chapters[0].title);
+		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
+
+		BookEditor.Save();
+		Assert.False(BookEditor.unsavedChangesMade);
+		BookEditor.Init();
+		BookData.instance.Init();
+		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
+		Assert.Equal("Cells", BookData.instance.chapters[0].title);
 	}
 }

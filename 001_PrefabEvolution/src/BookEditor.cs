@@ -150,16 +150,34 @@ public class BookEditor
 		}
 	}
 
+	/// <summary>
+	/// The book is rebuilt from the restored state in the chapter view, which keeps its place by
+	/// the chapter's index; the page view is opened again at the same page.
+	/// </summary>
 	static void RestoreUndoState()
 	{
 		delayedSaveRequest++;
-		BookData.ResetAllNonDataValues();
+		BookView view = BookControl.currentView;
+		int chapterIndex = view == BookView.PageView ? BookPageView.chapterData.index : BookChapterView.activeChapterIndex;
+		int pageIndex = BookPageView.activePageIndex;
+		if (view == BookView.PageView)
+		{
+			BookControl.SetView(BookView.ChapterView, chapterIndex, -1);
+		}
+
 		BookData restored = XMLSupplier.DeserializeObject<BookData>(undoBookStates[undoIndex], true);
 		restored.languageDataGuid = BookData.instance.languageDataGuid;
 		BookData.instance = restored;
 		BookLanguageSystem.OverrideByUndoState(undoTextStates[undoIndex]);
 		BookLanguageSystem.languagePackage.textContainer.ConnectAllTexts();
+		restored.Init();
 		ReconstructBook(0);
+
+		if (view == BookView.PageView)
+		{
+			chapterIndex = Mathf.Min(chapterIndex, restored.chapters.Count - 1);
+			BookControl.SetView(BookView.PageView, chapterIndex, Mathf.Min(pageIndex, restored.chapters[chapterIndex].pages.Count - 1));
+		}
 	}
 
 	public static void ReconstructBook(int viewChangeDelta = 0)
@@ -185,7 +203,7 @@ public class BookEditor
 
 	public static void UpdateToolbars(bool rebuild)
 	{
-		if (BookEditorToolbarMain.instance == null)
+		if (!BookControl.editMode)
 		{
 			return;
 		}
