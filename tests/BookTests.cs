@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +45,7 @@ public class BookTests : StandIn
 		Assert.Equal(new[] { "The cell", "Tissues" }, book.chapters.Select(c => c.title));
 
 		// Chapter opener, then per section its opener and its pages; the numbers run on across chapters.
-		Assert.Equal(Enumerable.Range(0, 9), BookData.GetAllPages().Select(p => p.pageNum));
+		Assert.Equal(Enumerable.Range(0, 10), BookData.GetAllPages().Select(p => p.pageNum));
 		Assert.Equal(new[] { 0, 6 }, book.chapters.Select(c => c.startPageNum));
 		BookChapterData first = book.chapters[0];
 		Assert.True(first.pages[0].isChapterOpener);
@@ -193,7 +194,7 @@ public class BookSceneTests : StandIn, IDisposable
 		StartBook();
 		Press(KeyCode.RightArrow);
 		Assert.Equal(1, BookChapterView.activeChapterIndex);
-		Assert.Equal(2, BookChapterView.activeChapter.thumbs.Count);
+		Assert.Equal(3, BookChapterView.activeChapter.thumbs.Count);
 		StandInPlayer.Frame();
 		Assert.Equal(1f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
 		Press(KeyCode.LeftArrow);
@@ -418,7 +419,7 @@ public class BookSceneTests : StandIn, IDisposable
 		RunUntil(() => !BookThumbCreator.creatingThumbnailsInProgress, 1200);
 
 		string[] thumbs = Directory.GetFiles(Path.Combine(BookEditor.mediaPath, "pageThumbnails")).Select(Path.GetFileName).OrderBy(n => n).ToArray();
-		Assert.Equal(new[] { "thumb000-0000.png", "thumb000-0001.png", "thumb000-0002.png", "thumb000-0003.png", "thumb000-0004.png", "thumb000-0005.png", "thumb001-0000.png", "thumb001-0001.png", "thumb001-0002.png" }, thumbs);
+		Assert.Equal(new[] { "thumb000-0000.png", "thumb000-0001.png", "thumb000-0002.png", "thumb000-0003.png", "thumb000-0004.png", "thumb000-0005.png", "thumb001-0000.png", "thumb001-0001.png", "thumb001-0002.png", "thumb001-0003.png" }, thumbs);
 		BookPageData first = BookData.GetPageDataByPageNumber(0);
 		RunUntil(() => !first.mediaFile.loading);
 		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
@@ -452,5 +453,42 @@ public class BookSceneTests : StandIn, IDisposable
 		BookData.instance.Init();
 		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
 		Assert.Equal("Cells", BookData.instance.chapters[0].title);
+	}
+
+	class RecordingController : CoreSceneController
+	{
+		public List<string> events = new List<string>();
+		public override void TriggerEvent(string eventName) { events.Add(eventName); }
+	}
+
+	[Fact]
+	public void SceneButtonAndSliderCellsShowTheirContent()
+	{
+		StartBook();
+		RecordingController controller = new GameObject("Listener").AddComponent<RecordingController>();
+		OpenPage(1, 3);
+		BookPageData page = BookPageView.activePage.pageData;
+
+		// The live 3D scene is loaded for the page's cell and drawn into its texture.
+		BookContentScene3D scene = ContentsOf<BookContentScene3D>(page).Single();
+		RunUntil(() => Book3DSceneManager.actualBaseControl != null);
+		Assert.Same(scene, Book3DSceneManager.actualContentObject);
+		Assert.Equal("BookCell", Book3DSceneManager.actualSceneName);
+		Assert.True(scene.isActive3D);
+		Assert.Same(Book3DSceneManager.renderTexture, scene.uiTexture.mainTexture);
+
+		BookContentButton button = ContentsOf<BookContentButton>(page).Single();
+		Assert.Equal("Next state", button.title.text);
+		button.Click();
+		Assert.Equal(new[] { "BookCell_next" }, controller.events);
+
+		BookContentSlider slider = ContentsOf<BookContentSlider>(page).Single();
+		Assert.Equal(new[] { "Nutrients", "few", "many" }, new[] { slider.title.text, slider.minText.text, slider.maxText.text });
+
+		// Leaving the page lets the scene go.
+		Press(KeyCode.LeftArrow);
+		StandInPlayer.Frames(3);
+		Assert.Null(Book3DSceneManager.actualContentObject);
+		Assert.Null(Book3DSceneManager.actualLoadedPrefab);
 	}
 }
