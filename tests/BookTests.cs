@@ -96,6 +96,42 @@ public class BookTests : StandIn
 	}
 
 	[Fact]
+	public void LanguageSwitchRebuildsTheTextsAndMarkingsStayWithTheirBookVersion()
+	{
+		BookData book = LoadInternBook();
+		string english = book.texts[1].bbCodeText;
+		BookLanguageSystem.SetLanguage(CoreLanguageID.DE);
+		Assert.Equal("Die Zelle", book.chapters[0].title);
+		Assert.StartsWith("Das Zytoplasma", book.texts[1].bbCodeText);
+		Assert.Equal("Kapitel", BookLanguageSystem.text_chapter);
+
+		book.texts[1].markingData.Add(new BookContentTextMarkingData { textId = book.texts[1].guid, textData = book.texts[1], startIndex = 4, endIndex = 9, color = 2 });
+		BookLanguageSystem.SaveMarkings();
+		book.texts[1].markingData.Clear();
+		BookLanguageSystem.LoadMarkings();
+		Assert.Equal(9, book.texts[1].markingData.Single().endIndex);
+
+		// Markings made on another version of the book are not applied.
+		book.texts[1].markingData.Clear();
+		book.version = 2;
+		BookLanguageSystem.LoadMarkings();
+		Assert.Empty(book.texts[1].markingData);
+	}
+
+	[Fact]
+	public void SortingIdsKeepsEveryContentAndNumbersItInReadingOrder()
+	{
+		BookData book = LoadInternBook();
+		BookPictureData unused = BookData.CreateNewPictureData();
+		book.pictures.Reverse();
+		BookContentData.SortIds(book.pictures, BookContentType.PICTURE, BookPictureData.maxId);
+
+		// The chapter pictures come first, then the figures in reading order, then what no page shows.
+		Assert.Equal(new[] { 0, 1, 2, 3 }, book.pictures.Select(p => p.readableId));
+		Assert.Equal(new[] { book.chapters[0].pictureGuid, book.chapters[0].sections[0].contentGuid, book.chapters[1].sections[0].contentGuid, unused.guid }, book.pictures.Select(p => p.guid));
+	}
+
+	[Fact]
 	public void BookXmlRoundTripKeepsTheTreeAndTheContents()
 	{
 		BookData book = LoadInternBook();
@@ -189,7 +225,7 @@ public class BookSceneTests : StandIn, IDisposable
 	}
 
 	[Fact]
-	public void ChapterViewTurnsByKeysAndDotsAndOpensPagesFromThumbs()
+	public void ChapterViewTurnsBySwipesKeysAndDotsAndOpensPagesFromThumbs()
 	{
 		StartBook();
 		Press(KeyCode.RightArrow);
@@ -199,6 +235,17 @@ public class BookSceneTests : StandIn, IDisposable
 		Assert.Equal(1f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
 		Press(KeyCode.LeftArrow);
 		Assert.Equal(0, BookChapterView.activeChapterIndex);
+
+		// A swipe to the left over a third of the screen goes on to the next chapter.
+		BookChapter chapter = BookChapterView.activeChapter;
+		UICamera.currentTouchID = -1;
+		UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(-UIDisplayInfo.screenWidth * 0.4f, 0) };
+		chapter.OnPress(true);
+		chapter.OnDrag(UICamera.currentTouch.delta);
+		chapter.OnPress(false);
+		Assert.Equal(1, BookChapterView.activeChapterIndex);
+		RunUntil(() => !BookChapterView.IsDragOrSpring());
+		BookControl.SetView(BookView.ChapterView, 0, -1);
 
 		BookPageThumb thumb = BookChapterView.activeChapter.thumbs[2];
 		thumb.Click();
