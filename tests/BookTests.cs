@@ -142,8 +142,8 @@ public class BookTests : StandIn
 		Assert.Equal(book.languageDataGuid, copy.languageDataGuid);
 		Assert.Equal(book.chapters[0].sections[0].pages.Select(p => p.guid), copy.chapters[0].sections[0].pages.Select(p => p.guid));
 		Assert.Equal(book.texts.Select(t => t.textId), copy.texts.Select(t => t.textId));
-		// Pages made at Init (section openers) are not saved.
-		Assert.Equal(book.chapters[0].sections[0].pages.Count, copy.chapters[0].sections[0].pages.Count);
+		// The section openers that Init makes are not saved: only the five authored pages.
+		Assert.Equal(5, xml.Split("<Page ").Length - 1);
 	}
 }
 
