@@ -155,7 +155,9 @@ public class BookEditorToolbarChapterEditor : MonoBehaviour
 	private void CreateChapterButtonCallback ()
 	{
 		BookChapterData newChapter = BookData.CreateNewChapterData ();
-		// The new chapter goes right after the current one, and the view moves forward one.
+		// CreateNewChapterData appends the chapter; it moves to right after the current one, and the
+		// view moves forward one.
+		BookData.instance.chapters.Remove (newChapter);
 		BookData.instance.chapters.Insert (chapterData.index + 1, newChapter);
 		BookEditor.ReconstructBook (1);
 	}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// An entry of the cell editor that stands for one cell: its content field and a delete button.
+/// </summary>
+public class BookEditorCellContentReference : MonoBehaviour
+{
+	//---------------------------------------------------------------------
+	// Inspector
+	//---------------------------------------------------------------------
+	public BookEditorContentDragDropField contentDragDropField;
+
+	public CoreUIIconButton deleteCellButton;
+
+	//---------------------------------------------------------------------
+	// Members
+	//---------------------------------------------------------------------
+	public BookCellData cellData;
+
+	/// <summary>
+	/// Place of the cell among its parent's children; 0 for a cell without a parent.
+	/// </summary>
+	public int cellIndex;
+
+	//---------------------------------------------------------------------
+	// Methods
+	//---------------------------------------------------------------------
+	protected virtual void Awake ()
+	{
+		deleteCellButton.callbackFunction = DeleteCellButtonCallback;
+	}
+
+	/// <summary>
+	/// Null is taken too: the entry then shows no content and cannot delete.
+	/// </summary>
+	public void SetCellData (BookCellData cellData)
+	{
+		this.cellData = cellData;
+		cellIndex = (cellData != null && cellData.parentCellData != null) ? System.Array.IndexOf (cellData.parentCellData.children, cellData) : 0;
+		UpdateContent ();
+	}
+
+	public virtual void UpdateContent ()
+	{
+		contentDragDropField.contentType = cellData != null ? cellData.contentType : BookContentType.NONE;
+		contentDragDropField.contentGuid = cellData != null ? cellData.contentGuid : null;
+		contentDragDropField.UpdateContent ();
+		deleteCellButton.interactable = cellData != null && cellData.parentCellData != null;
+	}
+
+	protected virtual void DeleteCellButtonCallback ()
+	{
+		// The root cell of a page has no parent to be removed from.
+		if (cellData == null || cellData.parentCellData == null)
+		{
+			return;
+		}
+		List<BookCellData> siblings = new List<BookCellData> (cellData.parentCellData.children);
+		siblings.Remove (cellData);
+		cellData.parentCellData.children = siblings.ToArray ();
+		BookEditorToolbarCellEditor.instance.ChildOrderChanged ();
+	}
+}
