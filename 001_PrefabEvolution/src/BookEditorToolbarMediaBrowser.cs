@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
 /// Media browser toolbar with picture and video tabs and a cell-size slider for the grid of
@@ -60,5 +61,24 @@ public class BookEditorToolbarMediaBrowser : MonoBehaviour
         // The active tab is shown as non-interactable, so it cannot be picked again.
         pictureTabButton.interactable = (currentMediaType != BookMediaFileType.PICTURE);
         videoTabButton.interactable = (currentMediaType != BookMediaFileType.VIDEO);
+
+        // One entry, cloned from the hidden template, for each file of the current type in the
+        // project's media folder.
+        foreach (BookEditorMediaFileDragDropField entry in entries)
+        {
+            Destroy(entry.gameObject);
+        }
+        entries.Clear();
+        string folder = Path.Combine(BookEditor.mediaPath, currentMediaType == BookMediaFileType.VIDEO ? "videos" : "pictures");
+        if (Directory.Exists(folder))
+        {
+            foreach (string file in Directory.GetFiles(folder))
+            {
+                BookEditorMediaFileDragDropField entry = TransformSupplier.InstantiateAndSetParent<BookEditorMediaFileDragDropField>(entryPrefab.transform, true);
+                entry.mediaFile = BookMediaFile.GetMediaFile(currentMediaType, Path.GetFileName(file));
+                entry.UpdateContent();
+                entries.Add(entry);
+            }
+        }
     }
 }

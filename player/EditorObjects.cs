@@ -1,0 +1,163 @@
+// The book editor that the book's scene holds in editor mode: under one canvas the main toolbar,
+// the six editor windows with their toolbars and the content creator popup. Every serialized
+// reference of these scripts points at an object made here, as the scene sets it (buttons with
+// their image, switches, sliders, text fields, blocks, and the hidden templates that the toolbars
+// clone), and the text fields and sliders call the handlers the scene wires them to.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class EditorObjects
+{
+	/// <summary>Makes the editor under parent; its scripts wake when parent is active.</summary>
+	public static GameObject Make(Transform parent, Camera nGUICamera)
+	{
+		GameObject canvas = Child("BookEditor", parent);
+		canvas.AddComponent<Canvas>();
+
+		BookEditorToolbarMain main = Child("MainToolbar", canvas).AddComponent<BookEditorToolbarMain>();
+		Fill(main);
+		main.nGUICamera = nGUICamera;
+
+		BookEditorToolbarCellEditor cellEditor = Window<BookEditorToolbarCellEditor>(canvas, "CellEditor", out main.cellEditor);
+		cellEditor.childPrefab = Template<BookEditorToolbarCellCellChild>(cellEditor.gameObject, "Child").gameObject;
+
+		BookEditorToolbarChapterEditor chapterEditor = Window<BookEditorToolbarChapterEditor>(canvas, "ChapterEditor", out main.chapterEditor);
+		chapterEditor.sectionPrefab = Template<BookEditorToolbarChapterSectionEntry>(chapterEditor.gameObject, "Section").gameObject;
+		chapterEditor.titleInputField.onValueChanged.AddListener(chapterEditor.InputChangeTitle);
+
+		BookEditorToolbarPageEditor pageEditor = Window<BookEditorToolbarPageEditor>(canvas, "PageEditor", out main.pageEditor);
+		pageEditor.titleInputField.onValueChanged.AddListener(pageEditor.InputChangeTitle);
+		pageEditor.anchorInputField.onValueChanged.AddListener(pageEditor.InputChangeAnchor);
+
+		BookEditorToolbarContentBrowser contentBrowser = Window<BookEditorToolbarContentBrowser>(canvas, "ContentBrowser", out main.contentBrowser);
+		contentBrowser.contentEntryPrefab = Template<BookEditorToolbarContentBrowserEntry>(contentBrowser.gameObject, "Entry").gameObject;
+
+		BookEditorToolbarContentEditor contentEditor = Window<BookEditorToolbarContentEditor>(canvas, "ContentEditor", out main.contentEditor);
+		contentEditor.headlineInputField.onValueChanged.AddListener(contentEditor.InputChangeHeadline);
+		contentEditor.textInputField.onValueChanged.AddListener(contentEditor.InputChangeText);
+		contentEditor.titleInputField.onValueChanged.AddListener(contentEditor.InputChangeTitle);
+		contentEditor.descriptionInputField.onValueChanged.AddListener(contentEditor.InputChangeDescription);
+		contentEditor.referenceInputField.onValueChanged.AddListener(contentEditor.InputChangeReference);
+		contentEditor.sceneNameInputField.onValueChanged.AddListener(contentEditor.InputChangeSceneName);
+		contentEditor.stateInputField.onValueChanged.AddListener(contentEditor.InputChangeState);
+		contentEditor.minInputField.onValueChanged.AddListener(contentEditor.InputChangeMin);
+		contentEditor.maxInputField.onValueChanged.AddListener(contentEditor.InputChangeMax);
+		contentEditor.eventInputField.onValueChanged.AddListener(contentEditor.InputChangeEvent);
+		contentEditor.linkedIDInputField.onValueChanged.AddListener(contentEditor.InputChangeID);
+		contentEditor.centerPositionSlider.valueChangedCallbackFunction = contentEditor.CenterPositionSliderValueChanged;
+
+		BookEditorToolbarMediaBrowser mediaBrowser = Window<BookEditorToolbarMediaBrowser>(canvas, "MediaBrowser", out main.mediaBrowser);
+		mediaBrowser.entryPrefab = Template<BookEditorMediaFileDragDropField>(mediaBrowser.gameObject, "Entry").gameObject;
+		mediaBrowser.sizeSlider.slider.onValueChanged.AddListener(mediaBrowser.SizeSliderChange);
+
+		Fill(Child("ContentCreator", canvas).AddComponent<BookEditorContentCreator>());
+		return canvas;
+	}
+
+	/// <summary>A floating editor window holding the toolbar T in its content.</summary>
+	static T Window<T>(GameObject canvas, string name, out BookEditorToolbar window) where T : MonoBehaviour
+	{
+		GameObject windowObject = Child(name, canvas);
+		windowObject.AddComponent<LayoutElement>();
+		windowObject.AddComponent<ContentSizeFitter>();
+		window = windowObject.AddComponent<BookEditorToolbar>();
+		Fill(window);
+		T toolbar = Child(typeof(T).Name, window.contentMask).AddComponent<T>();
+		Fill(toolbar);
+		return toolbar;
+	}
+
+	/// <summary>The hidden entry that a toolbar clones for each item of its list.</summary>
+	static T Template<T>(GameObject toolbar, string name) where T : MonoBehaviour
+	{
+		T entry = Child(name, Child(name + "s", toolbar)).AddComponent<T>();
+		Fill(entry);
+		entry.gameObject.SetActive(false);
+		return entry;
+	}
+
+	/// <summary>Points every empty serialized reference of the script at a new child made for it.</summary>
+	static void Fill(MonoBehaviour script)
+	{
+		foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (field.GetValue(script) as UnityEngine.Object != null || field.FieldType == typeof(BookEditorToolbar) || field.FieldType == typeof(Camera))
+			{
+				continue;
+			}
+			if (field.FieldType == typeof(GameObject))
+			{
+				field.SetValue(script, Child(field.Name, script.gameObject));
+			}
+			else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.Name != "rectTransform" && field.Name != "containerRectTransform")
+			{
+				field.SetValue(script, Part(field.FieldType, Child(field.Name, script.gameObject)));
+			}
+		}
+	}
+
+	/// <summary>One part of a toolbar with what it holds itself.</summary>
+	static Component Part(Type type, GameObject o)
+	{
+		if (type == typeof(RectTransform))
+		{
+			return o.GetComponent<RectTransform>();
+		}
+		if (type == typeof(CoreUIIconButton))
+		{
+			o.AddComponent<Button>();
+			CoreUIIconButton button = o.AddComponent<CoreUIIconButton>();
+			button.image = Child("Icon", o).AddComponent<Image>();
+			return button;
+		}
+		if (type == typeof(CoreUISwitch))
+		{
+			CoreUISwitch toggle = o.AddComponent<CoreUISwitch>();
+			toggle.background = o.AddComponent<Image>();
+			toggle.thumb = Child("Thumb", o).AddComponent<Image>();
+			return toggle;
+		}
+		if (type == typeof(CoreUITextSetter))
+		{
+			CoreUITextSetter setter = o.AddComponent<CoreUITextSetter>();
+			setter.textField = o.AddComponent<Text>();
+			return setter;
+		}
+		if (type == typeof(CoreUISlider))
+		{
+			CoreUISlider slider = o.AddComponent<CoreUISlider>();
+			slider.rectTransform = o.GetComponent<RectTransform>();
+			slider.canvasGroup = o.GetComponent<CanvasGroup>();
+			slider.slider = Child("Slider", o).AddComponent<Slider>();
+			slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
+			slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
+			slider.titleButton = Child("Title", o).AddComponent<CoreUIButton>();
+			slider.slider.onValueChanged.AddListener(value => slider.SliderValueChanged());
+			return slider;
+		}
+		Component part = o.AddComponent(type);
+		if (part is MonoBehaviour && type.Name.StartsWith("BookEditor"))
+		{
+			Fill((MonoBehaviour)part);
+		}
+		return part;
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject child = new GameObject(name);
+		child.AddComponent<RectTransform>();
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	static GameObject Child(string name, Transform parent)
+	{
+		GameObject child = new GameObject(name);
+		child.AddComponent<RectTransform>();
+		child.transform.SetParent(parent, false);
+		return child;
+	}
+}
