@@ -66,9 +66,15 @@ public static class SceneObjects
 	public const string bookSceneName = "Book";
 
 	/// <summary>
+	/// The external project's folder (absolute, or in the persistent data path) that the book's
+	/// scene opens in the editor; null starts the reader on the intern book.
+	/// </summary>
+	public static string editorProject;
+
+	/// <summary>
 	/// What the book's scene holds: the NGUI root with its camera (the views go under it), the book's
 	/// root with BookControl (the reader on the intern book, with the developer keys), the toolbar
-	/// with its four contents, the note of a marking and the editor's main toolbar, which the reader
+	/// with its four contents, the note of a marking and the editor (EditorObjects), which the reader
 	/// hides.
 	/// </summary>
 	static void MakeBook()
@@ -87,8 +93,13 @@ public static class SceneObjects
 		GameObject book = new GameObject("Book");
 		book.SetActive(false);
 		BookControl control = book.AddComponent<BookControl>();
-		control.internProject = true;
+		control.internProject = editorProject == null;
+		control.startEditor = editorProject != null;
 		control.startDeveloperMode = true;
+		if (editorProject != null)
+		{
+			BookControl.projectName = editorProject;
+		}
 
 		GameObject canvas = Child("BookCanvas", book);
 		canvas.AddComponent<RectTransform>();
@@ -138,22 +149,7 @@ public static class SceneObjects
 		note.shieldCollider = Child("Shield", noteObject).AddComponent<BoxCollider>();
 		noteObject.SetActive(true);
 
-		GameObject editor = Child("BookEditor", canvas);
-		BookEditorToolbarMain main = Child("BookEditorToolbarMain", editor).AddComponent<BookEditorToolbarMain>();
-		main.gameObject.SetActive(false);
-		main.gameObject.AddComponent<RectTransform>();
-		main.nGUICamera = uiCamera;
-		foreach (FieldInfo field in typeof(BookEditorToolbarMain).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (field.FieldType == typeof(CoreUIIconButton))
-			{
-				CoreUIIconButton button = Child(field.Name, main.gameObject).AddComponent<CoreUIIconButton>();
-				button.image = button.gameObject.AddComponent<Image>();
-				field.SetValue(main, button);
-			}
-			else if (field.FieldType == typeof(GameObject)) field.SetValue(main, Child(field.Name, main.gameObject));
-		}
-		main.gameObject.SetActive(true);
+		EditorObjects.Make(canvas.transform, uiCamera);
 
 		book.SetActive(true);
 	}
