@@ -7,24 +7,40 @@ using Xunit;
 public class BookEditorTests : StandIn
 {
 	readonly StringWriter log = new StringWriter();
+	readonly string project;
 
+	/// <summary>The book's scene in editor mode on a copy of the intern book as external project.</summary>
 	public BookEditorTests()
 	{
 		Console.SetOut(log);
-	}
-
-	void MakeEditor()
-	{
-		GameObject scene = new GameObject("Book");
-		scene.SetActive(false);
-		EditorObjects.Make(scene.transform, new GameObject("NGUICamera").AddComponent<Camera>());
-		scene.SetActive(true);
+		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		CoreLanguagePackage.allPackages.Clear();
+		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
+		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
+		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
+		Application.systemLanguage = SystemLanguage.English;
+		CoreLanguageSystem.StaticInit();
+		SetStatic(typeof(BookSketchData), "instance", null);
+		project = Path.Combine(folder, "Project");
+		Directory.CreateDirectory(project);
+		File.WriteAllText(Path.Combine(project, "BookData.xml"), ResourceSupplier.LoadText(BookEditor.internBookDataPath));
+		SceneObjects.editorProject = project;
+		SceneObjects.Make(SceneObjects.bookSceneName);
+		RunUntil(() => BookChapterView.activeChapter != null);
 		StandInPlayer.Frame();
+		SceneObjects.editorProject = null;
 	}
 
-	void NoExceptionLogged()
+	/// <summary>No editor part failed along the way (missing thumbnails of the project only log).</summary>
+	void NoEditorFault()
 	{
-		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("at BookEditor", log.ToString());
+	}
+
+	static void Click(CoreUIButton button)
+	{
+		Assert.True(button.interactable, button.name + " is not interactable");
+		button.Execute();
 	}
 
 	static void MouseAt(float x, float y)
@@ -35,7 +51,6 @@ public class BookEditorTests : StandIn
 	[Fact]
 	public void EditorWindowsOpenCloseMinimizeDragResizeAndComeToFront()
 	{
-		MakeEditor();
 		BookEditorToolbar window = BookEditorToolbarMain.instance.contentBrowser;
 		BookEditorToolbar other = BookEditorToolbarMain.instance.mediaBrowser;
 		// Every window starts closed after its first frame.
@@ -90,6 +105,50 @@ public class BookEditorTests : StandIn
 
 		window.closeButton.Execute();
 		Assert.False(window.panel.activeSelf || window.titleBar.gameObject.activeSelf);
-		NoExceptionLogged();
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void MainToolbarZoomsRefreshesSavesUndoesRedoesSwitchesViewAndDeletesPrefs()
+	{
+		BookEditorToolbarMain main = BookEditorToolbarMain.instance;
+		// The start zooms out twice, from 1 to 2.
+		Assert.Equal(2f, main.nGUICamera.orthographicSize);
+		Click(main.zoomInButton);
+		Assert.Equal(1.5f, main.nGUICamera.orthographicSize);
+		Click(main.zoomOutButton);
+		Click(main.zoomOutButton);
+		Click(main.zoomOutButton);
+		Click(main.zoomOutButton);
+		Assert.Equal(3f, main.nGUICamera.orthographicSize);
+
+		Assert.False(main.saveButton.interactable);
+		Assert.False(main.undoButton.interactable);
+		string title = BookData.instance.chapters[0].title;
+		Click(main.chapterEditorButton);
+		BookEditorToolbarChapterEditor.instance.titleInputField.text = "Cells";
+		RunUntil(() => main.undoButton.interactable);
+		Assert.True(main.saveButton.interactable);
+		Click(main.undoButton);
+		Assert.Equal(title, BookData.instance.chapters[0].title);
+		Click(main.redoButton);
+		Assert.Equal("Cells", BookData.instance.chapters[0].title);
+		Click(main.saveButton);
+		Assert.False(main.saveButton.interactable);
+		Assert.Contains("Cells", File.ReadAllText(Path.Combine(project, "BookTexts.xml")));
+		Click(main.refreshButton);
+		Assert.Equal("Cells", BookChapterView.activeChapter.chapterData.title);
+
+		Click(main.switchViewButton);
+		Assert.Equal(BookView.PageView, BookControl.currentView);
+		Assert.True(main.pageGroup.activeSelf && !main.chapterGroup.activeSelf);
+		Click(main.switchViewButton);
+		Assert.Equal(BookView.ChapterView, BookControl.currentView);
+		Assert.True(main.chapterGroup.activeSelf && !main.pageGroup.activeSelf);
+
+		PlayerPrefs.SetInt("editorTest", 1);
+		Click(main.deletePlayerPrefsButton);
+		Assert.False(PlayerPrefs.HasKey("editorTest"));
+		NoEditorFault();
 	}
 }

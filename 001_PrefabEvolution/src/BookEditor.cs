@@ -99,7 +99,9 @@ public class BookEditor
 		delayedSaveRequest++;
 		undoBookStates.RemoveRange(undoIndex + 1, undoBookStates.Count - undoIndex - 1);
 		undoTextStates.RemoveRange(undoIndex + 1, undoTextStates.Count - undoIndex - 1);
-		if (savedUndoIndex > undoIndex)
+		// The first state, recorded after loading, is the saved one (Init sets it to 0); a saved state
+		// is lost only when it was undone and is dropped now.
+		if (savedUndoIndex > undoIndex && undoIndex > -1)
 		{
 			savedUndoIndex = -1;
 		}
@@ -159,6 +161,12 @@ public class BookEditor
 		BookData.instance = restored;
 		BookLanguageSystem.OverrideByUndoState(undoTextStates[undoIndex]);
 		BookLanguageSystem.languagePackage.textContainer.ConnectAllTexts();
+		// The rebuild resets the book's runtime links first, which the restored book gets from Init.
+		BookData.instance.Init();
+		// The editors leave the replaced book: the chapter editor shows the same chapter of the
+		// restored one, the cell editor no cell.
+		BookEditorToolbarChapterEditor.instance.chapterData = BookData.instance.chapters[Mathf.Clamp(BookChapterView.activeChapterIndex, 0, BookData.instance.chapters.Count - 1)];
+		BookEditorToolbarCellEditor.instance.SetCellData(null);
 		ReconstructBook(0);
 	}
 
