@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class BookEditorTests : StandIn
+public class BookEditorTests : StandIn, IDisposable
 {
 	readonly StringWriter log = new StringWriter();
 	readonly string project;
@@ -29,6 +29,18 @@ public class BookEditorTests : StandIn
 		RunUntil(() => BookChapterView.activeChapter != null);
 		StandInPlayer.Frame();
 		SceneObjects.editorProject = null;
+	}
+
+	/// <summary>The book's start sets these for its scene; the other tests run with their defaults.</summary>
+	public new void Dispose()
+	{
+		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
+		CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Full;
+		CoreUIWidget.informationDisplayType = CoreUIWidgetDisplayType.Full;
+		BookControl.editMode = false;
+		BookControl.projectName = "MyBook";
+		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+		base.Dispose();
 	}
 
 	/// <summary>No editor part failed along the way (missing thumbnails of the project only log).</summary>
