@@ -163,4 +163,103 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.False(PlayerPrefs.HasKey("editorTest"));
 		NoEditorFault();
 	}
+
+	/// <summary>The entries that a toolbar has cloned from its hidden template, after the frame that destroys old ones.</summary>
+	static T[] Entries<T>(GameObject template) where T : Component
+	{
+		StandInPlayer.Frame();
+		return template.transform.parent.GetComponentsInChildren<T>();
+	}
+
+	/// <summary>Drags the source field's object onto the target, as the pointer would.</summary>
+	static void Drag(BookEditorContentDragDropField source, UnityEngine.EventSystems.IDropHandler target)
+	{
+		source.OnBeginDrag(null);
+		target.OnDrop(null);
+		source.OnEndDrag(null);
+	}
+
+	static BookEditorToolbarContentBrowserEntry BrowserEntry(BookContentType type, string guid)
+	{
+		BookEditorToolbarContentBrowser.instance.SetContentType(type);
+		return Array.Find(Entries<BookEditorToolbarContentBrowserEntry>(BookEditorToolbarContentBrowser.instance.contentEntryPrefab), e => e.contentDragDropField.contentGuid == guid);
+	}
+
+	[Fact]
+	public void CellEditorEditsContentChildrenSizesAndOrientation()
+	{
+		BookControl.SetView(BookView.PageView, 0, 2);
+		BookCellData root = BookPageView.activePage.pageData.contentCell;
+		BookCellData text = root.children[0], picture = root.children[1];
+		Click(BookEditorToolbarMain.instance.cellEditorButton);
+		BookEditorToolbarCellEditor editor = BookEditorToolbarCellEditor.instance;
+
+		editor.SetCellData(picture);
+		Assert.Same(picture, editor.cellContent.cellData);
+		Click(editor.parentCellButton);
+		Assert.Same(root, editor.cellContent.cellData);
+		Assert.False(editor.parentCellButton.interactable);
+		Assert.Equal(new[] { text, picture }, Array.ConvertAll(Entries<BookEditorToolbarCellCellChild>(editor.childPrefab), c => c.cellData));
+
+		// Copy the picture cell, paste it over the text cell, clear it again.
+		editor.SetCellData(picture);
+		Click(editor.copyContentButton);
+		editor.SetCellData(text);
+		Click(editor.pasteContentButton);
+		Assert.Equal(BookContentType.PICTURE, text.contentType);
+		Assert.Equal(picture.contentGuid, text.contentGuid);
+		Click(editor.clearContentButton);
+		Assert.Equal(BookContentType.NONE, text.contentType);
+
+		// Create: the creator makes a new text, the cell shows it and the content editor opens on it.
+		int texts = BookData.instance.texts.Count;
+		Click(editor.createContentButton);
+		BookEditorContentCreator creator = UnityEngine.Object.FindObjectOfType<BookEditorContentCreator>();
+		Click(creator.textButton);
+		Assert.False(creator.gameObject.activeSelf);
+		Assert.Equal(texts + 1, BookData.instance.texts.Count);
+		Assert.Equal(BookContentType.TEXT, text.contentType);
+		Assert.Equal(BookData.instance.texts[texts].guid, text.contentGuid);
+		Assert.True(BookEditorToolbarMain.instance.contentEditor.panel.activeSelf);
+		Assert.Equal(text.contentGuid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		editor.SetCellData(picture);
+		Click(editor.editContentButton);
+		Assert.Equal(picture.contentGuid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		Click(editor.openContentBrowserButton);
+		Assert.True(BookEditorToolbarMain.instance.contentBrowser.panel.activeSelf);
+
+		// A cell with content splits into two children, the first keeping the content; then a
+		// third child halves the last wide one; sizes made uniform; orientation turned.
+		string pictureGuid = picture.contentGuid;
+		Click(editor.addChildButton);
+		Assert.Equal(BookContentType.NONE, picture.contentType);
+		Assert.Equal(2, picture.children.Length);
+		Assert.Equal(pictureGuid, picture.children[0].contentGuid);
+		Click(editor.addChildButton);
+		Assert.Equal(new[] { 0.5f, 0.25f, 0.25f }, Array.ConvertAll(picture.children, c => c.percentSize));
+		Click(editor.uniformChildSizesButton);
+		Assert.All(picture.children, c => Assert.Equal(1f / 3, c.percentSize, 4));
+		bool horizontal = picture.horizontal;
+		Click(editor.childOrientationButton);
+		Assert.NotEqual(horizontal, picture.horizontal);
+
+		// Drop a text from the content browser on the last child; resize the first; delete the second.
+		BookEditorToolbarCellCellChild[] children = Entries<BookEditorToolbarCellCellChild>(editor.childPrefab);
+		Drag(BrowserEntry(BookContentType.TEXT, text.contentGuid).contentDragDropField, children[2].contentDragDropField);
+		Assert.Equal(BookContentType.TEXT, picture.children[2].contentType);
+		Assert.Equal(text.contentGuid, picture.children[2].contentGuid);
+		children = Entries<BookEditorToolbarCellCellChild>(editor.childPrefab);
+		children[0].slider.slider.value = 0.5f;
+		Assert.Equal(new[] { 0.5f, 0.25f, 0.25f }, Array.ConvertAll(picture.children, c => (float)Math.Round(c.percentSize, 4)));
+		BookCellData second = picture.children[1];
+		Click(children[1].deleteCellButton);
+		Assert.Equal(2, picture.children.Length);
+		Assert.DoesNotContain(second, picture.children);
+		Assert.Equal(2, Entries<BookEditorToolbarCellCellChild>(editor.childPrefab).Length);
+
+		// The page's root cell cannot be deleted.
+		editor.SetCellData(root);
+		Assert.False(editor.cellContent.deleteCellButton.interactable);
+		NoEditorFault();
+	}
 }

@@ -103,7 +103,8 @@ public class BookCellData
       horizontal = container.cell.horizontal;
       contentGuid = container.cell.contentGuid;
       contentType = container.cell.contentType;
-      children = container.cell.children;
+      // XML leaves the array null when the copied cell had no children.
+      children = container.cell.children ?? new BookCellData[0];
     }
   }
 
