@@ -26,10 +26,12 @@ public static class EditorObjects
 		BookEditorToolbarChapterEditor chapterEditor = Window<BookEditorToolbarChapterEditor>(canvas, "ChapterEditor", out main.chapterEditor);
 		chapterEditor.sectionPrefab = Template<BookEditorToolbarChapterSectionEntry>(chapterEditor.gameObject, "Section").gameObject;
 		chapterEditor.titleInputField.onValueChanged.AddListener(chapterEditor.InputChangeTitle);
+		chapterEditor.backgroundDragDropField.contentType = BookContentType.PICTURE;
 
 		BookEditorToolbarPageEditor pageEditor = Window<BookEditorToolbarPageEditor>(canvas, "PageEditor", out main.pageEditor);
 		pageEditor.titleInputField.onValueChanged.AddListener(pageEditor.InputChangeTitle);
 		pageEditor.anchorInputField.onValueChanged.AddListener(pageEditor.InputChangeAnchor);
+		pageEditor.textContentDragDropField.contentType = BookContentType.TEXT;
 
 		BookEditorToolbarContentBrowser contentBrowser = Window<BookEditorToolbarContentBrowser>(canvas, "ContentBrowser", out main.contentBrowser);
 		contentBrowser.contentEntryPrefab = Template<BookEditorToolbarContentBrowserEntry>(contentBrowser.gameObject, "Entry").gameObject;

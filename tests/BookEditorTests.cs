@@ -181,6 +181,7 @@ public class BookEditorTests : StandIn, IDisposable
 
 	static BookEditorToolbarContentBrowserEntry BrowserEntry(BookContentType type, string guid)
 	{
+		BookEditorToolbarMain.instance.contentBrowser.Open();
 		BookEditorToolbarContentBrowser.instance.SetContentType(type);
 		return Array.Find(Entries<BookEditorToolbarContentBrowserEntry>(BookEditorToolbarContentBrowser.instance.contentEntryPrefab), e => e.contentDragDropField.contentGuid == guid);
 	}
@@ -260,6 +261,102 @@ public class BookEditorTests : StandIn, IDisposable
 		// The page's root cell cannot be deleted.
 		editor.SetCellData(root);
 		Assert.False(editor.cellContent.deleteCellButton.interactable);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void ChapterEditorSelectsCreatesMovesDeletesAndEditsChaptersAndSections()
+	{
+		Click(BookEditorToolbarMain.instance.chapterEditorButton);
+		BookEditorToolbarChapterEditor editor = BookEditorToolbarChapterEditor.instance;
+		BookChapterData first = BookData.instance.chapters[0], second = BookData.instance.chapters[1];
+		Assert.Same(first, editor.chapterData);
+		Assert.False(editor.selectPreviousChapterButton.interactable);
+		Click(editor.selectNextChapterButton);
+		StandInPlayer.Frame();
+		Assert.Same(second, editor.chapterData);
+		Click(editor.selectPreviousChapterButton);
+		StandInPlayer.Frame();
+		Assert.Same(first, editor.chapterData);
+
+		// A new chapter comes once, right after the current one.
+		Click(editor.createChapterButton);
+		Assert.Equal(3, BookData.instance.chapters.Count);
+		Assert.Same(first, BookData.instance.chapters[0]);
+		Assert.Same(second, BookData.instance.chapters[2]);
+		BookChapterData created = BookData.instance.chapters[1];
+		editor.SetChapterData(first);
+		Click(editor.moveRightButton);
+		Assert.Equal(new[] { created, first, second }, BookData.instance.chapters);
+		Click(editor.moveLeftButton);
+		Assert.Equal(new[] { first, created, second }, BookData.instance.chapters);
+		editor.SetChapterData(created);
+		Click(editor.deleteButton);
+		Assert.Equal(new[] { first, second }, BookData.instance.chapters);
+
+		// Introduction; background picture dropped from the content browser, created new, edited.
+		// The editor follows the chapter shown.
+		BookChapterView.SetActiveChapter(0, false);
+		StandInPlayer.Frame();
+		Assert.Same(first, editor.chapterData);
+		bool introduction = first.hasIntroduction;
+		editor.hasIntroductionSwitch.Switch();
+		Assert.NotEqual(introduction, first.hasIntroduction);
+		BookPictureData picture = BookData.instance.pictures[BookData.instance.pictures.Count - 1];
+		Drag(BrowserEntry(BookContentType.PICTURE, picture.guid).contentDragDropField, editor.backgroundDragDropField);
+		Assert.Equal(picture.guid, first.pictureGuid);
+		Assert.True(editor.editBackgroundContentButton.interactable);
+		// A text is refused as background.
+		BookTextData text = BookData.instance.texts[0];
+		Drag(BrowserEntry(BookContentType.TEXT, text.guid).contentDragDropField, editor.backgroundDragDropField);
+		Assert.Equal(picture.guid, first.pictureGuid);
+		int pictures = BookData.instance.pictures.Count;
+		Click(editor.createBackgroundContentButton);
+		Assert.Equal(pictures + 1, BookData.instance.pictures.Count);
+		Assert.Equal(BookData.instance.pictures[pictures].guid, first.pictureGuid);
+		Assert.Equal(first.pictureGuid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		Click(editor.openBackgroundContentBrowserButton);
+		Assert.False(BookEditorToolbarContentBrowser.instance.pictureTabButton.interactable);
+
+		// Sections: a new one at the end, one entry each; the entries move, copy, paste (a copy
+		// with its own title), duplicate and delete them, and open a section's first page.
+		int sections = first.sections.Count;
+		Click(editor.createSectionButton);
+		Assert.Equal(sections + 1, first.sections.Count);
+		BookEditorToolbarChapterSectionEntry[] entries = Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab);
+		Assert.Equal(first.sections, Array.ConvertAll(entries, e => e.sectionData));
+		BookSectionData a = first.sections[0], b = first.sections[1];
+		Click(entries[0].moveDownButton);
+		Assert.Equal(new[] { b, a }, first.sections.GetRange(0, 2));
+		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[1].moveUpButton);
+		Assert.Equal(new[] { a, b }, first.sections.GetRange(0, 2));
+		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].copyButton);
+		Click(editor.pasteSectionButton);
+		BookSectionData pasted = first.sections[first.sections.Count - 1];
+		Assert.Equal(a.textGuid, pasted.textGuid);
+		Assert.NotEqual(a.titleGuid, pasted.titleGuid);
+		Assert.Equal(a.title + " (" + BookLanguageSystem.text_copy + ")", pasted.title);
+		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[1].duplicateButton);
+		Assert.Equal(b.contentGuid, first.sections[2].contentGuid);
+		Assert.Equal(b.pages.Count, first.sections[2].pages.Count);
+		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[2].deleteButton);
+		Assert.Same(b, first.sections[1]);
+		Assert.NotSame(b, first.sections[2]);
+		Assert.Equal(sections + 2, first.sections.Count);
+		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[1].editButton);
+		Assert.Equal(BookView.PageView, BookControl.currentView);
+		Assert.Same(b.sectionOpenerPage, BookPageView.activePage.pageData);
+
+		// A typed title is one undo step, recorded half a second after typing stops.
+		BookControl.SetView(BookView.ChapterView, 0, -1);
+		Click(BookEditorToolbarMain.instance.chapterEditorButton);
+		string title = first.title;
+		editor.titleInputField.text = "Ce";
+		StandInPlayer.Frames(10);
+		editor.titleInputField.text = "Cells";
+		StandInPlayer.Frames(40);
+		Click(BookEditorToolbarMain.instance.undoButton);
+		Assert.Equal(title, BookData.instance.chapters[0].title);
 		NoEditorFault();
 	}
 }

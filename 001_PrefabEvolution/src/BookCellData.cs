@@ -22,8 +22,11 @@ public class BookCellData
   [XmlAttribute("content")]
   public BookContentType contentType;
   
+  // XML gives a cell without Cell elements a null array; it is kept empty, as a cell pasted from
+  // XML is reset before Init runs.
   [XmlElement("Cell")]
-  public BookCellData[] children = new BookCellData[0];
+  public BookCellData[] children { get { return _children; } set { _children = value ?? new BookCellData[0]; } }
+  BookCellData[] _children = new BookCellData[0];
   
   [XmlIgnore]
   public BookCell instance;
@@ -103,8 +106,7 @@ public class BookCellData
       horizontal = container.cell.horizontal;
       contentGuid = container.cell.contentGuid;
       contentType = container.cell.contentType;
-      // XML leaves the array null when the copied cell had no children.
-      children = container.cell.children ?? new BookCellData[0];
+      children = container.cell.children;
     }
   }
 
