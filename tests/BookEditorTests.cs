@@ -13,13 +13,15 @@ public class BookEditorTests : StandIn, IDisposable
 	public BookEditorTests()
 	{
 		Console.SetOut(log);
-		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
-		CoreLanguagePackage.allPackages.Clear();
-		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
-		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
-		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
-		Application.systemLanguage = SystemLanguage.English;
+		BookTests.ResetLanguage();
 		CoreLanguageSystem.StaticInit();
+		BookChapterView.chapters.Clear();
+		BookPageView.pages.Clear();
+		BookPageView.chapterData = null;
+		BookPageView.activePage = null;
+		BookChapterView.activeChapterIndex = -1;
+		BookInteractionElement.activeElementHierarchy.Clear();
+		BookInteractionElement.bookInteractionElements.Clear();
 		SetStatic(typeof(BookSketchData), "instance", null);
 		project = Path.Combine(folder, "Project");
 		Directory.CreateDirectory(project);
@@ -34,6 +36,10 @@ public class BookEditorTests : StandIn, IDisposable
 	/// <summary>The book's start sets these for its scene; the other tests run with their defaults.</summary>
 	public new void Dispose()
 	{
+		foreach (BookInteractionElement element in BookInteractionElement.bookInteractionElements.ToArray())
+		{
+			element.Kill();
+		}
 		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
 		CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Full;
 		CoreUIWidget.informationDisplayType = CoreUIWidgetDisplayType.Full;
