@@ -40,6 +40,7 @@ public class BookEditorTests : StandIn, IDisposable
 		{
 			element.Kill();
 		}
+		BookMediaFile.allMediaFiles.Clear();
 		CoreMarker.displayType = CoreMarkerDisplayType.ALL;
 		CoreUIWidget.controlDisplayType = CoreUIWidgetDisplayType.Full;
 		CoreUIWidget.informationDisplayType = CoreUIWidgetDisplayType.Full;

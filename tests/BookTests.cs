@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +45,7 @@ public class BookTests : StandIn
 		Assert.Equal(new[] { "The cell", "Tissues" }, book.chapters.Select(c => c.title));
 
 		// Chapter opener, then per section its opener and its pages; the numbers run on across chapters.
-		Assert.Equal(Enumerable.Range(0, 9), BookData.GetAllPages().Select(p => p.pageNum));
+		Assert.Equal(Enumerable.Range(0, 10), BookData.GetAllPages().Select(p => p.pageNum));
 		Assert.Equal(new[] { 0, 6 }, book.chapters.Select(c => c.startPageNum));
 		BookChapterData first = book.chapters[0];
 		Assert.True(first.pages[0].isChapterOpener);
@@ -95,6 +96,42 @@ public class BookTests : StandIn
 	}
 
 	[Fact]
+	public void LanguageSwitchRebuildsTheTextsAndMarkingsStayWithTheirBookVersion()
+	{
+		BookData book = LoadInternBook();
+		string english = book.texts[1].bbCodeText;
+		BookLanguageSystem.SetLanguage(CoreLanguageID.DE);
+		Assert.Equal("Die Zelle", book.chapters[0].title);
+		Assert.StartsWith("Das Zytoplasma", book.texts[1].bbCodeText);
+		Assert.Equal("Kapitel", BookLanguageSystem.text_chapter);
+
+		book.texts[1].markingData.Add(new BookContentTextMarkingData { textId = book.texts[1].guid, textData = book.texts[1], startIndex = 4, endIndex = 9, color = 2 });
+		BookLanguageSystem.SaveMarkings();
+		book.texts[1].markingData.Clear();
+		BookLanguageSystem.LoadMarkings();
+		Assert.Equal(9, book.texts[1].markingData.Single().endIndex);
+
+		// Markings made on another version of the book are not applied.
+		book.texts[1].markingData.Clear();
+		book.version = 2;
+		BookLanguageSystem.LoadMarkings();
+		Assert.Empty(book.texts[1].markingData);
+	}
+
+	[Fact]
+	public void SortingIdsKeepsEveryContentAndNumbersItInReadingOrder()
+	{
+		BookData book = LoadInternBook();
+		BookPictureData unused = BookData.CreateNewPictureData();
+		book.pictures.Reverse();
+		BookContentData.SortIds(book.pictures, BookContentType.PICTURE, BookPictureData.maxId);
+
+		// The chapter pictures come first, then the figures in reading order, then what no page shows.
+		Assert.Equal(new[] { 0, 1, 2, 3 }, book.pictures.Select(p => p.readableId));
+		Assert.Equal(new[] { book.chapters[0].pictureGuid, book.chapters[0].sections[0].contentGuid, book.chapters[1].sections[0].contentGuid, unused.guid }, book.pictures.Select(p => p.guid));
+	}
+
+	[Fact]
 	public void BookXmlRoundTripKeepsTheTreeAndTheContents()
 	{
 		BookData book = LoadInternBook();
@@ -105,8 +142,8 @@ public class BookTests : StandIn
 		Assert.Equal(book.languageDataGuid, copy.languageDataGuid);
 		Assert.Equal(book.chapters[0].sections[0].pages.Select(p => p.guid), copy.chapters[0].sections[0].pages.Select(p => p.guid));
 		Assert.Equal(book.texts.Select(t => t.textId), copy.texts.Select(t => t.textId));
-		// Pages made at Init (section openers) are not saved.
-		Assert.Equal(book.chapters[0].sections[0].pages.Count, copy.chapters[0].sections[0].pages.Count);
+		// The section openers that Init makes are not saved: only the five authored pages.
+		Assert.Equal(5, xml.Split("<Page ").Length - 1);
 	}
 }
 
@@ -137,6 +174,10 @@ public class BookSceneTests : StandIn, IDisposable
 		BookChapterView.activeChapterIndex = -1;
 		BookInteractionElement.activeElementHierarchy.Clear();
 		BookInteractionElement.bookInteractionElements.Clear();
+		BookInteractionElement.interactionPossible = true;
+		BookInteractionElement.zoomingElement = null;
+		BookContentText.quickMarking = false;
+		BookMarkingNote.isActive = false;
 		SetStatic(typeof(BookSketchData), "instance", null);
 		StandInPlayer.LoadScene(SceneObjects.bookSceneName);
 	}
@@ -144,9 +185,19 @@ public class BookSceneTests : StandIn, IDisposable
 	static void StartBook()
 	{
 		SceneObjects.Make(SceneObjects.bookSceneName);
+		WaitForTheBook();
+	}
+
+	static void WaitForTheBook()
+	{
 		RunUntil(() => BookControl.chapterView != null && BookChapterView.activeChapter != null);
-		// Keys count after the input's first quarter second.
+		// The reader closes the boxes that the core opens; keys count after the input's first quarter second.
+		foreach (CoreUIInfobox infobox in CoreUIInfoboxManager.infoboxes.ToArray())
+		{
+			infobox.Close();
+		}
 		StandInPlayer.Frames(20);
+		RunUntil(() => BookControl.interactable);
 	}
 
 	static void Press(KeyCode key)
@@ -174,16 +225,27 @@ public class BookSceneTests : StandIn, IDisposable
 	}
 
 	[Fact]
-	public void ChapterViewTurnsByKeysAndDotsAndOpensPagesFromThumbs()
+	public void ChapterViewTurnsBySwipesKeysAndDotsAndOpensPagesFromThumbs()
 	{
 		StartBook();
 		Press(KeyCode.RightArrow);
 		Assert.Equal(1, BookChapterView.activeChapterIndex);
-		Assert.Equal(2, BookChapterView.activeChapter.thumbs.Count);
+		Assert.Equal(3, BookChapterView.activeChapter.thumbs.Count);
 		StandInPlayer.Frame();
 		Assert.Equal(1f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
 		Press(KeyCode.LeftArrow);
 		Assert.Equal(0, BookChapterView.activeChapterIndex);
+
+		// A swipe to the left over a third of the screen goes on to the next chapter.
+		BookChapter chapter = BookChapterView.activeChapter;
+		UICamera.currentTouchID = -1;
+		UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(-UIDisplayInfo.screenWidth * 0.4f, 0) };
+		chapter.OnPress(true);
+		chapter.OnDrag(UICamera.currentTouch.delta);
+		chapter.OnPress(false);
+		Assert.Equal(1, BookChapterView.activeChapterIndex);
+		RunUntil(() => !BookChapterView.IsDragOrSpring());
+		BookControl.SetView(BookView.ChapterView, 0, -1);
 
 		BookPageThumb thumb = BookChapterView.activeChapter.thumbs[2];
 		thumb.Click();
@@ -228,5 +290,252 @@ public class BookSceneTests : StandIn, IDisposable
 		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
 		Assert.Same(BookData.instance.pictures[1], picture.pictureData);
 		Assert.StartsWith("[b][999999]Figure 1.1[-]", picture.transform.parent.GetComponentInChildren<UILabel>().text);
+	}
+
+	static void OpenPage(int chapterIndex, int pageIndex)
+	{
+		BookControl.SetView(BookView.PageView, chapterIndex, pageIndex);
+		StandInPlayer.Frames(5);
+	}
+
+	/// <summary>The screen point of a position in the UI's world (the root's centre is the screen's).</summary>
+	static Vector3 ScreenPoint(Vector3 world)
+	{
+		return new Vector3((world.x / UIDisplayInfo.screenWidth + 0.5f) * Screen.width, (world.y / UIDisplayInfo.screenHeight + 0.5f) * Screen.height);
+	}
+
+	[Fact]
+	public void ToolbarFollowsTheViewsAndEscapeLeavesThem()
+	{
+		StartBook();
+		Assert.Same(BookToolbar.instance.chapterViewContent, BookToolbar.currentContent);
+		OpenPage(0, 2);
+		BookToolbar.instance.pageViewContent.SketchButtonClick();
+		Assert.Same(BookToolbar.instance.sketchContent, BookToolbar.currentContent);
+		Assert.Equal(BookView.Sketch, BookControl.currentView);
+
+		Press(KeyCode.Escape);
+		Assert.Equal(BookView.PageView, BookControl.currentView);
+		Press(KeyCode.Escape);
+		RunUntil(() => BookControl.currentView == BookView.ChapterView && BookToolbar.currentContent == BookToolbar.instance.chapterViewContent);
+		Assert.Same(BookData.GetPageDataByPageNumber(2).thumbInstance, BookChapterView.activeChapter.thumbs[1]);
+	}
+
+	[Fact]
+	public void PictureZoomsToFullscreenWithItsCaptionAndBack()
+	{
+		StartBook();
+		OpenPage(0, 5);
+		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
+		Assert.Same(BookData.instance.pictures[1].picture, picture.uiTexture.mainTexture);
+
+		picture.Click();
+		Assert.Equal(BookView.Inner_Content, BookControl.currentView);
+		RunUntil(() => picture.IsFullscreen());
+		StandInPlayer.Frame();
+		Assert.StartsWith("Figure 1.1 A cell under the microscope", BookContentDescription.currentContentDescription.topLabel.text);
+
+		Press(KeyCode.Escape);
+		RunUntil(() => !picture.IsFullscreen() && BookContentDescription.currentContentDescription == null);
+	}
+
+	[Fact]
+	public void SketchesUndoAndAreSavedPerPageAndLanguage()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		BookPageSketchControl sketch = BookPageSketchControl.currentSketchControl;
+		BookToolbar.instance.pageViewContent.SketchButtonClick();
+		BookToolbar.instance.sketchContent.DrawButtonClick();
+		foreach (Vector3 point in new[] { new Vector3(100, 100), new Vector3(200, 150), new Vector3(300, 120) })
+		{
+			Input.mousePosition = point;
+			if (point.x == 100) sketch.OnPress(true); else sketch.OnDrag(Vector2.zero);
+			StandInPlayer.Frame();
+		}
+		sketch.OnPress(false);
+		RunUntil(() => sketch.undoPossible);
+		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
+
+		BookToolbar.instance.sketchContent.UndoButtonClick();
+		StandInPlayer.Frame();
+		Assert.Empty(sketch.GetComponentsInChildren<BookSketchLine>());
+		BookToolbar.instance.sketchContent.RedoButtonClick();
+		StandInPlayer.Frame();
+		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
+
+		BookToolbar.instance.sketchContent.CloseButtonClick();
+		string saved = File.ReadAllText(Path.Combine(folder, "internBook_SketchData"));
+		Assert.Contains(BookPageView.activePage.pageData.guid, saved);
+		Assert.Contains("l=\"EN\"", saved);
+
+		// Read again, the page has its line in English and none in German.
+		SetStatic(typeof(BookSketchData), "instance", null);
+		BookPageSketchData pageSketch = BookSketchData.GetPageSketchData(BookPageView.activePage.pageData.guid);
+		Assert.Equal(3, StringSupplier.StringToVector2Array(pageSketch.currentLineStates.Single().dataString).Length);
+		CoreLanguageSystem.currentLanguage = CoreLanguageInfo.GetLanguageInfoById(CoreLanguageID.DE);
+		Assert.Null(pageSketch.currentLineStates);
+	}
+
+	[Fact]
+	public void MarkingsAreMadeColouredNotedCopiedAndDeletedAndSaved()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		BookToolbar.instance.pageViewContent.MarkingButtonClick();
+		Assert.True(BookContentText.quickMarking);
+		BookContentText text = ContentsOf<BookContentText>(BookPageView.activePage.pageData).Single();
+
+		// Press on the first line of the text and drag along it.
+		Vector3 topLeft = text.textLabel.worldCorners[1];
+		UICamera.currentTouchID = -1;
+		Input.mousePosition = ScreenPoint(topLeft + new Vector3(2, -5));
+		text.OnPress(true);
+		Input.mousePosition = ScreenPoint(topLeft + new Vector3(90, -5));
+		text.OnDrag(new Vector2(88, 0));
+		text.OnPress(false);
+		BookContentTextMarkingData marking = BookTextData.currentMarking;
+		Assert.Equal(0, marking.startIndex);
+		Assert.True(marking.endIndex > 5);
+		Assert.NotEmpty(text.GetComponentsInChildren<BookContentTextMarkingInstance>());
+		StandInPlayer.Frame();
+
+		BookToolbar.instance.markingContent.ColorButtonClick(3);
+		BookToolbar.instance.markingContent.CopyButtonClick();
+		Assert.Equal(BookData.instance.texts[1].bbCodeText.Substring(0, marking.endIndex + 1), GUIUtility.systemCopyBuffer);
+
+		BookToolbar.instance.markingContent.NoteButtonClick();
+		Assert.True(BookMarkingNote.isActive);
+		BookMarkingNote.instance.input.value = "Organelles!";
+		BookMarkingNote.instance.Hide();
+
+		// Saved for the book's version, and read back when the book loads again.
+		BookData.instance.texts[1].markingData.Clear();
+		BookLanguageSystem.LoadMarkings();
+		BookContentTextMarkingData loaded = BookData.instance.texts[1].markingData.Single();
+		Assert.Equal(new object[] { 3, "Organelles!", marking.endIndex }, new object[] { loaded.color, loaded.note, loaded.endIndex });
+
+		BookTextData.SetCurrentMarking(loaded);
+		StandInPlayer.Frame();
+		BookToolbar.instance.markingContent.DeleteButtonClick();
+		Assert.Empty(BookData.instance.texts[1].markingData);
+		Assert.DoesNotContain("<Marking ", File.ReadAllText(Path.Combine(folder, "internBook_NoteData")));
+	}
+
+	[Fact]
+	public void SharePagesImageAndCopyBookXmlByKey()
+	{
+		StartBook();
+		OpenPage(0, 2);
+		new GameObject("ShareButton").AddComponent<BookToolbarShareButton>().Share();
+		RunUntil(() => BookShare.instance != null);
+		RunUntil(() => BookShare.instance == null);
+
+		Press(KeyCode.J);
+		BookData copy = XMLSupplier.DeserializeObject<BookData>(GUIUtility.systemCopyBuffer, true);
+		Assert.Equal("internBook", copy.id);
+		Assert.Equal(2, copy.chapters.Count);
+	}
+
+	/// <summary>The scene on the external project "MyBook": the intern book's XML and picture in the project's folder.</summary>
+	void StartExternalBook()
+	{
+		string project = Path.Combine(folder, BookControl.projectName);
+		Directory.CreateDirectory(Path.Combine(project, "Media", "pictures"));
+		File.WriteAllText(Path.Combine(project, "BookData.xml"), ResourceSupplier.LoadText(BookEditor.internBookDataPath));
+		File.WriteAllBytes(Path.Combine(project, "Media", "pictures", "placeholder.png"), ResourceSupplier.LoadTexture2D(BookEditor.internPicturesPath + "/placeholder").EncodeToPNG());
+		SceneObjects.Make(SceneObjects.bookSceneName);
+		UnityEngine.Object.FindObjectOfType<BookControl>().internProject = false;
+		BookControl.loadExternalProject = true;
+		WaitForTheBook();
+	}
+
+	[Fact]
+	public void PageThumbnailsAreMadeForEveryPageOfTheExternalProject()
+	{
+		StartExternalBook();
+		BookPictureData picture = BookData.instance.pictures[1];
+		RunUntil(() => !picture.mediaFile.loading);
+		Assert.False(picture.mediaFile.fileNotFound);
+		Assert.Equal(4, picture.picture.width);
+
+		Input.KeyDown(KeyCode.LeftControl);
+		Press(KeyCode.L);
+		Input.KeyUp(KeyCode.LeftControl);
+		Assert.True(BookThumbCreator.creatingThumbnailsInProgress);
+		RunUntil(() => !BookThumbCreator.creatingThumbnailsInProgress, 1200);
+
+		string[] thumbs = Directory.GetFiles(Path.Combine(BookEditor.mediaPath, "pageThumbnails")).Select(Path.GetFileName).OrderBy(n => n).ToArray();
+		Assert.Equal(new[] { "thumb000-0000.png", "thumb000-0001.png", "thumb000-0002.png", "thumb000-0003.png", "thumb000-0004.png", "thumb000-0005.png", "thumb001-0000.png", "thumb001-0001.png", "thumb001-0002.png", "thumb001-0003.png" }, thumbs);
+		BookPageData first = BookData.GetPageDataByPageNumber(0);
+		RunUntil(() => !first.mediaFile.loading);
+		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
+	}
+
+	[Fact]
+	public void BookUndoAndRedoRestoreTheBookWithItsTextsAndSaveKeepsIt()
+	{
+		StartExternalBook();
+		BookEditor.SaveUndoState();
+		Assert.False(BookEditor.undoPossible);
+
+		BookData.instance.chapters[0].title = "Cells";
+		BookData.instance.chapters[0].sections[0].pages.RemoveAt(1);
+		BookEditor.SaveUndoState();
+		Assert.True(BookEditor.unsavedChangesMade);
+
+		BookEditor.DoUndo();
+		Assert.Equal("The cell", BookData.instance.chapters[0].title);
+		Assert.Equal(2, BookData.instance.chapters[0].sections[0].pages.Count);
+		Assert.Equal(6, BookChapterView.chapters[0].chapterData.pages.Count);
+		Assert.True(BookEditor.redoPossible);
+
+		BookEditor.DoRedo();
+		Assert.Equal("Cells", BookData.instance.chapters[0].title);
+		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
+
+		BookEditor.Save();
+		Assert.False(BookEditor.unsavedChangesMade);
+		BookEditor.Init();
+		BookData.instance.Init();
+		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
+		Assert.Equal("Cells", BookData.instance.chapters[0].title);
+	}
+
+	class RecordingController : CoreSceneController
+	{
+		public List<string> events = new List<string>();
+		public override void TriggerEvent(string eventName) { events.Add(eventName); }
+	}
+
+	[Fact]
+	public void SceneButtonAndSliderCellsShowTheirContent()
+	{
+		StartBook();
+		RecordingController controller = new GameObject("Listener").AddComponent<RecordingController>();
+		OpenPage(1, 3);
+		BookPageData page = BookPageView.activePage.pageData;
+
+		// The live 3D scene is loaded for the page's cell and drawn into its texture.
+		BookContentScene3D scene = ContentsOf<BookContentScene3D>(page).Single();
+		RunUntil(() => Book3DSceneManager.actualBaseControl != null);
+		Assert.Same(scene, Book3DSceneManager.actualContentObject);
+		Assert.Equal("BookCell", Book3DSceneManager.actualSceneName);
+		Assert.True(scene.isActive3D);
+		Assert.Same(Book3DSceneManager.renderTexture, scene.uiTexture.mainTexture);
+
+		BookContentButton button = ContentsOf<BookContentButton>(page).Single();
+		Assert.Equal("Next state", button.title.text);
+		button.Click();
+		Assert.Equal(new[] { "BookCell_next" }, controller.events);
+
+		BookContentSlider slider = ContentsOf<BookContentSlider>(page).Single();
+		Assert.Equal(new[] { "Nutrients", "few", "many" }, new[] { slider.title.text, slider.minText.text, slider.maxText.text });
+
+		// Leaving the page lets the scene go.
+		Press(KeyCode.LeftArrow);
+		StandInPlayer.Frames(3);
+		Assert.Null(Book3DSceneManager.actualContentObject);
+		Assert.Null(Book3DSceneManager.actualLoadedPrefab);
 	}
 }

@@ -152,22 +152,38 @@ public class BookEditor
 		}
 	}
 
+	/// <summary>
+	/// The book is rebuilt from the restored state in the chapter view, which keeps its place by
+	/// the chapter's index; the page view is opened again at the same page.
+	/// </summary>
 	static void RestoreUndoState()
 	{
 		delayedSaveRequest++;
-		BookData.ResetAllNonDataValues();
+		BookView view = BookControl.currentView;
+		int chapterIndex = view == BookView.PageView ? BookPageView.chapterData.index : BookChapterView.activeChapterIndex;
+		int pageIndex = BookPageView.activePageIndex;
+		if (view == BookView.PageView)
+		{
+			BookControl.SetView(BookView.ChapterView, chapterIndex, -1);
+		}
+
 		BookData restored = XMLSupplier.DeserializeObject<BookData>(undoBookStates[undoIndex], true);
 		restored.languageDataGuid = BookData.instance.languageDataGuid;
 		BookData.instance = restored;
 		BookLanguageSystem.OverrideByUndoState(undoTextStates[undoIndex]);
 		BookLanguageSystem.languagePackage.textContainer.ConnectAllTexts();
-		// The rebuild resets the book's runtime links first, which the restored book gets from Init.
-		BookData.instance.Init();
+		restored.Init();
 		// The editors leave the replaced book: the chapter editor shows the same chapter of the
 		// restored one, the cell editor no cell.
-		BookEditorToolbarChapterEditor.instance.chapterData = BookData.instance.chapters[Mathf.Clamp(BookChapterView.activeChapterIndex, 0, BookData.instance.chapters.Count - 1)];
+		BookEditorToolbarChapterEditor.instance.chapterData = restored.chapters[Mathf.Clamp(BookChapterView.activeChapterIndex, 0, restored.chapters.Count - 1)];
 		BookEditorToolbarCellEditor.instance.SetCellData(null);
 		ReconstructBook(0);
+
+		if (view == BookView.PageView)
+		{
+			chapterIndex = Mathf.Min(chapterIndex, restored.chapters.Count - 1);
+			BookControl.SetView(BookView.PageView, chapterIndex, Mathf.Min(pageIndex, restored.chapters[chapterIndex].pages.Count - 1));
+		}
 	}
 
 	public static void ReconstructBook(int viewChangeDelta = 0)
@@ -193,7 +209,7 @@ public class BookEditor
 
 	public static void UpdateToolbars(bool rebuild)
 	{
-		if (BookEditorToolbarMain.instance == null)
+		if (!BookControl.editMode)
 		{
 			return;
 		}
