@@ -366,4 +366,147 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Equal(title, BookData.instance.chapters[0].title);
 		NoEditorFault();
 	}
+
+	/// <summary>Shows the page of the first chapter in the page view; the page editor follows it.</summary>
+	static BookEditorToolbarPageEditor ShowPage(int pageIndex)
+	{
+		BookControl.SetView(BookView.PageView, 0, pageIndex);
+		StandInPlayer.Frame();
+		return BookEditorToolbarPageEditor.instance;
+	}
+
+	[Fact]
+	public void PageEditorSelectsMovesCopiesCutsPastesDeletesAndCreatesPages()
+	{
+		Click(BookEditorToolbarMain.instance.switchViewButton);
+		Click(BookEditorToolbarMain.instance.pageEditorButton);
+		BookChapterData chapter = BookData.instance.chapters[0];
+		BookSectionData first = chapter.sections[0];
+		BookPageData a = chapter.pages[2], b = chapter.pages[3];
+		BookEditorToolbarPageEditor editor = ShowPage(2);
+		Assert.Same(a, editor.pageData);
+		Click(editor.selectNextButton);
+		StandInPlayer.Frame();
+		Assert.Same(b, editor.pageData);
+		Click(editor.selectPreviousButton);
+		StandInPlayer.Frame();
+		Assert.Same(a, editor.pageData);
+
+		// Within a section pages swap places.
+		Click(editor.moveRightButton);
+		Assert.Equal(new[] { b, a }, first.pages);
+		Click(ShowPage(3).moveLeftButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+
+		// Copy and paste: a new page after the current one with the same cells.
+		Click(ShowPage(2).copyButton);
+		Click(editor.pasteButton);
+		Assert.Equal(3, first.pages.Count);
+		BookPageData pasted = first.pages[1];
+		Assert.NotSame(a, pasted);
+		Assert.Equal(a.contentCell.children.Length, pasted.contentCell.children.Length);
+		Assert.Equal(a.contentCell.children[0].contentGuid, pasted.contentCell.children[0].contentGuid);
+		// Cut takes it out; pasted again it comes after the page shown.
+		Click(ShowPage(3).cutButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+		Click(ShowPage(3).pasteButton);
+		Assert.Equal(3, first.pages.Count);
+		Assert.Same(b, first.pages[1]);
+		Click(ShowPage(4).deleteButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+
+		// New page after the current one; anchor typed in.
+		Click(ShowPage(2).createButton);
+		Assert.Equal(3, first.pages.Count);
+		Assert.Same(a, first.pages[0]);
+		Assert.Same(b, first.pages[2]);
+		editor = ShowPage(2);
+		editor.anchorInputField.text = "start";
+		Assert.Equal("start", a.anchor);
+		StandInPlayer.Frames(40);
+		Click(ShowPage(3).deleteButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+
+		// On a section's opener: its title, its text and second content created, dropped, cleared.
+		editor = ShowPage(1);
+		Assert.True(editor.sectionBlock.activeSelf);
+		editor.titleInputField.text = "Blocks";
+		Assert.Equal("Blocks", first.title);
+		int texts = BookData.instance.texts.Count;
+		Click(editor.createTextContentButton);
+		Assert.Equal(BookData.instance.texts[texts].guid, first.textGuid);
+		Assert.Equal(first.textGuid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		Click(ShowPage(1).clearTextContentButton);
+		Assert.Null(first.textGuid);
+		Drag(BrowserEntry(BookContentType.TEXT, BookData.instance.texts[0].guid).contentDragDropField, editor.textContentDragDropField);
+		Assert.Equal(BookData.instance.texts[0].guid, first.textGuid);
+		Click(ShowPage(1).createSecondContentButton);
+		Click(UnityEngine.Object.FindObjectOfType<BookEditorContentCreator>().videoButton);
+		Assert.Equal(BookContentType.VIDEO, first.contentType);
+		Assert.Equal(BookData.instance.videos[BookData.instance.videos.Count - 1].guid, first.contentGuid);
+		BookPictureData picture = BookData.instance.pictures[0];
+		Drag(BrowserEntry(BookContentType.PICTURE, picture.guid).contentDragDropField, ShowPage(1).secondContentDragDropField);
+		Assert.Equal(BookContentType.PICTURE, first.contentType);
+		Assert.Equal(picture.guid, first.contentGuid);
+		Click(ShowPage(1).editSecondContentButton);
+		Assert.Equal(picture.guid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		Click(ShowPage(1).clearSecondContentButton);
+		Assert.Equal(BookContentType.NONE, first.contentType);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void PagesMoveAcrossSectionsAndSectionsSplitCopyAndPaste()
+	{
+		Click(BookEditorToolbarMain.instance.switchViewButton);
+		Click(BookEditorToolbarMain.instance.pageEditorButton);
+		BookChapterData chapter = BookData.instance.chapters[0];
+		BookSectionData first = chapter.sections[0], second = chapter.sections[1];
+		BookPageData a = chapter.pages[2], b = chapter.pages[3];
+		int secondPages = second.pages.Count;
+
+		// The last page of a section moved right becomes the first page of the next; moved left
+		// past that section's opener it joins the end of the previous one again.
+		Click(ShowPage(3).moveRightButton);
+		Assert.Equal(new[] { a }, first.pages);
+		Assert.Same(b, second.pages[0]);
+		Assert.Same(b, chapter.pages[4]);
+		Click(ShowPage(4).moveLeftButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+		Assert.Equal(secondPages, second.pages.Count);
+
+		// An opener moved left past its previous section's last page takes that page in; moved
+		// right again it hands the page back.
+		Click(ShowPage(4).moveLeftButton);
+		Assert.Equal(new[] { a }, first.pages);
+		Assert.Same(b, second.pages[0]);
+		Click(ShowPage(3).moveRightButton);
+		Assert.Equal(new[] { a, b }, first.pages);
+
+		// A new section splits the current one after the page shown.
+		Click(ShowPage(2).createSectionButton);
+		Assert.Equal(3, chapter.sections.Count);
+		Assert.Equal(new[] { a }, first.pages);
+		BookSectionData split = chapter.sections[1];
+		Assert.Equal(new[] { b }, split.pages);
+		Assert.Equal(BookLanguageSystem.text_section, split.title);
+
+		// A section's opener copied and pasted: a new section with the same texts and content and
+		// a title marked as copy; a cut section keeps its title.
+		Click(ShowPage(1).copyButton);
+		Click(ShowPage(2).pasteButton);
+		Assert.Equal(4, chapter.sections.Count);
+		BookSectionData copy = chapter.sections[1];
+		Assert.Equal(first.textGuid, copy.textGuid);
+		Assert.Equal(first.contentGuid, copy.contentGuid);
+		Assert.Equal(first.title + " (" + BookLanguageSystem.text_copy + ")", copy.title);
+		Assert.Empty(copy.pages);
+		string title = split.title;
+		Click(ShowPage(split.sectionOpenerPage.indexInChapter).cutButton);
+		Assert.DoesNotContain(split, chapter.sections);
+		Assert.Contains(b, chapter.sections[chapter.sections.IndexOf(copy)].pages);
+		Click(ShowPage(2).pasteButton);
+		Assert.Contains(chapter.sections, s => s != split && s.title == title);
+		NoEditorFault();
+	}
 }
