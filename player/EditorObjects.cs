@@ -48,6 +48,8 @@ public static class EditorObjects
 		contentEditor.maxInputField.onValueChanged.AddListener(contentEditor.InputChangeMax);
 		contentEditor.eventInputField.onValueChanged.AddListener(contentEditor.InputChangeEvent);
 		contentEditor.linkedIDInputField.onValueChanged.AddListener(contentEditor.InputChangeID);
+		contentEditor.buttonTextInputField.onValueChanged.AddListener(contentEditor.InputChangeTitle);
+		contentEditor.buttonSubtextInputField.onValueChanged.AddListener(contentEditor.InputChangeDescription);
 		contentEditor.centerPositionSlider.valueChangedCallbackFunction = contentEditor.CenterPositionSliderValueChanged;
 
 		BookEditorToolbarMediaBrowser mediaBrowser = Window<BookEditorToolbarMediaBrowser>(canvas, "MediaBrowser", out main.mediaBrowser);

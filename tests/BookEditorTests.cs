@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -179,11 +181,11 @@ public class BookEditorTests : StandIn, IDisposable
 	}
 
 	/// <summary>Drags the source field's object onto the target, as the pointer would.</summary>
-	static void Drag(BookEditorContentDragDropField source, UnityEngine.EventSystems.IDropHandler target)
+	static void Drag(UnityEngine.EventSystems.IBeginDragHandler source, UnityEngine.EventSystems.IDropHandler target)
 	{
 		source.OnBeginDrag(null);
 		target.OnDrop(null);
-		source.OnEndDrag(null);
+		((UnityEngine.EventSystems.IEndDragHandler)source).OnEndDrag(null);
 	}
 
 	static BookEditorToolbarContentBrowserEntry BrowserEntry(BookContentType type, string guid)
@@ -507,6 +509,92 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Contains(b, chapter.sections[chapter.sections.IndexOf(copy)].pages);
 		Click(ShowPage(2).pasteButton);
 		Assert.Contains(chapter.sections, s => s != split && s.title == title);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void ContentBrowserListsAddsSortsFiltersEditsAndDeletesContentOfSevenTypes()
+	{
+		BookEditorToolbarContentBrowser browser = BookEditorToolbarContentBrowser.instance;
+		Click(BookEditorToolbarMain.instance.contentBrowserButton);
+		BookData.CreateNewButtonData();
+		BookData.CreateNewSliderData();
+		BookData.CreateNewSwitchData();
+		Click(browser.refreshButton);
+		var tabs = new (CoreUIIconButton tab, BookContentType type, int count)[]
+		{
+			(browser.textTabButton, BookContentType.TEXT, BookData.instance.texts.Count),
+			(browser.pictureTabButton, BookContentType.PICTURE, BookData.instance.pictures.Count),
+			(browser.videoTabButton, BookContentType.VIDEO, BookData.instance.videos.Count),
+			(browser.scene3DTabButton, BookContentType.SCENE3D, BookData.instance.scenes3D.Count),
+			(browser.buttonTabButton, BookContentType.BUTTON, BookData.instance.buttons.Count),
+			(browser.sliderTabButton, BookContentType.SLIDER, BookData.instance.sliders.Count),
+			(browser.switchTabButton, BookContentType.SWITCH, BookData.instance.switches.Count),
+		};
+		foreach (var t in tabs)
+		{
+			Click(t.tab);
+			Assert.False(t.tab.interactable);
+			BookEditorToolbarContentBrowserEntry[] entries = Entries<BookEditorToolbarContentBrowserEntry>(browser.contentEntryPrefab);
+			Assert.Equal(t.count, entries.Length);
+			Assert.All(entries, e => Assert.Equal(t.type, e.contentDragDropField.contentType));
+		}
+
+		// Add a picture: a new entry, unused, so the filter for unused ones shows only it and
+		// the others nobody uses.
+		Click(browser.pictureTabButton);
+		Click(browser.addContentButton);
+		BookPictureData added = BookData.instance.pictures[BookData.instance.pictures.Count - 1];
+		Assert.Equal(BookData.instance.pictures.Count, Entries<BookEditorToolbarContentBrowserEntry>(browser.contentEntryPrefab).Length);
+		Click(browser.filterButton);
+		Assert.Equal("Unused", browser.filterButtonTextSetter.text);
+		BookEditorToolbarContentBrowserEntry[] unused = Entries<BookEditorToolbarContentBrowserEntry>(browser.contentEntryPrefab);
+		Assert.Contains(unused, e => e.contentDragDropField.contentGuid == added.guid);
+		Assert.All(unused, e => Assert.Empty(BookData.GetObjectsThatReferToContent(BookContentType.PICTURE, e.contentDragDropField.contentGuid)));
+		Click(browser.filterButton);
+		Assert.Equal(BookData.instance.pictures.Count, Entries<BookEditorToolbarContentBrowserEntry>(browser.contentEntryPrefab).Length);
+
+		// Sorting numbers the pictures in the order the book uses them, unused ones last.
+		Click(browser.sortButton);
+		Assert.Equal(Enumerable.Range(0, BookData.instance.pictures.Count), BookData.instance.pictures.Select(p => p.readableId));
+		Assert.Same(added, BookData.instance.pictures[BookData.instance.pictures.Count - 1]);
+
+		// Edit opens the content editor on it; an entry dragged onto the editor shows there too.
+		BookEditorToolbarContentBrowserEntry entry = BrowserEntry(BookContentType.PICTURE, added.guid);
+		Click(entry.editButton);
+		Assert.Equal(added.guid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+		BookTextData text = BookData.instance.texts[0];
+		Drag(BrowserEntry(BookContentType.TEXT, text.guid).contentDragDropField, BookEditorToolbarContentEditor.instance.contentReference);
+		Assert.Equal(BookContentType.TEXT, BookEditorToolbarContentEditor.instance.contentReference.contentType);
+		Assert.Equal(text.guid, BookEditorToolbarContentEditor.instance.contentReference.contentGuid);
+
+		// Delete takes it out of the book and its list.
+		Click(BrowserEntry(BookContentType.PICTURE, added.guid).deleteButton);
+		Assert.Null(BookData.GetPictureDataByGuid(added.guid));
+		Assert.Null(BrowserEntry(BookContentType.PICTURE, added.guid));
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void RemovingContentClearsEveryReferenceToIt()
+	{
+		BookChapterData chapter = BookData.instance.chapters[0];
+		BookSectionData section = chapter.sections[0];
+		string picture = chapter.pictureGuid;
+		string text = section.textGuid;
+		Assert.NotEmpty(BookData.GetObjectsThatReferToContent(BookContentType.PICTURE, picture));
+		List<object> textUsers = BookData.GetObjectsThatReferToContent(BookContentType.TEXT, text);
+		Assert.Contains(textUsers, o => o is BookCellData);
+
+		Click(BrowserEntry(BookContentType.PICTURE, picture).deleteButton);
+		Click(BrowserEntry(BookContentType.TEXT, text).deleteButton);
+		// A chapter without background gets a new, empty picture when the book is rebuilt.
+		Assert.NotEqual(picture, chapter.pictureGuid);
+		Assert.Empty(BookData.GetObjectsThatReferToContent(BookContentType.PICTURE, picture));
+		Assert.Null(section.textGuid);
+		Assert.Empty(BookData.GetObjectsThatReferToContent(BookContentType.TEXT, text));
+		Assert.All(textUsers.OfType<BookCellData>(), c => Assert.Equal(BookContentType.NONE, c.contentType));
+		Assert.Null(BookData.GetTextDataByGuid(text));
 		NoEditorFault();
 	}
 }

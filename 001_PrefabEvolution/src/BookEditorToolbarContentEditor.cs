@@ -98,9 +98,10 @@ public class BookEditorToolbarContentEditor : MonoBehaviour
 		mediaFileDragDropField.canBeDroppedFunction = MediaCanBeDropped;
 		mediaFileDragDropField.dropFunction = MediaDropFunction;
 
-		// Background buttons
-		mediaBackgroundButtonBlack.callbackFunction = () => ChangeBackground(0);
-		mediaBackgroundButtonWhite.callbackFunction = () => ChangeBackground(1);
+		// Background buttons: only the one of the current background shows, and it switches to the
+		// other one.
+		mediaBackgroundButtonBlack.callbackFunction = () => ChangeBackground(1);
+		mediaBackgroundButtonWhite.callbackFunction = () => ChangeBackground(0);
 
 		// Scale mode button
 		mediaScaleModeButton.callbackFunction = ImageScaleModeButtonCallback;
