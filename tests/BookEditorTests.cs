@@ -597,4 +597,172 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Null(BookData.GetTextDataByGuid(text));
 		NoEditorFault();
 	}
+
+	/// <summary>Types into a field of the content editor: the data changes at once, one undo step follows the pause.</summary>
+	static void Type(InputField field, string text)
+	{
+		Assert.True(field.gameObject.activeInHierarchy, field.name + " is hidden");
+		field.text = text;
+	}
+
+	[Fact]
+	public void ContentEditorEditsEveryFieldOfTheSevenTypes()
+	{
+		Click(BookEditorToolbarMain.instance.contentEditorButton);
+		BookEditorToolbarContentEditor editor = BookEditorToolbarContentEditor.instance;
+
+		BookTextData text = BookData.CreateNewTextData();
+		editor.SetContent(BookContentType.TEXT, text.guid);
+		Assert.True(editor.textBlock.activeSelf && !editor.mediaFieldBlock.activeSelf);
+		Type(editor.headlineInputField, "Head");
+		Type(editor.textInputField, "<p>Body</p>");
+		Assert.Equal("Head", text.headline);
+		Assert.Equal("<p>Body</p>", text.originalText);
+		Click(editor.copyHTMLTextButton);
+		Assert.Contains("Body", GUIUtility.systemCopyBuffer);
+		GUIUtility.systemCopyBuffer = "<p>Pasted</p>";
+		Click(editor.pasteHTMLTextButton);
+		Assert.Contains("Pasted", text.originalText);
+		StandInPlayer.Frames(40);
+		// The text field is filled two frames after the editor is set on a content.
+		editor.SetContent(BookContentType.TEXT, text.guid);
+		StandInPlayer.Frames(3);
+		Assert.Equal(text.originalText, editor.textInputField.text);
+
+		BookPictureData picture = BookData.CreateNewPictureData();
+		editor.SetContent(BookContentType.PICTURE, picture.guid);
+		Assert.True(editor.mediaFieldBlock.activeSelf && editor.mediaBackgroundBlock.activeSelf && !editor.textBlock.activeSelf);
+		Type(editor.titleInputField, "Cell");
+		Type(editor.descriptionInputField, "A cell");
+		Type(editor.referenceInputField, "Lab");
+		Assert.Equal(new[] { "Cell", "A cell", "Lab" }, new[] { picture.title, picture.description, picture.reference });
+		Assert.Equal(BookInteractionElement.BackgroundType.BLACK, picture.backgroundType);
+		Assert.False(editor.mediaBackgroundButtonWhite.gameObject.activeSelf);
+		Click(editor.mediaBackgroundButtonBlack);
+		Assert.Equal(BookInteractionElement.BackgroundType.WHITE, picture.backgroundType);
+		Click(editor.mediaBackgroundButtonWhite);
+		Assert.Equal(BookInteractionElement.BackgroundType.BLACK, picture.backgroundType);
+		Assert.True(editor.mediaPositionBlock.activeSelf);
+		editor.centerPositionSlider.value = 0.25f;
+		Assert.Equal(0.25f, picture.centerPercent);
+		Click(editor.mediaScaleModeButton);
+		Assert.Equal(BookContentScaleMode.Fit, picture.scaleMode);
+		Assert.False(editor.mediaPositionBlock.activeSelf);
+
+		BookVideoData video = BookData.CreateNewVideoData();
+		editor.SetContent(BookContentType.VIDEO, video.guid);
+		Assert.True(editor.videoBlock.activeSelf);
+		Type(editor.titleInputField, "Film");
+		Type(editor.descriptionInputField, "A film");
+		Type(editor.referenceInputField, "Lab");
+		Assert.Equal(new[] { "Film", "A film", "Lab" }, new[] { video.title, video.description, video.reference });
+		BookVideoContentControlMode control = video.controlMode;
+		Click(editor.videoControlModeButton);
+		Assert.NotEqual(control, video.controlMode);
+		BookVideoContentScalingMode scaling = video.videoScaleMode;
+		Click(editor.videoScaleModeButton);
+		Assert.NotEqual(scaling, video.videoScaleMode);
+
+		BookScene3DData scene = BookData.CreateNewScene3DData();
+		editor.SetContent(BookContentType.SCENE3D, scene.guid);
+		Assert.True(editor.scene3DBlock.activeSelf && !editor.mediaFieldBlock.activeSelf);
+		Type(editor.sceneNameInputField, "Heart");
+		Type(editor.stateInputField, "open");
+		Type(editor.titleInputField, "Heart");
+		Type(editor.descriptionInputField, "Beating");
+		Type(editor.referenceInputField, "Lab");
+		Assert.Equal(new[] { "Heart", "open", "Heart", "Beating", "Lab" }, new[] { scene.sceneName, scene.state, scene.title, scene.description, scene.reference });
+
+		BookButtonData button = BookData.CreateNewButtonData();
+		editor.SetContent(BookContentType.BUTTON, button.guid);
+		Assert.True(editor.eventBlock.activeSelf && editor.buttonTextInputBlock.activeSelf && !editor.mediaFieldBlock.activeSelf);
+		Type(editor.buttonTextInputField, "Go");
+		Type(editor.buttonSubtextInputField, "on");
+		Type(editor.eventInputField, "Play");
+		Assert.Equal(new[] { "Go", "on", "Play" }, new[] { button.title, button.description, button.eventString });
+		BookEventType eventType = button.eventType;
+		Click(editor.eventTypeButton);
+		Assert.NotEqual(eventType, button.eventType);
+		editor.buttonHighlightedSwitch.Switch();
+		Assert.True(button.highlighted);
+		editor.isIconButtonSwitch.Switch();
+		Assert.True(button.isIconButton);
+		Assert.True(editor.mediaFieldBlock.activeSelf && !editor.buttonTextInputBlock.activeSelf);
+		editor.linkedToWidgetSwitch.Switch();
+		Assert.True(button.linkedToWidget);
+		Assert.True(editor.linkedIDInputBlock.activeSelf && !editor.eventBlock.activeSelf);
+		Type(editor.linkedIDInputField, "widget");
+		Assert.Equal("widget", button.linkID);
+
+		BookSliderData slider = BookData.CreateNewSliderData();
+		editor.SetContent(BookContentType.SLIDER, slider.guid);
+		Assert.True(editor.minMaxInputBlock.activeSelf && editor.mediaFieldBlock.activeSelf);
+		Type(editor.titleInputField, "Speed");
+		Type(editor.minInputField, "slow");
+		Type(editor.maxInputField, "fast");
+		Assert.Equal(new[] { "Speed", "slow", "fast" }, new[] { slider.title, slider.min, slider.max });
+		editor.InputChangeEvent("Speed");
+		Assert.Equal("Speed", slider.eventString);
+		editor.linkedToWidgetSwitch.Switch();
+		Type(editor.linkedIDInputField, "speed");
+		Assert.Equal("speed", slider.linkID);
+
+		BookSwitchData toggle = BookData.CreateNewSwitchData();
+		editor.SetContent(BookContentType.SWITCH, toggle.guid);
+		Assert.True(editor.titleInputBlock.activeSelf && !editor.minMaxInputBlock.activeSelf);
+		Type(editor.titleInputField, "Light");
+		Assert.Equal("Light", toggle.title);
+		editor.InputChangeEvent("Light");
+		Assert.Equal("Light", toggle.eventString);
+		editor.linkedToWidgetSwitch.Switch();
+		Type(editor.linkedIDInputField, "light");
+		Assert.Equal("light", toggle.linkID);
+
+		// Typing is recorded as one undo step once it pauses.
+		StandInPlayer.Frames(40);
+		Click(BookEditorToolbarMain.instance.undoButton);
+		Assert.Equal(string.Empty, BookData.GetSwitchDataByGuid(toggle.guid).linkID);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void MediaBrowserListsTheProjectsFilesWhichDropOnContentsAndAreRemoved()
+	{
+		string pictures = Path.Combine(project, "Media", "pictures");
+		Directory.CreateDirectory(pictures);
+		File.WriteAllBytes(Path.Combine(pictures, "cell.png"), ResourceSupplier.LoadTexture2D(BookEditor.internPicturesPath + "/placeholder").EncodeToPNG());
+		Directory.CreateDirectory(Path.Combine(project, "Media", "videos"));
+		File.WriteAllBytes(Path.Combine(project, "Media", "videos", "heart.mp4"), new byte[] { 0 });
+
+		BookPictureData picture = BookData.CreateNewPictureData();
+		Click(BookEditorToolbarMain.instance.contentEditorButton);
+		BookEditorToolbarContentEditor editor = BookEditorToolbarContentEditor.instance;
+		editor.SetContent(BookContentType.PICTURE, picture.guid);
+		Click(editor.mediaBrowserOpener);
+		BookEditorToolbarMediaBrowser browser = BookEditorToolbarMediaBrowser.instance;
+		Assert.True(BookEditorToolbarMain.instance.mediaBrowser.panel.activeSelf);
+		Assert.False(browser.pictureTabButton.interactable);
+		BookEditorMediaFileDragDropField[] entries = Entries<BookEditorMediaFileDragDropField>(browser.entryPrefab);
+		Assert.Equal(new[] { "cell.png" }, entries.Select(e => e.mediaFile.fileName));
+		Click(browser.videoTabButton);
+		Assert.Equal(new[] { "heart.mp4" }, Entries<BookEditorMediaFileDragDropField>(browser.entryPrefab).Select(e => e.mediaFile.fileName));
+		Click(browser.pictureTabButton);
+		browser.sizeSlider.slider.value = 1f;
+		Assert.Equal(20f, browser.gridLayoutSetter.gridLayoutGroupCellWidthMulti);
+
+		// A picture file is taken by a picture, a video file is not.
+		BookEditorMediaFileDragDropField cell = Entries<BookEditorMediaFileDragDropField>(browser.entryPrefab)[0];
+		Drag(cell, editor.mediaFileDragDropField);
+		Assert.Same(cell.mediaFile, picture.mediaFile);
+		Assert.Equal("cell.png", picture.path);
+		RunUntil(() => !picture.mediaFile.loading);
+		Assert.Equal(4, picture.picture.width);
+		Click(browser.videoTabButton);
+		Drag(Entries<BookEditorMediaFileDragDropField>(browser.entryPrefab)[0], editor.mediaFileDragDropField);
+		Assert.Equal("cell.png", picture.path);
+
+		Click(editor.removeMediaButton);
+		Assert.Equal(string.Empty, picture.path);
+		NoEditorFault();
+	}
 }
