@@ -11,10 +11,21 @@ public class BookEditorTests : StandIn, IDisposable
 	readonly StringWriter log = new StringWriter();
 	readonly string project;
 
-	/// <summary>The book's scene in editor mode on a copy of the intern book as external project.</summary>
+	/// <summary>The book's scene in editor mode on an external project, a copy of the intern book.</summary>
 	public BookEditorTests()
 	{
 		Console.SetOut(log);
+		project = Path.Combine(folder, "Project");
+		Directory.CreateDirectory(project);
+		// The project's texts are its own package, which the editor starts empty.
+		string book = ResourceSupplier.LoadText(BookEditor.internBookDataPath);
+		book = book.Replace(XMLSupplier.DeserializeObject<BookData>(book, true).languageDataGuid, Guid.NewGuid().ToString());
+		File.WriteAllText(Path.Combine(project, "BookData.xml"), book);
+		StartEditor();
+	}
+
+	void StartEditor()
+	{
 		BookTests.ResetLanguage();
 		CoreLanguageSystem.StaticInit();
 		BookChapterView.chapters.Clear();
@@ -25,9 +36,6 @@ public class BookEditorTests : StandIn, IDisposable
 		BookInteractionElement.activeElementHierarchy.Clear();
 		BookInteractionElement.bookInteractionElements.Clear();
 		SetStatic(typeof(BookSketchData), "instance", null);
-		project = Path.Combine(folder, "Project");
-		Directory.CreateDirectory(project);
-		File.WriteAllText(Path.Combine(project, "BookData.xml"), ResourceSupplier.LoadText(BookEditor.internBookDataPath));
 		SceneObjects.editorProject = project;
 		SceneObjects.Make(SceneObjects.bookSceneName);
 		RunUntil(() => BookChapterView.activeChapter != null);
@@ -763,6 +771,78 @@ public class BookEditorTests : StandIn, IDisposable
 
 		Click(editor.removeMediaButton);
 		Assert.Equal(string.Empty, picture.path);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void UndoAndRedoStepThroughTheChangesOfEveryEditor()
+	{
+		string loaded = XMLSupplier.SerializeObject(BookData.instance, true);
+		Click(BookEditorToolbarMain.instance.contentBrowserButton);
+		BookEditorToolbarContentBrowser.instance.SetContentType(BookContentType.TEXT);
+		Click(BookEditorToolbarContentBrowser.instance.addContentButton);
+		Click(BookEditorToolbarMain.instance.chapterEditorButton);
+		Click(BookEditorToolbarChapterEditor.instance.createSectionButton);
+		Click(BookEditorToolbarMain.instance.switchViewButton);
+		Click(BookEditorToolbarMain.instance.pageEditorButton);
+		BookEditorToolbarPageEditor pages = ShowPage(2);
+		Click(pages.createButton);
+		Click(BookEditorToolbarMain.instance.cellEditorButton);
+		BookEditorToolbarCellEditor.instance.SetCellData(BookPageView.activePage.pageData.contentCell);
+		Click(BookEditorToolbarCellEditor.instance.addChildButton);
+		string changed = XMLSupplier.SerializeObject(BookData.instance, true);
+
+		BookEditorToolbarMain main = BookEditorToolbarMain.instance;
+		for (int i = 0; i < 4; i++)
+		{
+			Click(main.undoButton);
+		}
+		Assert.False(main.undoButton.interactable);
+		Assert.Equal(loaded, XMLSupplier.SerializeObject(BookData.instance, true));
+		for (int i = 0; i < 4; i++)
+		{
+			Click(main.redoButton);
+		}
+		Assert.False(main.redoButton.interactable);
+		Assert.Equal(changed, XMLSupplier.SerializeObject(BookData.instance, true));
+
+		// A change after an undo drops the states that were undone.
+		Click(main.undoButton);
+		Click(BookEditorToolbarChapterEditor.instance.createSectionButton);
+		Assert.False(main.redoButton.interactable);
+		NoEditorFault();
+	}
+
+	[Fact]
+	public void SavedProjectLoadsAgainAsItWasSaved()
+	{
+		Click(BookEditorToolbarMain.instance.chapterEditorButton);
+		BookEditorToolbarChapterEditor chapters = BookEditorToolbarChapterEditor.instance;
+		Click(chapters.createChapterButton);
+		Click(chapters.createSectionButton);
+		chapters.titleInputField.text = "Organs";
+		StandInPlayer.Frames(40);
+		Click(BookEditorToolbarMain.instance.switchViewButton);
+		Click(BookEditorToolbarMain.instance.pageEditorButton);
+		Click(ShowPage(2).createButton);
+		BookTextData text = BookData.CreateNewTextData();
+		text.headline = "Saved";
+		Click(BookEditorToolbarMain.instance.saveButton);
+		Assert.False(BookEditor.unsavedChangesMade);
+		string saved = XMLSupplier.SerializeObject(BookData.instance, true);
+		string[] titles = BookData.instance.chapters.Select(c => c.title).ToArray();
+
+		foreach (BookInteractionElement element in BookInteractionElement.bookInteractionElements.ToArray())
+		{
+			element.Kill();
+		}
+		BookMediaFile.allMediaFiles.Clear();
+		StandInPlayer.Reset();
+		StartEditor();
+		Assert.Equal(saved, XMLSupplier.SerializeObject(BookData.instance, true));
+		Assert.Equal(titles, BookData.instance.chapters.Select(c => c.title));
+		Assert.Equal("Saved", BookData.GetTextDataByGuid(text.guid).headline);
+		Assert.False(BookEditorToolbarMain.instance.saveButton.interactable);
 		NoEditorFault();
 	}
 }

@@ -947,6 +947,8 @@ public class BookData
 			{
 				languagePackage = new CoreLanguagePackage ();
 				languagePackage.Connect ();
+				// Listed, so the book finds it by its guid again (after an undo).
+				CoreLanguagePackage.allPackages.Add (languagePackage);
 				languageDataGuid = languagePackage.guid;
 			}
 			BookLanguageSystem.Init (languagePackage);
