@@ -4,6 +4,7 @@
 // standard output; the program stops at the end of input.
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -59,6 +60,11 @@ public static class Program
 			BookPageData page = BookControl.currentView == BookView.ChapterView || BookPageView.activePage == null ? null : BookPageView.activePage.pageData;
 			Console.WriteLine("-- book: " + BookData.instance.id + ", " + BookData.instance.chapters.Count + " chapters, " + BookData.GetAllPages().Count + " pages; "
 				+ (page == null ? "chapter view at chapter " + (BookChapterView.activeChapterIndex + 1) : BookControl.currentView + " on page " + (page.pageNum + 1) + " (chapter " + (page.parentChapterData.index + 1) + ")"));
+		}
+		if (BookControl.editMode && BookEditorToolbarMain.instance != null)
+		{
+			Console.WriteLine("-- editor: project " + BookEditor.projectPath + ", " + (BookEditor.unsavedChangesMade ? "unsaved changes" : "saved") + "; open windows: "
+				+ string.Join(", ", Array.FindAll(UnityEngine.Object.FindObjectsOfType<BookEditorToolbar>(), w => w.panel.activeSelf).Select(w => w.name)));
 		}
 		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
 	}
