@@ -1,8 +1,8 @@
 // The book editor that the book's scene holds in editor mode: under one canvas the main toolbar,
-// the six editor windows with their toolbars and the content creator popup. Every serialized
-// reference of these scripts points at an object made here, as the scene sets it (buttons with
-// their image, switches, sliders, text fields, blocks, and the hidden templates that the toolbars
-// clone), and the text fields and sliders call the handlers the scene wires them to.
+// the six editor windows with their toolbars, the content creator popup and the editor's prefabs.
+// Every serialized reference of these scripts points at an object made here, as the scene sets it
+// (buttons with their image, switches, sliders, text fields, blocks, and the hidden templates that
+// the toolbars clone), and the text fields and sliders call the handlers the scene wires them to.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -57,6 +57,13 @@ public static class EditorObjects
 		mediaBrowser.sizeSlider.slider.onValueChanged.AddListener(mediaBrowser.SizeSliderChange);
 
 		Fill(Child("ContentCreator", canvas).AddComponent<BookEditorContentCreator>());
+
+		// The template of an empty container, which BookEditorToolbarPrefab hands out.
+		BookEditorToolbarPrefab prefabs = Child("Prefabs", canvas).AddComponent<BookEditorToolbarPrefab>();
+		GameObject container = Child("Container", prefabs.gameObject);
+		container.AddComponent<UIWidget>();
+		container.SetActive(false);
+		prefabs.containerPrefab = container.transform;
 		return canvas;
 	}
 

@@ -90,6 +90,8 @@ public class BookEditorTests : StandIn, IDisposable
 		other.Open();
 		Assert.True(window.panel.activeSelf && window.titleBar.gameObject.activeSelf);
 		Assert.Equal(ContentSizeFitter.FitMode.PreferredSize, window.GetComponent<ContentSizeFitter>().horizontalFit);
+		// A click on a window brings it in front of the one opened later.
+		Assert.True(window.transform.GetSiblingIndex() < other.transform.GetSiblingIndex());
 		window.OnPointerDown(null);
 		Assert.Equal(window.transform.parent.childCount - 1, window.transform.GetSiblingIndex());
 
