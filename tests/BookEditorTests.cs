@@ -9,7 +9,7 @@ using Xunit;
 public class BookEditorTests : StandIn, IDisposable
 {
 	readonly StringWriter log = new StringWriter();
-	readonly string project;
+	string project;
 
 	/// <summary>The book's scene in editor mode on an external project, a copy of the intern book.</summary>
 	public BookEditorTests()
@@ -815,25 +815,9 @@ public class BookEditorTests : StandIn, IDisposable
 		NoEditorFault();
 	}
 
-	[Fact]
-	public void SavedProjectLoadsAgainAsItWasSaved()
+	/// <summary>Leaves the book's scene and starts it again on the project.</summary>
+	void RestartEditor()
 	{
-		Click(BookEditorToolbarMain.instance.chapterEditorButton);
-		BookEditorToolbarChapterEditor chapters = BookEditorToolbarChapterEditor.instance;
-		Click(chapters.createChapterButton);
-		Click(chapters.createSectionButton);
-		chapters.titleInputField.text = "Organs";
-		StandInPlayer.Frames(40);
-		Click(BookEditorToolbarMain.instance.switchViewButton);
-		Click(BookEditorToolbarMain.instance.pageEditorButton);
-		Click(ShowPage(2).createButton);
-		BookTextData text = BookData.CreateNewTextData();
-		text.headline = "Saved";
-		Click(BookEditorToolbarMain.instance.saveButton);
-		Assert.False(BookEditor.unsavedChangesMade);
-		string saved = XMLSupplier.SerializeObject(BookData.instance, true);
-		string[] titles = BookData.instance.chapters.Select(c => c.title).ToArray();
-
 		foreach (BookInteractionElement element in BookInteractionElement.bookInteractionElements.ToArray())
 		{
 			element.Kill();
@@ -841,6 +825,34 @@ public class BookEditorTests : StandIn, IDisposable
 		BookMediaFile.allMediaFiles.Clear();
 		StandInPlayer.Reset();
 		StartEditor();
+	}
+
+	[Fact]
+	public void NewProjectStartsWithAChapterAndLoadsAgainAsItWasSaved()
+	{
+		project = Path.Combine(folder, "New");
+		RestartEditor();
+		Assert.Equal(project, BookData.instance.id);
+		Assert.Single(BookData.instance.chapters);
+
+		Click(BookEditorToolbarMain.instance.chapterEditorButton);
+		BookEditorToolbarChapterEditor chapters = BookEditorToolbarChapterEditor.instance;
+		Click(chapters.createSectionButton);
+		Click(chapters.createChapterButton);
+		chapters.titleInputField.text = "Organs";
+		StandInPlayer.Frames(40);
+		Click(BookEditorToolbarMain.instance.switchViewButton);
+		Click(BookEditorToolbarMain.instance.pageEditorButton);
+		Click(ShowPage(1).createButton);
+		BookTextData text = BookData.CreateNewTextData();
+		text.headline = "Saved";
+		Click(BookEditorToolbarMain.instance.saveButton);
+		Assert.False(BookEditor.unsavedChangesMade);
+		string saved = XMLSupplier.SerializeObject(BookData.instance, true);
+		string[] titles = BookData.instance.chapters.Select(c => c.title).ToArray();
+		Assert.Contains("Organs", titles);
+
+		RestartEditor();
 		Assert.Equal(saved, XMLSupplier.SerializeObject(BookData.instance, true));
 		Assert.Equal(titles, BookData.instance.chapters.Select(c => c.title));
 		Assert.Equal("Saved", BookData.GetTextDataByGuid(text.guid).headline);

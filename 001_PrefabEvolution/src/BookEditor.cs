@@ -62,6 +62,8 @@ public class BookEditor
 		if (BookData.instance == null)
 		{
 			BookData.instance = new BookData { id = BookControl.projectName };
+			// A book has at least one chapter, which the editor never deletes.
+			BookData.CreateNewChapterData();
 		}
 
 		if (File.Exists(textsFile))
