@@ -362,6 +362,11 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Same(b, first.sections[1]);
 		Assert.NotSame(b, first.sections[2]);
 		Assert.Equal(sections + 2, first.sections.Count);
+		// A section's title typed into its entry (the scene wires the field to the entry).
+		Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].TitleInputFieldValueChange("Start");
+		StandInPlayer.Frames(40);
+		Assert.Equal("Start", a.title);
+		Assert.Equal("Start", Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].titleInputField.text);
 		Click(Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[1].editButton);
 		Assert.Equal(BookView.PageView, BookControl.currentView);
 		Assert.Same(b.sectionOpenerPage, BookPageView.activePage.pageData);
