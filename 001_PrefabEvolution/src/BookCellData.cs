@@ -22,8 +22,11 @@ public class BookCellData
   [XmlAttribute("content")]
   public BookContentType contentType;
   
+  // XML gives a cell without Cell elements a null array; it is kept empty, as a cell pasted from
+  // XML is reset before Init runs.
   [XmlElement("Cell")]
-  public BookCellData[] children = new BookCellData[0];
+  public BookCellData[] children { get { return _children; } set { _children = value ?? new BookCellData[0]; } }
+  BookCellData[] _children = new BookCellData[0];
   
   [XmlIgnore]
   public BookCell instance;

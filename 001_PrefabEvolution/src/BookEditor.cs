@@ -62,6 +62,8 @@ public class BookEditor
 		if (BookData.instance == null)
 		{
 			BookData.instance = new BookData { id = BookControl.projectName };
+			// A book has at least one chapter, which the editor never deletes.
+			BookData.CreateNewChapterData();
 		}
 
 		if (File.Exists(textsFile))
@@ -99,7 +101,9 @@ public class BookEditor
 		delayedSaveRequest++;
 		undoBookStates.RemoveRange(undoIndex + 1, undoBookStates.Count - undoIndex - 1);
 		undoTextStates.RemoveRange(undoIndex + 1, undoTextStates.Count - undoIndex - 1);
-		if (savedUndoIndex > undoIndex)
+		// The first state, recorded after loading, is the saved one (Init sets it to 0); a saved state
+		// is lost only when it was undone and is dropped now.
+		if (savedUndoIndex > undoIndex && undoIndex > -1)
 		{
 			savedUndoIndex = -1;
 		}
@@ -171,6 +175,10 @@ public class BookEditor
 		BookLanguageSystem.OverrideByUndoState(undoTextStates[undoIndex]);
 		BookLanguageSystem.languagePackage.textContainer.ConnectAllTexts();
 		restored.Init();
+		// The editors leave the replaced book: the chapter editor shows the same chapter of the
+		// restored one, the cell editor no cell.
+		BookEditorToolbarChapterEditor.instance.chapterData = restored.chapters[Mathf.Clamp(BookChapterView.activeChapterIndex, 0, restored.chapters.Count - 1)];
+		BookEditorToolbarCellEditor.instance.SetCellData(null);
 		ReconstructBook(0);
 
 		if (view == BookView.PageView)

@@ -1,51 +1,64 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the cell editor's entries: a cell (with its index among its siblings) and the field
-/// that shows its content.
+/// An entry of the cell editor that stands for one cell: its content field and a delete button.
 /// </summary>
 public class BookEditorCellContentReference : MonoBehaviour
 {
+	//---------------------------------------------------------------------
+	// Inspector
+	//---------------------------------------------------------------------
 	public BookEditorContentDragDropField contentDragDropField;
 
+	public CoreUIIconButton deleteCellButton;
+
+	//---------------------------------------------------------------------
+	// Members
+	//---------------------------------------------------------------------
 	public BookCellData cellData;
+
+	/// <summary>
+	/// Place of the cell among its parent's children; 0 for a cell without a parent.
+	/// </summary>
 	public int cellIndex;
 
-	protected virtual void Awake()
+	//---------------------------------------------------------------------
+	// Methods
+	//---------------------------------------------------------------------
+	protected virtual void Awake ()
 	{
+		deleteCellButton.callbackFunction = DeleteCellButtonCallback;
 	}
 
 	/// <summary>
-	/// A null cell leaves the entry empty.
+	/// Null is taken too: the entry then shows no content and cannot delete.
 	/// </summary>
-	public void SetCellData(BookCellData cellData)
+	public void SetCellData (BookCellData cellData)
 	{
 		this.cellData = cellData;
-		cellIndex = cellData != null && cellData.parentCellData != null ? System.Array.IndexOf(cellData.parentCellData.children, cellData) : 0;
-		UpdateContent();
+		cellIndex = (cellData != null && cellData.parentCellData != null) ? System.Array.IndexOf (cellData.parentCellData.children, cellData) : 0;
+		UpdateContent ();
 	}
 
-	public virtual void UpdateContent()
+	public virtual void UpdateContent ()
 	{
 		contentDragDropField.contentType = cellData != null ? cellData.contentType : BookContentType.NONE;
 		contentDragDropField.contentGuid = cellData != null ? cellData.contentGuid : null;
-		contentDragDropField.UpdateContent();
+		contentDragDropField.UpdateContent ();
+		deleteCellButton.interactable = cellData != null && cellData.parentCellData != null;
 	}
 
-	/// <summary>
-	/// Removes the cell from its parent; the root cell is kept.
-	/// </summary>
-	protected virtual void DeleteCellButtonCallback()
+	protected virtual void DeleteCellButtonCallback ()
 	{
-		BookCellData parentCellData = cellData.parentCellData;
-		if (parentCellData == null)
+		// The root cell of a page has no parent to be removed from.
+		if (cellData == null || cellData.parentCellData == null)
 		{
 			return;
 		}
-
-		System.Collections.Generic.List<BookCellData> children = new System.Collections.Generic.List<BookCellData>(parentCellData.children);
-		children.Remove(cellData);
-		parentCellData.children = children.ToArray();
-		BookEditorToolbarCellEditor.instance.ChildOrderChanged();
+		List<BookCellData> siblings = new List<BookCellData> (cellData.parentCellData.children);
+		siblings.Remove (cellData);
+		cellData.parentCellData.children = siblings.ToArray ();
+		BookEditorToolbarCellEditor.instance.ChildOrderChanged ();
 	}
 }

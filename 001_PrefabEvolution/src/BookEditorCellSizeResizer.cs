@@ -2,40 +2,75 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sets the size of a child cell: the siblings share the rest in their former proportions.
+/// Slider for the share of a child cell in its parent. Its siblings give or take the difference in
+/// proportion to their own shares, so the shares still add up to one.
 /// </summary>
 public class BookEditorCellSizeResizer : MonoBehaviour
 {
-	public BookCellData cellData;
+	//---------------------------------------------------------------------
+	// Inspector
+	//---------------------------------------------------------------------
 	public Slider slider;
 
-	public void UpdateContent()
+	public Text percentText;
+
+	//---------------------------------------------------------------------
+	// Members
+	//---------------------------------------------------------------------
+	public BookCellData cellData;
+
+	bool currentlySettingContent;
+
+	//---------------------------------------------------------------------
+	// Methods
+	//---------------------------------------------------------------------
+	void Awake ()
 	{
-		if (slider != null && cellData != null)
+		slider.onValueChanged.AddListener (SliderValueChanged);
+	}
+
+	public void UpdateContent ()
+	{
+		// Only a cell with siblings can be resized.
+		bool resizable = cellData != null && cellData.parentCellData != null && cellData.parentCellData.children.Length > 1;
+		slider.interactable = resizable;
+		currentlySettingContent = true;
+		slider.value = cellData != null ? cellData.percentSize : 0;
+		currentlySettingContent = false;
+		if (percentText != null)
 		{
-			slider.value = cellData.percentSize;
+			percentText.text = resizable ? Mathf.RoundToInt (cellData.percentSize * 100) + "%" : string.Empty;
 		}
 	}
 
-	public void Resize(float percentSize)
+	void SliderValueChanged (float value)
 	{
-		if (cellData == null || cellData.parentCellData == null)
+		if (currentlySettingContent || !slider.interactable)
 		{
 			return;
 		}
+		Resize (value);
+		BookEditor.UpdateView ();
+		BookEditorToolbarCellEditor.instance.UpdateContent (false);
+		// A drag sends many values, so one undo state is saved when it pauses.
+		BookEditor.SetDelayedSaveUndoState ();
+	}
 
-		percentSize = Mathf.Clamp01(percentSize);
-		float othersBefore = 1f - cellData.percentSize;
-		foreach (BookCellData sibling in cellData.parentCellData.children)
+	/// <summary>
+	/// Example: shares 0.5, 0.25, 0.25 and the first set to 0.7 give 0.7, 0.15, 0.15.
+	/// </summary>
+	void Resize (float percentSize)
+	{
+		BookCellData[] siblings = cellData.parentCellData.children;
+		float othersBefore = 1 - cellData.percentSize;
+		float othersAfter = 1 - percentSize;
+		foreach (BookCellData sibling in siblings)
 		{
 			if (sibling != cellData)
 			{
-				sibling.percentSize = othersBefore > 0 ? sibling.percentSize / othersBefore * (1f - percentSize) : (1f - percentSize) / (cellData.parentCellData.children.Length - 1);
+				sibling.percentSize = othersBefore > 0 ? sibling.percentSize * othersAfter / othersBefore : othersAfter / (siblings.Length - 1);
 			}
 		}
 		cellData.percentSize = percentSize;
-
-		BookEditor.UpdateView();
-		BookEditor.SetDelayedSaveUndoState();
 	}
 }
