@@ -529,6 +529,42 @@ public class BookSceneTests : StandIn, IDisposable
 	}
 
 	[Fact]
+	public void LinksInALabelGoToTheirAnchorOrTriggerTheirEvent()
+	{
+		StartBook();
+		UILabel label = new GameObject("Links").AddComponent<UILabel>();
+		label.overflowMethod = UILabel.Overflow.ResizeFreely;
+		label.text = "[url=anchor:muscles]M[/url][url=event:CS_nextState]E[/url][url=anchor:nowhere]N[/url]";
+		NGUILinkClick links = label.gameObject.AddComponent<NGUILinkClick>();
+		StandInPlayer.Frame();
+		Vector4 d = label.drawingDimensions;
+		System.Action<int> click = i =>
+		{
+			UICamera.lastHit = new RaycastHit { point = label.transform.TransformPoint(new Vector3(d.x + 8 * i + 4, d.w - 8, 0)) };
+			links.SendMessage("OnClick");
+		};
+
+		click(0);
+		RunUntil(() => BookControl.currentView == BookView.PageView && BookPageView.activePage != null && BookPageView.activePage.pageData == BookData.GetPageByAnchor("muscles"));
+
+		// An anchor that no page has leaves the page as it is.
+		click(2);
+		Assert.Same(BookData.GetPageByAnchor("muscles"), BookPageView.activePage.pageData);
+
+		List<string> events = new List<string>();
+		EventRecorder recorder = new GameObject("Scene").AddComponent<EventRecorder>();
+		recorder.events = events;
+		click(1);
+		Assert.Equal(new[] { "CS_nextState" }, events);
+	}
+
+	class EventRecorder : CoreSceneController
+	{
+		public List<string> events;
+		public override void TriggerEvent(string eventName) { events.Add(eventName); }
+	}
+
+	[Fact]
 	public void SceneButtonAndSliderCellsShowTheirContent()
 	{
 		StartBook();
