@@ -565,6 +565,29 @@ public class BookSceneTests : StandIn, IDisposable
 	}
 
 	[Fact]
+	public void LanguageSwitcherCyclesTheLanguagesStoresTheChoiceAndRebuildsTheBook()
+	{
+		StartBook();
+		BookLanguageSwitcher switcher = new GameObject("LanguageSwitcher").AddComponent<BookLanguageSwitcher>();
+		switcher.flagImage = switcher.gameObject.AddComponent<UnityEngine.UI.Image>();
+		StandInPlayer.Frame();
+		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
+
+		switcher.SwitchLanguage();
+		Assert.Equal("German", CoreLanguageSystem.currentLanguage.name);
+		Assert.Equal("German", PlayerPrefs.GetString("CoreLanguage_selectedLanguage"));
+		Assert.Same(CoreLanguageInfo.GetFlag(CoreLanguageSystem.currentLanguage), switcher.flagImage.sprite);
+		Assert.Equal("Kapitel", BookLanguageSystem.text_chapter);
+		Assert.Equal("Die Zelle", BookData.instance.chapters[0].title);
+		RunUntil(() => BookChapterView.activeChapter != null && BookChapterView.activeChapterIndex == 0);
+
+		// After the last language comes the first again.
+		switcher.SwitchLanguage();
+		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
+		Assert.Equal("Chapter", BookLanguageSystem.text_chapter);
+	}
+
+	[Fact]
 	public void SceneButtonAndSliderCellsShowTheirContent()
 	{
 		StartBook();
