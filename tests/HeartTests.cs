@@ -385,8 +385,12 @@ public class HeartTests : StandIn
 			lightning.numSimultanousSpawns = 3;
 			lightning.lifeTime = 0.05f;
 			lightning.minSpawnDelay = lightning.maxSpawnDelay = 1f;
+			lightning.overrideRenderQueue = true;
+			lightning.renderQueue = 3100;
 			go.SetActive(true);
 			StandInPlayer.Frame();
+			// The sparks' billboards are drawn in the queue that the lightning asks for.
+			Assert.Equal(3100, GameObject.Find("Billboard Mesh").GetComponent<Renderer>().sharedMaterial.renderQueue);
 
 			// Three sparks, on one of the two places, moved 0.02 toward the camera.
 			Mesh drawn = DrawnMesh();
@@ -472,13 +476,6 @@ public class HeartTests : StandIn
 		StandInPlayer.Frame();
 		Assert.Equal(4000, glass.GetComponent<Renderer>().sharedMaterial.renderQueue);
 		Assert.Equal(2000, cell.zelle_trans.renderQueue);
-
-		// Billboards can be put in another queue.
-		ParticleBillboards billboards = Billboards("Spark");
-		billboards.overrideRenderQueue = true;
-		billboards.renderQueue = 3100;
-		StandInPlayer.Frame();
-		Assert.Equal(3100, GameObject.Find("Billboard Mesh").GetComponent<Renderer>().sharedMaterial.renderQueue);
 
 		// Never culled: the bounds stand midway along the camera's view, wherever it looks.
 		GameObject vessel = MeshObject("Vessel", new[] { Vector3.zero, Vector3.one, Vector3.up }, new[] { 0, 1, 2 });
