@@ -579,6 +579,11 @@ public class CollagenTests : StandIn, System.IDisposable
 		fiber.moveSpline = Line("moveSpline", null, Vector3.zero, new Vector3(100, 0, 0));
 		fiber.productionPercent = 0.5f;
 		fiber.vitCPercent = 0f;
+		CollagenOuterControl outer = Go("outer", null, true).AddComponent<CollagenOuterControl>();
+		outer.vitCs = new GameObject[0];
+		outer.goalPosition = new Vector3(0, 0, 10);
+		outer.endPosition = new Vector3(0, 0, -10);
+		outer.productionPercent = 0.45f;
 		root.gameObject.SetActive(true);
 		chromosome.Reset();
 		chromosome.Init(true);
@@ -601,6 +606,16 @@ public class CollagenTests : StandIn, System.IDisposable
 		inner.productionPercent = 0.9999f;
 		StandInPlayer.Frame();
 		Assert.Equal(0f, Vector3.Distance(new Vector3(0, 0, 96), inner.transform.position), 1);
+
+		// Outside the cell a molecule reaches its place in the fibril by 0.4 and is taken in at 0.5, unless the camera follows it.
+		Assert.Equal(outer.goalPosition, outer.transform.position);
+		outer.productionPercent = 0.6f;
+		StandInPlayer.Frame();
+		Assert.False(outer.GetComponent<Renderer>().enabled);
+		Assert.Equal(outer.endPosition, outer.transform.position);
+		outer.iAmSpecial = true;
+		StandInPlayer.Frame();
+		Assert.True(outer.GetComponent<Renderer>().enabled);
 
 		// A fiber's spline travels along the move spline and its mesh lies along it, half as thick without vitamin C.
 		Assert.Equal(new Vector3(50, 0, 0), fiber.fiberSpline.transform.position);
