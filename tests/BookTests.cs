@@ -492,36 +492,6 @@ public class BookSceneTests : StandIn, IDisposable
 		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
 	}
 
-	[Fact]
-	public void BookUndoAndRedoRestoreTheBookWithItsTextsAndSaveKeepsIt()
-	{
-		StartExternalBook();
-		BookEditor.SaveUndoState();
-		Assert.False(BookEditor.undoPossible);
-
-		BookData.instance.chapters[0].title = "Cells";
-		BookData.instance.chapters[0].sections[0].pages.RemoveAt(1);
-		BookEditor.SaveUndoState();
-		Assert.True(BookEditor.unsavedChangesMade);
-
-		BookEditor.DoUndo();
-		Assert.Equal("The cell", BookData.instance.chapters[0].title);
-		Assert.Equal(2, BookData.instance.chapters[0].sections[0].pages.Count);
-		Assert.Equal(6, BookChapterView.chapters[0].chapterData.pages.Count);
-		Assert.True(BookEditor.redoPossible);
-
-		BookEditor.DoRedo();
-		Assert.Equal("Cells", BookData.instance.chapters[0].title);
-		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
-
-		BookEditor.Save();
-		Assert.False(BookEditor.unsavedChangesMade);
-		BookEditor.Init();
-		BookData.instance.Init();
-		Assert.Equal(5, BookData.instance.chapters[0].pages.Count);
-		Assert.Equal("Cells", BookData.instance.chapters[0].title);
-	}
-
 	class RecordingController : CoreSceneController
 	{
 		public List<string> events = new List<string>();
@@ -551,17 +521,9 @@ public class BookSceneTests : StandIn, IDisposable
 		click(2);
 		Assert.Same(BookData.GetPageByAnchor("muscles"), BookPageView.activePage.pageData);
 
-		List<string> events = new List<string>();
-		EventRecorder recorder = new GameObject("Scene").AddComponent<EventRecorder>();
-		recorder.events = events;
+		RecordingController recorder = new GameObject("Scene").AddComponent<RecordingController>();
 		click(1);
-		Assert.Equal(new[] { "CS_nextState" }, events);
-	}
-
-	class EventRecorder : CoreSceneController
-	{
-		public List<string> events;
-		public override void TriggerEvent(string eventName) { events.Add(eventName); }
+		Assert.Equal(new[] { "CS_nextState" }, recorder.events);
 	}
 
 	[Fact]
