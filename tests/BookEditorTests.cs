@@ -782,6 +782,29 @@ public class BookEditorTests : StandIn, IDisposable
 	}
 
 	[Fact]
+	public void VideoCellShowsItsThumbnail()
+	{
+		string videos = Path.Combine(project, "Media", "videos");
+		Directory.CreateDirectory(videos);
+		File.WriteAllBytes(Path.Combine(videos, "clip.png"), ResourceSupplier.LoadTexture2D(BookEditor.internPicturesPath + "/placeholder").EncodeToPNG());
+		BookVideoData video = BookData.CreateNewVideoData();
+		// Its thumbnail is the picture stored under its name.
+		video.videoName = "clip";
+		BookCellData cell = BookData.instance.chapters[0].pages[2].contentCell.children[1];
+		cell.contentType = BookContentType.VIDEO;
+		cell.contentGuid = video.guid;
+		BookEditor.ReconstructBook();
+		ShowPage(2);
+
+		BookContentVideo content = BookPageView.activePage.GetComponentInChildren<BookContentVideo>();
+		Assert.Same(video, content.videoData);
+		RunUntil(() => !video.mediaFile.loading);
+		Assert.Same(video.thumb, content.uiTexture.mainTexture);
+		Assert.Equal(4, video.thumb.width);
+		NoEditorFault();
+	}
+
+	[Fact]
 	public void UndoAndRedoStepThroughTheChangesOfEveryEditor()
 	{
 		string loaded = XMLSupplier.SerializeObject(BookData.instance, true);
