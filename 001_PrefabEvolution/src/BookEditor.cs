@@ -54,7 +54,8 @@ public class BookEditor
 
 	/// <summary>
 	/// Loads the external project into BookData.instance; a project that does not exist yet
-	/// starts as an empty book named after it. Its texts are loaded as the book's language package.
+	/// starts as a new book of one chapter, named after it. Its texts are loaded as the book's
+	/// language package.
 	/// </summary>
 	public static void Init()
 	{
