@@ -14,7 +14,6 @@ public class BookContentTextMarkingInstance : MonoBehaviour
 		new Color(0.75f, 0.55f, 1f)
 	};
 
-	public BookContentTextMarkingData markingData;
 	public UISprite sprite;
 
 	/// <summary>
@@ -33,7 +32,6 @@ public class BookContentTextMarkingInstance : MonoBehaviour
 	/// </summary>
 	public void SetMarking(BookContentTextMarkingData markingData, UILabel label, float top, float bottom)
 	{
-		this.markingData = markingData;
 		gameObject.layer = label.gameObject.layer;
 		transform.parent = label.transform;
 		transform.localScale = Vector3.one;
