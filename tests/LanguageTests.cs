@@ -158,6 +158,11 @@ public class LanguageTests : StandIn
 		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
 		Assert.Equal("English", PlayerPrefs.GetString("CoreLanguage_selectedLanguage"));
 
+		// The next start takes the saved choice before the system language.
+		SetStatic(typeof(CoreLanguage), "initialized", false);
+		CoreLanguage.StaticInit();
+		Assert.Equal("English", CoreLanguage.actualLanguage.name);
+
 		// An unknown language changes nothing.
 		Assert.Null(CoreLanguage.SetActualLanguage("French"));
 		Assert.Equal("English", CoreLanguage.actualLanguage.name);
