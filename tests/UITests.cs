@@ -8,6 +8,7 @@ public class UITests : StandIn
 	public UITests()
 	{
 		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		SetStatic(typeof(CoreLanguage), "initialized", false);
 		Application.systemLanguage = SystemLanguage.English;
 		Screen.SetResolution(1280, 720, false);
 	}
@@ -346,7 +347,7 @@ public class UITests : StandIn
 	}
 
 	[Fact]
-	public void MarkerLabelsFollowTheMarkers()
+	public void MarkerLabelsFollowTheMarkersAndShowTheirTerm()
 	{
 		StartCore();
 		Camera camera = new GameObject("camera").AddComponent<Camera>();
@@ -361,6 +362,13 @@ public class UITests : StandIn
 			CoreUIMarker label = CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>();
 			Assert.Same(marker, label.markerInstance);
 			Assert.Equal("valve", label.textSetter.textField.text);
+
+			// A click on a label with a term shows the term in the main infobox.
+			marker.useTerm = true;
+			marker.termID = "vitamin_c";
+			label.MarkerClick();
+			Assert.Equal("Vitamin C", CoreUIMainInfoboxContent.instance.infobox.titleTextSetter.textField.text);
+			Assert.StartsWith("Vitamin C is needed", CoreUIMainInfoboxContent.instance.GetComponentsInChildren<CoreUITextSetter>().Last().textField.text);
 
 			CoreMarker.displayType = CoreMarkerDisplayType.NONE;
 			StandInPlayer.Frame();

@@ -67,8 +67,8 @@ public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 	}
 
 	/// <summary>
-	/// Shows the chosen term: its title in the box's title, each paragraph of its content for the
-	/// current scene in the prefab of the paragraph's type.
+	/// Shows the chosen term, in the current language: its title in the box's title, each
+	/// paragraph of its content for the current scene in the prefab of the paragraph's type.
 	/// </summary>
 	public void ShowLanguageTermContent () {
 		_showingOptions = false;
@@ -85,7 +85,8 @@ public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 			infobox.titleTextSetter.SetNormalText(string.Empty);
 			return;
 		}
-		infobox.titleTextSetter.SetTermText(_languageTerm.name);
+		_languageTerm = CoreLanguage.GetLanguageTerm(_languageTerm.name);
+		infobox.titleTextSetter.SetNormalText(_languageTerm.title);
 
 		RectTransform container = languageTermContent.transform as RectTransform;
 		CoreLanguageParagraphOld[] paragraphs = _languageTerm.sceneRelatedContent.paragraphs;
@@ -102,7 +103,7 @@ public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 					GameObject prefab = paragraphs[i].type == CoreLanguageParagraphType.HEADLINE ? CoreUILayout.coreUITermHeadline
 						: paragraphs[i].type == CoreLanguageParagraphType.LIST_ELEMENT ? CoreUILayout.coreUITermListElement
 						: CoreUILayout.coreUITermText;
-					CoreUISupplier.InstantiateObject<CoreUITextSetter>(prefab, container, false).SetTermText(_languageTerm.name, i);
+					CoreUISupplier.InstantiateObject<CoreUITextSetter>(prefab, container, false).SetNormalText(_languageTerm.GetParagraphText(i));
 					break;
 			}
 		}
