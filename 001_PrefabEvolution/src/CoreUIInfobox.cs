@@ -18,7 +18,6 @@ public class CoreUIInfobox : CoreUIObject {
 	public GameObject maximizeButton;
 	public GameObject resizer;
 
-	public bool draggable;
 	public bool minimized;
 	public bool maximized;
 
@@ -39,10 +38,9 @@ public class CoreUIInfobox : CoreUIObject {
 	}
 
 	/// <summary>
-	/// Switches the parts of the box on or off.
+	/// Switches the parts of the box on or off. Nothing drags a box, so draggable changes nothing.
 	/// </summary>
 	public void SetOptions (bool showPrivilegeBackground, bool draggable, bool resizable, bool showTitle, bool showMinimizeButton, bool showMaximizeButton, bool showCloseButton, bool showButtonPanel) {
-		this.draggable = draggable;
 		resizer.SetActive(resizable);
 		titleBar.SetActive(showTitle);
 		minimizeButton.SetActive(showMinimizeButton);

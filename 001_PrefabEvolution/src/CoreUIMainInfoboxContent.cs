@@ -29,7 +29,6 @@ public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 
 	private GameObject languageTermContent;
 	private GameObject optionsMenuContent;
-	private CoreUIMainInfoboxPanelContent panelContent;
 
 	private bool _showingOptions;
 	public bool showingOptions {
@@ -55,7 +54,7 @@ public class CoreUIMainInfoboxContent : CoreUIInfoboxContent {
 		infobox.SetOptions(false, false, false, true, false, false, false, true);
 		infobox.SetRelativePosition(0.7f, 0f, 1f, 1f);
 
-		panelContent = CoreUISupplier.InstantiateObject<CoreUIMainInfoboxPanelContent>(CoreUILayout.coreUIMainInfoboxPanelContent, infobox.buttonPanel, true);
+		CoreUISupplier.InstantiateObject<CoreUIMainInfoboxPanelContent>(CoreUILayout.coreUIMainInfoboxPanelContent, infobox.buttonPanel, true);
 		languageTermContent = CoreUISupplier.InstantiateObject(CoreUILayout.coreUILanguageTermContent, transform, true);
 		optionsMenuContent = CoreUISupplier.InstantiateObject(CoreUILayout.coreUIOptionsMenuContent, transform, true);
 
