@@ -334,11 +334,15 @@ public class UITests : StandIn
 		Button button = go.AddComponent<Button>();
 		CoreUIEventButton eventButton = go.AddComponent<CoreUIEventButton>();
 		eventButton.eventName = "openValve";
-		button.onClick.AddListener(eventButton.ButtonClick);
 		try
 		{
-			button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			// The event system hands the click to the button itself; a button that is not
+			// interactable does nothing.
+			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
 			Assert.Equal(new[] { "openValve" }, recorder.events);
+			button.interactable = false;
+			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			Assert.Single(recorder.events);
 		}
 		finally
 		{
