@@ -49,6 +49,11 @@ public class UITests : StandIn
 		// The scene's canvas is kept: the stored version matches, so nothing is rebuilt.
 		Assert.Single(CoreUI.instance.GetComponentsInChildren<Canvas>());
 		Assert.Equal(new[] { "MainInfobox", "CoreUIWelcomeInfoboxContent" }, OpenBoxes());
+		// The welcome box closes by its button.
+		CoreUITextButton close = Buttons(CoreUIInfoboxManager.infoboxes[1]).Single();
+		Assert.Equal("Close", close.text.text);
+		close.button.onClick.Invoke();
+		Assert.Equal(new[] { "MainInfobox" }, OpenBoxes());
 		Assert.Equal(CoreUIMainInfoboxPanelContent.ButtonType.SETTINGS, CoreUI.mainInfoBoxPanelButtons.Last());
 		Assert.NotNull(CoreUIOptionsMenu.GetOptionsEntry("version_info"));
 		Assert.NotNull(CoreUINavigator.instance);
