@@ -378,6 +378,10 @@ public class UITests : StandIn
 			label.MarkerClick();
 			Assert.Equal("Vitamin C", CoreUIMainInfoboxContent.instance.infobox.titleTextSetter.textField.text);
 			Assert.StartsWith("Vitamin C is needed", CoreUIMainInfoboxContent.instance.GetComponentsInChildren<CoreUITextSetter>().Last().textField.text);
+			// Shown again after a language switch, it is in the new language.
+			CoreLanguage.SetActualLanguage(CoreLanguage.GERMAN);
+			CoreUIMainInfoboxContent.instance.ShowLanguageTermContent();
+			Assert.StartsWith("Vitamin C wird", CoreUIMainInfoboxContent.instance.GetComponentsInChildren<CoreUITextSetter>().Last().textField.text);
 
 			CoreMarker.displayType = CoreMarkerDisplayType.NONE;
 			StandInPlayer.Frame();
