@@ -8,6 +8,7 @@ public class UITests : StandIn
 	public UITests()
 	{
 		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		SetStatic(typeof(CoreLanguage), "initialized", false);
 		Application.systemLanguage = SystemLanguage.English;
 		Screen.SetResolution(1280, 720, false);
 	}
@@ -48,6 +49,11 @@ public class UITests : StandIn
 		// The scene's canvas is kept: the stored version matches, so nothing is rebuilt.
 		Assert.Single(CoreUI.instance.GetComponentsInChildren<Canvas>());
 		Assert.Equal(new[] { "MainInfobox", "CoreUIWelcomeInfoboxContent" }, OpenBoxes());
+		// The welcome box closes by its button.
+		CoreUITextButton close = Buttons(CoreUIInfoboxManager.infoboxes[1]).Single();
+		Assert.Equal("Close", close.text.text);
+		close.button.onClick.Invoke();
+		Assert.Equal(new[] { "MainInfobox" }, OpenBoxes());
 		Assert.Equal(CoreUIMainInfoboxPanelContent.ButtonType.SETTINGS, CoreUI.mainInfoBoxPanelButtons.Last());
 		Assert.NotNull(CoreUIOptionsMenu.GetOptionsEntry("version_info"));
 		Assert.NotNull(CoreUINavigator.instance);
@@ -333,11 +339,15 @@ public class UITests : StandIn
 		Button button = go.AddComponent<Button>();
 		CoreUIEventButton eventButton = go.AddComponent<CoreUIEventButton>();
 		eventButton.eventName = "openValve";
-		button.onClick.AddListener(eventButton.ButtonClick);
 		try
 		{
-			button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			// The event system hands the click to the button itself; a button that is not
+			// interactable does nothing.
+			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
 			Assert.Equal(new[] { "openValve" }, recorder.events);
+			button.interactable = false;
+			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+			Assert.Single(recorder.events);
 		}
 		finally
 		{
@@ -346,7 +356,7 @@ public class UITests : StandIn
 	}
 
 	[Fact]
-	public void MarkerLabelsFollowTheMarkers()
+	public void MarkerLabelsFollowTheMarkersAndShowTheirTerm()
 	{
 		StartCore();
 		Camera camera = new GameObject("camera").AddComponent<Camera>();
@@ -361,6 +371,17 @@ public class UITests : StandIn
 			CoreUIMarker label = CoreUIMarkerManager.instance.GetComponentInChildren<CoreUIMarker>();
 			Assert.Same(marker, label.markerInstance);
 			Assert.Equal("valve", label.textSetter.textField.text);
+
+			// A click on a label with a term shows the term in the main infobox.
+			marker.useTerm = true;
+			marker.termID = "vitamin_c";
+			label.MarkerClick();
+			Assert.Equal("Vitamin C", CoreUIMainInfoboxContent.instance.infobox.titleTextSetter.textField.text);
+			Assert.StartsWith("Vitamin C is needed", CoreUIMainInfoboxContent.instance.GetComponentsInChildren<CoreUITextSetter>().Last().textField.text);
+			// Shown again after a language switch, it is in the new language.
+			CoreLanguage.SetActualLanguage(CoreLanguage.GERMAN);
+			CoreUIMainInfoboxContent.instance.ShowLanguageTermContent();
+			Assert.StartsWith("Vitamin C wird", CoreUIMainInfoboxContent.instance.GetComponentsInChildren<CoreUITextSetter>().Last().textField.text);
 
 			CoreMarker.displayType = CoreMarkerDisplayType.NONE;
 			StandInPlayer.Frame();
