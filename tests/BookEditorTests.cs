@@ -26,16 +26,7 @@ public class BookEditorTests : StandIn, IDisposable
 
 	void StartEditor()
 	{
-		BookTests.ResetLanguage();
-		CoreLanguageSystem.StaticInit();
-		BookChapterView.chapters.Clear();
-		BookPageView.pages.Clear();
-		BookPageView.chapterData = null;
-		BookPageView.activePage = null;
-		BookChapterView.activeChapterIndex = -1;
-		BookInteractionElement.activeElementHierarchy.Clear();
-		BookInteractionElement.bookInteractionElements.Clear();
-		SetStatic(typeof(BookSketchData), "instance", null);
+		BookTests.ResetBookScene();
 		SceneObjects.editorProject = project;
 		SceneObjects.Make(SceneObjects.bookSceneName);
 		RunUntil(() => BookChapterView.activeChapter != null);

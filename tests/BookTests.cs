@@ -30,6 +30,21 @@ public class BookTests : StandIn
 		PlayerPrefs.DeleteAll();
 	}
 
+	/// <summary>The book's views and sketches start anew, with the language system started as the core's text setters start it.</summary>
+	public static void ResetBookScene()
+	{
+		ResetLanguage();
+		CoreLanguageSystem.StaticInit();
+		BookChapterView.chapters.Clear();
+		BookPageView.pages.Clear();
+		BookPageView.chapterData = null;
+		BookPageView.activePage = null;
+		BookChapterView.activeChapterIndex = -1;
+		BookInteractionElement.activeElementHierarchy.Clear();
+		BookInteractionElement.bookInteractionElements.Clear();
+		SetStatic(typeof(BookSketchData), "instance", null);
+	}
+
 	static BookData LoadInternBook()
 	{
 		BookData.instance = XMLSupplier.DeserializeObject<BookData>(ResourceSupplier.LoadText(BookEditor.internBookDataPath), true);
@@ -184,21 +199,11 @@ public class BookSceneTests : StandIn, IDisposable
 
 	public BookSceneTests()
 	{
-		// The core's text setters start the language system before the book loads.
-		BookTests.ResetLanguage();
-		CoreLanguageSystem.StaticInit();
-		BookChapterView.chapters.Clear();
-		BookPageView.pages.Clear();
-		BookPageView.chapterData = null;
-		BookPageView.activePage = null;
-		BookChapterView.activeChapterIndex = -1;
-		BookInteractionElement.activeElementHierarchy.Clear();
-		BookInteractionElement.bookInteractionElements.Clear();
+		BookTests.ResetBookScene();
 		BookInteractionElement.interactionPossible = true;
 		BookInteractionElement.zoomingElement = null;
 		BookContentText.quickMarking = false;
 		BookMarkingNote.isActive = false;
-		SetStatic(typeof(BookSketchData), "instance", null);
 		StandInPlayer.LoadScene(SceneObjects.bookSceneName);
 	}
 
