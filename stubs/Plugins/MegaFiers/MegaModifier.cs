@@ -12,6 +12,4 @@ public class MegaModifiers : MonoBehaviour
 // A struct, as MegaModContext copies it by value.
 public struct MegaBox3
 {
-	public Vector3 min;
-	public Vector3 max;
 }

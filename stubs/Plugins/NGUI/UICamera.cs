@@ -11,11 +11,9 @@ public class UICamera : MonoBehaviour
 	}
 
 	public static List<UICamera> list = new List<UICamera>();
-	public static UICamera current;
 	public static Camera currentCamera;
 	public static MouseOrTouch currentTouch;
 	public static int currentTouchID = -100;
-	public static GameObject hoveredObject;
 	public static RaycastHit lastHit;
 
 	static GameObject mSelected;

@@ -9,8 +9,6 @@ public class UICenterOnChild : MonoBehaviour
 	protected UIScrollView mScrollView;
 	protected GameObject mCenteredObject;
 
-	public GameObject centeredObject { get { return mCenteredObject; } }
-
 	public void Recenter()
 	{
 		if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
@@ -26,14 +24,6 @@ public class UICenterOnChild : MonoBehaviour
 			if (d < min) { min = d; closest = t; }
 		}
 		CenterOn(closest, panelCenter);
-	}
-
-	public void CenterOn(Transform target)
-	{
-		if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-		if (mScrollView == null || mScrollView.panel == null) return;
-		Vector3[] corners = mScrollView.panel.worldCorners;
-		CenterOn(target, (corners[2] + corners[0]) * 0.5f);
 	}
 
 	// The offset from the centre to the target, in the panel's space and along the directions the view moves, is sprung away.

@@ -18,7 +18,6 @@ public class UILabel : UIWidget
 	static readonly Regex code = new Regex(@"\G\[(?:[0-9a-fA-F]{8}|[0-9a-fA-F]{6}|[0-9a-fA-F]{2}|-|/?[biusc]|/?sub|/?sup|/url|url=([^\]]*))\]");
 
 	public string text { get { return mText; } set { mText = value ?? string.Empty; Fit(); } }
-	public string processedText { get { return mText; } }
 	public Font trueTypeFont { get { return mTrueTypeFont; } set { mTrueTypeFont = value; Fit(); } }
 	public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Clamp(value, 0, 256); Fit(); } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; Fit(); } }

@@ -21,7 +21,6 @@ public abstract class UIRect : MonoBehaviour
 			this.relative = relative;
 			this.absolute = Mathf.FloorToInt(absolute + 0.5f);
 		}
-		public void Set(float relative, float absolute) { this.relative = relative; this.absolute = Mathf.FloorToInt(absolute + 0.5f); }
 
 		internal AnchorPoint Copy() { return new AnchorPoint { target = target, relative = relative, absolute = absolute, rect = rect }; }
 

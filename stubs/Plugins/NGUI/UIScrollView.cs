@@ -53,8 +53,6 @@ public class UIScrollView : MonoBehaviour
 		SetDragAmount(0f, 0f, true);
 	}
 
-	public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, true, true); }
-
 	// Moves the content back inside the clip region: content larger than the region may not show a gap at an edge, smaller content sits at the top-left.
 	public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
 	{

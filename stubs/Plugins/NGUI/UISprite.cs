@@ -5,7 +5,5 @@ public class UISprite : UIBasicSprite
 {
 	[SerializeField] string mSpriteName = string.Empty;
 
-	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? string.Empty; } }
-
 	public UISpriteData GetAtlasSprite() { return new UISpriteData { name = mSpriteName }; }
 }

@@ -25,7 +25,6 @@ public class UIWidget : UIRect
 
 	public int width { get { return mWidth; } set { SetSize(value, mHeight); } }
 	public int height { get { return mHeight; } set { SetSize(mWidth, value); } }
-	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
 	// Local rectangle as (x0, y0, x1, y1) around the pivot.
 	public virtual Vector4 drawingDimensions
@@ -90,7 +89,6 @@ public class UIWidget : UIRect
 		if (isAnchored) MatchAnchors(Edges());
 	}
 
-	public virtual void MakePixelPerfect() { }
 	public virtual void MarkAsChanged() { }
 
 	// Edges (left, bottom, right, top) in the parent's space.
