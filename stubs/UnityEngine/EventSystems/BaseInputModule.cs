@@ -3,7 +3,6 @@ namespace UnityEngine.EventSystems
 {
 	public abstract class BaseInputModule : UIBehaviour
 	{
-		public abstract void Process();
 		public virtual void ActivateModule() { }
 		public virtual void DeactivateModule() { }
 	}

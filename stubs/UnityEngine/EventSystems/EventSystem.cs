@@ -26,8 +26,6 @@ namespace UnityEngine.EventSystems
 		internal override Component CloneComponent() { EventSystem copy = (EventSystem)base.CloneComponent(); copy.selected = null; return copy; }
 
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { this.selected = selected; }
-		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 	}
 }

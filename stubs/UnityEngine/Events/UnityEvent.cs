@@ -12,11 +12,6 @@ namespace UnityEngine.Events
 		internal readonly List<Delegate> listeners = new List<Delegate>();
 
 		internal void Add(Delegate call) { if (call != null) listeners.Add(call); }
-		internal void Remove(Delegate call)
-		{
-			if (call != null) listeners.RemoveAll(d => d.Target == call.Target && d.Method == call.Method);
-		}
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
@@ -51,8 +46,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { InvokePersistent(null); foreach (UnityAction a in Calls<UnityAction>()) a(); }
 	}
 
@@ -60,7 +53,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in Calls<UnityAction<T0>>()) a(arg0); }
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 	{
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
-		public float horizontalNormalizedPosition { get; set; }
 		public float verticalNormalizedPosition { get; set; }
 	}
 }
