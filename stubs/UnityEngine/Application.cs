@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static bool isWebPlayer { get { return false; } }
 		public static string productName { get; set; } = "Player";
 		public static string companyName { get; set; } = "DefaultCompany";
-		public static string version { get; set; } = "1.0";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		public static RuntimePlatform platform

@@ -8,15 +8,12 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		internal static readonly List<Camera> enabledCameras = new List<Camera>();
-
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
@@ -45,7 +42,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera current { get { return main; } }
 		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
@@ -118,7 +114,6 @@ namespace UnityEngine
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public bool Create() { return true; }
 		public void Release() { }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
 		public static void ReleaseTemporary(RenderTexture temp) { }

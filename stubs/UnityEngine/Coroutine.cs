@@ -29,7 +29,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -37,7 +36,6 @@ namespace UnityEngine
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal readonly IEnumerator root;
-		internal string methodName;
 		object waitFor;
 		float resumeTime;
 		internal bool done;

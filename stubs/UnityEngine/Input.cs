@@ -13,10 +13,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -75,15 +71,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-		static KeyCode Parse(string name)
-		{
-			KeyCode k;
-			if (name.Length == 1) name = name.ToUpperInvariant();
-			return Enum.TryParse(name.Replace(" ", string.Empty), true, out k) ? k : KeyCode.None;
-		}
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
@@ -108,7 +95,6 @@ namespace UnityEngine
 		public static int height { get; private set; } = 768;
 		public static float dpi { get; set; } = 96f;
 		public static bool fullScreen { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public string name { get; set; }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
 		public override int GetHashCode() { return id; }
@@ -47,16 +45,10 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			obj.DestroyNow();
 		}
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-		}
 
 		internal virtual void DestroyNow() { destroyed = true; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
 			// As in Unity, a copy made under a parent is woken there.

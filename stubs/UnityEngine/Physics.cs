@@ -5,23 +5,16 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public Collider collider { get; set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public Bounds bounds { get; set; }
 	}
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) { hitInfo = new RaycastHit(); return false; }
 	}
 
 	public static class GUIUtility

@@ -97,7 +97,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
@@ -117,7 +116,6 @@ namespace UnityEngine
 		}
 
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type), isDone = true }; }
 
 		public static void UnloadAsset(Object assetToUnload) { }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -65,10 +64,7 @@ namespace UnityEngine
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		public bool Resize(int width, int height) { Allocate(width, height); return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; Allocate(width, height); return true; }
 
 		/// <summary>Reads from the screen; nothing is rendered in the stand-in, so the block reads as clear pixels.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }

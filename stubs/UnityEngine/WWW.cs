@@ -34,7 +34,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 
 		public string error
 		{
@@ -51,15 +50,6 @@ namespace UnityEngine
 			get
 			{
 				return Encoding.UTF8.GetString(bytes);
-			}
-		}
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
 			}
 		}
 		public void Dispose() { }

@@ -8,8 +8,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public AnimationClip() { name = string.Empty; }
-		/// <summary>Seconds; 0 until set.</summary>
-		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -24,13 +22,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
-		public float length { get { return clip.length; } }
-		/// <summary>time / length; 0 for a clip of no length.</summary>
-		public float normalizedTime
-		{
-			get { return length == 0 ? 0f : time / length; }
-			set { time = value * length; }
-		}
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
 
@@ -56,9 +47,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-
 		/// <summary>Plays the default clip; false without one.</summary>
 		public bool Play() { return clip != null && Play(clip.name); }
 		/// <summary>Turns the state on at full weight and the others off, as PlayMode.StopSameLayer does.</summary>
@@ -71,9 +59,6 @@ namespace UnityEngine
 			state.weight = 1f;
 			return true;
 		}
-		/// <summary>Stops every state and sets it back to its start.</summary>
-		public void Stop() { foreach (AnimationState s in states.Values) Rewind(s); }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) Rewind(s); }
 		static void Rewind(AnimationState s) { s.enabled = false; s.time = 0f; }
 
 		internal override Component CloneComponent()

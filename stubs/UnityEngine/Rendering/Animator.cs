@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal AnimatorStateInfo(string name, float normalizedTime, float length) { this.name = name; m_NormalizedTime = normalizedTime; m_Length = length; }
 
 		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
 		/// <summary>The state's name, or a path ending in "." and the name (as "Base Layer.Name").</summary>
 		public bool IsName(string name)
 		{
@@ -27,8 +26,6 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, int> ints = new Dictionary<string, int>();
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-		public float speed { get; set; } = 1f;
 
 		LayerState Layer(int layer)
 		{
@@ -55,16 +52,6 @@ namespace UnityEngine
 			LayerState s = Layer(layerIndex);
 			return new AnimatorStateInfo(s.name, s.normalizedTime, 1f);
 		}
-
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		/// <summary>A trigger is a bool that stays set until reset (nothing consumes it here).</summary>
-		public void SetTrigger(string name) { bools[name] = true; }
-		public void ResetTrigger(string name) { bools[name] = false; }
 
 		internal override Component CloneComponent()
 		{

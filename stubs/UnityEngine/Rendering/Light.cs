@@ -9,7 +9,6 @@ namespace UnityEngine
 		public LightType type { get; set; } = LightType.Point;
 		public Color color { get; set; } = Color.white;
 		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
 		public LightShadows shadows { get; set; } = LightShadows.None;
 		public int cullingMask { get; set; } = -1;
 	}

@@ -51,20 +51,10 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-		public bool HasProperty(string propertyName)
-		{
-			Properties p = properties;
-			return p.floats.ContainsKey(propertyName) || p.vectors.ContainsKey(propertyName) || p.textures.ContainsKey(propertyName)
-				|| p.offsets.ContainsKey(propertyName) || p.scales.ContainsKey(propertyName);
-		}
-
 		public void SetFloat(string propertyName, float value) { properties.floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float v; return properties.floats.TryGetValue(propertyName, out v) ? v : 0f; }
 		// Colors and vectors share one table, as in Unity.
 		public void SetColor(string propertyName, Color color) { properties.vectors[propertyName] = color; }
 		public Color GetColor(string propertyName) { Vector4 v; return properties.vectors.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
-		public void SetVector(string propertyName, Vector4 vector) { properties.vectors[propertyName] = vector; }
-		public Vector4 GetVector(string propertyName) { Vector4 v; return properties.vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
 		public void SetTexture(string propertyName, Texture texture) { properties.textures[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { Texture t; return properties.textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { properties.offsets[propertyName] = offset; }
@@ -76,7 +66,6 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-		static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
 		static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
 
 		internal Shader(string name) { this.name = name; }
@@ -89,12 +78,8 @@ namespace UnityEngine
 			return s;
 		}
 
-		public static void SetGlobalFloat(string propertyName, float value) { globalFloats[propertyName] = value; }
-		public static float GetGlobalFloat(string propertyName) { float v; return globalFloats.TryGetValue(propertyName, out v) ? v : 0f; }
 		// Colors and vectors share one table, as in Unity.
 		public static void SetGlobalVector(string propertyName, Vector4 vec) { globalVectors[propertyName] = vec; }
 		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
-		public static void SetGlobalColor(string propertyName, Color color) { globalVectors[propertyName] = color; }
-		public static Color GetGlobalColor(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? (Color)v : new Color(0, 0, 0, 0); }
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public float startLifetime { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
 		public int maxParticles { get; set; } = 1000;
-		public int particleCount { get { return particles.Count; } }
 
 		/// <summary>Copies the particles alive into the array, as many as fit; returns how many.</summary>
 		public int GetParticles(Particle[] particles)

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get { return false; } }
-		public int sortingOrder { get; set; }
 
 		public Material sharedMaterial
 		{
@@ -93,7 +92,6 @@ namespace UnityEngine
 	{
 		Vector3[] positions = new Vector3[0];
 
-		public bool useWorldSpace { get; set; } = true;
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
@@ -111,7 +109,6 @@ namespace UnityEngine
 			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
 			positions[index] = position;
 		}
-		public Vector3 GetPosition(int index) { return index < 0 || index >= positions.Length ? Vector3.zero : positions[index]; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
