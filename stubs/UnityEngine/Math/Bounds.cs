@@ -38,37 +38,9 @@ public struct Bounds : IEquatable<Bounds>
         Encapsulate(bounds.center + bounds.extents);
     }
 
-    public void Expand(float amount)
-    {
-        amount *= .5F;
-        extents += new Vector3(amount, amount, amount);
-    }
-
-    public void Expand(Vector3 amount) { extents += amount * .5F; }
-
-    public bool Intersects(Bounds bounds)
-    {
-        Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-        return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-    }
-
-    public bool Contains(Vector3 point)
-    {
-        Vector3 lo = min, hi = max;
-        return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-    }
-
-    public Vector3 ClosestPoint(Vector3 point) => Vector3.Max(min, Vector3.Min(max, point));
-
-    public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-    public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.center == rhs.center && lhs.extents == rhs.extents;
-    public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
-
     public override bool Equals(object other) => other is Bounds b && Equals(b);
     public bool Equals(Bounds other) => center.Equals(other.center) && extents.Equals(other.extents);
     public override int GetHashCode() => center.GetHashCode() ^ (extents.GetHashCode() << 2);
 
     public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
-    public string ToString(string format) => "Center: " + m_Center.ToString(format) + ", Extents: " + m_Extents.ToString(format);
 }

@@ -20,24 +20,13 @@ public struct Color : IEquatable<Color>
     public static Color blue => new Color(0F, 0F, 1F, 1F);
     public static Color white => new Color(1F, 1F, 1F, 1F);
     public static Color black => new Color(0F, 0F, 0F, 1F);
-    public static Color yellow => new Color(1F, 0.921568632F, 0.0156862754F, 1F);
-    public static Color cyan => new Color(0F, 1F, 1F, 1F);
     public static Color magenta => new Color(1F, 0F, 1F, 1F);
-    public static Color gray => new Color(.5F, .5F, .5F, 1F);
-    public static Color grey => new Color(.5F, .5F, .5F, 1F);
     public static Color clear => new Color(0F, 0F, 0F, 0F);
 
     public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
     public static Color LerpUnclamped(Color a, Color b, float t) =>
         new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-
-    public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-    public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-    public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-    public static Color operator *(Color a, float b) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-    public static Color operator *(float b, Color a) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-    public static Color operator /(Color a, float b) => new Color(a.r / b, a.g / b, a.b / b, a.a / b);
 
     public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
     public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);

@@ -21,11 +21,6 @@ public struct Color32 : IEquatable<Color32>
 
     public static implicit operator Color(Color32 c) => new Color(c.r / 255F, c.g / 255F, c.b / 255F, c.a / 255F);
 
-    public static Color32 Lerp(Color32 a, Color32 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-    public static Color32 LerpUnclamped(Color32 a, Color32 b, float t) => new Color32(
-        (byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-
     public override bool Equals(object other) => other is Color32 c && Equals(c);
     public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
     public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);

@@ -6,8 +6,6 @@ namespace UnityEngine;
 public struct Mathf
 {
     public const float PI = (float)Math.PI;
-    public const float Infinity = float.PositiveInfinity;
-    public const float NegativeInfinity = float.NegativeInfinity;
     public const float Deg2Rad = PI * 2F / 360F;
     public const float Rad2Deg = 1F / Deg2Rad;
     public static readonly float Epsilon = float.Epsilon;
@@ -16,18 +14,12 @@ public struct Mathf
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Tan(float f) => (float)Math.Tan(f);
     public static float Asin(float f) => (float)Math.Asin(f);
-    public static float Acos(float f) => (float)Math.Acos(f);
     public static float Atan(float f) => (float)Math.Atan(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int value) => Math.Abs(value);
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Exp(float power) => (float)Math.Exp(power);
-    public static float Log(float f, float p) => (float)Math.Log(f, p);
-    public static float Log(float f) => (float)Math.Log(f);
-    public static float Log10(float f) => (float)Math.Log10(f);
-    public static float Ceil(float f) => (float)Math.Ceiling(f);
     public static float Floor(float f) => (float)Math.Floor(f);
     public static float Round(float f) => (float)Math.Round(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -39,38 +31,6 @@ public struct Mathf
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
-
-    public static float Min(params float[] values)
-    {
-        if (values.Length == 0) return 0;
-        float m = values[0];
-        for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-        return m;
-    }
-
-    public static int Min(params int[] values)
-    {
-        if (values.Length == 0) return 0;
-        int m = values[0];
-        for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-        return m;
-    }
-
-    public static float Max(params float[] values)
-    {
-        if (values.Length == 0) return 0;
-        float m = values[0];
-        for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-        return m;
-    }
-
-    public static int Max(params int[] values)
-    {
-        if (values.Length == 0) return 0;
-        int m = values[0];
-        for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-        return m;
-    }
 
     public static float Clamp(float value, float min, float max)
     {
@@ -94,7 +54,6 @@ public struct Mathf
     }
 
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
     public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0F;
 
@@ -111,41 +70,11 @@ public struct Mathf
         return current + Sign(target - current) * maxDelta;
     }
 
-    public static float MoveTowardsAngle(float current, float target, float maxDelta)
-    {
-        float deltaAngle = DeltaAngle(current, target);
-        if (-maxDelta < deltaAngle && deltaAngle < maxDelta) return target;
-        target = current + deltaAngle;
-        return MoveTowards(current, target, maxDelta);
-    }
-
     public static float SmoothStep(float from, float to, float t)
     {
         t = Clamp01(t);
         t = -2.0F * t * t * t + 3.0F * t * t;
         return to * t + from * (1F - t);
-    }
-
-    public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-    {
-        smoothTime = Max(0.0001F, smoothTime);
-        float omega = 2F / smoothTime;
-        float x = omega * deltaTime;
-        float exp = 1F / (1F + x + 0.48F * x * x + 0.235F * x * x * x);
-        float change = current - target;
-        float originalTo = target;
-        float maxChange = maxSpeed * smoothTime;
-        change = Clamp(change, -maxChange, maxChange);
-        target = current - change;
-        float temp = (currentVelocity + omega * change) * deltaTime;
-        currentVelocity = (currentVelocity - omega * temp) * exp;
-        float output = target + (change + temp) * exp;
-        if (originalTo - current > 0.0F == output > originalTo)
-        {
-            output = originalTo;
-            currentVelocity = (output - originalTo) / deltaTime;
-        }
-        return output;
     }
 
     public static float DeltaAngle(float current, float target)
@@ -156,12 +85,6 @@ public struct Mathf
     }
 
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0.0f, length);
-
-    public static float PingPong(float t, float length)
-    {
-        t = Repeat(t, length * 2F);
-        return length - Abs(t - length);
-    }
 
     internal static string Format(float f, string format)
     {

@@ -11,14 +11,6 @@ public struct Matrix4x4 : IEquatable<Matrix4x4>
     public float m02, m12, m22, m32;
     public float m03, m13, m23, m33;
 
-    public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-    {
-        m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-        m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-        m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-        m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-    }
-
     public float this[int row, int column]
     {
         get => this[row + column * 4];
@@ -53,9 +45,6 @@ public struct Matrix4x4 : IEquatable<Matrix4x4>
 
     public static Matrix4x4 zero => new Matrix4x4();
 
-    public static Matrix4x4 identity => new Matrix4x4(new Vector4(1F, 0F, 0F, 0F), new Vector4(0F, 1F, 0F, 0F),
-        new Vector4(0F, 0F, 1F, 0F), new Vector4(0F, 0F, 0F, 1F));
-
     public Vector4 GetColumn(int index)
     {
         switch (index)
@@ -68,57 +57,12 @@ public struct Matrix4x4 : IEquatable<Matrix4x4>
         }
     }
 
-    public Vector4 GetRow(int index)
-    {
-        switch (index)
-        {
-            case 0: return new Vector4(m00, m01, m02, m03);
-            case 1: return new Vector4(m10, m11, m12, m13);
-            case 2: return new Vector4(m20, m21, m22, m23);
-            case 3: return new Vector4(m30, m31, m32, m33);
-            default: throw new IndexOutOfRangeException("Invalid row index!");
-        }
-    }
-
-    public void SetColumn(int index, Vector4 column)
-    {
-        this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-    }
-
-    public void SetRow(int index, Vector4 row)
-    {
-        this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-    }
-
     public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
     {
         Matrix4x4 res = new Matrix4x4();
         for (int r = 0; r < 4; r++)
             for (int c = 0; c < 4; c++)
                 res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
-        return res;
-    }
-
-    public static Vector4 operator *(Matrix4x4 lhs, Vector4 v) => new Vector4(
-        lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-        lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-        lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-        lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-
-    public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) =>
-        lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1) &&
-        lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-
-    public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) => !(lhs == rhs);
-
-    public Vector3 MultiplyPoint(Vector3 point)
-    {
-        Vector3 res;
-        res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-        res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-        res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-        float w = 1F / (m30 * point.x + m31 * point.y + m32 * point.z + m33);
-        res.x *= w; res.y *= w; res.z *= w;
         return res;
     }
 
@@ -131,22 +75,6 @@ public struct Matrix4x4 : IEquatable<Matrix4x4>
         m00 * vector.x + m01 * vector.y + m02 * vector.z,
         m10 * vector.x + m11 * vector.y + m12 * vector.z,
         m20 * vector.x + m21 * vector.y + m22 * vector.z);
-
-    public static Matrix4x4 Translate(Vector3 vector)
-    {
-        Matrix4x4 m = identity;
-        m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z;
-        return m;
-    }
-
-    public static Matrix4x4 Scale(Vector3 vector)
-    {
-        Matrix4x4 m = new Matrix4x4();
-        m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; m.m33 = 1F;
-        return m;
-    }
-
-    public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
 
     public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
     {
@@ -175,8 +103,6 @@ public struct Matrix4x4 : IEquatable<Matrix4x4>
         }
     }
 
-    public float determinant => Determinant(this);
-    public static float Determinant(Matrix4x4 m) => Cofactors(m, out _);
     public Matrix4x4 inverse => Inverse(this);
 
     public static Matrix4x4 Inverse(Matrix4x4 m)

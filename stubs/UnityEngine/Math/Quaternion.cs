@@ -17,8 +17,6 @@ public struct Quaternion : IEquatable<Quaternion>
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 
-    public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
     public static Quaternion identity => new Quaternion(0F, 0F, 0F, 1F);
 
     public static Quaternion operator *(Quaternion lhs, Quaternion rhs) => new Quaternion(
@@ -40,18 +38,7 @@ public struct Quaternion : IEquatable<Quaternion>
         return res;
     }
 
-    private static bool IsEqualUsingDot(float dot) => dot > 1.0f - kEpsilon;
-
-    public static bool operator ==(Quaternion lhs, Quaternion rhs) => IsEqualUsingDot(Dot(lhs, rhs));
-    public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
-
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-        float dot = Math.Min(Math.Abs(Dot(a, b)), 1.0F);
-        return IsEqualUsingDot(dot) ? 0.0f : (float)Math.Acos(dot) * 2.0F * Mathf.Rad2Deg;
-    }
 
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
@@ -61,15 +48,6 @@ public struct Quaternion : IEquatable<Quaternion>
         float half = angle * Mathf.Deg2Rad * 0.5F;
         float s = (float)Math.Sin(half);
         return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-    }
-
-    public void ToAngleAxis(out float angle, out Vector3 axis)
-    {
-        Quaternion q = Normalize(this);
-        float w = Mathf.Clamp(q.w, -1F, 1F);
-        angle = 2.0F * (float)Math.Acos(w) * Mathf.Rad2Deg;
-        float s = (float)Math.Sqrt(1F - w * w);
-        axis = s > 0.00001F ? new Vector3(q.x / s, q.y / s, q.z / s) : Vector3.right;
     }
 
     public static Quaternion Euler(float x, float y, float z)
@@ -140,9 +118,6 @@ public struct Quaternion : IEquatable<Quaternion>
         return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
     }
 
-    public void Normalize() { this = Normalize(this); }
-    public Quaternion normalized => Normalize(this);
-
     public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
     public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -171,13 +146,6 @@ public struct Quaternion : IEquatable<Quaternion>
                 (a.z * sinaomt + b.z * sinat) * sinadiv, (a.w * sinaomt + b.w * sinat) * sinadiv);
         }
         return LerpUnclamped(a, b, t);
-    }
-
-    public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-    {
-        float angle = Angle(from, to);
-        if (angle == 0.0f) return to;
-        return SlerpUnclamped(from, to, Math.Min(1.0f, maxDegreesDelta / angle));
     }
 
     public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
@@ -210,9 +178,6 @@ public struct Quaternion : IEquatable<Quaternion>
         Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
         return FromBasis(xAxis, yAxis, zAxis);
     }
-
-    public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-    public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
     internal static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
     {

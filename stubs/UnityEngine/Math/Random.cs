@@ -43,27 +43,4 @@ public static class Random
         if (minInclusive > maxExclusive) return (int)((uint)minInclusive - NextUInt() % (uint)((long)minInclusive - maxExclusive));
         return minInclusive;
     }
-
-    public static Vector2 insideUnitCircle
-    {
-        get
-        {
-            float angle = value * 2F * Mathf.PI;
-            float radius = (float)Math.Sqrt(value);
-            return new Vector2(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle));
-        }
-    }
-
-    public static Vector3 onUnitSphere
-    {
-        get
-        {
-            float z = Range(-1F, 1F);
-            float angle = value * 2F * Mathf.PI;
-            float r = (float)Math.Sqrt(Math.Max(0F, 1F - z * z));
-            return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-        }
-    }
-
-    public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
 }

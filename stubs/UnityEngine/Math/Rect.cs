@@ -16,12 +16,6 @@ public struct Rect : IEquatable<Rect>
     public Rect(Vector2 position, Vector2 size) { x = position.x; y = position.y; width = size.x; height = size.y; }
     public Rect(Rect source) { x = source.x; y = source.y; width = source.width; height = source.height; }
 
-    public static Rect zero => new Rect(0F, 0F, 0F, 0F);
-
-    public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-
-    public void Set(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
     [XmlIgnore]
     public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
 
@@ -55,37 +49,6 @@ public struct Rect : IEquatable<Rect>
 
     public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
     public bool Contains(Vector3 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-    public bool Contains(Vector3 point, bool allowInverse)
-    {
-        if (!allowInverse) return Contains(point);
-        bool xAxis = (width < 0F && point.x <= xMin && point.x > xMax) || (width >= 0F && point.x >= xMin && point.x < xMax);
-        bool yAxis = (height < 0F && point.y <= yMin && point.y > yMax) || (height >= 0F && point.y >= yMin && point.y < yMax);
-        return xAxis && yAxis;
-    }
-
-    private static Rect OrderMinMax(Rect rect)
-    {
-        if (rect.xMin > rect.xMax) { float temp = rect.xMin; rect.xMin = rect.xMax; rect.xMax = temp; }
-        if (rect.yMin > rect.yMax) { float temp = rect.yMin; rect.yMin = rect.yMax; rect.yMax = temp; }
-        return rect;
-    }
-
-    public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-
-    public bool Overlaps(Rect other, bool allowInverse)
-    {
-        Rect self = this;
-        if (allowInverse)
-        {
-            self = OrderMinMax(self);
-            other = OrderMinMax(other);
-        }
-        return self.Overlaps(other);
-    }
-
-    public static bool operator ==(Rect lhs, Rect rhs) => lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
-    public static bool operator !=(Rect lhs, Rect rhs) => !(lhs == rhs);
 
     public override bool Equals(object other) => other is Rect r && Equals(r);
     public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);

@@ -7,7 +7,6 @@ namespace UnityEngine;
 public struct Vector3 : IEquatable<Vector3>
 {
     public const float kEpsilon = 0.00001F;
-    public const float kEpsilonNormalSqrt = 1e-15F;
 
     public float x;
     public float y;
@@ -40,8 +39,6 @@ public struct Vector3 : IEquatable<Vector3>
         }
     }
 
-    public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-
     public static Vector3 zero => new Vector3(0F, 0F, 0F);
     public static Vector3 one => new Vector3(1F, 1F, 1F);
     public static Vector3 up => new Vector3(0F, 1F, 0F);
@@ -50,15 +47,12 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 right => new Vector3(1F, 0F, 0F);
     public static Vector3 forward => new Vector3(0F, 0F, 1F);
     public static Vector3 back => new Vector3(0F, 0F, -1F);
-    public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-    public static Vector3 negativeInfinity => new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized => Normalize(this);
 
     public static float Magnitude(Vector3 v) => (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
-    public static float SqrMagnitude(Vector3 v) => v.x * v.x + v.y * v.y + v.z * v.z;
 
     public static Vector3 Normalize(Vector3 value)
     {
@@ -66,9 +60,6 @@ public struct Vector3 : IEquatable<Vector3>
         return mag > kEpsilon ? value / mag : zero;
     }
 
-    public void Normalize() { this = Normalize(this); }
-
-    public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -77,62 +68,10 @@ public struct Vector3 : IEquatable<Vector3>
         return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
     }
 
-    public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) =>
-        new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-
-    public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-    public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-    {
-        float lenA = a.magnitude, lenB = b.magnitude;
-        if (lenA < kEpsilon || lenB < kEpsilon) return LerpUnclamped(a, b, t);
-        Vector3 dirA = a / lenA, dirB = b / lenB;
-        float dot = Mathf.Clamp(Dot(dirA, dirB), -1F, 1F);
-        float theta = (float)Math.Acos(dot) * t;
-        Vector3 relative = dirB - dirA * dot;
-        if (relative.sqrMagnitude < kEpsilonNormalSqrt)
-        {
-            if (dot > 0F) return LerpUnclamped(a, b, t);
-            relative = Cross(dirA, Math.Abs(dirA.x) < 0.9F ? right : up);
-        }
-        relative.Normalize();
-        Vector3 dir = dirA * (float)Math.Cos(theta) + relative * (float)Math.Sin(theta);
-        return dir * (lenA + (lenB - lenA) * t);
-    }
-
-    public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-    {
-        float dx = target.x - current.x, dy = target.y - current.y, dz = target.z - current.z;
-        float sqDist = dx * dx + dy * dy + dz * dz;
-        if (sqDist == 0 || (maxDistanceDelta >= 0 && sqDist <= maxDistanceDelta * maxDistanceDelta)) return target;
-        float dist = (float)Math.Sqrt(sqDist);
-        return new Vector3(current.x + dx / dist * maxDistanceDelta, current.y + dy / dist * maxDistanceDelta, current.z + dz / dist * maxDistanceDelta);
-    }
-
     public static Vector3 Cross(Vector3 lhs, Vector3 rhs) =>
         new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 
     public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
-    public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) => -2F * Dot(inNormal, inDirection) * inNormal + inDirection;
-
-    public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-    {
-        float sqrMag = Dot(onNormal, onNormal);
-        if (sqrMag < Mathf.Epsilon) return zero;
-        return onNormal * Dot(vector, onNormal) / sqrMag;
-    }
-
-    public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) => vector - Project(vector, planeNormal);
-
-    public static float Angle(Vector3 from, Vector3 to)
-    {
-        float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-        if (denominator < kEpsilonNormalSqrt) return 0F;
-        float dot = Mathf.Clamp(Dot(from, to) / denominator, -1F, 1F);
-        return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-    }
-
-    public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) => Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
 
     public static float Distance(Vector3 a, Vector3 b)
     {
@@ -156,7 +95,6 @@ public struct Vector3 : IEquatable<Vector3>
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);

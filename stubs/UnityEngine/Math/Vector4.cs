@@ -14,68 +14,21 @@ public struct Vector4 : IEquatable<Vector4>
     public float w;
 
     public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    public Vector4(float x, float y, float z) { this.x = x; this.y = y; this.z = z; w = 0F; }
-    public Vector4(float x, float y) { this.x = x; this.y = y; z = 0F; w = 0F; }
 
-
-    public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
     public static Vector4 zero => new Vector4(0F, 0F, 0F, 0F);
-    public static Vector4 one => new Vector4(1F, 1F, 1F, 1F);
-    public static Vector4 positiveInfinity => new Vector4(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-    public static Vector4 negativeInfinity => new Vector4(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
-    public float magnitude => (float)Math.Sqrt(Dot(this, this));
-    public float sqrMagnitude => Dot(this, this);
-    public Vector4 normalized => Normalize(this);
-
-    public static float Magnitude(Vector4 a) => (float)Math.Sqrt(Dot(a, a));
     public static float SqrMagnitude(Vector4 a) => Dot(a, a);
 
-    public static Vector4 Normalize(Vector4 a)
-    {
-        float mag = Magnitude(a);
-        return mag > kEpsilon ? a / mag : zero;
-    }
-
-    public void Normalize() { this = Normalize(this); }
-
-    public void Scale(Vector4 scale) { x *= scale.x; y *= scale.y; z *= scale.z; w *= scale.w; }
-    public static Vector4 Scale(Vector4 a, Vector4 b) => new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w);
-
-    public static Vector4 Lerp(Vector4 a, Vector4 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-    public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t) =>
-        new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-
-    public static Vector4 MoveTowards(Vector4 current, Vector4 target, float maxDistanceDelta)
-    {
-        Vector4 toVector = target - current;
-        float sqDist = toVector.sqrMagnitude;
-        if (sqDist == 0 || (maxDistanceDelta >= 0 && sqDist <= maxDistanceDelta * maxDistanceDelta)) return target;
-        return current + toVector / (float)Math.Sqrt(sqDist) * maxDistanceDelta;
-    }
-
     public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static Vector4 Project(Vector4 a, Vector4 b) => b * (Dot(a, b) / Dot(b, b));
-    public static float Distance(Vector4 a, Vector4 b) => Magnitude(a - b);
-    public static Vector4 Min(Vector4 lhs, Vector4 rhs) => new Vector4(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z), Math.Min(lhs.w, rhs.w));
-    public static Vector4 Max(Vector4 lhs, Vector4 rhs) => new Vector4(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z), Math.Max(lhs.w, rhs.w));
 
-    public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
     public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-    public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
-    public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-    public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-    public static Vector4 operator /(Vector4 a, float d) => new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
 
     public static bool operator ==(Vector4 lhs, Vector4 rhs) => SqrMagnitude(lhs - rhs) < kEpsilon * kEpsilon;
     public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0F);
     public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-    public static implicit operator Vector4(Vector2 v) => new Vector4(v.x, v.y, 0F, 0F);
-    public static implicit operator Vector2(Vector4 v) => new Vector2(v.x, v.y);
 
     public override bool Equals(object other) => other is Vector4 v && Equals(v);
     public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;
