@@ -508,7 +508,6 @@ public class BookSceneTests : StandIn, IDisposable
 	{
 		StartBook();
 		UILabel label = new GameObject("Links").AddComponent<UILabel>();
-		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.text = "[url=anchor:muscles]M[/url][url=event:CS_nextState]E[/url][url=anchor:nowhere]N[/url]";
 		NGUILinkClick links = label.gameObject.AddComponent<NGUILinkClick>();
 		StandInPlayer.Frame();
@@ -516,7 +515,7 @@ public class BookSceneTests : StandIn, IDisposable
 		System.Action<int> click = i =>
 		{
 			UICamera.lastHit = new RaycastHit { point = label.transform.TransformPoint(new Vector3(d.x + 8 * i + 4, d.w - 8, 0)) };
-			links.SendMessage("OnClick");
+			links.gameObject.SendMessage("OnClick");
 		};
 
 		click(0);

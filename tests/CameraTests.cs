@@ -192,7 +192,8 @@ public class CameraTests : StandIn
 			values.rotate = new Vector2(45, 30);
 			camera.SetValues(values);
 			StandInPlayer.Frame();
-			Assert.Equal(0f, Vector3.Distance(Vector3.up, Shader.GetGlobalVector("_coreCameraLightDirection")), 3);
+			Vector4 direction = Shader.GetGlobalVector("_coreCameraLightDirection");
+			Assert.Equal(0f, Vector3.Distance(Vector3.up, new Vector3(direction.x, direction.y, direction.z)), 3);
 		}
 		finally
 		{

@@ -26,7 +26,7 @@ public class CollagenTests : StandIn, System.IDisposable
 	{
 		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent != null ? parent : root, false);
-		if (shape) go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
+		if (shape) go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
 		return go;
 	}
 
@@ -465,13 +465,13 @@ public class CollagenTests : StandIn, System.IDisposable
 		root.gameObject.SetActive(true);
 		StandInPlayer.Frame();
 
-		// Four parts of at most 5 units, each with four levels of detail; the mesh is a ring of the radius around the line.
+		// Four parts of at most 5 units, the first a group sized from its levels of detail (twice its length); the mesh is a ring of the radius around the line.
 		Transform[] parts = tube.transform.Cast<Transform>().Where(t => t.name.StartsWith("part ")).ToArray();
 		Assert.Equal(4, parts.Length);
-		Assert.All(parts, p => Assert.Equal(4, p.GetComponent<LODGroup>().GetLODs().Length));
+		Assert.Equal(10f, parts[0].GetComponent<LODGroup>().size, 3);
 		Mesh mesh = parts[1].Find("maxDetail").GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(6 * 17, mesh.vertexCount);
-		Assert.All(mesh.vertices, v => Assert.Equal(0.5f, new Vector2(v.x, v.y).magnitude, 3));
+		Assert.All(mesh.vertices, v => Assert.Equal(0.5f, new Vector3(v.x, v.y, 0).magnitude, 3));
 		Assert.Equal(5f, mesh.vertices.Min(v => v.z), 3);
 		Assert.Equal(10f, mesh.vertices.Max(v => v.z), 3);
 

@@ -39,7 +39,7 @@ public class HeartTests : StandIn
 	{
 		GameObject go = Off("Billboards");
 		ParticleBillboards billboards = go.AddComponent<ParticleBillboards>();
-		billboards.billboardMaterial = new Material(Shader.Find("Particles/Additive")) { name = materialName };
+		billboards.billboardMaterial = new Material((Shader)null) { name = materialName };
 		go.SetActive(true);
 		return billboards;
 	}
@@ -155,8 +155,8 @@ public class HeartTests : StandIn
 		Assert.Equal(100, texture.height);
 		int x = texture.width / 2;
 		float curve = ejection.curveFunction(Mathf.Lerp(ejection.startPercent, ejection.endPercent, (x + 0.5f) / texture.width)) * 100;
-		Assert.Equal(Color.white, texture.GetPixel(x, (int)curve - 1));
-		Assert.Equal(0f, texture.GetPixel(x, (int)curve + 1).a);
+		Assert.Equal(Color.white, texture.GetPixels()[((int)curve - 1) * texture.width + x]);
+		Assert.Equal(0f, texture.GetPixels()[((int)curve + 1) * texture.width + x].a);
 
 		// Without a curve the whole block is filled.
 		Texture2D block = HeartPhases.GetMainPhases()[0].CreateTexture(200, 10);
@@ -426,7 +426,7 @@ public class HeartTests : StandIn
 	static MegaMorph Morph(string name, params string[] materials)
 	{
 		GameObject go = new GameObject(name, typeof(MeshRenderer));
-		go.GetComponent<Renderer>().sharedMaterials = materials.Select(m => new Material(Shader.Find("Standard")) { name = m }).ToArray();
+		go.GetComponent<Renderer>().sharedMaterials = materials.Select(m => new Material((Shader)null) { name = m }).ToArray();
 		MegaMorph morph = go.AddComponent<MegaMorph>();
 		morph.SetPercent(0, 0f);
 		return morph;
@@ -441,8 +441,8 @@ public class HeartTests : StandIn
 		cell.gelbes_etwas = Morph("gelbes_etwas", "retikulum");
 		cell.muskel_Zelle_001 = Morph("muskel_Zelle_001", "zelle", "aterie");
 		cell.musklestrang = Morph("musklestrang", "muskel_wand");
-		cell.zelle_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "zelle_trans" };
-		cell.aterie_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "aterie_trans" };
+		cell.zelle_trans = new Material((Shader)null) { name = "zelle_trans" };
+		cell.aterie_trans = new Material((Shader)null) { name = "aterie_trans" };
 		cell.lightning = Off("Lightning").AddComponent<HeartMuscleCellLightning>();
 		cell.micronutrientParticles = Off("Micronutrients").AddComponent<PBSpline>();
 		go.SetActive(true);
@@ -564,13 +564,13 @@ public class HeartTests : StandIn
 
 		GameObject go = new GameObject("BloodCircuit");
 		BloodCircuitControl control = go.AddComponent<BloodCircuitControl>();
-		Material lung = new Material(Shader.Find("Standard")) { name = "lung" };
-		Material body = new Material(Shader.Find("Standard")) { name = "body" };
+		Material lung = new Material((Shader)null) { name = "lung" };
+		Material body = new Material((Shader)null) { name = "body" };
 		control.smallCircuitObjectsToHighlight = new[] { new GameObject("Lung", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
 		control.smallCircuitObjectsToHighlight[0].sharedMaterial = lung;
 		control.bigCircuitObjectsToHighlight = new[] { new GameObject("Body", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
 		control.bigCircuitObjectsToHighlight[0].sharedMaterial = body;
-		control.highlightMaterial = new Material(Shader.Find("Standard")) { name = "highlight" };
+		control.highlightMaterial = new Material((Shader)null) { name = "highlight" };
 		control.heartFullInstantiator = Instantiator(full);
 		control.heartCutInstantiator = Instantiator(cut);
 		control.openCloseButton = Button("OpenClose");
@@ -685,7 +685,7 @@ public class HeartTests : StandIn
 		control.engineAnimation = new GameObject("Engine", typeof(Animator)).AddComponent<EngineAnimation>();
 		control.engineAnimation.animator = control.engineAnimation.GetComponent<Animator>();
 		control.engineAnimation.flashSpriteSheet = new GameObject("Flash", typeof(MeshRenderer)).AddComponent<SpriteSheet>();
-		control.engineAnimation.flashSpriteSheet.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent")) { name = "flash" };
+		control.engineAnimation.flashSpriteSheet.GetComponent<Renderer>().sharedMaterial = new Material((Shader)null) { name = "flash" };
 		control.engineAnimation.flashSpriteSheet.columns = 4;
 		control.engineAnimation.flashSpriteSheet.rows = 2;
 		control.positionSlider = Slider<CoreUISlider>("Position");
@@ -755,8 +755,8 @@ public class HeartTests : StandIn
 		{
 			morph.transform.SetParent(cellPrefab.transform);
 		}
-		cellPrefabControl.zelle_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "zelle_trans" };
-		cellPrefabControl.aterie_trans = new Material(Shader.Find("Transparent/Diffuse")) { name = "aterie_trans" };
+		cellPrefabControl.zelle_trans = new Material((Shader)null) { name = "zelle_trans" };
+		cellPrefabControl.aterie_trans = new Material((Shader)null) { name = "aterie_trans" };
 		cellPrefabControl.lightning = Off("Lightning", cellPrefab.transform).AddComponent<HeartMuscleCellLightning>();
 		cellPrefabControl.micronutrientParticles = Off("Micronutrients", cellPrefab.transform).AddComponent<PBSpline>();
 

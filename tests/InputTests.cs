@@ -19,7 +19,7 @@ public class InputTests : StandIn
 		Touch[] touches = new Touch[positions.Length];
 		for (int i = 0; i < positions.Length; i++)
 		{
-			touches[i] = new Touch { fingerId = i, position = positions[i] };
+			touches[i] = new Touch { position = positions[i] };
 		}
 		Input.SetTouches(touches);
 	}

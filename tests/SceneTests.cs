@@ -99,8 +99,8 @@ public class SceneTests : StandIn
 
 		Texture2D read = new CoreSceneLink("scene", "Scene", "state").GetThumbnail();
 		Assert.Equal(4, read.width);
-		Assert.Equal(new Color(1, 0, 0, 1), read.GetPixel(3, 1));
-		Assert.Equal(new Color(0, 0, 0, 0), read.GetPixel(0, 0));
+		Assert.Equal(new Color(1, 0, 0, 1), read.GetPixels()[1 * read.width + 3]);
+		Assert.Equal(new Color(0, 0, 0, 0), read.GetPixels()[0]);
 
 		new CoreSceneLink("scene", "Scene", "state").SetThumbnail(null, true, false);
 		Assert.False(PlayerPrefs.HasKey("thumbnailData_scene_state"));

@@ -360,7 +360,7 @@ public class UITests : StandIn
 	{
 		StartCore();
 		Camera camera = new GameObject("camera").AddComponent<Camera>();
-		camera.tag = "MainCamera";
+		camera.gameObject.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
 		CoreMarker marker = new GameObject("marker").AddComponent<CoreMarker>();
 		marker.text = "valve";

@@ -6,12 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 	}
 
@@ -94,12 +90,10 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1024;
 		public static int height { get; private set; } = 768;
 		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
 	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture : Object
 	{
@@ -36,12 +35,6 @@ namespace UnityEngine
 			pixels = new Color32[w * h];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return pixels[y * width + x];
-		}
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;

@@ -22,7 +22,6 @@ public class UILabel : UIWidget
 	public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Clamp(value, 0, 256); Fit(); } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; Fit(); } }
 	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; Fit(); } }
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; Fit(); } }
 
 	float charWidth { get { return Mathf.Max(1f, mFontSize * 0.5f + mSpacingX); } }
 	float lineHeight { get { return Mathf.Max(1f, mFontSize + mSpacingY); } }

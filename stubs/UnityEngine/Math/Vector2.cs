@@ -18,7 +18,6 @@ public struct Vector2 : IEquatable<Vector2>
     public static Vector2 one => new Vector2(1F, 1F);
     public static Vector2 right => new Vector2(1F, 0F);
 
-    public float magnitude => (float)Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
 
     public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);

@@ -28,7 +28,6 @@ public struct Vector4 : IEquatable<Vector4>
     public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0F);
-    public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 
     public override bool Equals(object other) => other is Vector4 v && Equals(v);
     public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;

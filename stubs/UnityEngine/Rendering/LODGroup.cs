@@ -20,7 +20,6 @@ namespace UnityEngine
 		public float size { get; set; } = 1f;
 
 		public void SetLODS(LOD[] scriptingLODs) { lods = scriptingLODs == null ? new LOD[0] : (LOD[])scriptingLODs.Clone(); }
-		public LOD[] GetLODs() { return (LOD[])lods.Clone(); }
 
 		/// <summary>As in Unity: size becomes the largest side of the world bounds of all the levels'
 		/// renderers, in the group's local scale; with no renderer it stays.</summary>

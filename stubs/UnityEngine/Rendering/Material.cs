@@ -65,20 +65,10 @@ namespace UnityEngine
 
 	public sealed class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
 		static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
 
-		internal Shader(string name) { this.name = name; }
+		Shader() { }
 
-		/// <summary>Every name is found: the same Shader for the same name.</summary>
-		public static Shader Find(string name)
-		{
-			Shader s;
-			if (!found.TryGetValue(name, out s) || s.destroyed) found[name] = s = new Shader(name);
-			return s;
-		}
-
-		// Colors and vectors share one table, as in Unity.
 		public static void SetGlobalVector(string propertyName, Vector4 vec) { globalVectors[propertyName] = vec; }
 		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
 	}
