@@ -28,9 +28,16 @@ public class HeartTests : StandIn
 		return go;
 	}
 
+	static GameObject New(string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
 	static Camera MainCamera()
 	{
-		GameObject go = new GameObject("Main Camera", typeof(Camera));
+		GameObject go = New("Main Camera", typeof(Camera));
 		go.tag = "MainCamera";
 		return go.GetComponent<Camera>();
 	}
@@ -68,7 +75,7 @@ public class HeartTests : StandIn
 
 	static GameObject MeshObject(string name, Vector3[] vertices, int[] triangles)
 	{
-		GameObject go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+		GameObject go = New(name, typeof(MeshFilter), typeof(MeshRenderer));
 		go.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = vertices, triangles = triangles };
 		return go;
 	}
@@ -181,7 +188,7 @@ public class HeartTests : StandIn
 			HeartAnimatorBase.globalAnimPercent = 1.2f;
 			HeartUIPhases.shiftPercent = 0f;
 
-			GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+			GameObject canvas = New("Canvas", typeof(RectTransform));
 			((RectTransform)canvas.transform).sizeDelta = new Vector2(400, 100);
 
 			Func<string, Func<GameObject, HeartUIPhases>, HeartUIPhases> chart = (name, add) =>
@@ -191,24 +198,24 @@ public class HeartTests : StandIn
 				area.anchorMin = Vector2.zero;
 				area.anchorMax = Vector2.one;
 				area.sizeDelta = Vector2.zero;
-				GameObject image = new GameObject("Image", typeof(RectTransform), typeof(Image));
+				GameObject image = New("Image", typeof(RectTransform), typeof(Image));
 				image.transform.SetParent(go.transform);
-				GameObject label = new GameObject("Label", typeof(RectTransform), typeof(Text), typeof(CoreUITextSetter));
+				GameObject label = New("Label", typeof(RectTransform), typeof(Text), typeof(CoreUITextSetter));
 				label.transform.SetParent(image.transform);
 				HeartUIPhases c = add(go);
 				c.imagePrefab = image;
-				c.knob = new GameObject("Knob", typeof(RectTransform)).GetComponent<RectTransform>();
+				c.knob = New("Knob", typeof(RectTransform)).GetComponent<RectTransform>();
 				go.SetActive(true);
 				return c;
 			};
 			HeartUIPhaseNumbers numbers = (HeartUIPhaseNumbers)chart("Numbers", go => go.AddComponent<HeartUIPhaseNumbers>());
 			HeartUIPhaseName name = (HeartUIPhaseName)chart("Name", go => go.AddComponent<HeartUIPhaseName>());
-			name.textSetter = new GameObject("Name text", typeof(Text), typeof(CoreUITextSetter)).GetComponent<CoreUITextSetter>();
+			name.textSetter = New("Name text", typeof(Text), typeof(CoreUITextSetter)).GetComponent<CoreUITextSetter>();
 			HeartUIPressurePhases pressure = (HeartUIPressurePhases)chart("Pressure", go => go.AddComponent<HeartUIPressurePhases>());
-			pressure.textAorta = new GameObject("Aorta", typeof(RectTransform)).GetComponent<RectTransform>();
-			pressure.textInzisur = new GameObject("Inzisur", typeof(RectTransform)).GetComponent<RectTransform>();
-			pressure.textHerzkammer = new GameObject("Herzkammer", typeof(RectTransform)).GetComponent<RectTransform>();
-			pressure.aortaKnob = new GameObject("Aorta knob", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.textAorta = New("Aorta", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.textInzisur = New("Inzisur", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.textHerzkammer = New("Herzkammer", typeof(RectTransform)).GetComponent<RectTransform>();
+			pressure.aortaKnob = New("Aorta knob", typeof(RectTransform)).GetComponent<RectTransform>();
 			HeartUISoundPhases sounds = (HeartUISoundPhases)chart("Sounds", go => go.AddComponent<HeartUISoundPhases>());
 			HeartUIPhaseLines lines = (HeartUIPhaseLines)chart("Lines", go => go.AddComponent<HeartUIPhaseLines>());
 			lines.imagePrefab.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(4, 100), new Rect(0, 0, 4, 100), Vector2.zero);
@@ -425,7 +432,7 @@ public class HeartTests : StandIn
 
 	static MegaMorph Morph(string name, params string[] materials)
 	{
-		GameObject go = new GameObject(name, typeof(MeshRenderer));
+		GameObject go = New(name, typeof(MeshRenderer));
 		go.GetComponent<Renderer>().sharedMaterials = materials.Select(m => new Material((Shader)null) { name = m }).ToArray();
 		MegaMorph morph = go.AddComponent<MegaMorph>();
 		morph.SetPercent(0, 0f);
@@ -468,7 +475,7 @@ public class HeartTests : StandIn
 		Assert.All(cellRenderer.sharedMaterials, m => Assert.Equal(0.25f, m.GetColor("_Color").a, 4));
 
 		// The transparency fix puts the objects' own materials in the late queue.
-		GameObject glass = new GameObject("Glass", typeof(MeshRenderer));
+		GameObject glass = New("Glass", typeof(MeshRenderer));
 		glass.GetComponent<Renderer>().sharedMaterial = cell.zelle_trans;
 		FixTransparency fix = Off("Fix").AddComponent<FixTransparency>();
 		fix.objects = new[] { glass, null };
@@ -511,7 +518,7 @@ public class HeartTests : StandIn
 
 	static T Widget<T>(string name) where T : CoreUIObject
 	{
-		return new GameObject(name, typeof(RectTransform), typeof(CanvasGroup)).AddComponent<T>();
+		return New(name, typeof(RectTransform), typeof(CanvasGroup)).AddComponent<T>();
 	}
 
 	static CoreUIEventButton Button(string name)
@@ -527,11 +534,11 @@ public class HeartTests : StandIn
 	static T Slider<T>(string name) where T : CoreUISlider
 	{
 		T slider = Widget<T>(name);
-		slider.slider = new GameObject("Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+		slider.slider = New("Slider", typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
 		slider.slider.transform.SetParent(slider.transform);
 		slider.slider.onValueChanged.AddListener(v => slider.SliderValueChanged());
-		slider.sliderArea = new GameObject("Area", typeof(RectTransform)).GetComponent<RectTransform>();
-		slider.sliderHandle = new GameObject("Handle", typeof(RectTransform)).GetComponent<RectTransform>();
+		slider.sliderArea = New("Area", typeof(RectTransform)).GetComponent<RectTransform>();
+		slider.sliderHandle = New("Handle", typeof(RectTransform)).GetComponent<RectTransform>();
 		slider.titleButton = new GameObject("Title").AddComponent<CoreUIButton>();
 		return slider;
 	}
@@ -566,9 +573,9 @@ public class HeartTests : StandIn
 		BloodCircuitControl control = go.AddComponent<BloodCircuitControl>();
 		Material lung = new Material((Shader)null) { name = "lung" };
 		Material body = new Material((Shader)null) { name = "body" };
-		control.smallCircuitObjectsToHighlight = new[] { new GameObject("Lung", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
+		control.smallCircuitObjectsToHighlight = new[] { New("Lung", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
 		control.smallCircuitObjectsToHighlight[0].sharedMaterial = lung;
-		control.bigCircuitObjectsToHighlight = new[] { new GameObject("Body", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
+		control.bigCircuitObjectsToHighlight = new[] { New("Body", typeof(MeshRenderer)).GetComponent<MeshRenderer>() };
 		control.bigCircuitObjectsToHighlight[0].sharedMaterial = body;
 		control.highlightMaterial = new Material((Shader)null) { name = "highlight" };
 		control.heartFullInstantiator = Instantiator(full);
@@ -637,7 +644,7 @@ public class HeartTests : StandIn
 		control.testTube = new GameObject("TestTube");
 		TestTubeLiquidControl liquid = new GameObject("Liquid").AddComponent<TestTubeLiquidControl>();
 		liquid.transform.SetParent(control.testTube.transform);
-		control.zentrifuge = new GameObject("Zentrifuge", typeof(MeshRenderer));
+		control.zentrifuge = New("Zentrifuge", typeof(MeshRenderer));
 		control.separateButton = Button("Separate");
 		control.mixButton = Button("Mix");
 		StandInPlayer.Frame();
@@ -682,9 +689,9 @@ public class HeartTests : StandIn
 		Scene();
 		GameObject go = new GameObject("PumpCycle");
 		PumpCycleControl control = go.AddComponent<PumpCycleControl>();
-		control.engineAnimation = new GameObject("Engine", typeof(Animator)).AddComponent<EngineAnimation>();
+		control.engineAnimation = New("Engine", typeof(Animator)).AddComponent<EngineAnimation>();
 		control.engineAnimation.animator = control.engineAnimation.GetComponent<Animator>();
-		control.engineAnimation.flashSpriteSheet = new GameObject("Flash", typeof(MeshRenderer)).AddComponent<SpriteSheet>();
+		control.engineAnimation.flashSpriteSheet = New("Flash", typeof(MeshRenderer)).AddComponent<SpriteSheet>();
 		control.engineAnimation.flashSpriteSheet.GetComponent<Renderer>().sharedMaterial = new Material((Shader)null) { name = "flash" };
 		control.engineAnimation.flashSpriteSheet.columns = 4;
 		control.engineAnimation.flashSpriteSheet.rows = 2;

@@ -184,7 +184,8 @@ public class LanguageTests : StandIn
 
 	static T Part<T>(Transform parent, string name) where T : Component
 	{
-		GameObject go = new GameObject(name, typeof(RectTransform));
+		GameObject go = new GameObject(name);
+		go.AddComponent<RectTransform>();
 		go.transform.SetParent(parent);
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
@@ -243,7 +244,8 @@ public class LanguageTests : StandIn
 		link.imageLayoutElement = link.imageRectTransform.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
 		link.highlight = Part<RectTransform>(link.transform, "highlight");
 
-		GameObject editorObject = new GameObject("LanguageEditor", typeof(RectTransform));
+		GameObject editorObject = new GameObject("LanguageEditor");
+		editorObject.AddComponent<RectTransform>();
 		editorObject.SetActive(false);
 		CoreLanguageEditor editor = editorObject.AddComponent<CoreLanguageEditor>();
 		editor.panelContent = Part<RectTransform>(editorObject.transform, "panels");
