@@ -35,7 +35,6 @@ namespace UnityEngine
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator root;
 		object waitFor;
 		float resumeTime;
 		internal bool done;
@@ -43,7 +42,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			root = routine;
 			stack.Push(routine);
 		}
 

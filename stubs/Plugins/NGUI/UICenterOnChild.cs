@@ -7,7 +7,6 @@ public class UICenterOnChild : MonoBehaviour
 	public float nextPageThreshold = 0f;
 
 	protected UIScrollView mScrollView;
-	protected GameObject mCenteredObject;
 
 	public void Recenter()
 	{
@@ -31,7 +30,6 @@ public class UICenterOnChild : MonoBehaviour
 	{
 		if (target == null || mScrollView == null || mScrollView.panel == null) return;
 		Transform panelTrans = mScrollView.panel.cachedTransform;
-		mCenteredObject = target.gameObject;
 		Vector3 offset = panelTrans.InverseTransformPoint(target.position) - panelTrans.InverseTransformPoint(panelCenter);
 		if (!mScrollView.canMoveHorizontally) offset.x = 0f;
 		if (!mScrollView.canMoveVertically) offset.y = 0f;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator and AnimatorStateInfo: the state played per layer and the parameters set; nothing is animated.
+// Stand-in for Unity's Animator and AnimatorStateInfo: the state played per layer; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,8 +6,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		string name;
-		float m_NormalizedTime, m_Length;
-		internal AnimatorStateInfo(string name, float normalizedTime, float length) { this.name = name; m_NormalizedTime = normalizedTime; m_Length = length; }
+		float m_NormalizedTime;
+		internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; m_NormalizedTime = normalizedTime; }
 
 		public float normalizedTime { get { return m_NormalizedTime; } }
 		/// <summary>The state's name, or a path ending in "." and the name (as "Base Layer.Name").</summary>
@@ -23,9 +23,6 @@ namespace UnityEngine
 		sealed class LayerState { internal string name = string.Empty; internal float normalizedTime; }
 
 		Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, int> ints = new Dictionary<string, int>();
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		LayerState Layer(int layer)
 		{
@@ -46,11 +43,11 @@ namespace UnityEngine
 		}
 		/// <summary>Sets the normalized time of the first layer's state.</summary>
 		public void ForceStateNormalizedTime(float normalizedTime) { Layer(0).normalizedTime = normalizedTime; }
-		/// <summary>The layer's state as played; a state's length is 1 second, as an empty state's is.</summary>
+		/// <summary>The layer's state as played.</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			LayerState s = Layer(layerIndex);
-			return new AnimatorStateInfo(s.name, s.normalizedTime, 1f);
+			return new AnimatorStateInfo(s.name, s.normalizedTime);
 		}
 
 		internal override Component CloneComponent()
@@ -58,9 +55,6 @@ namespace UnityEngine
 			Animator copy = (Animator)base.CloneComponent();
 			copy.layers = new Dictionary<int, LayerState>();
 			foreach (var kv in layers) copy.layers[kv.Key] = new LayerState { name = kv.Value.name, normalizedTime = kv.Value.normalizedTime };
-			copy.floats = new Dictionary<string, float>(floats);
-			copy.ints = new Dictionary<string, int>(ints);
-			copy.bools = new Dictionary<string, bool>(bools);
 			return copy;
 		}
 	}
