@@ -80,7 +80,7 @@ namespace UnityEngine
 		/// <summary>The scene loaded now; the host names the first one with StandInPlayer.LoadScene.</summary>
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 
-		/// <summary>Loads the scene at the end of the frame: every object not kept by DontDestroyOnLoad goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
+		/// <summary>Loads the scene at the end of the frame: every object goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
 		public static void LoadLevel(string name) { StandInPlayer.pendingScene = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{

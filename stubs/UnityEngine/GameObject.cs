@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> all = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
 		bool _activeSelf = true;
-		internal bool keepOnLoad;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }

@@ -56,7 +56,7 @@ namespace UnityEngine
 			pendingScene = null;
 			foreach (GameObject go in GameObject.all.ToArray())
 			{
-				if (go && go.transform.parent == null && !go.keepOnLoad) go.DestroyNow();
+				if (go && go.transform.parent == null) go.DestroyNow();
 			}
 			Application.loadedLevelName = name;
 			if (sceneLoaded != null) sceneLoaded(name);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: the event state (current camera and touch, hovered and selected object, last hit) as static holders; nothing raycasts or sends events.
+// Stand-in for NGUI's UICamera: the event state (current camera and touch, selected object, last hit) as static holders; nothing raycasts or sends events.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's BoxCollider, SphereCollider and MeshCollider: plain holders of their shape; nothing collides.
+// Stand-in for Unity's BoxCollider: a plain holder of its shape; nothing collides.
 namespace UnityEngine
 {
 	public class BoxCollider : Collider

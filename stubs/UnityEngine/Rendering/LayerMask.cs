@@ -1,4 +1,4 @@
-// Stand-in for Unity's LayerMask: a bit mask of layers, with Unity's builtin layer names (no user layers are defined).
+// Stand-in for Unity's LayerMask: a bit mask of layers.
 namespace UnityEngine
 {
 	public struct LayerMask

@@ -1,4 +1,4 @@
-// Stand-in for uGUI's ScrollRect: holds the content, viewport and normalized positions set; nothing scrolls.
+// Stand-in for uGUI's ScrollRect: holds the content, viewport and vertical normalized position set; nothing scrolls.
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]

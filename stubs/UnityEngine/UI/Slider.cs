@@ -1,4 +1,4 @@
-// Stand-in for uGUI's Slider: value is clamped to minValue..maxValue (rounded for wholeNumbers) and raises onValueChanged when it changes.
+// Stand-in for uGUI's Slider: value is clamped to the default range 0..1 and raises onValueChanged when it changes.
 using System;
 using UnityEngine.Events;
 
@@ -10,16 +10,14 @@ namespace UnityEngine.UI
 		public class SliderEvent : UnityEvent<float> { }
 
 		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
-		bool m_WholeNumbers;
 		SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+		public virtual float value { get { return m_Value; } set { Set(value); } }
 
 		void Set(float input)
 		{
 			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) newValue = Mathf.Round(newValue);
 			if (m_Value == newValue) return;
 			m_Value = newValue;
 			m_OnValueChanged.Invoke(newValue);
