@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static bool isWebPlayer { get { return false; } }
 		public static string productName { get; set; } = "Player";
 		public static string companyName { get; set; } = "DefaultCompany";
-		public static string version { get; set; } = "1.0";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		public static RuntimePlatform platform
@@ -81,7 +80,7 @@ namespace UnityEngine
 		/// <summary>The scene loaded now; the host names the first one with StandInPlayer.LoadScene.</summary>
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 
-		/// <summary>Loads the scene at the end of the frame: every object not kept by DontDestroyOnLoad goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
+		/// <summary>Loads the scene at the end of the frame: every object goes; there are no scene files, so the host's StandInPlayer.sceneLoaded handler makes what the scene holds.</summary>
 		public static void LoadLevel(string name) { StandInPlayer.pendingScene = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{

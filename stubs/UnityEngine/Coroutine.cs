@@ -29,15 +29,12 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator root;
-		internal string methodName;
 		object waitFor;
 		float resumeTime;
 		internal bool done;
@@ -45,7 +42,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			root = routine;
 			stack.Push(routine);
 		}
 

@@ -7,14 +7,12 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
 	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -37,12 +35,6 @@ namespace UnityEngine
 			pixels = new Color32[w * h];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			return pixels[y * width + x];
-		}
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
@@ -65,10 +57,7 @@ namespace UnityEngine
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		public bool Resize(int width, int height) { Allocate(width, height); return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; Allocate(width, height); return true; }
 
 		/// <summary>Reads from the screen; nothing is rendered in the stand-in, so the block reads as clear pixels.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }

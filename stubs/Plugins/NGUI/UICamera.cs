@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: the event state (current camera and touch, hovered and selected object, last hit) as static holders; nothing raycasts or sends events.
+// Stand-in for NGUI's UICamera: the event state (current camera and touch, selected object, last hit) as static holders; nothing raycasts or sends events.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,11 +11,9 @@ public class UICamera : MonoBehaviour
 	}
 
 	public static List<UICamera> list = new List<UICamera>();
-	public static UICamera current;
 	public static Camera currentCamera;
 	public static MouseOrTouch currentTouch;
 	public static int currentTouchID = -100;
-	public static GameObject hoveredObject;
 	public static RaycastHit lastHit;
 
 	static GameObject mSelected;

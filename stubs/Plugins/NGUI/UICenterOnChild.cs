@@ -7,9 +7,6 @@ public class UICenterOnChild : MonoBehaviour
 	public float nextPageThreshold = 0f;
 
 	protected UIScrollView mScrollView;
-	protected GameObject mCenteredObject;
-
-	public GameObject centeredObject { get { return mCenteredObject; } }
 
 	public void Recenter()
 	{
@@ -28,20 +25,11 @@ public class UICenterOnChild : MonoBehaviour
 		CenterOn(closest, panelCenter);
 	}
 
-	public void CenterOn(Transform target)
-	{
-		if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-		if (mScrollView == null || mScrollView.panel == null) return;
-		Vector3[] corners = mScrollView.panel.worldCorners;
-		CenterOn(target, (corners[2] + corners[0]) * 0.5f);
-	}
-
 	// The offset from the centre to the target, in the panel's space and along the directions the view moves, is sprung away.
 	public virtual void CenterOn(Transform target, Vector3 panelCenter)
 	{
 		if (target == null || mScrollView == null || mScrollView.panel == null) return;
 		Transform panelTrans = mScrollView.panel.cachedTransform;
-		mCenteredObject = target.gameObject;
 		Vector3 offset = panelTrans.InverseTransformPoint(target.position) - panelTrans.InverseTransformPoint(panelCenter);
 		if (!mScrollView.canMoveHorizontally) offset.x = 0f;
 		if (!mScrollView.canMoveVertically) offset.y = 0f;

@@ -18,12 +18,10 @@ public class UILabel : UIWidget
 	static readonly Regex code = new Regex(@"\G\[(?:[0-9a-fA-F]{8}|[0-9a-fA-F]{6}|[0-9a-fA-F]{2}|-|/?[biusc]|/?sub|/?sup|/url|url=([^\]]*))\]");
 
 	public string text { get { return mText; } set { mText = value ?? string.Empty; Fit(); } }
-	public string processedText { get { return mText; } }
 	public Font trueTypeFont { get { return mTrueTypeFont; } set { mTrueTypeFont = value; Fit(); } }
 	public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Clamp(value, 0, 256); Fit(); } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; Fit(); } }
 	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; Fit(); } }
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; Fit(); } }
 
 	float charWidth { get { return Mathf.Max(1f, mFontSize * 0.5f + mSpacingX); } }
 	float lineHeight { get { return Mathf.Max(1f, mFontSize + mSpacingY); } }

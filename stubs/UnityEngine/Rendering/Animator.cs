@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator and AnimatorStateInfo: the state played per layer and the parameters set; nothing is animated.
+// Stand-in for Unity's Animator and AnimatorStateInfo: the state played per layer; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,11 +6,10 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		string name;
-		float m_NormalizedTime, m_Length;
-		internal AnimatorStateInfo(string name, float normalizedTime, float length) { this.name = name; m_NormalizedTime = normalizedTime; m_Length = length; }
+		float m_NormalizedTime;
+		internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; m_NormalizedTime = normalizedTime; }
 
 		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
 		/// <summary>The state's name, or a path ending in "." and the name (as "Base Layer.Name").</summary>
 		public bool IsName(string name)
 		{
@@ -24,11 +23,6 @@ namespace UnityEngine
 		sealed class LayerState { internal string name = string.Empty; internal float normalizedTime; }
 
 		Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, int> ints = new Dictionary<string, int>();
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-		public float speed { get; set; } = 1f;
 
 		LayerState Layer(int layer)
 		{
@@ -49,31 +43,18 @@ namespace UnityEngine
 		}
 		/// <summary>Sets the normalized time of the first layer's state.</summary>
 		public void ForceStateNormalizedTime(float normalizedTime) { Layer(0).normalizedTime = normalizedTime; }
-		/// <summary>The layer's state as played; a state's length is 1 second, as an empty state's is.</summary>
+		/// <summary>The layer's state as played.</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			LayerState s = Layer(layerIndex);
-			return new AnimatorStateInfo(s.name, s.normalizedTime, 1f);
+			return new AnimatorStateInfo(s.name, s.normalizedTime);
 		}
-
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		/// <summary>A trigger is a bool that stays set until reset (nothing consumes it here).</summary>
-		public void SetTrigger(string name) { bools[name] = true; }
-		public void ResetTrigger(string name) { bools[name] = false; }
 
 		internal override Component CloneComponent()
 		{
 			Animator copy = (Animator)base.CloneComponent();
 			copy.layers = new Dictionary<int, LayerState>();
 			foreach (var kv in layers) copy.layers[kv.Key] = new LayerState { name = kv.Value.name, normalizedTime = kv.Value.normalizedTime };
-			copy.floats = new Dictionary<string, float>(floats);
-			copy.ints = new Dictionary<string, int>(ints);
-			copy.bools = new Dictionary<string, bool>(bools);
 			return copy;
 		}
 	}

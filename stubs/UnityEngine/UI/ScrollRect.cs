@@ -1,4 +1,4 @@
-// Stand-in for uGUI's ScrollRect: holds the content, viewport and normalized positions set; nothing scrolls.
+// Stand-in for uGUI's ScrollRect: holds the content, viewport and vertical normalized position set; nothing scrolls.
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 	{
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
-		public float horizontalNormalizedPosition { get; set; }
 		public float verticalNormalizedPosition { get; set; }
 	}
 }
