@@ -47,7 +47,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// <summary>World bounds of the mesh drawn (MeshFilter's or the skinned mesh); with none, an empty box at the position.</summary>
+		/// <summary>World bounds of what is drawn (MeshFilter's or the skinned mesh, a line's points); with none, an empty box at the position.</summary>
 		public Bounds bounds
 		{
 			get
@@ -110,6 +110,15 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+
+		// The points are in world space, as Unity draws them by default; the bounds hold them.
+		internal override Mesh BoundsMesh()
+		{
+			if (positions.Length == 0) return null;
+			Mesh mesh = new Mesh { vertices = System.Array.ConvertAll(positions, p => transform.InverseTransformPoint(p)) };
+			mesh.RecalculateBounds();
+			return mesh;
+		}
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		internal override Component CloneComponent()
