@@ -30,9 +30,9 @@ public class UILabel : UIWidget
 	{
 		get
 		{
-			List<List<string>> lines = Layout();
+			List<List<int>> lines = LayoutIndices();
 			int longest = 0;
-			foreach (List<string> line in lines) longest = Mathf.Max(longest, line.Count);
+			foreach (List<int> line in lines) longest = Mathf.Max(longest, line.Count);
 			return lines.Count == 0 ? Vector2.zero : new Vector2(longest * charWidth, lines.Count * lineHeight - mSpacingY);
 		}
 	}
@@ -47,9 +47,9 @@ public class UILabel : UIWidget
 		Vector3 p = cachedTransform.InverseTransformPoint(worldPos);
 		Vector4 d = drawingDimensions;
 		int row = Mathf.FloorToInt((d.w - p.y) / lineHeight), col = Mathf.FloorToInt((p.x - d.x) / charWidth);
-		List<List<string>> lines = Layout();
+		List<List<int>> lines = LayoutIndices();
 		if (row < 0 || row >= lines.Count || col < 0 || col >= lines[row].Count) return null;
-		return lines[row][col];
+		return UrlAt(lines[row][col]);
 	}
 
 	// ResizeFreely takes the printed size, ResizeHeight the printed height at the current width; the others keep the size.
@@ -65,42 +65,19 @@ public class UILabel : UIWidget
 		OnSizeChanged();
 	}
 
-	// Visible characters line by line, each given as the link it belongs to (null outside links); wrapped at the width unless the label resizes freely.
-	List<List<string>> Layout()
+	// The link that the character at an index of the text belongs to; null outside links.
+	string UrlAt(int index)
 	{
-		List<List<string>> lines = new List<List<string>>();
-		List<char> chars = new List<char>();
-		List<string> line = new List<string>();
 		string url = null;
-		int max = mOverflow == Overflow.ResizeFreely ? int.MaxValue : Mathf.Max(1, Mathf.FloorToInt(mWidth / charWidth));
-		for (int i = 0; i < mText.Length; i++)
+		for (int i = 0; i < index; i++)
 		{
 			Match m = code.Match(mText, i);
-			if (m.Success)
-			{
-				if (m.Groups[1].Success) url = m.Groups[1].Value;
-				else if (m.Value == "[/url]") url = null;
-				i += m.Length - 1;
-				continue;
-			}
-			char c = mText[i];
-			if (c == '\r') continue;
-			if (c == '\n') { lines.Add(line); line = new List<string>(); chars.Clear(); continue; }
-			if (line.Count == max)
-			{
-				// Wraps after the last space of the line if there is one, else mid-word.
-				int cut = chars.LastIndexOf(' ') + 1;
-				if (cut <= 0 || cut >= line.Count) cut = line.Count;
-				lines.Add(line.GetRange(0, cut));
-				line = line.GetRange(cut, line.Count - cut);
-				chars.RemoveRange(0, cut);
-				if (c == ' ' && line.Count == 0) continue;
-			}
-			line.Add(url);
-			chars.Add(c);
+			if (!m.Success) continue;
+			if (m.Groups[1].Success) url = m.Groups[1].Value;
+			else if (m.Value == "[/url]") url = null;
+			i += m.Length - 1;
 		}
-		if (line.Count > 0 || lines.Count > 0) lines.Add(line);
-		return lines;
+		return url;
 	}
 
 	// The index in the text of the character under a world position, the nearest one on its line; -1 above or below the printed lines.
@@ -114,7 +91,7 @@ public class UILabel : UIWidget
 		return lines[row][Mathf.Clamp(col, 0, lines[row].Count - 1)];
 	}
 
-	// The same lines as Layout, each character given as its index in the text.
+	// Visible characters line by line, each given as its index in the text; wrapped at the width unless the label resizes freely.
 	List<List<int>> LayoutIndices()
 	{
 		List<List<int>> lines = new List<List<int>>();
@@ -130,6 +107,7 @@ public class UILabel : UIWidget
 			if (c == '\n') { lines.Add(line); line = new List<int>(); chars.Clear(); continue; }
 			if (line.Count == max)
 			{
+				// Wraps after the last space of the line if there is one, else mid-word.
 				int cut = chars.LastIndexOf(' ') + 1;
 				if (cut <= 0 || cut >= line.Count) cut = line.Count;
 				lines.Add(line.GetRange(0, cut));
