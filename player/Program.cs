@@ -1,8 +1,11 @@
 // The start: does Unity's part and no more. It loads the start scene named in CoreSceneData and
 // makes what each loaded scene holds (SceneObjects), runs the player loop frame by frame and takes from standard input one line at a time:
-// a KeyCode name puts that key down for one frame, a number runs that many frames. The log goes to
-// standard output; the program stops at the end of input.
+// a KeyCode name puts that key down for one frame (keys joined by "+" go down together), a number
+// runs that many frames, and the pointer and text lines (see Pointer) reach an object by its path:
+//   click PATH | drag PATH DX DY [STEPS] | drop PATH TARGET | type PATH TEXT | show PATH
+// The log goes to standard output; the program stops at the end of input.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -31,22 +34,77 @@ public static class Program
 			}
 			int frames;
 			KeyCode key;
+			List<string> words = Words(line);
 			if (int.TryParse(line, out frames))
 			{
 				RunFrames(frames);
 			}
-			else if (Enum.TryParse(line, true, out key))
+			else if (line.Split('+').All(k => Enum.TryParse(k, true, out key)))
 			{
-				Input.PressKey(key);
+				foreach (string k in line.Split('+'))
+				{
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true));
+				}
 				RunFrames(1);
+			}
+			else if (words.Count >= 2 && "click drag drop type show".Split(' ').Contains(words[0]))
+			{
+				PointerLine(words);
 			}
 			else
 			{
-				Console.Error.WriteLine("Unknown input \"" + line + "\": give a KeyCode name or a number of frames.");
+				Console.Error.WriteLine("Unknown input \"" + line + "\": give a KeyCode name (or keys joined by +), a number of frames, or click, drag, drop, type or show with a path.");
 			}
 		}
 		PrintSummary();
 		return 0;
+	}
+
+	/// <summary>A line's words; a word in double quotes may hold spaces; the path of click and show, and type's text, are the rest of the line.</summary>
+	static List<string> Words(string line)
+	{
+		List<string> words = new List<string>();
+		for (int i = 0; i < line.Length; i++)
+		{
+			if ((words.Count == 2 && words[0] == "type") || (words.Count == 1 && (words[0] == "click" || words[0] == "show")))
+			{
+				words.Add(words.Count == 2 ? line.Substring(i) : line.Substring(i).Trim());
+				break;
+			}
+			if (line[i] == ' ') continue;
+			int end = line[i] == '"' ? line.IndexOf('"', i + 1) : line.IndexOf(' ', i);
+			if (end < 0) end = line.Length;
+			words.Add(line.Substring(line[i] == '"' ? i + 1 : i, end - (line[i] == '"' ? i + 1 : i)));
+			i = end;
+		}
+		return words;
+	}
+
+	/// <summary>click, drag, drop, type and show: delivered to the object at the path, as the event systems deliver a user's pointer and keyboard.</summary>
+	static void PointerLine(List<string> words)
+	{
+		GameObject target = Pointer.Find(words[1]);
+		GameObject dropTarget = words[0] == "drop" && words.Count > 2 ? Pointer.Find(words[2]) : null;
+		if (target == null || (words[0] == "drop" && dropTarget == null))
+		{
+			Console.WriteLine("-- no object at " + (target == null ? words[1] : words[2]));
+			return;
+		}
+		float dx = 0, dy = 0;
+		int steps = 1;
+		if (words[0] == "drag" && (words.Count < 4 || !float.TryParse(words[2], out dx) || !float.TryParse(words[3], out dy) || (words.Count > 4 && !int.TryParse(words[4], out steps))))
+		{
+			Console.Error.WriteLine("drag takes a path, DX, DY and optionally STEPS.");
+			return;
+		}
+		switch (words[0])
+		{
+			case "click": Pointer.Click(target); break;
+			case "drag": Pointer.Drag(target, new Vector2(dx, dy), steps); break;
+			case "drop": Pointer.Drag(target, Vector2.zero, 1, dropTarget); break;
+			case "type": Pointer.Type(target, words.Count > 2 ? words[2] : string.Empty); break;
+			case "show": Console.WriteLine("-- shown under " + words[1] + ":" + string.Concat(Pointer.Texts(target).Select(t => "\n--   " + t))); break;
+		}
 	}
 
 	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, the news.</summary>
@@ -65,6 +123,13 @@ public static class Program
 		{
 			Console.WriteLine("-- editor: project " + BookEditor.projectPath + ", " + (BookEditor.unsavedChangesMade ? "unsaved changes" : "saved") + "; open windows: "
 				+ string.Join(", ", Array.FindAll(UnityEngine.Object.FindObjectsOfType<BookEditorToolbar>(), w => w.panel.activeSelf).Select(w => w.name)));
+		}
+		string clipboard = GUIUtility.systemCopyBuffer;
+		if (!string.IsNullOrEmpty(clipboard))
+		{
+			string firstLine = clipboard.Split('\n')[0].TrimEnd('\r');
+			firstLine = firstLine.Length > 120 ? firstLine.Substring(0, 120) + "..." : firstLine;
+			Console.WriteLine("-- clipboard: " + clipboard.Length + " characters, first line: " + firstLine);
 		}
 		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
 	}

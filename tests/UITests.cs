@@ -195,6 +195,12 @@ public class UITests : StandIn
 		CoreEventSystem.AddEventListener("CoreSceneEvent_restartScene", onRestart);
 		try
 		{
+			// Held for 10 frames (and the press's frame), the fast-forward button speeds time up; released, it stops.
+			float start = Time.time;
+			Pointer.Drag(panel.fastForwardButton.gameObject, Vector2.zero, 10);
+			Assert.True(Time.time - start > 13 * StandInPlayer.frameStep);
+			Assert.False(CoreBasePrefs.fastForward);
+
 			Assert.True(panel.pauseButton.gameObject.activeSelf != panel.playButton.gameObject.activeSelf);
 			(paused ? panel.playButton : panel.pauseButton).onClick.Invoke();
 			Assert.Equal(!paused, CoreBasePrefs.applicationPaused);
@@ -204,9 +210,6 @@ public class UITests : StandIn
 			panel.resetButton.onClick.Invoke();
 			Assert.Equal(1, restart);
 
-			panel.FastForwardButtonPointer(true);
-			Assert.True(CoreBasePrefs.fastForward);
-			panel.FastForwardButtonPointer(false);
 
 			CoreMarker.displayType = CoreMarkerDisplayType.ALL;
 			panel.showMarkerButton.onClick.Invoke();

@@ -32,10 +32,13 @@ namespace UnityEngine
 		public static string companyName { get; set; } = "DefaultCompany";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
+		/// <summary>The platform of this machine, or the one named by the setting STANDIN_PLATFORM (e.g. WindowsPlayer).</summary>
 		public static RuntimePlatform platform
 		{
 			get
 			{
+				RuntimePlatform named;
+				if (Enum.TryParse(Environment.GetEnvironmentVariable("STANDIN_PLATFORM"), out named)) return named;
 				if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
 				if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
 				return RuntimePlatform.LinuxPlayer;

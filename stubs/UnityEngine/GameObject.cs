@@ -347,16 +347,21 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-					Events.UnityEventBase from = f.GetValue(source) as Events.UnityEventBase, to = f.GetValue(target) as Events.UnityEventBase;
-					if (from == null || to == null || from == to) continue;
-					foreach (Events.PersistentCall call in from.persistentCalls)
-					{
-						Object mapped;
-						Object argument = call.argument as Object, mappedArgument;
-						to.persistentCalls.Add(new Events.PersistentCall { target = map.TryGetValue(call.target, out mapped) ? mapped : call.target, methodName = call.methodName,
-							argument = !ReferenceEquals(argument, null) && map.TryGetValue(argument, out mappedArgument) ? mappedArgument : call.argument, hasArgument = call.hasArgument });
-					}
+					CopyCalls(f.GetValue(source) as Events.UnityEventBase, f.GetValue(target) as Events.UnityEventBase, map);
 				}
+			}
+			EventSystems.EventTrigger trigger = source as EventSystems.EventTrigger;
+			for (int i = 0; trigger != null && i < trigger.triggers.Count; i++) CopyCalls(trigger.triggers[i].callback, ((EventSystems.EventTrigger)target).triggers[i].callback, map);
+		}
+		static void CopyCalls(Events.UnityEventBase from, Events.UnityEventBase to, Dictionary<Object, Object> map)
+		{
+			if (from == null || to == null || from == to) return;
+			foreach (Events.PersistentCall call in from.persistentCalls)
+			{
+				Object mapped;
+				Object argument = call.argument as Object, mappedArgument;
+				to.persistentCalls.Add(new Events.PersistentCall { target = map.TryGetValue(call.target, out mapped) ? mapped : call.target, methodName = call.methodName,
+					argument = !ReferenceEquals(argument, null) && map.TryGetValue(argument, out mappedArgument) ? mappedArgument : call.argument, hasArgument = call.hasArgument });
 			}
 		}
 		static void Remap(Object o, Dictionary<Object, Object> map)

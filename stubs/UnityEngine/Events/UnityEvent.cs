@@ -46,6 +46,7 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
+		public void AddListener(UnityAction call) { Add(call); }
 		public void Invoke() { InvokePersistent(null); foreach (UnityAction a in Calls<UnityAction>()) a(); }
 	}
 

@@ -1,10 +1,12 @@
-// Stand-in for uGUI's Button: onClick, with the listeners added and the persistent calls a prefab names.
+// Stand-in for uGUI's Button: a click on an active, interactable button runs onClick, with the
+// persistent calls a prefab names and the listeners added.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Button : Selectable
+	public class Button : Selectable, IPointerClickHandler
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
@@ -12,6 +14,11 @@ namespace UnityEngine.UI
 		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
+		}
 
 		// Listeners added at run time are not copied by Instantiate, as in Unity.
 		internal override Component CloneComponent() { Button copy = (Button)base.CloneComponent(); copy.m_OnClick = new ButtonClickedEvent(); return copy; }

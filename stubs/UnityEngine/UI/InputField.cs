@@ -1,4 +1,4 @@
-// Stand-in for uGUI's InputField: setting text raises onValueChanged when it changes; Append adds typed characters; a click focuses it.
+// Stand-in for uGUI's InputField: setting text raises onValueChanged when it changes; a click focuses it, and the focused field takes typed characters.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -48,6 +48,9 @@ namespace UnityEngine.UI
 		}
 
 		protected override void OnDisable() { isFocused = false; base.OnDisable(); }
+
+		// The focused field takes the characters typed this frame.
+		protected virtual void LateUpdate() { if (isFocused && Input.inputString.Length > 0) Append(Input.inputString); }
 
 		// As in Unity: control characters other than tab and newlines are skipped.
 		protected virtual void Append(string input)
