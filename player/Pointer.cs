@@ -44,8 +44,8 @@ public static class Pointer
 		}
 	}
 
-	/// <summary>NGUI's widgets live outside uGUI's canvases.</summary>
-	static bool IsNGUI(GameObject go) { return go.GetComponentInParent<Canvas>() == null; }
+	/// <summary>uGUI's objects are laid out by a RectTransform; NGUI's widgets have a plain Transform.</summary>
+	static bool IsNGUI(GameObject go) { return !(go.transform is RectTransform); }
 
 	public static void Click(GameObject go)
 	{
@@ -62,6 +62,7 @@ public static class Pointer
 		{
 			Input.mousePosition += (Vector3)delta;
 			data.position = Input.mousePosition;
+			data.delta = delta;
 			if (IsNGUI(go))
 			{
 				UICamera.currentTouch.delta = delta;

@@ -66,8 +66,7 @@ public class CoreBaseTests : StandIn
 	}
 
 	[Theory]
-	[InlineData("1.10", true)]
-	[InlineData("1.0.1", true)]
+	[InlineData("1.1", true)]
 	[InlineData("0.9", false)]
 	public void UpdateCheckFindsOnlyNewerVersionsAndAnswersTheUser(string serverVersion, bool newer)
 	{

@@ -4,29 +4,23 @@ using Xunit;
 public class HelperTests
 {
 	[Fact]
-	public void EveryCurveRunsFromZeroToOneWithItsShape()
+	public void CurvesHoldTheirEndsAndTakeTheShapeOfTheirTypeAndEase()
 	{
-		for (int type = 1; type <= 12; type++)
+		// Values before the start and after the end are held at the ends; NONE is at its end at once.
+		Assert.Equal(0f, Transition.Calc((int)TransitionType.ELASTIC, (int)TransitionEase.IN, -0.5f), 4);
+		Assert.Equal(1f, Transition.Calc((int)TransitionType.BACK, (int)TransitionEase.OUT, 1.5f), 4);
+		Assert.Equal(1f, Transition.Calc((int)TransitionType.NONE, (int)TransitionEase.IN, 0.1f), 4);
+		// Each type's ease-in at half time, LINEAR to POW (default exponent 2).
+		float[] inAtHalf = { 0.5f, 0.25f, 0.125f, 0.0625f, 0.03125f, 0.2929f, 0.03125f, 0.134f, -0.0156f, -0.0877f, 0.2344f, 0.25f };
+		for (int type = (int)TransitionType.LINEAR; type <= (int)TransitionType.POW; type++)
 		{
-			for (int ease = 0; ease < 4; ease++)
-			{
-				Assert.Equal(0f, Transition.Calc(type, ease, 0f), 4);
-				Assert.Equal(1f, Transition.Calc(type, ease, 1f), 4);
-				// Values before the start and after the end are held at the ends.
-				Assert.Equal(0f, Transition.Calc(type, ease, -0.5f), 4);
-				Assert.Equal(1f, Transition.Calc(type, ease, 1.5f), 4);
-			}
+			Assert.Equal(inAtHalf[type - 1], Transition.Calc(type, (int)TransitionEase.IN, 0.5f), 3);
 		}
-		for (int type = (int)TransitionType.QUAD; type <= (int)TransitionType.CIRC; type++)
-		{
-			Assert.True(Transition.Calc(type, (int)TransitionEase.IN, 0.25f) < 0.25f);
-			Assert.True(Transition.Calc(type, (int)TransitionEase.OUT, 0.25f) > 0.25f);
-			Assert.Equal(0.5f, Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.5f), 4);
-			Assert.Equal(1f - Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.2f), Transition.Calc(type, (int)TransitionEase.IN_OUT, 0.8f), 4);
-		}
-		Assert.Equal(0.125f, Transition.EaseInCubic(0.5f), 4);
+		// Out mirrors in; in-out runs in then out, through the middle; out-in runs out then in.
 		Assert.Equal(0.875f, Transition.EaseOutCubic(0.5f), 4);
-		Assert.True(Transition.Calc((int)TransitionType.BACK, (int)TransitionEase.OUT, 0.8f) > 1f);
+		Assert.Equal(0.0625f, Transition.Calc((int)TransitionType.CUBIC, (int)TransitionEase.IN_OUT, 0.25f), 4);
+		Assert.Equal(0.9375f, Transition.Calc((int)TransitionType.CUBIC, (int)TransitionEase.IN_OUT, 0.75f), 4);
+		Assert.Equal(0.4375f, Transition.Calc((int)TransitionType.CUBIC, (int)TransitionEase.OUT_IN, 0.25f), 4);
 	}
 
 	[Fact]

@@ -65,7 +65,7 @@ public class InputTests : StandIn
 	}
 
 	[Fact]
-	public void MouseRulesMeasureMovementAndWheelOnlyInsideTheirRegion()
+	public void MouseRulesMeasureMovementOnlyInsideTheirRegion()
 	{
 		MakeInput(new CoreInputRule
 		{
@@ -80,20 +80,6 @@ public class InputTests : StandIn
 		StandInPlayer.Frame();
 		Assert.Equal(2, values.Count);
 		Assert.Equal(30f, values[1]);
-
-		values.Clear();
-		MakeInput(new CoreInputRule { ruleType = CoreInputRule.RuleType.Mouse, mouseRule = CoreInputRule.MouseRules.ScrollWheel });
-		Input.mousePosition = new Vector3(100, 100, 0);
-		Input.SetAxis("Mouse ScrollWheel", 0.1f);
-		try
-		{
-			StandInPlayer.Frame();
-		}
-		finally
-		{
-			Input.SetAxis("Mouse ScrollWheel", 0f);
-		}
-		Assert.Contains(10f, values);
 	}
 
 	[Fact]

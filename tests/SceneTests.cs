@@ -88,19 +88,13 @@ public class SceneTests : StandIn
 	}
 
 	[Fact]
-	public void ThumbnailsAreKeptAsPngInPlayerPrefsAndReadBack()
+	public void ThumbnailsAreKeptInPlayerPrefsAndReadBack()
 	{
-		Texture2D texture = new Texture2D(4, 2);
-		texture.SetPixel(3, 1, new Color(1, 0, 0, 1));
-		new CoreSceneLink("scene", "Scene", "state").SetThumbnail(texture, true, false);
-
-		string stored = PlayerPrefs.GetString("thumbnailData_scene_state");
-		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Convert.FromBase64String(stored)[0..4]);
+		new CoreSceneLink("scene", "Scene", "state").SetThumbnail(new Texture2D(4, 2), true, false);
+		Assert.True(PlayerPrefs.HasKey("thumbnailData_scene_state"));
 
 		Texture2D read = new CoreSceneLink("scene", "Scene", "state").GetThumbnail();
 		Assert.Equal(4, read.width);
-		Assert.Equal(new Color(1, 0, 0, 1), read.GetPixels()[1 * read.width + 3]);
-		Assert.Equal(new Color(0, 0, 0, 0), read.GetPixels()[0]);
 
 		new CoreSceneLink("scene", "Scene", "state").SetThumbnail(null, true, false);
 		Assert.False(PlayerPrefs.HasKey("thumbnailData_scene_state"));

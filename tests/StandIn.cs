@@ -18,6 +18,8 @@ public abstract class StandIn : IDisposable
 	{
 		Directory.CreateDirectory(folder);
 		Application.persistentDataPath = folder;
+		// News and versions come from this test's own files (none until a test writes them), whatever serves the settings' address.
+		CoreBaseData.newsLocation = CoreBaseData.versionsLocation = new Uri(Path.Combine(folder, "missing.xml")).AbsoluteUri;
 		StandInPlayer.Reset();
 	}
 

@@ -310,21 +310,12 @@ public class UITests : StandIn
 		Assert.Equal("system", CoreUIOptionsMenu.currentOptionsEntry.uniqueID);
 
 		// A check that finds no versions file still answers the user, with the update box.
-		string versions = CoreBaseData.versionsLocation;
-		CoreBaseData.versionsLocation = new System.Uri(System.IO.Path.Combine(folder, "missing.xml")).AbsoluteUri;
-		try
-		{
-			CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.root;
-			StandInPlayer.Frame();
-			entry("update").onClick.Invoke();
-			RunUntil(() => CoreUIUpdateInfoboxContent.instance != null && CoreUIUpdateInfoboxContent.instance.infobox.name == "UpdateInfobox");
-			Assert.False(CoreUIMainInfoboxContent.instance.showingOptions);
-			Assert.Equal(new[] { "Neu laden", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
-		}
-		finally
-		{
-			CoreBaseData.versionsLocation = versions;
-		}
+		CoreUIOptionsMenu.currentOptionsEntry = CoreUIOptionsMenu.root;
+		StandInPlayer.Frame();
+		entry("update").onClick.Invoke();
+		RunUntil(() => CoreUIUpdateInfoboxContent.instance != null && CoreUIUpdateInfoboxContent.instance.infobox.name == "UpdateInfobox");
+		Assert.False(CoreUIMainInfoboxContent.instance.showingOptions);
+		Assert.Equal(new[] { "Neu laden", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
 	}
 
 	class EventRecorder : CoreSceneController
@@ -501,14 +492,15 @@ public class UITests : StandIn
 		Assert.True(toggle.switchedOn);
 		Assert.Equal(toggle.activeBackgroundColor, toggle.background.color);
 
+		// Ctrl+V in a clicked field pastes the clipboard, on one line.
 		CoreUIInputField field = UIObject<CoreUIInputField>("field", Vector2.zero);
+		StandInPlayer.Frame();
+		Pointer.Click(field.gameObject);
 		GUIUtility.systemCopyBuffer = "pasted\ntext";
 		Input.KeyDown(KeyCode.LeftControl);
 		Input.PressKey(KeyCode.V);
-		// The field hands on the typed input of this frame, as its key events arrive.
-		typeof(InputField).GetMethod("Append", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(string) }, null).Invoke(field, new object[] { "v" });
-		Input.KeyUp(KeyCode.LeftControl);
 		StandInPlayer.Frame();
+		Input.KeyUp(KeyCode.LeftControl);
 		Assert.Equal("pasted text", field.text);
 
 		// Tab goes to the selectable below and puts an input field's caret there.
@@ -520,7 +512,9 @@ public class UITests : StandIn
 		Input.PressKey(KeyCode.Tab);
 		StandInPlayer.Frame();
 		Assert.Same(below.gameObject, events.currentSelectedGameObject);
-		Assert.True(below.isFocused);
+		Input.inputString = "x";
+		StandInPlayer.Frame();
+		Assert.Equal("x", below.text);
 	}
 
 	[Fact]

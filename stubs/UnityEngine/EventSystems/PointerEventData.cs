@@ -8,6 +8,7 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public int pointerId { get; set; } = -1;
 		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
 		public InputButton button { get; set; } = InputButton.Left;
 	}
 }

@@ -1,10 +1,12 @@
-// Stand-in for uGUI's Slider: value is clamped to the default range 0..1 and raises onValueChanged when it changes.
+// Stand-in for uGUI's Slider: value is clamped to the default range 0..1 and raises onValueChanged when it changes;
+// a horizontal drag moves it by the share of the slider's width that the pointer moved.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Slider : Selectable
+	public class Slider : Selectable, IDragHandler
 	{
 		[Serializable]
 		public class SliderEvent : UnityEvent<float> { }
@@ -21,6 +23,13 @@ namespace UnityEngine.UI
 			if (m_Value == newValue) return;
 			m_Value = newValue;
 			m_OnValueChanged.Invoke(newValue);
+		}
+
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			RectTransform rect = transform as RectTransform;
+			Set(m_Value + eventData.delta.x / Mathf.Max(1f, rect != null ? rect.rect.width : 0f) * (m_MaxValue - m_MinValue));
 		}
 
 		internal override Component CloneComponent() { Slider copy = (Slider)base.CloneComponent(); copy.m_OnValueChanged = new SliderEvent(); return copy; }
