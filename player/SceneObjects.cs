@@ -2,7 +2,7 @@
 // "Core" with CoreBase, and under Core/Modules the camera rig that the camera module keeps in the
 // scene (its helper children, saved there when the editor first ran CoreCamera) and CoreUI with its
 // canvas (from the prefab "CoreUICanvas", saved there by CoreUI.RebuildObjectTree). The loading
-// scene also holds CoreLoadingScene.
+// scene also holds CoreLoadingScene, the start scene the collagen stages (CollagenObjects).
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,6 +57,10 @@ public static class SceneObjects
 			new GameObject("LoadingScene").AddComponent<CoreLoadingScene>();
 		}
 		core.SetActive(true);
+		if (sceneName == CoreSceneData.startScene.sceneName)
+		{
+			CollagenObjects.Make();
+		}
 		if (sceneName == bookSceneName)
 		{
 			MakeBook();

@@ -169,6 +169,8 @@ public class SceneTests : StandIn
 	public void CameraTransitionsPlayToTheirGoalAndCallBack()
 	{
 		SceneObjects.Make("additiveSceneTest");
+		// The collagen scene sets its camera in its first frame.
+		StandInPlayer.Frame();
 		CoreCameraTransitionInstance transition = new GameObject("transition").AddComponent<CoreCameraTransitionInstance>();
 		CoreCameraValues goal = CoreCamera.instance.GetValues();
 		goal.zoom = 25;
