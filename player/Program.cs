@@ -49,7 +49,7 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the collagen stage, its view and share of vitamin C, the book and its page shown, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
@@ -65,6 +65,12 @@ public static class Program
 		{
 			Console.WriteLine("-- editor: project " + BookEditor.projectPath + ", " + (BookEditor.unsavedChangesMade ? "unsaved changes" : "saved") + "; open windows: "
 				+ string.Join(", ", Array.FindAll(UnityEngine.Object.FindObjectsOfType<BookEditorToolbar>(), w => w.panel.activeSelf).Select(w => w.name)));
+		}
+		if (CS_GlobalControl.instance != null)
+		{
+			CoreUIEventButton view = Array.Find(UnityEngine.Object.FindObjectsOfType<CoreUIEventButton>(), b => b.isActive && !b.hidden);
+			Console.WriteLine("-- collagen: stage " + CS_GlobalControl.instance.state + (CS_GlobalControl.instance.skipIntroButton.hidden ? string.Empty : ", intro playing")
+				+ (view != null ? ", view " + view.eventName : string.Empty) + ", vitamin C " + MicronutrientSlider.instance.value.ToString("0.00"));
 		}
 		Console.WriteLine("-- news: " + CoreNewsManager.news.Length + " entries" + (CoreNewsManager.news.Length > 0 ? ", newest of " + CoreNewsManager.news[0].date : string.Empty));
 	}
