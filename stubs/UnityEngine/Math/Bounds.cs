@@ -1,46 +1,36 @@
-// Stand-in for Unity's Bounds: plain value type with real math, members the project calls.
+// Stand-in for Unity's Bounds: an axis-aligned box kept as its centre and half size, members the project calls.
 using System;
 using System.Xml.Serialization;
 
 namespace UnityEngine;
 
 [Serializable]
-public struct Bounds : IEquatable<Bounds>
+public struct Bounds
 {
-    private Vector3 m_Center;
-    private Vector3 m_Extents;
+    public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5F; }
 
-    public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5F; }
-
-    public Vector3 center { get => m_Center; set => m_Center = value; }
-    public Vector3 extents { get => m_Extents; set => m_Extents = value; }
+    public Vector3 center { get; set; }
+    public Vector3 extents { get; set; }
 
     [XmlIgnore]
-    public Vector3 size { get => m_Extents * 2.0F; set => m_Extents = value * 0.5F; }
+    public Vector3 size { get => extents * 2F; set => extents = value * 0.5F; }
 
     [XmlIgnore]
-    public Vector3 min { get => center - extents; set => SetMinMax(value, max); }
+    public Vector3 min { get => center - extents; set => Span(value, max); }
 
     [XmlIgnore]
-    public Vector3 max { get => center + extents; set => SetMinMax(min, value); }
+    public Vector3 max { get => center + extents; set => Span(min, value); }
 
-    public void SetMinMax(Vector3 min, Vector3 max)
+    private void Span(Vector3 low, Vector3 high)
     {
-        extents = (max - min) * 0.5F;
-        center = min + extents;
+        center = (low + high) * 0.5F;
+        extents = (high - low) * 0.5F;
     }
 
-    public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+    public void Encapsulate(Vector3 point) => Span(Vector3.Min(min, point), Vector3.Max(max, point));
 
     public void Encapsulate(Bounds bounds)
     {
-        Encapsulate(bounds.center - bounds.extents);
-        Encapsulate(bounds.center + bounds.extents);
+        Span(Vector3.Min(min, bounds.min), Vector3.Max(max, bounds.max));
     }
-
-    public override bool Equals(object other) => other is Bounds b && Equals(b);
-    public bool Equals(Bounds other) => center.Equals(other.center) && extents.Equals(other.extents);
-    public override int GetHashCode() => center.GetHashCode() ^ (extents.GetHashCode() << 2);
-
-    public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
 }

@@ -36,7 +36,7 @@ public struct Color : IEquatable<Color>
 
     public override bool Equals(object other) => other is Color c && Equals(c);
     public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-    public override int GetHashCode() => ((Vector4)this).GetHashCode();
+    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 
     public override string ToString() => ToString("F3");
     public string ToString(string format) =>

@@ -23,7 +23,7 @@ public struct Color32 : IEquatable<Color32>
 
     public override bool Equals(object other) => other is Color32 c && Equals(c);
     public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-    public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);
+    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 
     public override string ToString() =>
         string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mathf: plain value type with real math, members the project calls.
+// Stand-in for Unity's Mathf: plain float math, members the project calls.
 using System;
 
 namespace UnityEngine;
@@ -6,9 +6,8 @@ namespace UnityEngine;
 public struct Mathf
 {
     public const float PI = (float)Math.PI;
-    public const float Deg2Rad = PI * 2F / 360F;
-    public const float Rad2Deg = 1F / Deg2Rad;
-    public static readonly float Epsilon = float.Epsilon;
+    public const float Deg2Rad = PI / 180F;
+    public const float Rad2Deg = 180F / PI;
 
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
@@ -25,72 +24,44 @@ public struct Mathf
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static float Sign(float f) => f >= 0F ? 1F : -1F;
 
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
+    public static float Min(float a, float b) => Math.Min(a, b);
+    public static int Min(int a, int b) => Math.Min(a, b);
+    public static float Max(float a, float b) => Math.Max(a, b);
+    public static int Max(int a, int b) => Math.Max(a, b);
 
-    public static float Clamp(float value, float min, float max)
-    {
-        if (value < min) value = min;
-        else if (value > max) value = max;
-        return value;
-    }
-
-    public static int Clamp(int value, int min, int max)
-    {
-        if (value < min) value = min;
-        else if (value > max) value = max;
-        return value;
-    }
-
-    public static float Clamp01(float value)
-    {
-        if (value < 0F) return 0F;
-        if (value > 1F) return 1F;
-        return value;
-    }
+    public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+    public static float Clamp01(float value) => Clamp(value, 0F, 1F);
 
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+    public static float InverseLerp(float a, float b, float value) => a == b ? 0F : Clamp01((value - a) / (b - a));
 
-    public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0F;
-
-    public static float LerpAngle(float a, float b, float t)
+    /// <summary>The signed shortest turn from one angle to another, in (-180, 180].</summary>
+    public static float DeltaAngle(float current, float target)
     {
-        float delta = Repeat(b - a, 360);
-        if (delta > 180) delta -= 360;
-        return a + delta * Clamp01(t);
+        float turn = (target - current) % 360F;
+        if (turn > 180F) return turn - 360F;
+        return turn <= -180F ? turn + 360F : turn;
     }
 
-    public static float MoveTowards(float current, float target, float maxDelta)
-    {
-        if (Math.Abs(target - current) <= maxDelta) return target;
-        return current + Sign(target - current) * maxDelta;
-    }
+    public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
 
+    public static float MoveTowards(float current, float target, float maxDelta) => current + Clamp(target - current, -maxDelta, maxDelta);
+
+    /// <summary>Hermite ease between from and to: 3t² - 2t³ of the clamped t.</summary>
     public static float SmoothStep(float from, float to, float t)
     {
         t = Clamp01(t);
-        t = -2.0F * t * t * t + 3.0F * t * t;
-        return to * t + from * (1F - t);
+        return Lerp(from, to, t * t * (3F - 2F * t));
     }
 
-    public static float DeltaAngle(float current, float target)
-    {
-        float delta = Repeat(target - current, 360.0F);
-        if (delta > 180.0F) delta -= 360.0F;
-        return delta;
-    }
-
-    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0.0f, length);
+    /// <summary>t wrapped into [0, length).</summary>
+    public static float Repeat(float t, float length) => t - Floor(t / length) * length;
 
     internal static string Format(float f, string format)
     {
         string s = f.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
         return s.Length > 1 && s[0] == '-' && s.Trim('-', '0', '.').Length == 0 ? s.Substring(1) : s;
     }
-
-    public static bool Approximately(float a, float b) => Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8);
 }

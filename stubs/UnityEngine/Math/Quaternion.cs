@@ -7,7 +7,7 @@ namespace UnityEngine;
 [Serializable]
 public struct Quaternion : IEquatable<Quaternion>
 {
-    public const float kEpsilon = 0.000001F;
+    private const float Tiny = 1E-6F;
 
     public float x;
     public float y;
@@ -43,7 +43,7 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
         float mag = axis.magnitude;
-        if (mag < Vector3.kEpsilon) return identity;
+        if (mag < Tiny) return identity;
         axis /= mag;
         float half = angle * Mathf.Deg2Rad * 0.5F;
         float s = (float)Math.Sin(half);
@@ -61,52 +61,38 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
+    /// <summary>The angles that Euler turns back into this rotation (about z, then x, then y), each in [0, 360).</summary>
     [XmlIgnore]
     public Vector3 eulerAngles
     {
         get
         {
-            float m01 = 2F * (x * y - w * z), m02 = 2F * (x * z + w * y);
-            float m00 = 1F - 2F * (y * y + z * z), m10 = 2F * (x * y + w * z);
-            float m11 = 1F - 2F * (x * x + z * z), m12 = 2F * (y * z - w * x);
-            float m22 = 1F - 2F * (x * x + y * y);
-            Vector3 v;
-            if (m12 < 0.999F)
+            // Rows of the rotation matrix R = Ry * Rx * Rz: R12 = -sin(ax), R02 and R22 give ay, R10 and R11 give az.
+            float r02 = 2F * (x * z + w * y), r12 = 2F * (y * z - w * x), r22 = 1F - 2F * (x * x + y * y);
+            float r10 = 2F * (x * y + w * z), r11 = 1F - 2F * (x * x + z * z);
+            float ax = (float)Math.Asin(Math.Clamp(-r12, -1F, 1F)), ay, az;
+            if (Math.Abs(r12) < 0.9999F)
             {
-                if (m12 > -0.999F)
-                {
-                    v.x = (float)Math.Asin(-m12);
-                    v.y = (float)Math.Atan2(m02, m22);
-                    v.z = (float)Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    v.x = Mathf.PI * 0.5F;
-                    v.y = (float)Math.Atan2(m01, m00);
-                    v.z = 0F;
-                }
+                ay = (float)Math.Atan2(r02, r22);
+                az = (float)Math.Atan2(r10, r11);
             }
             else
             {
-                v.x = -Mathf.PI * 0.5F;
-                v.y = (float)Math.Atan2(-m01, m00);
-                v.z = 0F;
+                // Looking straight up or down only the sum of the y and z turns counts: all of it goes to y.
+                float r00 = 1F - 2F * (y * y + z * z), r01 = 2F * (x * y - w * z);
+                ay = (float)Math.Atan2(r12 < 0F ? r01 : -r01, r00);
+                az = 0F;
             }
-            return MakePositive(v * Mathf.Rad2Deg);
+            return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
         }
         set { this = Euler(value); }
     }
 
-    private static Vector3 MakePositive(Vector3 euler)
+    // Radians to degrees in [0, 360); a hair below 360 counts as 0.
+    private static float Degrees(float radians)
     {
-        const float negativeFlip = -0.0001F * Mathf.Rad2Deg;
-        const float positiveFlip = 360.0F + negativeFlip;
-        for (int i = 0; i < 3; i++)
-        {
-            if (euler[i] < negativeFlip) euler[i] += 360.0F;
-            else if (euler[i] > positiveFlip) euler[i] -= 360.0F;
-        }
-        return euler;
+        float d = Mathf.Repeat(radians * Mathf.Rad2Deg, 360F);
+        return d > 359.999F ? 0F : d;
     }
 
     public static Quaternion Inverse(Quaternion rotation) => new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
@@ -114,7 +100,7 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion Normalize(Quaternion q)
     {
         float mag = (float)Math.Sqrt(Dot(q, q));
-        if (mag < Mathf.Epsilon) return identity;
+        if (mag == 0F) return identity;
         return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
     }
 
@@ -153,11 +139,11 @@ public struct Quaternion : IEquatable<Quaternion>
         Vector3 from = fromDirection.normalized, to = toDirection.normalized;
         if (from.sqrMagnitude == 0F || to.sqrMagnitude == 0F) return identity;
         float d = Vector3.Dot(from, to);
-        if (d >= 1F - kEpsilon) return identity;
-        if (d <= -1F + kEpsilon)
+        if (d >= 1F - Tiny) return identity;
+        if (d <= -1F + Tiny)
         {
             Vector3 axis = Vector3.Cross(Vector3.right, from);
-            if (axis.sqrMagnitude < kEpsilon) axis = Vector3.Cross(Vector3.up, from);
+            if (axis.sqrMagnitude < Tiny) axis = Vector3.Cross(Vector3.up, from);
             return AngleAxis(180F, axis);
         }
         Vector3 c = Vector3.Cross(from, to);
@@ -169,11 +155,11 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
         float mag = forward.magnitude;
-        if (mag < Vector3.kEpsilon) return identity;
+        if (mag < Tiny) return identity;
         Vector3 zAxis = forward / mag;
         Vector3 xAxis = Vector3.Cross(upwards, zAxis);
         float xMag = xAxis.magnitude;
-        if (xMag < Vector3.kEpsilon) return FromToRotation(Vector3.forward, zAxis);
+        if (xMag < Tiny) return FromToRotation(Vector3.forward, zAxis);
         xAxis /= xMag;
         Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
         return FromBasis(xAxis, yAxis, zAxis);
@@ -211,7 +197,7 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public override bool Equals(object other) => other is Quaternion q && Equals(q);
     public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+    public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>

@@ -52,7 +52,7 @@ public struct Rect : IEquatable<Rect>
 
     public override bool Equals(object other) => other is Rect r && Equals(r);
     public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-    public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
+    public override int GetHashCode() => HashCode.Combine(x, y, width, height);
 
     public override string ToString() => ToString("F2");
     public string ToString(string format) =>

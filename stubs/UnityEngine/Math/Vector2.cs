@@ -6,7 +6,8 @@ namespace UnityEngine;
 [Serializable]
 public struct Vector2 : IEquatable<Vector2>
 {
-    public const float kEpsilon = 0.00001F;
+    // Vectors closer than this count as equal.
+    private const float Tiny = 1E-5F;
 
     public float x;
     public float y;
@@ -43,7 +44,7 @@ public struct Vector2 : IEquatable<Vector2>
     public static bool operator ==(Vector2 lhs, Vector2 rhs)
     {
         float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y;
-        return dx * dx + dy * dy < kEpsilon * kEpsilon;
+        return dx * dx + dy * dy < Tiny * Tiny;
     }
 
     public static bool operator !=(Vector2 lhs, Vector2 rhs) => !(lhs == rhs);
@@ -53,7 +54,7 @@ public struct Vector2 : IEquatable<Vector2>
 
     public override bool Equals(object other) => other is Vector2 v && Equals(v);
     public bool Equals(Vector2 other) => x == other.x && y == other.y;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+    public override int GetHashCode() => HashCode.Combine(x, y);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>

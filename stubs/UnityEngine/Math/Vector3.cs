@@ -6,7 +6,8 @@ namespace UnityEngine;
 [Serializable]
 public struct Vector3 : IEquatable<Vector3>
 {
-    public const float kEpsilon = 0.00001F;
+    // Vectors closer than this count as equal.
+    private const float Tiny = 1E-5F;
 
     public float x;
     public float y;
@@ -14,30 +15,6 @@ public struct Vector3 : IEquatable<Vector3>
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public Vector3(float x, float y) { this.x = x; this.y = y; z = 0F; }
-
-    public float this[int index]
-    {
-        get
-        {
-            switch (index)
-            {
-                case 0: return x;
-                case 1: return y;
-                case 2: return z;
-                default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-            }
-        }
-        set
-        {
-            switch (index)
-            {
-                case 0: x = value; break;
-                case 1: y = value; break;
-                case 2: z = value; break;
-                default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-            }
-        }
-    }
 
     public static Vector3 zero => new Vector3(0F, 0F, 0F);
     public static Vector3 one => new Vector3(1F, 1F, 1F);
@@ -57,7 +34,7 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 Normalize(Vector3 value)
     {
         float mag = Magnitude(value);
-        return mag > kEpsilon ? value / mag : zero;
+        return mag > Tiny ? value / mag : zero;
     }
 
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -102,14 +79,14 @@ public struct Vector3 : IEquatable<Vector3>
     public static bool operator ==(Vector3 lhs, Vector3 rhs)
     {
         float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
-        return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
+        return dx * dx + dy * dy + dz * dz < Tiny * Tiny;
     }
 
     public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
 
     public override bool Equals(object other) => other is Vector3 v && Equals(v);
     public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+    public override int GetHashCode() => HashCode.Combine(x, y, z);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>

@@ -6,7 +6,8 @@ namespace UnityEngine;
 [Serializable]
 public struct Vector4 : IEquatable<Vector4>
 {
-    public const float kEpsilon = 0.00001F;
+    // Vectors closer than this count as equal.
+    private const float Tiny = 1E-5F;
 
     public float x;
     public float y;
@@ -24,14 +25,14 @@ public struct Vector4 : IEquatable<Vector4>
 
     public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
 
-    public static bool operator ==(Vector4 lhs, Vector4 rhs) => SqrMagnitude(lhs - rhs) < kEpsilon * kEpsilon;
+    public static bool operator ==(Vector4 lhs, Vector4 rhs) => SqrMagnitude(lhs - rhs) < Tiny * Tiny;
     public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0F);
 
     public override bool Equals(object other) => other is Vector4 v && Equals(v);
     public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+    public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>

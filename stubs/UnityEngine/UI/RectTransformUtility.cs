@@ -13,7 +13,7 @@ namespace UnityEngine
 			Ray ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward);
 			Vector3 normal = rect.rotation * Vector3.back;
 			float vdot = Vector3.Dot(ray.direction, normal);
-			if (Mathf.Approximately(vdot, 0f)) return false;
+			if (Mathf.Abs(vdot) < 1e-6f) return false; // the ray runs along the plane
 			float enter = Vector3.Dot(rect.position - ray.origin, normal) / vdot;
 			if (enter <= 0f) return false;
 			worldPoint = ray.GetPoint(enter);
