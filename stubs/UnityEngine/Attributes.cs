@@ -11,11 +11,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 
+	/// <summary>AddComponent adds the named component first when the object has none.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		internal readonly Type required;
+		public RequireComponent(Type requiredComponent) { required = requiredComponent; }
 	}
 }
 

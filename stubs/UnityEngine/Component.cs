@@ -68,10 +68,10 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			if (routine == null) throw new NullReferenceException("routine is null");
+			if (routine == null) throw new NullReferenceException("StartCoroutine: no routine given");
 			if (!gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine: " + name + " is inactive, so the routine does not start");
 				return null;
 			}
 			Coroutine c = new Coroutine(this, routine);

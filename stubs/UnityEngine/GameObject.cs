@@ -70,10 +70,7 @@ namespace UnityEngine
 			components.Add(c);
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
-				{
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(r.required) == null) AddComponent(r.required);
 			}
 			if (activeInHierarchy) StandInPlayer.Activate(c);
 			return c;
@@ -165,7 +162,7 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage: nothing on " + name + " takes " + methodName);
 			}
 		}
 

@@ -17,11 +17,8 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> releaseAtEnd = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>
-		{
-			{ "Horizontal", 0 }, { "Vertical", 0 }, { "Fire1", 0 }, { "Fire2", 0 }, { "Fire3", 0 }, { "Jump", 0 },
-			{ "Mouse X", 0 }, { "Mouse Y", 0 }, { "Mouse ScrollWheel", 0 }, { "Submit", 0 }, { "Cancel", 0 }
-		};
+		// The axes set up: the wheel, which the core reads every frame, and those the host sets.
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float> { { "Mouse ScrollWheel", 0 } };
 		static readonly List<Touch> touchList = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
@@ -38,7 +35,9 @@ namespace UnityEngine
 		{
 			if (!held.Add(key)) return;
 			down.Add(key);
-			if ((key >= KeyCode.A && key <= KeyCode.Z) || (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) || key == KeyCode.Space) inputString += (char)key;
+			if (key >= KeyCode.A && key <= KeyCode.Z) inputString += (char)('a' + (key - KeyCode.A));
+			else if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) inputString += (char)('0' + (key - KeyCode.Alpha0));
+			else if (key == KeyCode.Space) inputString += " ";
 		}
 		/// <summary>Host: the key is released this frame.</summary>
 		public static void KeyUp(KeyCode key)
@@ -76,7 +75,7 @@ namespace UnityEngine
 		public static float GetAxisRaw(string axisName)
 		{
 			float v;
-			if (!axes.TryGetValue(axisName, out v)) throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+			if (!axes.TryGetValue(axisName, out v)) throw new ArgumentException("No input axis " + axisName + ": the host sets one up with SetAxis");
 			return v;
 		}
 

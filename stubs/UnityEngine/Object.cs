@@ -69,7 +69,7 @@ namespace UnityEngine
 		}
 		public static Object Instantiate(Object original)
 		{
-			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (IsNull(original)) throw new ArgumentException("Instantiate: the original is null or destroyed");
 			if (original is GameObject) return GameObject.Clone((GameObject)original, null);
 			if (original is Component)
 			{
