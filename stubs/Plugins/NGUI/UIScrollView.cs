@@ -4,21 +4,17 @@ using UnityEngine;
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+	public enum Movement { Horizontal, Vertical }
 	public enum DragEffect { None, Momentum, MomentumAndSpring }
 
 	public Movement movement = Movement.Horizontal;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-	public Vector2 customMovement = new Vector2(1f, 0f);
-	public bool restrictWithinPanel = true;
-	public float scrollWheelFactor = 0.25f;
 	public UIProgressBar horizontalScrollBar;
-	public UIProgressBar verticalScrollBar;
 	public Vector3 currentMomentum = Vector3.zero;
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
-	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.x != 0f); } }
-	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.y != 0f); } }
+	public bool canMoveHorizontally { get { return movement == Movement.Horizontal; } }
+	public bool canMoveVertically { get { return movement == Movement.Vertical; } }
 
 	// The content's widgets in the panel's space.
 	public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
@@ -91,7 +87,7 @@ public class UIScrollView : MonoBehaviour
 			currentMomentum = Vector3.zero;
 			DisableSpring();
 		}
-		else if (restrictWithinPanel && panel != null && panel.clipping != UIDrawCall.Clipping.None)
+		else if (panel != null && panel.clipping != UIDrawCall.Clipping.None)
 		{
 			RestrictWithinBounds(dragEffect == DragEffect.None, canMoveHorizontally, canMoveVertically);
 		}
@@ -103,41 +99,37 @@ public class UIScrollView : MonoBehaviour
 		if (!enabled || !gameObject.activeInHierarchy || UICamera.currentTouch == null) return;
 		Vector2 d = UICamera.currentTouch.delta * PixelToUnits();
 		Vector3 offset = new Vector3(canMoveHorizontally ? d.x : 0f, canMoveVertically ? d.y : 0f, 0f);
-		if (movement == Movement.Custom) offset = new Vector3(d.x * customMovement.x, d.y * customMovement.y, 0f);
 		if (offset == Vector3.zero) return;
 		MoveRelative(offset);
 		currentMomentum = offset;
-		if (restrictWithinPanel && dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
+		if (dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
 	}
 
-	// A wheel step moves the content back toward its start (down, or right for sideways views) by scrollWheelFactor of the region's size.
+	// A wheel step moves the content back toward its start (down, or right for sideways views) by a quarter of the region's size.
 	public void Scroll(float delta)
 	{
-		if (!enabled || !gameObject.activeInHierarchy || scrollWheelFactor == 0f || panel == null) return;
+		if (!enabled || !gameObject.activeInHierarchy || panel == null) return;
 		DisableSpring();
 		Vector4 clip = panel.finalClipRegion;
-		Vector3 offset = canMoveVertically ? new Vector3(0f, -delta * scrollWheelFactor * clip.w, 0f) : new Vector3(delta * scrollWheelFactor * clip.z, 0f, 0f);
+		Vector3 offset = canMoveVertically ? new Vector3(0f, -delta * 0.25f * clip.w, 0f) : new Vector3(delta * 0.25f * clip.z, 0f, 0f);
 		MoveRelative(offset);
-		if (restrictWithinPanel) RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
+		RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
 	}
 
-	// The scroll bars show which part of the content is in view.
+	// The scroll bar shows which part of the content is in view.
 	public void UpdateScrollbars()
 	{
-		if (horizontalScrollBar == null && verticalScrollBar == null) return;
 		UIPanel p = panel;
-		if (p == null) return;
+		if (horizontalScrollBar == null || p == null) return;
 		Bounds b = bounds;
 		Vector4 clip = p.finalClipRegion;
-		if (horizontalScrollBar != null) SetBar(horizontalScrollBar, b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.z, false);
-		if (verticalScrollBar != null) SetBar(verticalScrollBar, b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.w, true);
+		SetBar(horizontalScrollBar, b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.z);
 	}
 
-	static void SetBar(UIProgressBar bar, float min, float max, float viewMin, float viewSize, bool inverted)
+	static void SetBar(UIProgressBar bar, float min, float max, float viewMin, float viewSize)
 	{
 		float size = max - min, range = size - viewSize;
-		float value = range > 0f ? Mathf.Clamp01((viewMin - min) / range) : 0f;
-		bar.value = inverted ? 1f - value : value;
+		bar.value = range > 0f ? Mathf.Clamp01((viewMin - min) / range) : 0f;
 		UIScrollBar sb = bar as UIScrollBar;
 		if (sb != null) sb.barSize = size > 0f ? Mathf.Clamp01(viewSize / size) : 1f;
 	}

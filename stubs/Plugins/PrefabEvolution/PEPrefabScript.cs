@@ -1,4 +1,4 @@
-// Stand-in for the PrefabEvolution package's base component: the editor data it holds and the hide switch.
+// Stand-in for the PrefabEvolution package's base component: the editor data it holds; hiding its inner objects is an editor matter.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,16 +9,7 @@ namespace PrefabEvolution
 		public List<Object> Links = new List<Object>();
 		public List<Object> Modifications = new List<Object>();
 
-		/// <summary>Hides or shows the objects inside the prefab instance in the hierarchy.</summary>
-		public void SetHideInternalObjects(bool hide)
-		{
-			foreach (Transform child in transform.GetComponentsInChildren<Transform>(true))
-			{
-				if (child != transform)
-				{
-					child.gameObject.hideFlags = hide ? HideFlags.HideInHierarchy : HideFlags.None;
-				}
-			}
-		}
+		/// <summary>The editor's context menu hides or shows the prefab's inner objects; no hierarchy is shown here.</summary>
+		public void SetHideInternalObjects(bool hide) { }
 	}
 }

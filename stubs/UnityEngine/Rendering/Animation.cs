@@ -18,7 +18,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; private set; }
 		public string name { get; set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
@@ -49,14 +48,13 @@ namespace UnityEngine
 
 		/// <summary>Plays the default clip; false without one.</summary>
 		public bool Play() { return clip != null && Play(clip.name); }
-		/// <summary>Turns the state on at full weight and the others off, as PlayMode.StopSameLayer does.</summary>
+		/// <summary>Turns the state on and the others off and rewound, as PlayMode.StopSameLayer does.</summary>
 		public bool Play(string animation)
 		{
 			AnimationState state = this[animation];
 			if (state == null) return false;
 			foreach (AnimationState s in states.Values) if (s != state) Rewind(s);
 			state.enabled = true;
-			state.weight = 1f;
 			return true;
 		}
 		static void Rewind(AnimationState s) { s.enabled = false; s.time = 0f; }

@@ -92,24 +92,21 @@ namespace UnityEngine
 	{
 		Vector3[] positions = new Vector3[0];
 
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
 		/// <summary>New positions are zero; those kept keep their values.</summary>
-		public int positionCount
+		public void SetVertexCount(int count)
 		{
-			get { return positions.Length; }
-			set { Vector3[] p = new Vector3[Mathf.Max(0, value)]; System.Array.Copy(positions, p, Mathf.Min(p.Length, positions.Length)); positions = p; }
+			Vector3[] p = new Vector3[Mathf.Max(0, count)];
+			System.Array.Copy(positions, p, Mathf.Min(p.Length, positions.Length));
+			positions = p;
 		}
-
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
 			positions[index] = position;
 		}
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		// Nothing is drawn: the width and the colours are not kept.
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
 
 		// The points are in world space, as Unity draws them by default; the bounds hold them.
 		internal override Mesh BoundsMesh()
@@ -119,7 +116,6 @@ namespace UnityEngine
 			mesh.RecalculateBounds();
 			return mesh;
 		}
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		internal override Component CloneComponent()
 		{

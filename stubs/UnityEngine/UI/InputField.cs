@@ -7,8 +7,6 @@ namespace UnityEngine.UI
 {
 	public class InputField : Selectable, IPointerClickHandler
 	{
-		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
 
@@ -16,8 +14,8 @@ namespace UnityEngine.UI
 		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public LineType lineType { get; set; } = LineType.SingleLine;
-		public bool multiLine { get { return lineType != LineType.SingleLine; } }
+		// No field of the project takes more than one line.
+		public bool multiLine { get { return false; } }
 		public bool isFocused { get; private set; }
 
 		// As in Unity: null is kept as empty, NULs are dropped and a single line loses newlines and tabs.
