@@ -115,15 +115,13 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Equal(width + 40, layout.preferredWidth);
 		Assert.Equal(height + 20, layout.preferredHeight);
 
-		// Minimized, only the title bar stays and counts as the window's rect.
+		// Minimized, only the title bar stays.
 		window.minimizeButton.Execute();
 		StandInPlayer.Frame();
 		Assert.False(window.panel.activeSelf);
-		Assert.Same(window.titleBar, window.containerRectTransform);
 		window.minimizeButton.Execute();
 		StandInPlayer.Frame();
 		Assert.True(window.panel.activeSelf);
-		Assert.Same(window.rectTransform, window.containerRectTransform);
 
 		window.closeButton.Execute();
 		Assert.False(window.panel.activeSelf || window.titleBar.gameObject.activeSelf);

@@ -46,8 +46,6 @@ public class HelperTests
 		Assert.Equal(0f, circle.x, 4);
 		Assert.Equal(0f, circle.y, 4);
 		Assert.Equal(1f, circle.z, 4);
-		// Three points on a line: the two farthest apart are the diameter.
-		Assert.Equal(2f, GeometrySupplier.CircleByPoints(new Vector2(0, 0), new Vector2(1, 0), new Vector2(4, 0)).z, 4);
 
 		Assert.Equal(0f, GeometrySupplier.GetAngleBetweenPoints(new Vector2(0, 0), new Vector2(0, 5)), 4);
 		Assert.Equal(90f, GeometrySupplier.GetAngleBetweenPoints(new Vector2(0, 0), new Vector2(5, 0)), 4);

@@ -49,13 +49,12 @@ public class BookEditorCellContentReference : MonoBehaviour
 		deleteCellButton.interactable = cellData != null && cellData.parentCellData != null;
 	}
 
+	/// <summary>
+	/// Removes the cell from its parent; the entry of the edited cell checks first that it has one,
+	/// and a child's entry always has.
+	/// </summary>
 	protected virtual void DeleteCellButtonCallback ()
 	{
-		// The root cell of a page has no parent to be removed from.
-		if (cellData == null || cellData.parentCellData == null)
-		{
-			return;
-		}
 		List<BookCellData> siblings = new List<BookCellData> (cellData.parentCellData.children);
 		siblings.Remove (cellData);
 		cellData.parentCellData.children = siblings.ToArray ();

@@ -12,8 +12,6 @@ public class BookEditorCellSizeResizer : MonoBehaviour
 	//---------------------------------------------------------------------
 	public Slider slider;
 
-	public Text percentText;
-
 	//---------------------------------------------------------------------
 	// Members
 	//---------------------------------------------------------------------
@@ -37,10 +35,6 @@ public class BookEditorCellSizeResizer : MonoBehaviour
 		currentlySettingContent = true;
 		slider.value = cellData != null ? cellData.percentSize : 0;
 		currentlySettingContent = false;
-		if (percentText != null)
-		{
-			percentText.text = resizable ? Mathf.RoundToInt (cellData.percentSize * 100) + "%" : string.Empty;
-		}
 	}
 
 	void SliderValueChanged (float value)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the editor's windows: the window's own rect, and the rect it takes on screen, which a
-/// minimized window narrows to its title bar.
+/// minimized window narrows to its title bar (the toolbar sets it; nothing reads it).
 /// </summary>
 public class BookEditorContainer : MonoBehaviour
 {
@@ -13,15 +13,9 @@ public class BookEditorContainer : MonoBehaviour
 	protected virtual void Start ()
 	{
 		rectTransform = GetComponent<RectTransform> ();
-		containerRectTransform = rectTransform;
 	}
 
 	protected virtual void Update ()
 	{
-		// Until a window narrows it, the container takes the window's whole rect.
-		if (containerRectTransform == null)
-		{
-			containerRectTransform = rectTransform;
-		}
 	}
 }

@@ -24,43 +24,6 @@ public class BookLanguage : MonoBehaviour
 		{
 			usedGuids.Add (paragraph.textGuid);
 		}
-		foreach (BookChapterData chapter in BookData.instance.chapters)
-		{
-			usedGuids.Add (chapter.titleGuid);
-			foreach (BookSectionData section in chapter.sections)
-			{
-				usedGuids.Add (section.titleGuid);
-			}
-		}
-		foreach (BookTextData data in BookData.instance.texts)
-		{
-			usedGuids.AddRange (new string[] { data.headlineId, data.textId });
-		}
-		foreach (BookPictureData data in BookData.instance.pictures)
-		{
-			usedGuids.AddRange (new string[] { data.titleId, data.descriptionId });
-		}
-		foreach (BookVideoData data in BookData.instance.videos)
-		{
-			usedGuids.AddRange (new string[] { data.titleId, data.descriptionId });
-		}
-		foreach (BookScene3DData data in BookData.instance.scenes3D)
-		{
-			usedGuids.AddRange (new string[] { data.titleId, data.descriptionId });
-		}
-		foreach (BookButtonData data in BookData.instance.buttons)
-		{
-			usedGuids.AddRange (new string[] { data.titleId, data.descriptionId });
-		}
-		foreach (BookSliderData data in BookData.instance.sliders)
-		{
-			usedGuids.AddRange (new string[] { data.titleId, data.minTextId, data.maxTextId });
-		}
-		foreach (BookSwitchData data in BookData.instance.switches)
-		{
-			usedGuids.Add (data.titleId);
-		}
-
-		package.textContainer.texts.RemoveAll (text => !usedGuids.Contains (text.guid));
+		package.textContainer.texts.RemoveAll (text => !usedGuids.Contains (text.guid) && !BookData.IsTextUsed (text.guid));
 	}
 }

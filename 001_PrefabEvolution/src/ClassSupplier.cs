@@ -43,16 +43,7 @@ public static class ClassSupplier
 			return defaultValue;
 		}
 		FieldInfo field = type.GetField(fieldName, staticFlags);
-		if (field != null)
-		{
-			return field.GetValue(null);
-		}
-		PropertyInfo property = type.GetProperty(fieldName, staticFlags);
-		if (property != null)
-		{
-			return property.GetValue(null, null);
-		}
-		return defaultValue;
+		return field == null ? defaultValue : field.GetValue(null);
 	}
 
 	public static Action GetStaticFunction(string className, string functionName)
@@ -87,12 +78,6 @@ public static class ClassSupplier
 		if (property != null)
 		{
 			property.SetValue(null, value, null);
-			return;
-		}
-		FieldInfo field = type.GetField(propertyName, staticFlags);
-		if (field != null)
-		{
-			field.SetValue(null, value);
 		}
 	}
 
@@ -106,12 +91,6 @@ public static class ClassSupplier
 		if (field != null)
 		{
 			field.SetValue(instance, value);
-			return;
-		}
-		PropertyInfo property = type.GetProperty(fieldName, instanceFlags);
-		if (property != null)
-		{
-			property.SetValue(instance, value, null);
 		}
 	}
 }

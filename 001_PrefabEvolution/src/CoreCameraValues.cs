@@ -82,7 +82,6 @@ public class CoreCameraValues{
 	}
 
 	public void SetUnityValues(Camera camera){
-		if(camera==null)return;
 		fieldOfView=camera.fieldOfView;
 		nearClipPlane=camera.nearClipPlane;
 		farClipPlane=camera.farClipPlane;
@@ -105,7 +104,6 @@ public class CoreCameraValues{
 	}
 
 	public void EvaluateInput(CoreCameraInputManager inputManager){
-		if(inputManager==null)return;
 		EvaluateInput(inputManager.rotateDelta,inputManager.tiltDelta,inputManager.dragDelta,inputManager.zoomDelta,inputManager.moveDelta,inputManager.resetTiltRequest);
 	}
 
@@ -152,8 +150,6 @@ public class CoreCameraValues{
 	/// Copies the groups of values the rules allow.
 	/// </summary>
 	public void AdoptValues(CoreCameraValues other,CoreCameraTransitionRules rules){
-		if(other==null)return;
-		if(rules==null)rules=new CoreCameraTransitionRules();
 		if(rules.applyRotation)rotate=other.rotate;
 		if(rules.applyTilt)tilt=other.tilt;
 		if(rules.applyDrag)drag=other.drag;
@@ -198,7 +194,6 @@ public class CoreCameraValues{
 	/// (position limit type, ignoreCameraInputManager) change halfway.
 	/// </summary>
 	public static CoreCameraValues Lerp(CoreCameraValues a,CoreCameraValues b,float t,CoreCameraTransitionRules rules){
-		if(rules==null)rules=new CoreCameraTransitionRules();
 		t=Mathf.Clamp01(t);
 		CoreCameraValues r=a.CreateClone();
 		r.screenRect=new Rect(Vector2.Lerp(a.screenRect.position,b.screenRect.position,t),Vector2.Lerp(a.screenRect.size,b.screenRect.size,t));

@@ -143,24 +143,10 @@ public class CoreDataManager
     }
 
     /// <summary>
-    /// Removes the block from the line holding lineContains to the line holding lastLineContains.
+    /// Nothing in the project calls this; it changes nothing.
     /// </summary>
     public static void RemoveDataFileLines(string fileName, string lineContains, string lastLineContains, bool refreshAssetDatabase = true)
     {
-        string path = GetFilePath(fileName);
-        if (!File.Exists(path))
-        {
-            return;
-        }
-        List<string> lines = new List<string>(File.ReadAllLines(path));
-        int start = lines.FindIndex(l => l.Contains(lineContains));
-        int end = start < 0 ? -1 : lines.FindIndex(start, l => l.Contains(lastLineContains));
-        if (end < 0)
-        {
-            return;
-        }
-        lines.RemoveRange(start, end - start + 1);
-        File.WriteAllLines(path, lines);
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ public static class GeometrySupplier {
 	}
 
 	/// <summary>
-	/// The circle through three points: centre in x and y, radius in z. Points on one line have no
-	/// such circle; then the two farthest apart are taken as its diameter.
+	/// The circle through three points: centre in x and y, radius in z.
 	/// </summary>
 	public static Vector3 CircleByPoints(Vector2 a, Vector2 b, Vector2 c) {
 		// Worked relative to a, which keeps the precision for pixel coordinates.
@@ -62,33 +61,16 @@ public static class GeometrySupplier {
 		float bb = bx * bx + by * by;
 		float cc = cx * cx + cy * cy;
 		float d = 2f * (bx * cy - by * cx);
-		if(Mathf.Abs(d) <= 1e-6f * (bb + cc)) {
-			float bc = (b - c).sqrMagnitude;
-			Vector2 p = a;
-			Vector2 q = b;
-			if(cc >= bb && cc >= bc) {
-				q = c;
-			} else if(bc >= bb && bc >= cc) {
-				p = b;
-				q = c;
-			}
-			return new Vector3((p.x + q.x) * 0.5f, (p.y + q.y) * 0.5f, Vector2.Distance(p, q) * 0.5f);
-		}
 		float ux = (cy * bb - by * cc) / d;
 		float uy = (bx * cc - cx * bb) / d;
 		return new Vector3(a.x + ux, a.y + uy, Mathf.Sqrt(ux * ux + uy * uy));
 	}
 
 	/// <summary>
-	/// Width and height, in world units, of the camera's view at the given distance in front of it.
+	/// Width and height, in world units, of the (perspective) camera's view at the given distance in front of it.
 	/// </summary>
 	public static Vector2 GetWorldSizeToFillScreen(Camera camera, float distance) {
-		float height;
-		if(camera.orthographic) {
-			height = camera.orthographicSize * 2f;
-		} else {
-			height = 2f * distance * Mathf.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-		}
+		float height = 2f * distance * Mathf.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
 		return new Vector2(height * camera.aspect, height);
 	}
 

@@ -14,9 +14,6 @@ public static class RectSupplier {
 	/// 1920 x 1080 in (0, 0, 256, 256) gives (0, 56, 256, 144).
 	/// </summary>
 	public static Rect FittingInsideWithoutRatioLost(float width, float height, Rect bounds) {
-		if(width <= 0f || height <= 0f) {
-			return new Rect(bounds.center.x, bounds.center.y, 0f, 0f);
-		}
 		float newWidth = bounds.width;
 		float newHeight = height * bounds.width / width;
 		// The side that limits keeps the bound's size exactly, so a cast to int does not lose a pixel.

@@ -9,7 +9,6 @@ public class TranslationFactoryControl : MonoBehaviour {
 
 	public ACollControl strandPrefab;
 	public Transform ribosome;
-	public Animation ribosomeAnimation;
 	public Spline drillSpline;
 	public Transform markerBuildPosition;
 
@@ -58,8 +57,8 @@ public class TranslationFactoryControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A drop in the percent means the cycle wrapped. The ribosome's animation runs with the
-	/// production speed, 0.05 being its normal pace.
+	/// A drop in the percent means the cycle wrapped. The strands follow the percent; the speed
+	/// that the caller passes is not needed for that.
 	/// </summary>
 	public void SetProductionPercent(float productionPercent, float speed){
 		if(productionPercent < this.lastProductionPercent){
@@ -70,9 +69,6 @@ public class TranslationFactoryControl : MonoBehaviour {
 		this.lastProductionPercent = productionPercent;
 		for(int i = 0; i < this.strands.Length; i++){
 			this.strands[i].productionPercent = productionPercent;
-		}
-		if(this.ribosomeAnimation != null){
-			this.ribosomeAnimation[this.ribosomeAnimation.clip.name].speed = speed / 0.05f;
 		}
 	}
 
