@@ -6,10 +6,10 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		string name;
-		float m_NormalizedTime;
-		internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; m_NormalizedTime = normalizedTime; }
+		float progress;
+		internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; progress = normalizedTime; }
 
-		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float normalizedTime { get { return progress; } }
 		/// <summary>The state's name, or a path ending in "." and the name (as "Base Layer.Name").</summary>
 		public bool IsName(string name)
 		{

@@ -3,9 +3,9 @@ namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		int m_Mask;
+		int bits;
 
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
+		public static implicit operator int(LayerMask mask) { return mask.bits; }
+		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.bits = intVal; return mask; }
 	}
 }

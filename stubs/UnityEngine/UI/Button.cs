@@ -9,11 +9,11 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
-		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		ButtonClickedEvent clicked = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
 
 		// Listeners added at run time are not copied by Instantiate, as in Unity.
-		internal override Component CloneComponent() { Button copy = (Button)base.CloneComponent(); copy.m_OnClick = new ButtonClickedEvent(); return copy; }
+		internal override Component CloneComponent() { Button copy = (Button)base.CloneComponent(); copy.clicked = new ButtonClickedEvent(); return copy; }
 	}
 }

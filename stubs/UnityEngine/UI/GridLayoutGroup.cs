@@ -3,10 +3,10 @@ namespace UnityEngine.UI
 {
 	public class GridLayoutGroup : LayoutGroup
 	{
-		int m_ConstraintCount = 2;
+		int columns = 2;
 
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 		public Vector2 spacing { get; set; } = Vector2.zero;
-		public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
+		public int constraintCount { get { return columns; } set { columns = Mathf.Max(1, value); } }
 	}
 }

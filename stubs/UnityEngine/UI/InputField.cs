@@ -10,10 +10,10 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
 
-		string m_Text = string.Empty;
-		OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+		string current = string.Empty;
+		OnChangeEvent changed = new OnChangeEvent();
 
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public OnChangeEvent onValueChanged { get { return changed; } set { changed = value; } }
 		// No field of the project takes more than one line.
 		public bool multiLine { get { return false; } }
 		public bool isFocused { get; private set; }
@@ -21,15 +21,15 @@ namespace UnityEngine.UI
 		// As in Unity: null is kept as empty, NULs are dropped and a single line loses newlines and tabs.
 		public string text
 		{
-			get { return m_Text; }
+			get { return current; }
 			set
 			{
-				if (m_Text == value) return;
+				if (current == value) return;
 				value = (value ?? string.Empty).Replace("\0", string.Empty);
 				if (!multiLine) value = value.Replace("\n", string.Empty).Replace("\t", string.Empty);
-				if (m_Text == value) return;
-				m_Text = value;
-				m_OnValueChanged.Invoke(m_Text);
+				if (current == value) return;
+				current = value;
+				changed.Invoke(current);
 			}
 		}
 
@@ -57,10 +57,10 @@ namespace UnityEngine.UI
 		protected virtual void Append(char input)
 		{
 			if (input == '\0' || (!multiLine && (input == '\n' || input == '\r' || input == '\t'))) return;
-			m_Text += input;
-			m_OnValueChanged.Invoke(m_Text);
+			current += input;
+			changed.Invoke(current);
 		}
 
-		internal override Component CloneComponent() { InputField copy = (InputField)base.CloneComponent(); copy.m_OnValueChanged = new OnChangeEvent(); copy.isFocused = false; return copy; }
+		internal override Component CloneComponent() { InputField copy = (InputField)base.CloneComponent(); copy.changed = new OnChangeEvent(); copy.isFocused = false; return copy; }
 	}
 }

@@ -4,15 +4,15 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public abstract class LayoutGroup : EventSystems.UIBehaviour
 	{
-		RectOffset m_Padding = new RectOffset();
+		RectOffset inset = new RectOffset();
 
-		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+		public RectOffset padding { get { return inset; } set { inset = value; } }
 
 		// Each copy gets its own padding, as Instantiate gives in Unity.
 		internal override Component CloneComponent()
 		{
 			LayoutGroup copy = (LayoutGroup)base.CloneComponent();
-			if (m_Padding != null) copy.m_Padding = new RectOffset(m_Padding.left, m_Padding.right, m_Padding.top, m_Padding.bottom);
+			if (inset != null) copy.inset = new RectOffset(inset.left, inset.right, inset.top, inset.bottom);
 			return copy;
 		}
 	}

@@ -9,20 +9,20 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class SliderEvent : UnityEvent<float> { }
 
-		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
-		SliderEvent m_OnValueChanged = new SliderEvent();
+		float lowest = 0f, highest = 1f, current;
+		SliderEvent changed = new SliderEvent();
 
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public virtual float value { get { return m_Value; } set { Set(value); } }
+		public SliderEvent onValueChanged { get { return changed; } set { changed = value; } }
+		public virtual float value { get { return current; } set { Set(value); } }
 
 		void Set(float input)
 		{
-			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_Value == newValue) return;
-			m_Value = newValue;
-			m_OnValueChanged.Invoke(newValue);
+			float newValue = Mathf.Clamp(input, lowest, highest);
+			if (current == newValue) return;
+			current = newValue;
+			changed.Invoke(newValue);
 		}
 
-		internal override Component CloneComponent() { Slider copy = (Slider)base.CloneComponent(); copy.m_OnValueChanged = new SliderEvent(); return copy; }
+		internal override Component CloneComponent() { Slider copy = (Slider)base.CloneComponent(); copy.changed = new SliderEvent(); return copy; }
 	}
 }

@@ -3,10 +3,10 @@ namespace UnityEngine.UI
 {
 	public class Text : MaskableGraphic
 	{
-		string m_Text = string.Empty;
+		string shown = string.Empty;
 
 		// As in Unity: null is kept as an empty string.
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public virtual string text { get { return shown; } set { shown = value ?? string.Empty; } }
 		public int fontSize { get; set; } = 14;
 		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
 		public bool resizeTextForBestFit { get; set; }
