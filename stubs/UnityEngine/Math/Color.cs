@@ -28,7 +28,8 @@ public struct Color : IEquatable<Color>
     public static Color LerpUnclamped(Color a, Color b, float t) =>
         new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-    public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
+    // Colours as near as two vectors that count as equal are equal.
+    public static bool operator ==(Color lhs, Color rhs) => new Vector4(lhs.r - rhs.r, lhs.g - rhs.g, lhs.b - rhs.b, lhs.a - rhs.a) == Vector4.zero;
     public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);

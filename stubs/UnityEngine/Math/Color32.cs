@@ -15,9 +15,9 @@ public struct Color32 : IEquatable<Color32>
     public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 
-    public static implicit operator Color32(Color c) => new Color32(
-        (byte)Mathf.Round(Mathf.Clamp01(c.r) * 255F), (byte)Mathf.Round(Mathf.Clamp01(c.g) * 255F),
-        (byte)Mathf.Round(Mathf.Clamp01(c.b) * 255F), (byte)Mathf.Round(Mathf.Clamp01(c.a) * 255F));
+    // Each channel from 0..1 to the nearest of 0..255.
+    public static implicit operator Color32(Color c) => new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
+    private static byte Byte(float channel) => (byte)Math.Round(Math.Clamp(channel, 0F, 1F) * 255F);
 
     public static implicit operator Color(Color32 c) => new Color(c.r / 255F, c.g / 255F, c.b / 255F, c.a / 255F);
 

@@ -25,17 +25,12 @@ public struct Quaternion : IEquatable<Quaternion>
         lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
         lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
 
+    /// <summary>The point turned by the (unit) rotation: p + 2w(u x p) + 2u x (u x p), u being the vector part.</summary>
     public static Vector3 operator *(Quaternion rotation, Vector3 point)
     {
-        float x = rotation.x * 2F, y = rotation.y * 2F, z = rotation.z * 2F;
-        float xx = rotation.x * x, yy = rotation.y * y, zz = rotation.z * z;
-        float xy = rotation.x * y, xz = rotation.x * z, yz = rotation.y * z;
-        float wx = rotation.w * x, wy = rotation.w * y, wz = rotation.w * z;
-        Vector3 res;
-        res.x = (1F - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z;
-        res.y = (xy + wz) * point.x + (1F - (xx + zz)) * point.y + (yz - wx) * point.z;
-        res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1F - (xx + yy)) * point.z;
-        return res;
+        Vector3 u = new Vector3(rotation.x, rotation.y, rotation.z);
+        Vector3 twice = 2F * Vector3.Cross(u, point);
+        return point + rotation.w * twice + Vector3.Cross(u, twice);
     }
 
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -116,22 +111,18 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
     {
-        float dot = Dot(a, b);
-        if (dot < 0F)
+        // b and -b are the same rotation: the one nearer a gives the shorter way round.
+        float cos = Dot(a, b);
+        if (cos < 0F)
         {
-            dot = -dot;
+            cos = -cos;
             b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
         }
-        if (dot < 0.95F)
-        {
-            float angle = (float)Math.Acos(dot);
-            float sinadiv = 1F / (float)Math.Sin(angle);
-            float sinat = (float)Math.Sin(angle * t);
-            float sinaomt = (float)Math.Sin(angle * (1F - t));
-            return new Quaternion((a.x * sinaomt + b.x * sinat) * sinadiv, (a.y * sinaomt + b.y * sinat) * sinadiv,
-                (a.z * sinaomt + b.z * sinat) * sinadiv, (a.w * sinaomt + b.w * sinat) * sinadiv);
-        }
-        return LerpUnclamped(a, b, t);
+        // Nearly the same rotation: the blend is as good and needs no division by a tiny sine.
+        if (cos > 0.9995F) return LerpUnclamped(a, b, t);
+        double angle = Math.Acos(cos), sin = Math.Sin(angle);
+        float wa = (float)(Math.Sin((1 - t) * angle) / sin), wb = (float)(Math.Sin(t * angle) / sin);
+        return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
     }
 
     public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)

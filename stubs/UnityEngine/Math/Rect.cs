@@ -36,10 +36,11 @@ public struct Rect : IEquatable<Rect>
     public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
 
     [XmlIgnore]
-    public float xMin { get => x; set { float oldXMax = xMax; x = value; width = oldXMax - x; } }
+    // Moving the left or bottom edge keeps the opposite edge where it is.
+    public float xMin { get => x; set { width += x - value; x = value; } }
 
     [XmlIgnore]
-    public float yMin { get => y; set { float oldYMax = yMax; y = value; height = oldYMax - y; } }
+    public float yMin { get => y; set { height += y - value; y = value; } }
 
     [XmlIgnore]
     public float xMax { get => width + x; set => width = value - x; }

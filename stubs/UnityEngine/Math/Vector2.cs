@@ -23,17 +23,9 @@ public struct Vector2 : IEquatable<Vector2>
 
     public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-    }
+    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-    public static float Distance(Vector2 a, Vector2 b)
-    {
-        float dx = a.x - b.x, dy = a.y - b.y;
-        return (float)Math.Sqrt(dx * dx + dy * dy);
-    }
+    public static float Distance(Vector2 a, Vector2 b) => (float)Math.Sqrt((a - b).sqrMagnitude);
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -41,12 +33,7 @@ public struct Vector2 : IEquatable<Vector2>
     public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
-    public static bool operator ==(Vector2 lhs, Vector2 rhs)
-    {
-        float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y;
-        return dx * dx + dy * dy < Tiny * Tiny;
-    }
-
+    public static bool operator ==(Vector2 lhs, Vector2 rhs) => (lhs - rhs).sqrMagnitude < Tiny * Tiny;
     public static bool operator !=(Vector2 lhs, Vector2 rhs) => !(lhs == rhs);
 
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);

@@ -29,43 +29,29 @@ public struct Vector3 : IEquatable<Vector3>
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized => Normalize(this);
 
-    public static float Magnitude(Vector3 v) => (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
+    public static float Magnitude(Vector3 v) => v.magnitude;
 
+    /// <summary>The vector at length 1; one shorter than Tiny has no direction and gives zero.</summary>
     public static Vector3 Normalize(Vector3 value)
     {
-        float mag = Magnitude(value);
-        return mag > Tiny ? value / mag : zero;
+        float length = value.magnitude;
+        return length > Tiny ? value / length : zero;
     }
 
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-    }
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
     public static Vector3 Cross(Vector3 lhs, Vector3 rhs) =>
         new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 
     public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
 
-    public static float Distance(Vector3 a, Vector3 b)
-    {
-        float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z;
-        return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
-    }
+    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-    public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-    {
-        float sqrMag = vector.sqrMagnitude;
-        if (sqrMag > maxLength * maxLength)
-        {
-            float mag = (float)Math.Sqrt(sqrMag);
-            return new Vector3(vector.x / mag * maxLength, vector.y / mag * maxLength, vector.z / mag * maxLength);
-        }
-        return vector;
-    }
+    /// <summary>The vector, shortened to maxLength when it is longer.</summary>
+    public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) =>
+        vector.magnitude > maxLength ? vector / vector.magnitude * maxLength : vector;
 
     public static Vector3 Min(Vector3 lhs, Vector3 rhs) => new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
     public static Vector3 Max(Vector3 lhs, Vector3 rhs) => new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
@@ -76,12 +62,8 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
-    public static bool operator ==(Vector3 lhs, Vector3 rhs)
-    {
-        float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
-        return dx * dx + dy * dy + dz * dz < Tiny * Tiny;
-    }
-
+    // Vectors closer than Tiny count as equal.
+    public static bool operator ==(Vector3 lhs, Vector3 rhs) => (lhs - rhs).sqrMagnitude < Tiny * Tiny;
     public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
 
     public override bool Equals(object other) => other is Vector3 v && Equals(v);

@@ -19,13 +19,12 @@ public struct Vector4 : IEquatable<Vector4>
 
     public static Vector4 zero => new Vector4(0F, 0F, 0F, 0F);
 
-    public static float SqrMagnitude(Vector4 a) => Dot(a, a);
 
     public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
     public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
 
-    public static bool operator ==(Vector4 lhs, Vector4 rhs) => SqrMagnitude(lhs - rhs) < Tiny * Tiny;
+    public static bool operator ==(Vector4 lhs, Vector4 rhs) => Dot(lhs - rhs, lhs - rhs) < Tiny * Tiny;
     public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0F);
