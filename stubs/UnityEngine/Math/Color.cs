@@ -28,7 +28,8 @@ public struct Color : IEquatable<Color>
     public static Color LerpUnclamped(Color a, Color b, float t) =>
         new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-    public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
+    // Colours as near as two vectors that count as equal are equal.
+    public static bool operator ==(Color lhs, Color rhs) => new Vector4(lhs.r - rhs.r, lhs.g - rhs.g, lhs.b - rhs.b, lhs.a - rhs.a) == Vector4.zero;
     public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
     public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
@@ -36,7 +37,7 @@ public struct Color : IEquatable<Color>
 
     public override bool Equals(object other) => other is Color c && Equals(c);
     public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-    public override int GetHashCode() => ((Vector4)this).GetHashCode();
+    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 
     public override string ToString() => ToString("F3");
     public string ToString(string format) =>

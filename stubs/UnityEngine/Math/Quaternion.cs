@@ -7,7 +7,7 @@ namespace UnityEngine;
 [Serializable]
 public struct Quaternion : IEquatable<Quaternion>
 {
-    public const float kEpsilon = 0.000001F;
+    private const float Tiny = 1E-6F;
 
     public float x;
     public float y;
@@ -25,17 +25,12 @@ public struct Quaternion : IEquatable<Quaternion>
         lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
         lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
 
+    /// <summary>The point turned by the (unit) rotation: p + 2w(u x p) + 2u x (u x p), u being the vector part.</summary>
     public static Vector3 operator *(Quaternion rotation, Vector3 point)
     {
-        float x = rotation.x * 2F, y = rotation.y * 2F, z = rotation.z * 2F;
-        float xx = rotation.x * x, yy = rotation.y * y, zz = rotation.z * z;
-        float xy = rotation.x * y, xz = rotation.x * z, yz = rotation.y * z;
-        float wx = rotation.w * x, wy = rotation.w * y, wz = rotation.w * z;
-        Vector3 res;
-        res.x = (1F - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z;
-        res.y = (xy + wz) * point.x + (1F - (xx + zz)) * point.y + (yz - wx) * point.z;
-        res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1F - (xx + yy)) * point.z;
-        return res;
+        Vector3 u = new Vector3(rotation.x, rotation.y, rotation.z);
+        Vector3 twice = 2F * Vector3.Cross(u, point);
+        return point + rotation.w * twice + Vector3.Cross(u, twice);
     }
 
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -43,7 +38,7 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
         float mag = axis.magnitude;
-        if (mag < Vector3.kEpsilon) return identity;
+        if (mag < Tiny) return identity;
         axis /= mag;
         float half = angle * Mathf.Deg2Rad * 0.5F;
         float s = (float)Math.Sin(half);
@@ -61,52 +56,38 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
+    /// <summary>The angles that Euler turns back into this rotation (about z, then x, then y), each in [0, 360).</summary>
     [XmlIgnore]
     public Vector3 eulerAngles
     {
         get
         {
-            float m01 = 2F * (x * y - w * z), m02 = 2F * (x * z + w * y);
-            float m00 = 1F - 2F * (y * y + z * z), m10 = 2F * (x * y + w * z);
-            float m11 = 1F - 2F * (x * x + z * z), m12 = 2F * (y * z - w * x);
-            float m22 = 1F - 2F * (x * x + y * y);
-            Vector3 v;
-            if (m12 < 0.999F)
+            // Rows of the rotation matrix R = Ry * Rx * Rz: R12 = -sin(ax), R02 and R22 give ay, R10 and R11 give az.
+            float r02 = 2F * (x * z + w * y), r12 = 2F * (y * z - w * x), r22 = 1F - 2F * (x * x + y * y);
+            float r10 = 2F * (x * y + w * z), r11 = 1F - 2F * (x * x + z * z);
+            float ax = (float)Math.Asin(Math.Clamp(-r12, -1F, 1F)), ay, az;
+            if (Math.Abs(r12) < 0.9999F)
             {
-                if (m12 > -0.999F)
-                {
-                    v.x = (float)Math.Asin(-m12);
-                    v.y = (float)Math.Atan2(m02, m22);
-                    v.z = (float)Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    v.x = Mathf.PI * 0.5F;
-                    v.y = (float)Math.Atan2(m01, m00);
-                    v.z = 0F;
-                }
+                ay = (float)Math.Atan2(r02, r22);
+                az = (float)Math.Atan2(r10, r11);
             }
             else
             {
-                v.x = -Mathf.PI * 0.5F;
-                v.y = (float)Math.Atan2(-m01, m00);
-                v.z = 0F;
+                // Looking straight up or down only the sum of the y and z turns counts: all of it goes to y.
+                float r00 = 1F - 2F * (y * y + z * z), r01 = 2F * (x * y - w * z);
+                ay = (float)Math.Atan2(r12 < 0F ? r01 : -r01, r00);
+                az = 0F;
             }
-            return MakePositive(v * Mathf.Rad2Deg);
+            return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
         }
         set { this = Euler(value); }
     }
 
-    private static Vector3 MakePositive(Vector3 euler)
+    // Radians to degrees in [0, 360); a hair below 360 counts as 0.
+    private static float Degrees(float radians)
     {
-        const float negativeFlip = -0.0001F * Mathf.Rad2Deg;
-        const float positiveFlip = 360.0F + negativeFlip;
-        for (int i = 0; i < 3; i++)
-        {
-            if (euler[i] < negativeFlip) euler[i] += 360.0F;
-            else if (euler[i] > positiveFlip) euler[i] -= 360.0F;
-        }
-        return euler;
+        float d = Mathf.Repeat(radians * Mathf.Rad2Deg, 360F);
+        return d > 359.999F ? 0F : d;
     }
 
     public static Quaternion Inverse(Quaternion rotation) => new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
@@ -114,7 +95,7 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion Normalize(Quaternion q)
     {
         float mag = (float)Math.Sqrt(Dot(q, q));
-        if (mag < Mathf.Epsilon) return identity;
+        if (mag == 0F) return identity;
         return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
     }
 
@@ -130,22 +111,18 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
     {
-        float dot = Dot(a, b);
-        if (dot < 0F)
+        // b and -b are the same rotation: the one nearer a gives the shorter way round.
+        float cos = Dot(a, b);
+        if (cos < 0F)
         {
-            dot = -dot;
+            cos = -cos;
             b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
         }
-        if (dot < 0.95F)
-        {
-            float angle = (float)Math.Acos(dot);
-            float sinadiv = 1F / (float)Math.Sin(angle);
-            float sinat = (float)Math.Sin(angle * t);
-            float sinaomt = (float)Math.Sin(angle * (1F - t));
-            return new Quaternion((a.x * sinaomt + b.x * sinat) * sinadiv, (a.y * sinaomt + b.y * sinat) * sinadiv,
-                (a.z * sinaomt + b.z * sinat) * sinadiv, (a.w * sinaomt + b.w * sinat) * sinadiv);
-        }
-        return LerpUnclamped(a, b, t);
+        // Nearly the same rotation: the blend is as good and needs no division by a tiny sine.
+        if (cos > 0.9995F) return LerpUnclamped(a, b, t);
+        double angle = Math.Acos(cos), sin = Math.Sin(angle);
+        float wa = (float)(Math.Sin((1 - t) * angle) / sin), wb = (float)(Math.Sin(t * angle) / sin);
+        return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
     }
 
     public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
@@ -153,11 +130,11 @@ public struct Quaternion : IEquatable<Quaternion>
         Vector3 from = fromDirection.normalized, to = toDirection.normalized;
         if (from.sqrMagnitude == 0F || to.sqrMagnitude == 0F) return identity;
         float d = Vector3.Dot(from, to);
-        if (d >= 1F - kEpsilon) return identity;
-        if (d <= -1F + kEpsilon)
+        if (d >= 1F - Tiny) return identity;
+        if (d <= -1F + Tiny)
         {
             Vector3 axis = Vector3.Cross(Vector3.right, from);
-            if (axis.sqrMagnitude < kEpsilon) axis = Vector3.Cross(Vector3.up, from);
+            if (axis.sqrMagnitude < Tiny) axis = Vector3.Cross(Vector3.up, from);
             return AngleAxis(180F, axis);
         }
         Vector3 c = Vector3.Cross(from, to);
@@ -169,11 +146,11 @@ public struct Quaternion : IEquatable<Quaternion>
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
         float mag = forward.magnitude;
-        if (mag < Vector3.kEpsilon) return identity;
+        if (mag < Tiny) return identity;
         Vector3 zAxis = forward / mag;
         Vector3 xAxis = Vector3.Cross(upwards, zAxis);
         float xMag = xAxis.magnitude;
-        if (xMag < Vector3.kEpsilon) return FromToRotation(Vector3.forward, zAxis);
+        if (xMag < Tiny) return FromToRotation(Vector3.forward, zAxis);
         xAxis /= xMag;
         Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
         return FromBasis(xAxis, yAxis, zAxis);
@@ -211,7 +188,7 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public override bool Equals(object other) => other is Quaternion q && Equals(q);
     public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+    public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>

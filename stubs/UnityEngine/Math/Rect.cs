@@ -36,10 +36,11 @@ public struct Rect : IEquatable<Rect>
     public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
 
     [XmlIgnore]
-    public float xMin { get => x; set { float oldXMax = xMax; x = value; width = oldXMax - x; } }
+    // Moving the left or bottom edge keeps the opposite edge where it is.
+    public float xMin { get => x; set { width += x - value; x = value; } }
 
     [XmlIgnore]
-    public float yMin { get => y; set { float oldYMax = yMax; y = value; height = oldYMax - y; } }
+    public float yMin { get => y; set { height += y - value; y = value; } }
 
     [XmlIgnore]
     public float xMax { get => width + x; set => width = value - x; }
@@ -52,7 +53,7 @@ public struct Rect : IEquatable<Rect>
 
     public override bool Equals(object other) => other is Rect r && Equals(r);
     public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-    public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
+    public override int GetHashCode() => HashCode.Combine(x, y, width, height);
 
     public override string ToString() => ToString("F2");
     public string ToString(string format) =>

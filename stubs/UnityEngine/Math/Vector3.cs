@@ -6,7 +6,8 @@ namespace UnityEngine;
 [Serializable]
 public struct Vector3 : IEquatable<Vector3>
 {
-    public const float kEpsilon = 0.00001F;
+    // Vectors closer than this count as equal.
+    private const float Tiny = 1E-5F;
 
     public float x;
     public float y;
@@ -14,30 +15,6 @@ public struct Vector3 : IEquatable<Vector3>
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public Vector3(float x, float y) { this.x = x; this.y = y; z = 0F; }
-
-    public float this[int index]
-    {
-        get
-        {
-            switch (index)
-            {
-                case 0: return x;
-                case 1: return y;
-                case 2: return z;
-                default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-            }
-        }
-        set
-        {
-            switch (index)
-            {
-                case 0: x = value; break;
-                case 1: y = value; break;
-                case 2: z = value; break;
-                default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-            }
-        }
-    }
 
     public static Vector3 zero => new Vector3(0F, 0F, 0F);
     public static Vector3 one => new Vector3(1F, 1F, 1F);
@@ -52,43 +29,29 @@ public struct Vector3 : IEquatable<Vector3>
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized => Normalize(this);
 
-    public static float Magnitude(Vector3 v) => (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
+    public static float Magnitude(Vector3 v) => v.magnitude;
 
+    /// <summary>The vector at length 1; one shorter than Tiny has no direction and gives zero.</summary>
     public static Vector3 Normalize(Vector3 value)
     {
-        float mag = Magnitude(value);
-        return mag > kEpsilon ? value / mag : zero;
+        float length = value.magnitude;
+        return length > Tiny ? value / length : zero;
     }
 
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-    }
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
     public static Vector3 Cross(Vector3 lhs, Vector3 rhs) =>
         new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 
     public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
 
-    public static float Distance(Vector3 a, Vector3 b)
-    {
-        float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z;
-        return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
-    }
+    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-    public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-    {
-        float sqrMag = vector.sqrMagnitude;
-        if (sqrMag > maxLength * maxLength)
-        {
-            float mag = (float)Math.Sqrt(sqrMag);
-            return new Vector3(vector.x / mag * maxLength, vector.y / mag * maxLength, vector.z / mag * maxLength);
-        }
-        return vector;
-    }
+    /// <summary>The vector, shortened to maxLength when it is longer.</summary>
+    public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) =>
+        vector.magnitude > maxLength ? vector / vector.magnitude * maxLength : vector;
 
     public static Vector3 Min(Vector3 lhs, Vector3 rhs) => new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
     public static Vector3 Max(Vector3 lhs, Vector3 rhs) => new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
@@ -99,17 +62,13 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
-    public static bool operator ==(Vector3 lhs, Vector3 rhs)
-    {
-        float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
-        return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
-    }
-
+    // Vectors closer than Tiny count as equal.
+    public static bool operator ==(Vector3 lhs, Vector3 rhs) => (lhs - rhs).sqrMagnitude < Tiny * Tiny;
     public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
 
     public override bool Equals(object other) => other is Vector3 v && Equals(v);
     public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+    public override int GetHashCode() => HashCode.Combine(x, y, z);
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>
