@@ -49,7 +49,7 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, its 3D scene, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
@@ -60,6 +60,14 @@ public static class Program
 			BookPageData page = BookControl.currentView == BookView.ChapterView || BookPageView.activePage == null ? null : BookPageView.activePage.pageData;
 			Console.WriteLine("-- book: " + BookData.instance.id + ", " + BookData.instance.chapters.Count + " chapters, " + BookData.GetAllPages().Count + " pages; "
 				+ (page == null ? "chapter view at chapter " + (BookChapterView.activeChapterIndex + 1) : BookControl.currentView + " on page " + (page.pageNum + 1) + " (chapter " + (page.parentChapterData.index + 1) + ")"));
+		}
+		// The book's 3D scene shown, and its state: its controller's switches and modes, and the heart's cycle once it runs.
+		CoreSceneController scene3D = Book3DSceneManager.actualBaseControl;
+		if (scene3D != null)
+		{
+			Console.WriteLine("-- 3D scene: " + Book3DSceneManager.actualSceneName + " (" + scene3D.GetType().Name + ")" + string.Concat(scene3D.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+				.Where(f => f.FieldType.IsEnum || f.FieldType == typeof(bool)).Select(f => ", " + f.Name + " " + f.GetValue(scene3D)))
+				+ (HeartAnimatorBase.globalAnimPercent == 0 ? string.Empty : "; heart cycle at " + HeartAnimatorBase.globalAnimPercent.ToString("0.00")));
 		}
 		if (BookControl.editMode && BookEditorToolbarMain.instance != null)
 		{

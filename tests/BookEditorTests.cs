@@ -291,18 +291,18 @@ public class BookEditorTests : StandIn, IDisposable
 
 		// A new chapter comes once, right after the current one.
 		Click(editor.createChapterButton);
-		Assert.Equal(3, BookData.instance.chapters.Count);
+		Assert.Equal(4, BookData.instance.chapters.Count);
 		Assert.Same(first, BookData.instance.chapters[0]);
 		Assert.Same(second, BookData.instance.chapters[2]);
 		BookChapterData created = BookData.instance.chapters[1];
 		editor.SetChapterData(first);
 		Click(editor.moveRightButton);
-		Assert.Equal(new[] { created, first, second }, BookData.instance.chapters);
+		Assert.Equal(new[] { created, first, second }, BookData.instance.chapters.Take(3));
 		Click(editor.moveLeftButton);
-		Assert.Equal(new[] { first, created, second }, BookData.instance.chapters);
+		Assert.Equal(new[] { first, created, second }, BookData.instance.chapters.Take(3));
 		editor.SetChapterData(created);
 		Click(editor.deleteButton);
-		Assert.Equal(new[] { first, second }, BookData.instance.chapters);
+		Assert.Equal(new[] { first, second }, BookData.instance.chapters.Take(2));
 
 		// Introduction; background picture dropped from the content browser, created new, edited.
 		// The editor follows the chapter shown.

@@ -57,11 +57,11 @@ public class BookTests : StandIn
 	{
 		BookData book = LoadInternBook();
 		Assert.Equal("internBook", book.id);
-		Assert.Equal(new[] { "The cell", "Tissues" }, book.chapters.Select(c => c.title));
+		Assert.Equal(new[] { "The cell", "Tissues", "Heart and blood" }, book.chapters.Select(c => c.title));
 
 		// Chapter opener, then per section its opener and its pages; the numbers run on across chapters.
-		Assert.Equal(Enumerable.Range(0, 10), BookData.GetAllPages().Select(p => p.pageNum));
-		Assert.Equal(new[] { 0, 6 }, book.chapters.Select(c => c.startPageNum));
+		Assert.Equal(Enumerable.Range(0, 22), BookData.GetAllPages().Select(p => p.pageNum));
+		Assert.Equal(new[] { 0, 6, 11 }, book.chapters.Select(c => c.startPageNum));
 		BookChapterData first = book.chapters[0];
 		Assert.True(first.pages[0].isChapterOpener);
 		Assert.Equal(new[] { 1, 4 }, first.sections.Select(s => s.sectionOpenerPage.pageNum));
@@ -177,12 +177,12 @@ public class BookTests : StandIn
 		Assert.Equal(book.languageDataGuid, copy.languageDataGuid);
 		Assert.Equal(book.chapters[0].sections[0].pages.Select(p => p.guid), copy.chapters[0].sections[0].pages.Select(p => p.guid));
 		Assert.Equal(book.texts.Select(t => t.textId), copy.texts.Select(t => t.textId));
-		// The section openers that Init makes are not saved: only the five authored pages.
-		Assert.Equal(5, xml.Split("<Page ").Length - 1);
+		// The section openers that Init makes are not saved: only the authored pages.
+		Assert.Equal(14, xml.Split("<Page ").Length - 1);
 	}
 }
 
-public class BookSceneTests : StandIn, IDisposable
+public partial class BookSceneTests : StandIn, IDisposable
 {
 	void IDisposable.Dispose()
 	{
@@ -241,7 +241,7 @@ public class BookSceneTests : StandIn, IDisposable
 	{
 		StartBook();
 		Assert.Equal("internBook", BookData.instance.id);
-		Assert.Equal(2, BookChapterView.chapters.Count);
+		Assert.Equal(3, BookChapterView.chapters.Count);
 		BookChapter chapter = BookChapterView.activeChapter;
 		Assert.Equal("The cell", chapter.bookChapterHead.chapterTitle.text);
 		Assert.Equal(5, chapter.thumbs.Count);
@@ -255,9 +255,9 @@ public class BookSceneTests : StandIn, IDisposable
 		StartBook();
 		Press(KeyCode.RightArrow);
 		Assert.Equal(1, BookChapterView.activeChapterIndex);
-		Assert.Equal(3, BookChapterView.activeChapter.thumbs.Count);
+		Assert.Equal(4, BookChapterView.activeChapter.thumbs.Count);
 		StandInPlayer.Frame();
-		Assert.Equal(1f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
+		Assert.Equal(0.5f, BookChapterView.instance.thumbPanel.GetComponent<UISlider>().value, 2);
 		Press(KeyCode.LeftArrow);
 		Assert.Equal(0, BookChapterView.activeChapterIndex);
 
@@ -459,7 +459,7 @@ public class BookSceneTests : StandIn, IDisposable
 		Press(KeyCode.J);
 		BookData copy = XMLSupplier.DeserializeObject<BookData>(GUIUtility.systemCopyBuffer, true);
 		Assert.Equal("internBook", copy.id);
-		Assert.Equal(2, copy.chapters.Count);
+		Assert.Equal(3, copy.chapters.Count);
 	}
 
 	/// <summary>The scene on the external project "MyBook": the intern book's XML and picture in the project's folder.</summary>
@@ -491,7 +491,8 @@ public class BookSceneTests : StandIn, IDisposable
 		RunUntil(() => !BookThumbCreator.creatingThumbnailsInProgress, 1200);
 
 		string[] thumbs = Directory.GetFiles(Path.Combine(BookEditor.mediaPath, "pageThumbnails")).Select(Path.GetFileName).OrderBy(n => n).ToArray();
-		Assert.Equal(new[] { "thumb000-0000.png", "thumb000-0001.png", "thumb000-0002.png", "thumb000-0003.png", "thumb000-0004.png", "thumb000-0005.png", "thumb001-0000.png", "thumb001-0001.png", "thumb001-0002.png", "thumb001-0003.png" }, thumbs);
+		Assert.Equal(22, thumbs.Length);
+		Assert.Equal(new[] { "thumb000-0000.png", "thumb001-0000.png", "thumb002-0010.png" }, new[] { thumbs[0], thumbs[6], thumbs[21] });
 		BookPageData first = BookData.GetPageDataByPageNumber(0);
 		RunUntil(() => !first.mediaFile.loading);
 		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
@@ -551,36 +552,5 @@ public class BookSceneTests : StandIn, IDisposable
 		switcher.SwitchLanguage();
 		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
 		Assert.Equal("Chapter", BookLanguageSystem.text_chapter);
-	}
-
-	[Fact]
-	public void SceneButtonAndSliderCellsShowTheirContent()
-	{
-		StartBook();
-		RecordingController controller = new GameObject("Listener").AddComponent<RecordingController>();
-		OpenPage(1, 3);
-		BookPageData page = BookPageView.activePage.pageData;
-
-		// The live 3D scene is loaded for the page's cell and drawn into its texture.
-		BookContentScene3D scene = ContentsOf<BookContentScene3D>(page).Single();
-		RunUntil(() => Book3DSceneManager.actualBaseControl != null);
-		Assert.Same(scene, Book3DSceneManager.actualContentObject);
-		Assert.Equal("BookCell", Book3DSceneManager.actualSceneName);
-		Assert.True(scene.isActive3D);
-		Assert.Same(Book3DSceneManager.renderTexture, scene.uiTexture.mainTexture);
-
-		BookContentButton button = ContentsOf<BookContentButton>(page).Single();
-		Assert.Equal("Next state", button.title.text);
-		button.Click();
-		Assert.Equal(new[] { "BookCell_next" }, controller.events);
-
-		BookContentSlider slider = ContentsOf<BookContentSlider>(page).Single();
-		Assert.Equal(new[] { "Nutrients", "few", "many" }, new[] { slider.title.text, slider.minText.text, slider.maxText.text });
-
-		// Leaving the page lets the scene go.
-		Press(KeyCode.LeftArrow);
-		StandInPlayer.Frames(3);
-		Assert.Null(Book3DSceneManager.actualContentObject);
-		Assert.Null(Book3DSceneManager.actualLoadedPrefab);
 	}
 }

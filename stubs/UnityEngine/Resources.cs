@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources and TextAsset: reads every folder named Resources (any case) under
 // Application.dataPath; text files load as TextAsset, images as Texture2D or Sprite, "<name>.prefab"
 // files as GameObject prefabs (PrefabLoader), "<name>.mat" files as Materials (of no shader; the file's
-// text is not read). A prefab that is missing loads as null.
+// text is not read), "<name>.obj" models as a Mesh (their "v" and triangle "f" lines). A prefab that
+// is missing loads as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,6 +81,18 @@ namespace UnityEngine
 			if (Path.GetExtension(f) == ".mat")
 			{
 				return type.IsAssignableFrom(typeof(Material)) ? new Material((Shader)null) { name = name } : null;
+			}
+			if (Path.GetExtension(f) == ".obj")
+			{
+				if (!type.IsAssignableFrom(typeof(Mesh))) return null;
+				string[][] lines = File.ReadAllLines(f).Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(l => l.Length > 3).ToArray();
+				Func<string, float> number = n => float.Parse(n.Split('/')[0], System.Globalization.CultureInfo.InvariantCulture);
+				return new Mesh
+				{
+					name = name,
+					vertices = lines.Where(l => l[0] == "v").Select(l => new Vector3(number(l[1]), number(l[2]), number(l[3]))).ToArray(),
+					triangles = lines.Where(l => l[0] == "f").SelectMany(l => l.Skip(1).Take(3)).Select(n => (int)number(n) - 1).ToArray()
+				};
 			}
 			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
 			return new TextAsset(File.ReadAllBytes(f)) { name = name };

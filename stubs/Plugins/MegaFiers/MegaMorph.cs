@@ -1,45 +1,46 @@
-// Stand-in for the MegaFiers package's MegaMorph: keeps its channels' percents; the morph targets are not blended into the mesh (that is the renderer's business).
+// Stand-in for the MegaFiers package's MegaMorph: each channel holds its percent and its animation as
+// keyframes, set on the component like the rest of its data; the animation calls set the percents
+// from those keys. The morph targets are not blended into the mesh (that is the renderer's business).
 using System;
 using UnityEngine;
 
 public class MegaMorph : MegaModifier
 {
-	// Replaced, never written in place, so a copy made by Instantiate does not share its channels.
-	float[] percents = new float[0];
+	public MegaMorphChannel[] channels = new MegaMorphChannel[0];
 
 	public float GetPercent(int channel)
 	{
-		return channel >= 0 && channel < percents.Length ? percents[channel] : 0f;
+		return channel >= 0 && channel < channels.Length ? channels[channel].percent : 0f;
 	}
 
-	public void SetPercent(int channel, float percent)
-	{
-		if (channel < 0) throw new ArgumentOutOfRangeException("channel");
-		float[] p = new float[Math.Max(percents.Length, channel + 1)];
-		Array.Copy(percents, p, percents.Length);
-		p[channel] = percent;
-		percents = p;
-	}
-
-	// The channel's animation at time t, its peak of 100 scaled to maxPercent.
+	// The channel's animation at time t, its 100 scaled to maxPercent.
 	public void SetAnimNew(int channel, float t, float maxPercent)
 	{
-		SetPercent(channel, Anim(t) * maxPercent / 100f);
+		if (channel >= 0 && channel < channels.Length) channels[channel].Animate(t, 0f, maxPercent);
 	}
 
 	// Every channel's animation at time t, mapped from 0..100 into minPercent..maxPercent.
 	public void SetAnimLimited(float t, float minPercent, float maxPercent)
 	{
-		float[] p = new float[percents.Length];
-		for (int i = 0; i < p.Length; i++) p[i] = Mathf.Lerp(minPercent, maxPercent, Anim(t) / 100f);
-		percents = p;
+		foreach (MegaMorphChannel channel in channels) channel.Animate(t, minPercent, maxPercent);
 	}
+}
 
-	// The keyframes live in the scene, which the stand-in does not load; here a channel's animation is one
-	// pulse 0 -> 100 -> 0 over t in 0..1 (100 sin^2(pi t)), held at 0 outside.
-	static float Anim(float t)
+[Serializable]
+public class MegaMorphChannel
+{
+	public float percent;
+	// The animation: (time in seconds, percent) in order of time, straight lines between them and
+	// the end values held before the first and after the last. Without keys the percent stays as set.
+	public Vector2[] keys = new Vector2[0];
+
+	public void Animate(float t, float minPercent, float maxPercent)
 	{
-		float s = Mathf.Sin(Mathf.PI * Mathf.Clamp01(t));
-		return 100f * s * s;
+		if (keys.Length == 0) return;
+		int next = 0;
+		while (next < keys.Length && keys[next].x < t) next++;
+		float value = next == 0 ? keys[0].y : next == keys.Length ? keys[next - 1].y
+			: Mathf.Lerp(keys[next - 1].y, keys[next].y, (t - keys[next - 1].x) / (keys[next].x - keys[next - 1].x));
+		percent = Mathf.Lerp(minPercent, maxPercent, value / 100f);
 	}
 }
