@@ -107,12 +107,17 @@ public static class Program
 		}
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the book and its page shown, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the camera's rotation and zoom, the book and its page shown, the language editor's panels, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
 		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
 		Console.WriteLine("-- open boxes: " + string.Join(", ", CoreUIInfoboxManager.infoboxes.FindAll(b => b != null && !b.isClosing).ConvertAll(b => b.name)));
+		if (CoreCamera.instance != null)
+		{
+			CoreCameraValues camera = CoreCamera.instance.GetValues();
+			Console.WriteLine("-- camera: rotation " + camera.rotate.x.ToString("0.#") + ", " + camera.rotate.y.ToString("0.#") + " degrees, zoom " + camera.zoom.ToString("0.##"));
+		}
 		if (BookData.instance != null)
 		{
 			BookPageData page = BookControl.currentView == BookView.ChapterView || BookPageView.activePage == null ? null : BookPageView.activePage.pageData;
@@ -123,6 +128,10 @@ public static class Program
 		{
 			Console.WriteLine("-- editor: project " + BookEditor.projectPath + ", " + (BookEditor.unsavedChangesMade ? "unsaved changes" : "saved") + "; open windows: "
 				+ string.Join(", ", Array.FindAll(UnityEngine.Object.FindObjectsOfType<BookEditorToolbar>(), w => w.panel.activeSelf).Select(w => w.name)));
+		}
+		if (CoreLanguageEditor.instance != null)
+		{
+			Console.WriteLine("-- language editor: open panels: " + string.Join(", ", CoreLanguageEditor.allPanels.ConvertAll(p => p.titel.text)));
 		}
 		string clipboard = GUIUtility.systemCopyBuffer;
 		if (!string.IsNullOrEmpty(clipboard))

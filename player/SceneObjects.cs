@@ -1,10 +1,10 @@
 // The objects that every scene of the program holds, made as the scene would make them: the root
-// "Core" with CoreBase, and under Core/Modules the camera rig that the camera module keeps in the
-// scene (its helper children, saved there when the editor first ran CoreCamera) and CoreUI with its
-// canvas (from the prefab "CoreUICanvas", saved there by CoreUI.RebuildObjectTree). The loading
-// scene also holds CoreLoadingScene.
+// "Core" with CoreBase, and under Core/Modules the camera (CoreCamera makes its helper children from
+// their prefabs) and CoreUI with its canvas (from the prefab "CoreUICanvas", saved there by
+// CoreUI.RebuildObjectTree). The loading scene also holds CoreLoadingScene.
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class SceneObjects
@@ -17,27 +17,6 @@ public static class SceneObjects
 
 		GameObject modules = Child("Modules", core);
 		GameObject cameraObject = Child("CoreCamera", modules);
-		Child("CoreCameraInput", cameraObject);
-
-		GameObject background = Child("CoreCameraBackground", cameraObject);
-		background.AddComponent<RectTransform>();
-		CoreCameraBackground cameraBackground = background.AddComponent<CoreCameraBackground>();
-		cameraBackground.canvas = background.AddComponent<Canvas>();
-		cameraBackground.rawImage = Child("Image", background).AddComponent<RawImage>();
-		cameraBackground.aspectRatioFitter = cameraBackground.rawImage.gameObject.AddComponent<AspectRatioFitter>();
-		cameraBackground.fadeRawImage = Child("FadeImage", background).AddComponent<RawImage>();
-		cameraBackground.fadeAspectRatioFitter = cameraBackground.fadeRawImage.gameObject.AddComponent<AspectRatioFitter>();
-
-		GameObject light = Child("CoreCameraLight", cameraObject);
-		light.AddComponent<Light>().type = LightType.Directional;
-		light.AddComponent<CoreCameraLight>();
-
-		GameObject colorBlend = Child("CoreCameraColorBlend", cameraObject);
-		colorBlend.AddComponent<RectTransform>();
-		CoreCameraColorBlend cameraColorBlend = colorBlend.AddComponent<CoreCameraColorBlend>();
-		cameraColorBlend.canvas = colorBlend.AddComponent<Canvas>();
-		cameraColorBlend.blendingImage = Child("Image", colorBlend).AddComponent<Image>();
-
 		cameraObject.AddComponent<CoreCamera>();
 
 		GameObject ui = Child("CoreUI", modules);
@@ -57,10 +36,19 @@ public static class SceneObjects
 			new GameObject("LoadingScene").AddComponent<CoreLoadingScene>();
 		}
 		core.SetActive(true);
+		// CoreCamera has made its helper children from their prefabs. A prefab can't point at the
+		// scene's objects, so the scene sets the target of each camera input: the manager's method
+		// that the input's object is named after.
+		CoreCameraInputManager manager = cameraObject.GetComponent<CoreCameraInputManager>();
+		foreach (CoreInput input in cameraObject.transform.Find("CoreCameraInput").GetComponentsInChildren<CoreInput>())
+		{
+			input.callFunction.AddListener((UnityAction<float>)System.Delegate.CreateDelegate(typeof(UnityAction<float>), manager, input.name));
+		}
 		if (sceneName == bookSceneName)
 		{
 			MakeBook();
 		}
+		if (sceneName == LanguageEditorObjects.sceneName) LanguageEditorObjects.Make();
 		return core;
 	}
 

@@ -15,19 +15,23 @@ public class CameraTests : StandIn
 		return CoreCamera.instance;
 	}
 
-	/// <summary>A CoreInput on the rig's input child that hands its rule's value to the camera input.</summary>
-	static void Bind(CoreCamera camera, CoreInputRule rule, UnityEngine.Events.UnityAction<float> call)
+	/// <summary>The user turns the scroll wheel.</summary>
+	static void Wheel(float value)
 	{
-		CoreInput input = camera.transform.Find("CoreCameraInput").gameObject.AddComponent<CoreInput>();
-		input.rules = new[] { rule };
-		input.callFunction.AddListener(call);
+		Input.SetAxis("Mouse ScrollWheel", value);
+		StandInPlayer.Frame();
+		Input.SetAxis("Mouse ScrollWheel", 0);
+		StandInPlayer.Frames(2);
 	}
 
-	static void Axis(string name, float value)
+	/// <summary>The user drags the mouse with its left button held.</summary>
+	static void Drag(float dx)
 	{
-		Input.SetAxis(name, value);
+		Input.KeyDown(KeyCode.Mouse0);
 		StandInPlayer.Frame();
-		Input.SetAxis(name, 0);
+		Input.mousePosition += new Vector3(dx, 0, 0);
+		StandInPlayer.Frame();
+		Input.KeyUp(KeyCode.Mouse0);
 		StandInPlayer.Frames(2);
 	}
 
@@ -44,30 +48,32 @@ public class CameraTests : StandIn
 		Assert.Equal(40f, camera.camera.fieldOfView);
 		Assert.Equal(500f, camera.camera.farClipPlane);
 
-		Bind(camera, new CoreInputRule { ruleType = CoreInputRule.RuleType.Mouse, mouseRule = CoreInputRule.MouseRules.ScrollWheel }, camera.cameraInputManager.UserZoom);
-		Bind(camera, new CoreInputRule { ruleType = CoreInputRule.RuleType.Axis, axisName = "Mouse X" }, camera.cameraInputManager.UserRotateHorizontal);
 		try
 		{
-			Axis("Mouse ScrollWheel", 0.02f);
+			Wheel(0.2f);
 			Assert.Equal(8f, camera.GetValues().zoom, 3);
-			Axis("Mouse ScrollWheel", 0.2f);
-			Axis("Mouse X", 0.5f);
+			Wheel(2f);
+			Drag(Screen.width / 4f);
 			Assert.Equal(5f, camera.GetValues().zoom, 3);
 			Assert.Equal(90f, camera.GetValues().rotate.x, 3);
 			Assert.Equal(0f, Vector3.Distance(new Vector3(-5, 0, 0), camera.transform.position), 3);
+			Input.PressKey(KeyCode.A);
+			StandInPlayer.Frames(60);
+			Assert.Equal(79.2f, camera.GetValues().rotate.x, 1);
 
 			// A free orbit keeps no limits but never zooms through its center.
 			values = camera.GetValues();
 			values.type = CoreCameraType.ORBIT_FREE;
 			camera.SetValues(values);
-			Axis("Mouse ScrollWheel", 0.04f);
+			Wheel(0.4f);
 			Assert.Equal(1f, camera.GetValues().zoom, 3);
-			Axis("Mouse ScrollWheel", 0.04f);
+			Wheel(0.4f);
 			Assert.Equal(0f, camera.GetValues().zoom, 3);
 
 			CoreCameraInputManager.lockAll = true;
-			Axis("Mouse X", 0.1f);
-			Assert.Equal(90f, camera.GetValues().rotate.x, 3);
+			Input.PressKey(KeyCode.D);
+			StandInPlayer.Frames(30);
+			Assert.Equal(79.2f, camera.GetValues().rotate.x, 1);
 		}
 		finally
 		{

@@ -19,6 +19,8 @@ public class LanguageTests : StandIn
 		CoreLanguage.languages = null;
 		CoreLanguage.actualLanguage = null;
 		CoreLanguageTermUser.Reset();
+		CoreLanguageEditor.allPanels.Clear();
+		CoreLanguageEditor.allLinks.Clear();
 	}
 
 	static void Start()
@@ -182,82 +184,6 @@ public class LanguageTests : StandIn
 		Assert.Equal(string.Empty, CoreLanguage.GetLanguageTerm("missing").GetParagraphText(0));
 	}
 
-	static T Part<T>(Transform parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(parent);
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-
-	/// <summary>
-	/// The language editor's scene objects: the editor with its panel and link prefabs, built under
-	/// an inactive holder as prefabs are.
-	/// </summary>
-	static CoreLanguageEditor MakeEditor()
-	{
-		Transform prefabs = new GameObject("prefabs").transform;
-		prefabs.gameObject.SetActive(false);
-
-		CoreLanguageEditorPanelEntry entry = Part<CoreLanguageEditorPanelEntry>(prefabs, "entry");
-		entry.expandButton = Part<CoreUIButton>(entry.transform, "expand");
-		entry.expandButtonImage = Part<UnityEngine.UI.Image>(entry.transform, "expandImage");
-		entry.typeImage = Part<UnityEngine.UI.Image>(entry.transform, "type");
-		entry.warningImage = Part<RectTransform>(entry.transform, "warning").gameObject;
-		entry.infoButton = Part<CoreUIButton>(entry.transform, "info");
-		entry.descriptionText = Part<UnityEngine.UI.Text>(entry.transform, "description");
-		entry.valueField = Part<UnityEngine.UI.InputField>(entry.transform, "value");
-		entry.pathImageContainer = Part<RectTransform>(entry.transform, "paths");
-		entry.pathImagePrefab = Part<UnityEngine.UI.Image>(prefabs, "pathImage").gameObject;
-		entry.pathImages = new Sprite[4];
-
-		CoreLanguageEditorPanelInput input = Part<CoreLanguageEditorPanelInput>(prefabs, "input");
-		input.description = Part<UnityEngine.UI.Text>(input.transform, "description");
-		input.inputField = Part<UnityEngine.UI.InputField>(input.transform, "field");
-		input.executeButton = Part<UnityEngine.UI.Button>(input.transform, "execute");
-		input.buttonText = Part<UnityEngine.UI.Text>(input.executeButton.transform, "text");
-
-		CoreLanguageEditorPanelSwitch switchElement = Part<CoreLanguageEditorPanelSwitch>(prefabs, "switch");
-		switchElement.description = Part<UnityEngine.UI.Text>(switchElement.transform, "description");
-		switchElement.switchedImage = Part<UnityEngine.UI.Image>(switchElement.transform, "switched");
-
-		CoreLanguageEditorPanel panel = Part<CoreLanguageEditorPanel>(prefabs, "panel");
-		panel.maskLayoutSetter = panel.gameObject.AddComponent<CoreUILayoutSetter>();
-		panel.canvasGroup = panel.gameObject.AddComponent<CanvasGroup>();
-		panel.closeButton = Part<CoreUIButton>(panel.transform, "close");
-		panel.refreshButton = Part<CoreUIButton>(panel.transform, "refresh");
-		panel.titel = Part<UnityEngine.UI.Text>(panel.transform, "title");
-		panel.typeImage = Part<UnityEngine.UI.Image>(panel.transform, "type");
-		panel.scrollRect = Part<UnityEngine.UI.ScrollRect>(panel.transform, "scroll");
-		panel.scrollRect.viewport = Part<RectTransform>(panel.scrollRect.transform, "viewport");
-		panel.content = Part<RectTransform>(panel.scrollRect.viewport, "content");
-		panel.scrollRect.content = panel.content;
-		panel.entryPrefab = entry.gameObject;
-		panel.labelPrefab = Part<UnityEngine.UI.Text>(prefabs, "label").gameObject;
-		panel.inputPrefab = input.gameObject;
-		panel.switchPrefab = switchElement.gameObject;
-		panel.spacePrefab = Part<CoreUILayoutSetter>(prefabs, "space").gameObject;
-
-		CoreLanguageEditorPanelLink link = Part<CoreLanguageEditorPanelLink>(prefabs, "link");
-		link.myRectTransform = link.transform as RectTransform;
-		link.imageRectTransform = Part<RectTransform>(link.transform, "image");
-		link.imageLayoutElement = link.imageRectTransform.gameObject.AddComponent<UnityEngine.UI.LayoutElement>();
-		link.highlight = Part<RectTransform>(link.transform, "highlight");
-
-		GameObject editorObject = new GameObject("LanguageEditor");
-		editorObject.AddComponent<RectTransform>();
-		editorObject.SetActive(false);
-		CoreLanguageEditor editor = editorObject.AddComponent<CoreLanguageEditor>();
-		editor.panelContent = Part<RectTransform>(editorObject.transform, "panels");
-		editor.linkContainer = Part<RectTransform>(editorObject.transform, "links");
-		editor.panelPrefab = panel.gameObject;
-		editor.linkPrefab = link.gameObject;
-		CoreLanguageEditor.allPanels.Clear();
-		CoreLanguageEditor.allLinks.Clear();
-		editorObject.SetActive(true);
-		return editor;
-	}
-
 	static string[] Values(CoreLanguageEditorPanel panel)
 	{
 		return panel.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.valueField.text).ToArray();
@@ -271,14 +197,14 @@ public class LanguageTests : StandIn
 	[Fact]
 	public void EditorPanelsShowPackagesArticlesParagraphsTextsAndSearchResults()
 	{
-		MakeEditor();
+		LanguageEditorObjects.Make();
 		CoreLanguageEditorPanel packages = CoreLanguageEditor.allPanels.Single();
 		Assert.Equal("Loaded Packages", packages.titel.text);
 		Assert.Equal(new[] { "coreLanguagePackage", "appLanguagePackage" }, Values(packages));
 
-		// The info button of an entry opens the next panel, linked to it.
-		CoreLanguageEditorPanelEntry appEntry = packages.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>()[1];
-		appEntry.infoButton.Execute();
+		// The info button of an entry opens the next panel, linked to it, once the panel has opened.
+		StandInPlayer.Frames(30);
+		Pointer.Click(packages.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>()[1].infoButton.gameObject);
 		CoreLanguageEditorPanel package = CoreLanguageEditor.allPanels[1];
 		Assert.Equal("Package", package.titel.text);
 		Assert.Contains("Articles (2)", package.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
@@ -293,32 +219,35 @@ public class LanguageTests : StandIn
 		// Renaming a paragraph through its panel rebuilds every panel.
 		CoreLanguageParagraph phase = heart.paragraphs[0];
 		CoreLanguageEditorPanel paragraph = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ParagraphInfo, phase.guid);
+		StandInPlayer.Frames(30);
 		CoreLanguageEditorPanelInput rename = paragraph.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
-		rename.inputField.text = "phase1";
-		rename.Execute();
-		Assert.Equal("phase1", phase.id);
-		Assert.Contains("phase1", Values(article));
+		Pointer.Type(rename.inputField.gameObject, "1");
+		Pointer.Click(rename.executeButton.gameObject);
+		Assert.Equal("I1", phase.id);
+		Assert.Contains("I1", Values(article));
 
 		CoreLanguageEditorPanel text = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.TextInfo, phase.linkedText.guid);
 		Assert.Equal("Isovolumetric contra", Labels(text)[0]);
 		Assert.Equal(new[] { "Isovolumetric contra", "Anspannungsphase" }, Values(text).Skip(2));
 		Assert.Contains("pararaph not found", Labels(CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ParagraphInfo, "nothing"))[0]);
 
-		// Search in the texts of the current language.
-		CoreLanguageEditorPanel search = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.Search);
+		// The menu's search, in the texts of the current language.
+		Pointer.Click(Pointer.Find("SearchButton"));
+		CoreLanguageEditorPanel search = CoreLanguageEditor.allPanels.Last();
+		StandInPlayer.Frames(30);
 		CoreLanguageEditorPanelSwitch[] switches = search.content.GetComponentsInChildren<CoreLanguageEditorPanelSwitch>();
-		switches[3].Switch();
-		switches[4].Switch();
+		Pointer.Click(switches[3].gameObject);
+		Pointer.Click(switches[4].gameObject);
 		CoreLanguageEditorPanelInput searchInput = search.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
-		searchInput.inputField.text = "filling";
-		searchInput.Execute();
+		Pointer.Type(searchInput.inputField.gameObject, "filling");
+		Pointer.Click(searchInput.executeButton.gameObject);
 		CoreLanguageEditorPanel result = CoreLanguageEditor.allPanels.Last();
 		Assert.Equal("Search Result", result.titel.text);
 		Assert.Contains("Text entries: (2)", result.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
 		Assert.Equal("filling", PlayerPrefs.GetString("CoreLanguageEditorSearchValue"));
 
 		// Closing fades the panel out and destroys it.
-		CoreLanguageEditor.CloseAllPanels();
+		Pointer.Click(Pointer.Find("CloseAllButton"));
 		Assert.Empty(CoreLanguageEditor.allPanels);
 		RunUntil(() => result == null);
 	}
@@ -342,25 +271,26 @@ public class LanguageTests : StandIn
 		// A project folder of its own, where the editor saves as Unity's does: relative to it.
 		string project = Path.Combine(folder, "project");
 		string coreData = Path.Combine(project, "Assets", "_coreData");
+		const string old = "HeartMarker_v1.0_2015-12-08";
 		CopyFolder(Path.Combine(Application.dataPath, "_coreData", "resources"), Path.Combine(coreData, "resources"));
 		File.Copy(Path.Combine(Application.dataPath, "_coreData", "CoreLanguageData.cs"), Path.Combine(coreData, "CoreLanguageData.cs"));
-		File.Copy(Path.Combine(coreData, "resources", "CoreLanguage", "markerTerms.xml"), Path.Combine(coreData, "resources", "oldTerms.xml"));
+		File.Copy(Path.Combine(coreData, "resources", "CoreLanguage", "markerTerms.xml"), Path.Combine(coreData, "resources", old + ".xml"));
 		Directory.CreateDirectory(Path.Combine(coreData, "resources", "language"));
 		string workingDirectory = Directory.GetCurrentDirectory();
 		Directory.SetCurrentDirectory(project);
 		Application.dataPath = Path.Combine(project, "Assets");
 		try
 		{
-			MakeEditor();
+			// The menu's import, of the file the import panel proposes.
+			LanguageEditorObjects.Make();
 			int articles = CoreLanguageArticle.CreateContainer().articles.Count;
-			CoreLanguageEditorPanel import = CoreLanguageEditor.CreatePanel(CoreLanguageEditorPanel.ContentType.ImportOldFile);
-			CoreLanguageEditorPanelInput input = import.content.GetComponentInChildren<CoreLanguageEditorPanelInput>();
-			input.inputField.text = "oldTerms";
-			input.Execute();
+			Pointer.Click(Pointer.Find("ImportButton"));
+			StandInPlayer.Frames(30);
+			Pointer.Click(CoreLanguageEditor.allPanels.Last().content.GetComponentInChildren<CoreLanguageEditorPanelInput>().executeButton.gameObject);
 
 			CoreLanguageEditorPanel result = CoreLanguageEditor.allPanels.Last();
 			Assert.Contains(Labels(result), l => l.Contains("Language converted successfully"));
-			Assert.True(File.Exists(Path.Combine(coreData, "resources", "language", "oldTerms_LanguagePackage.xml")));
+			Assert.True(File.Exists(Path.Combine(coreData, "resources", "language", old + "_LanguagePackage.xml")));
 			// The conversion leaves the loaded texts as they were.
 			Assert.Equal(articles, CoreLanguageArticle.CreateContainer().articles.Count);
 			Assert.Null(CoreLanguageArticle.GetArticleById("vitamin_c"));
@@ -369,14 +299,14 @@ public class LanguageTests : StandIn
 			// The registrar lists the package in CoreLanguageData and registers the module.
 			string[] data = File.ReadAllLines(Path.Combine(coreData, "CoreLanguageData.cs"));
 			int list = Array.FindIndex(data, l => l.Contains("public static string[] autoImportedResources ="));
-			Assert.Equal(new[] { "\t\t\"language/oldTerms_LanguagePackage\",", "\t};" }, data.Skip(list + 1).Take(2));
+			Assert.Equal(new[] { "\t\t\"language/" + old + "_LanguagePackage\",", "\t};" }, data.Skip(list + 1).Take(2));
 			Assert.Contains("\"CoreLanguage\",", File.ReadAllText(Path.Combine(coreData, "CoreModuleData.cs")));
 
 			// The next start, with the list as the data file now gives it.
 			SetStatic(typeof(CoreLanguageData), "autoImportedResources", new[] { data[list + 1].Trim().Trim(',', '"') });
 			CoreLanguagePackage.allPackages.Clear();
 			Start();
-			Assert.Equal("oldTerms", CoreLanguagePackage.allPackages.Last().id);
+			Assert.Equal(old, CoreLanguagePackage.allPackages.Last().id);
 			Assert.Equal("Hydrogen bond", CoreLanguageArticle.GetTitleText("hydrogen_bond").currentTextContent);
 			CoreLanguageSystem.currentLanguage = CoreLanguageInfo.GetLanguageInfoByName("German");
 			Assert.StartsWith("Vitamin C wird", CoreLanguageArticle.GetParagraphText("vitamin_c", "text").currentTextContent);

@@ -1,0 +1,50 @@
+// The language editor's scene: under its canvas CoreLanguageEditor, whose panels and links come from
+// the prefabs "CoreLanguageEditorPanel" and "CoreLanguageEditorPanelLink", and its menu with a button
+// for each of the menu's jobs.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class LanguageEditorObjects
+{
+	/// <summary>The language editor's scene: started with its name as the player's argument.</summary>
+	public const string sceneName = "LanguageEditor";
+
+	public static CoreLanguageEditor Make()
+	{
+		GameObject canvas = new GameObject("LanguageEditor");
+		canvas.SetActive(false);
+		canvas.AddComponent<RectTransform>();
+		canvas.AddComponent<Canvas>();
+
+		CoreLanguageEditor editor = Child("Editor", canvas).AddComponent<CoreLanguageEditor>();
+		editor.panelContent = Child("Panels", editor.gameObject).GetComponent<RectTransform>();
+		editor.linkContainer = Child("Links", editor.gameObject).GetComponent<RectTransform>();
+		editor.panelPrefab = Resources.Load<GameObject>("CoreLanguageEditorPanel");
+		editor.linkPrefab = Resources.Load<GameObject>("CoreLanguageEditorPanelLink");
+
+		CoreLanguageEditorMenu menu = Child("Menu", canvas).AddComponent<CoreLanguageEditorMenu>();
+		menu.myRectTransform = menu.GetComponent<RectTransform>();
+		Button("MenuButton", canvas, menu.Open);
+		Button("SearchButton", menu.gameObject, menu.Search);
+		Button("PackagesButton", menu.gameObject, menu.ShowLoadedPackages);
+		Button("ImportButton", menu.gameObject, menu.ImportOldFile);
+		Button("CloseAllButton", menu.gameObject, menu.CloseAll);
+
+		canvas.SetActive(true);
+		return editor;
+	}
+
+	static void Button(string name, GameObject parent, UnityAction call)
+	{
+		Child(name, parent).AddComponent<Button>().onClick.AddListener(call);
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject child = new GameObject(name);
+		child.AddComponent<RectTransform>();
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+}
