@@ -107,12 +107,17 @@ public static class Program
 		}
 	}
 
-	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the collagen stage, its view and share of vitamin C, the book and its page shown, its 3D scene, the editor, the clipboard, the news.</summary>
+	/// <summary>What the run left: the modules that registered, the scene and its state, the open boxes, the camera's rotation and zoom, the collagen stage, its view and share of vitamin C, the book and its page shown, its 3D scene, the editor, the language editor's panels, the clipboard, the news.</summary>
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
 		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
 		Console.WriteLine("-- open boxes: " + string.Join(", ", CoreUIInfoboxManager.infoboxes.FindAll(b => b != null && !b.isClosing).ConvertAll(b => b.name)));
+		if (CoreCamera.instance != null)
+		{
+			CoreCameraValues camera = CoreCamera.instance.GetValues();
+			Console.WriteLine("-- camera: rotation " + camera.rotate.x.ToString("0.#") + ", " + camera.rotate.y.ToString("0.#") + " degrees, zoom " + camera.zoom.ToString("0.##"));
+		}
 		if (BookData.instance != null)
 		{
 			BookPageData page = BookControl.currentView == BookView.ChapterView || BookPageView.activePage == null ? null : BookPageView.activePage.pageData;
@@ -137,6 +142,10 @@ public static class Program
 			CoreUIEventButton view = Array.Find(UnityEngine.Object.FindObjectsOfType<CoreUIEventButton>(), b => b.isActive && !b.hidden);
 			Console.WriteLine("-- collagen: stage " + CS_GlobalControl.instance.state + (CS_GlobalControl.instance.skipIntroButton.hidden ? string.Empty : ", intro playing")
 				+ (view != null ? ", view " + view.eventName : string.Empty) + ", vitamin C " + MicronutrientSlider.instance.value.ToString("0.00"));
+		}
+		if (CoreLanguageEditor.instance != null)
+		{
+			Console.WriteLine("-- language editor: open panels: " + string.Join(", ", CoreLanguageEditor.allPanels.ConvertAll(p => p.titel.text)));
 		}
 		string clipboard = GUIUtility.systemCopyBuffer;
 		if (!string.IsNullOrEmpty(clipboard))
