@@ -190,7 +190,8 @@ public class CameraTests : StandIn
 			CoreCameraLight.color = new Color(1, 0.5f, 0);
 			CoreCameraLight.intensity = 2;
 			StandInPlayer.Frame();
-			Assert.Equal(new Vector4(2, 1, 0, 1), Shader.GetGlobalVector("_coreCameraLightColor"));
+			Assert.Equal(new Color(1, 0.5f, 0), light.color);
+			Assert.Equal(2f, light.intensity);
 
 			CoreCameraLight.boundToCamera = false;
 			CoreCameraLight.eulerAngles = new Vector3(90, 0, 0);
@@ -198,8 +199,7 @@ public class CameraTests : StandIn
 			values.rotate = new Vector2(45, 30);
 			camera.SetValues(values);
 			StandInPlayer.Frame();
-			Vector4 direction = Shader.GetGlobalVector("_coreCameraLightDirection");
-			Assert.Equal(0f, Vector3.Distance(Vector3.up, new Vector3(direction.x, direction.y, direction.z)), 3);
+			Assert.Equal(0f, Vector3.Distance(Vector3.up, light.transform.TransformDirection(Vector3.back)), 3);
 		}
 		finally
 		{

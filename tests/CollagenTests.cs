@@ -283,8 +283,11 @@ public class CollagenTests : StandIn, System.IDisposable
 		Assert.NotEqual(firstState, rnas[0].state);
 		Assert.Equal(dna.productionPercent, rnas[1].productionPercent);
 		Assert.Same(dna.currentlyFlyingRNA, rnas.First(r => r.state == RNAControl.RNAState.FLY_OUT));
+		// A strand flying out hides its marker, unless the camera follows it.
+		StandInPlayer.Frame();
+		Assert.True(dna.currentlyFlyingRNA.marker.hidden);
 
-		// The reticulum's intro waits for the next wrap, follows the front of the RNA flying out, whose marker stays, and starts
+		// The reticulum's intro waits for the next wrap, follows the front of the RNA flying out, whose marker then shows, and starts
 		// the reticulum at 0.9 of that cycle.
 		Click(global.nextStateButton);
 		RunUntil(() => er.transBindToRNA.isPlaying, 300);

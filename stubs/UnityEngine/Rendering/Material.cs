@@ -65,11 +65,9 @@ namespace UnityEngine
 
 	public sealed class Shader : Object
 	{
-		static readonly Dictionary<string, Vector4> globalVectors = new Dictionary<string, Vector4>();
-
 		Shader() { }
 
-		public static void SetGlobalVector(string propertyName, Vector4 vec) { globalVectors[propertyName] = vec; }
-		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return globalVectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
+		// Global shader values feed what is drawn; nothing is drawn here.
+		public static void SetGlobalVector(string propertyName, Vector4 vec) { }
 	}
 }
