@@ -3,6 +3,7 @@
 // a KeyCode name puts that key down for one frame (keys joined by "+" go down together), a number
 // runs that many frames, and the pointer and text lines (see Pointer) reach an object by its path:
 //   click PATH | drag PATH DX DY [STEPS] | drop PATH TARGET | type PATH TEXT | show PATH
+// and "wheel D" turns the mouse wheel by D (one notch is 0.1) for one frame.
 // The log goes to standard output; the program stops at the end of input.
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,7 @@ public static class Program
 				continue;
 			}
 			int frames;
+			float wheel;
 			KeyCode key;
 			List<string> words = Words(line);
 			if (int.TryParse(line, out frames))
@@ -47,13 +49,19 @@ public static class Program
 				}
 				RunFrames(1);
 			}
+			else if (words.Count == 2 && words[0] == "wheel" && float.TryParse(words[1], out wheel))
+			{
+				Input.SetAxis("Mouse ScrollWheel", wheel);
+				RunFrames(1);
+				Input.SetAxis("Mouse ScrollWheel", 0f);
+			}
 			else if (words.Count >= 2 && "click drag drop type show".Split(' ').Contains(words[0]))
 			{
 				PointerLine(words);
 			}
 			else
 			{
-				Console.Error.WriteLine("Unknown input \"" + line + "\": give a KeyCode name (or keys joined by +), a number of frames, or click, drag, drop, type or show with a path.");
+				Console.Error.WriteLine("Unknown input \"" + line + "\": give a KeyCode name (or keys joined by +), a number of frames, wheel with a turn, or click, drag, drop, type or show with a path.");
 			}
 		}
 		PrintSummary();
@@ -111,7 +119,7 @@ public static class Program
 	static void PrintSummary()
 	{
 		Console.WriteLine("-- modules: " + string.Join(", ", CoreModuleManager.moduleVersions.ConvertAll(m => m.id + " " + m.version)));
-		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState);
+		Console.WriteLine("-- scene: " + Application.loadedLevelName + ", state " + CoreSceneController.currentState + ", scene time " + Time.time.ToString("0.0") + " s");
 		Console.WriteLine("-- open boxes: " + string.Join(", ", CoreUIInfoboxManager.infoboxes.FindAll(b => b != null && !b.isClosing).ConvertAll(b => b.name)));
 		if (CoreCamera.instance != null)
 		{
