@@ -2,10 +2,13 @@
 // the six editor windows with their toolbars, the content creator popup and the editor's prefabs.
 // Every serialized reference of these scripts points at an object made here, as the scene sets it
 // (buttons with their image, switches, sliders, text fields, blocks, and the hidden templates that
-// the toolbars clone), and the text fields and sliders call the handlers the scene wires them to.
+// the toolbars clone), and the text fields, sliders and event triggers call the handlers the scene
+// wires them to.
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class EditorObjects
@@ -24,7 +27,7 @@ public static class EditorObjects
 		cellEditor.childPrefab = Template<BookEditorToolbarCellCellChild>(cellEditor.gameObject, "Child").gameObject;
 
 		BookEditorToolbarChapterEditor chapterEditor = Window<BookEditorToolbarChapterEditor>(canvas, "ChapterEditor", out main.chapterEditor);
-		chapterEditor.sectionPrefab = Template<BookEditorToolbarChapterSectionEntry>(chapterEditor.gameObject, "Section").gameObject;
+		chapterEditor.sectionPrefab = Template<BookEditorToolbarChapterSectionEntry>(chapterEditor.gameObject, "Section", "book_static/editor/SectionEntry").gameObject;
 		chapterEditor.titleInputField.onValueChanged.AddListener(chapterEditor.InputChangeTitle);
 		chapterEditor.backgroundDragDropField.contentType = BookContentType.PICTURE;
 
@@ -50,7 +53,7 @@ public static class EditorObjects
 		contentEditor.linkedIDInputField.onValueChanged.AddListener(contentEditor.InputChangeID);
 		contentEditor.buttonTextInputField.onValueChanged.AddListener(contentEditor.InputChangeTitle);
 		contentEditor.buttonSubtextInputField.onValueChanged.AddListener(contentEditor.InputChangeDescription);
-		contentEditor.centerPositionSlider.valueChangedCallbackFunction = contentEditor.CenterPositionSliderValueChanged;
+		contentEditor.centerPositionSlider.slider.onValueChanged.AddListener(value => contentEditor.CenterPositionSliderValueChanged());
 
 		BookEditorToolbarMediaBrowser mediaBrowser = Window<BookEditorToolbarMediaBrowser>(canvas, "MediaBrowser", out main.mediaBrowser);
 		mediaBrowser.entryPrefab = Template<BookEditorMediaFileDragDropField>(mediaBrowser.gameObject, "Entry").gameObject;
@@ -67,7 +70,10 @@ public static class EditorObjects
 		return canvas;
 	}
 
-	/// <summary>A floating editor window holding the toolbar T in its content.</summary>
+	/// <summary>
+	/// A floating editor window holding the toolbar T in its content; its title bar and the resizer
+	/// in its panel's corner call the window through their event triggers.
+	/// </summary>
 	static T Window<T>(GameObject canvas, string name, out BookEditorToolbar window) where T : MonoBehaviour
 	{
 		GameObject windowObject = Child(name, canvas);
@@ -75,15 +81,34 @@ public static class EditorObjects
 		windowObject.AddComponent<ContentSizeFitter>();
 		window = windowObject.AddComponent<BookEditorToolbar>();
 		Fill(window);
+		EventTrigger titleBar = window.titleBar.gameObject.AddComponent<EventTrigger>();
+		On(titleBar, EventTriggerType.PointerDown, window.TitleBarPointerDown);
+		On(titleBar, EventTriggerType.PointerUp, window.TitleBarPointerUp);
+		On(titleBar, EventTriggerType.Drag, window.TitleBarDrag);
+		EventTrigger resizer = Child("Resizer", window.panel).AddComponent<EventTrigger>();
+		On(resizer, EventTriggerType.PointerDown, window.ResizerDown);
+		On(resizer, EventTriggerType.Drag, window.ResizerDrag);
 		T toolbar = Child(typeof(T).Name, window.contentMask).AddComponent<T>();
 		Fill(toolbar);
 		return toolbar;
 	}
 
-	/// <summary>The hidden entry that a toolbar clones for each item of its list.</summary>
-	static T Template<T>(GameObject toolbar, string name) where T : MonoBehaviour
+	static void On(EventTrigger trigger, EventTriggerType id, UnityAction call)
 	{
-		T entry = Child(name, Child(name + "s", toolbar)).AddComponent<T>();
+		EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+		entry.callback.AddListener(data => call());
+		trigger.triggers.Add(entry);
+	}
+
+	/// <summary>
+	/// The hidden entry that a toolbar clones for each item of its list; one whose fields call it
+	/// is an instance of its prefab, as the calls go with the clones.
+	/// </summary>
+	static T Template<T>(GameObject toolbar, string name, string prefab = null) where T : MonoBehaviour
+	{
+		GameObject list = Child(name + "s", toolbar);
+		T entry = prefab == null ? Child(name, list).AddComponent<T>() : UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab), list.transform, false).GetComponent<T>();
+		entry.name = name;
 		Fill(entry);
 		entry.gameObject.SetActive(false);
 		return entry;

@@ -15,11 +15,11 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		// "Book editor [folder]" opens the book's scene in the editor on the external project in that
-		// folder (by default BookControl.projectName in the persistent data path).
+		// "Book editor [NAME]" opens the book's scene in the editor on the external project NAME, a
+		// folder in the persistent data path (by default BookControl.projectName).
 		if (args.Length > 1 && args[1] == "editor")
 		{
-			SceneObjects.editorProject = args.Length > 2 ? System.IO.Path.GetFullPath(args[2]) : BookControl.projectName;
+			SceneObjects.editorProject = args.Length > 2 ? args[2] : BookControl.projectName;
 		}
 		StandInPlayer.sceneLoaded += name => SceneObjects.Make(name);
 		StandInPlayer.LoadScene(args.Length > 0 ? args[0] : CoreSceneData.startScene.sceneName);

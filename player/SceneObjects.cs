@@ -3,8 +3,10 @@
 // scene (its helper children, saved there when the editor first ran CoreCamera) and CoreUI with its
 // canvas (from the prefab "CoreUICanvas", saved there by CoreUI.RebuildObjectTree). The loading
 // scene also holds CoreLoadingScene.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class SceneObjects
@@ -68,22 +70,25 @@ public static class SceneObjects
 	public const string bookSceneName = "Book";
 
 	/// <summary>
-	/// The external project's folder (absolute, or in the persistent data path) that the book's
-	/// scene opens in the editor; null starts the reader on the intern book.
+	/// The external project (BookControl.projectName, a folder in the persistent data path) that the
+	/// book's scene opens in the editor; null starts the reader on the intern book.
 	/// </summary>
 	public static string editorProject;
 
 	/// <summary>
 	/// What the book's scene holds: the NGUI root with its camera (the views go under it), the book's
 	/// root with BookControl (the reader on the intern book, with the developer keys), the toolbar
-	/// with its four contents, the note of a marking and the editor (EditorObjects), which the reader
-	/// hides.
+	/// with its four contents (a button for each of their *ButtonClick handlers, the share button,
+	/// the language switcher), the note of a marking with its focus and shield handlers and the
+	/// editor (EditorObjects), which the reader hides.
 	/// </summary>
 	static void MakeBook()
 	{
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.SetActive(false);
-		uiRoot.AddComponent<UIRoot>();
+		// The root's scale, which NGUI's UIRoot keeps (in the editor too, so the scene holds it), fits
+		// its height in UI units to the orthographic camera's height of 2.
+		uiRoot.transform.localScale = Vector3.one * 2f / uiRoot.AddComponent<UIRoot>().activeHeight;
 		uiRoot.AddComponent<UIDisplayInfo>();
 		Camera uiCamera = Child("Camera", uiRoot).AddComponent<Camera>();
 		uiCamera.orthographic = true;
@@ -114,29 +119,36 @@ public static class SceneObjects
 		toolbar.topPanelLayoutSetter = toolbar.topPanel.AddComponent<CoreUILayoutSetter>();
 		toolbar.topPanelLayoutSetter.rectTransform = toolbar.topPanel.GetComponent<RectTransform>();
 
-		toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
-		toolbar.chapterViewContent.titleTextSetter = TextSetter("Title", toolbar.chapterViewContent.gameObject);
+		BookToolbarChapterViewContent chapterContent = toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
+		chapterContent.titleTextSetter = TextSetter("Title", chapterContent.gameObject);
+		BookLanguageSwitcher switcher = Button("LanguageSwitcher", chapterContent.gameObject).gameObject.AddComponent<BookLanguageSwitcher>();
+		switcher.flagImage = switcher.GetComponent<Image>();
+		switcher.GetComponent<Button>().onClick.AddListener(switcher.SwitchLanguage);
 
 		BookToolbarPageViewContent pageContent = toolbar.pageViewContent = Child("PageViewContent", toolbar.topPanel).AddComponent<BookToolbarPageViewContent>();
 		pageContent.titleTextSetter = TextSetter("Title", pageContent.gameObject);
-		pageContent.closeButton = Button("CloseButton", pageContent.gameObject);
-		pageContent.sketchButton = Button("SketchButton", pageContent.gameObject);
-		pageContent.markingButton = Button("MarkingButton", pageContent.gameObject);
+		BookToolbarShareButton share = Button("ShareButton", pageContent.gameObject).gameObject.AddComponent<BookToolbarShareButton>();
+		share.GetComponent<Button>().onClick.AddListener(share.Share);
 
 		BookToolbarSketchContent sketchContent = toolbar.sketchContent = Child("SketchContent", toolbar.topPanel).AddComponent<BookToolbarSketchContent>();
-		foreach (FieldInfo field in typeof(BookToolbarSketchContent).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (field.FieldType == typeof(Button)) field.SetValue(sketchContent, Button(field.Name, sketchContent.gameObject));
-			else if (field.FieldType == typeof(Image)) field.SetValue(sketchContent, Child(field.Name, sketchContent.gameObject).AddComponent<Image>());
-		}
 		sketchContent.sizeSlider = Child("SizeSlider", sketchContent.gameObject).AddComponent<Slider>();
+		sketchContent.sizeSlider.onValueChanged.AddListener(value => sketchContent.SizeSliderValueChange());
+		sketchContent.sizeSliderThumb = Child("Thumb", sketchContent.sizeSlider.gameObject).AddComponent<Image>();
 		sketchContent.selectionRadiusImage = Child("SelectionRadius", sketchContent.gameObject).AddComponent<RectTransform>();
 
 		BookToolbarMarkingContent markingContent = toolbar.markingContent = Child("MarkingContent", toolbar.topPanel).AddComponent<BookToolbarMarkingContent>();
-		foreach (FieldInfo field in typeof(BookToolbarMarkingContent).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		markingContent.checkmark = Child("Checkmark", markingContent.gameObject).AddComponent<Image>();
+		for (int color = 0; color < 6; color++)
 		{
-			if (field.FieldType == typeof(Button)) field.SetValue(markingContent, Button(field.Name, markingContent.gameObject));
-			else if (field.FieldType == typeof(Image)) field.SetValue(markingContent, Child(field.Name, markingContent.gameObject).AddComponent<Image>());
+			int c = color;
+			ToolbarButton(markingContent, "Color" + (c + 1) + "Button", () => markingContent.ColorButtonClick(c));
+		}
+		foreach (BookToolbarContent content in new BookToolbarContent[] { chapterContent, pageContent, sketchContent, markingContent })
+		{
+			foreach (MethodInfo click in content.GetType().GetMethods().Where(m => m.Name.EndsWith("ButtonClick") && m.GetParameters().Length == 0))
+			{
+				ToolbarButton(content, click.Name.Replace("Click", string.Empty), (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), content, click));
+			}
 		}
 
 		GameObject noteObject = Child("MarkingNote", uiRoot);
@@ -147,8 +159,10 @@ public static class SceneObjects
 		note.minSpace = Child("MinSpace", note.scrollView.gameObject).AddComponent<UIWidget>();
 		note.input = Child("Input", note.scrollView.gameObject).AddComponent<UIInput>();
 		note.input.label = Child("Label", note.input.gameObject).AddComponent<UILabel>();
+		note.input.gameObject.AddComponent<BookMarkingNoteFocusHandler>();
 		note.background = Child("Background", noteObject).AddComponent<UISprite>();
 		note.shieldCollider = Child("Shield", noteObject).AddComponent<BoxCollider>();
+		note.shieldCollider.gameObject.AddComponent<BookMarkingNoteShieldHandler>();
 		noteObject.SetActive(true);
 
 		EditorObjects.Make(canvas.transform, uiCamera);
@@ -163,6 +177,28 @@ public static class SceneObjects
 		CoreUITextSetter setter = go.AddComponent<CoreUITextSetter>();
 		setter.textField = go.AddComponent<Text>();
 		return setter;
+	}
+
+	/// <summary>
+	/// A button of a toolbar content that calls click; the content's field of that name points at it,
+	/// and the field of its selection mark (e.g. drawButtonSelection) at the mark on it.
+	/// </summary>
+	static void ToolbarButton(BookToolbarContent content, string name, UnityAction click)
+	{
+		Button button = Button(name, content.gameObject);
+		button.onClick.AddListener(click);
+		foreach (FieldInfo field in content.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			// The sketch content spells its deselect button's field "deseleteButton".
+			if (string.Equals(field.Name, name.Replace("Deselect", "Deselete"), System.StringComparison.OrdinalIgnoreCase))
+			{
+				field.SetValue(content, button);
+			}
+			else if (string.Equals(field.Name, name + "Selection", System.StringComparison.OrdinalIgnoreCase))
+			{
+				field.SetValue(content, Child("Selection", button.gameObject).AddComponent<Image>());
+			}
+		}
 	}
 
 	static Button Button(string name, GameObject parent)

@@ -27,7 +27,7 @@ public class BookEditorTests : StandIn, IDisposable
 	void StartEditor()
 	{
 		BookTests.ResetBookScene();
-		SceneObjects.editorProject = project;
+		SceneObjects.editorProject = Path.GetFileName(project);
 		SceneObjects.Make(SceneObjects.bookSceneName);
 		RunUntil(() => BookChapterView.activeChapter != null);
 		StandInPlayer.Frame();
@@ -59,13 +59,8 @@ public class BookEditorTests : StandIn, IDisposable
 
 	static void Click(CoreUIButton button)
 	{
-		Assert.True(button.interactable, button.name + " is not interactable");
-		button.Execute();
-	}
-
-	static void MouseAt(float x, float y)
-	{
-		Input.mousePosition = new Vector3(x, y, 0);
+		Assert.True(button.interactable && button.gameObject.activeInHierarchy, button.name + " cannot be clicked");
+		Pointer.Click(button.gameObject);
 	}
 
 	[Fact]
@@ -83,49 +78,31 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Equal(ContentSizeFitter.FitMode.PreferredSize, window.GetComponent<ContentSizeFitter>().horizontalFit);
 		// A click on a window brings it in front of the one opened later.
 		Assert.True(window.transform.GetSiblingIndex() < other.transform.GetSiblingIndex());
-		window.OnPointerDown(null);
+		Pointer.Click(window.gameObject);
 		Assert.Equal(window.transform.parent.childCount - 1, window.transform.GetSiblingIndex());
 
 		// Dragged by the title bar: far left is held at the screen's edge, then it follows the mouse.
-		MouseAt(500, 300);
-		window.TitleBarPointerDown();
-		MouseAt(-10000, 300);
-		window.TitleBarDrag();
-		StandInPlayer.Frame();
+		Pointer.Drag(window.titleBar.gameObject, new Vector2(-10000, 0), 1);
 		Assert.Equal(0, window.rectTransform.anchoredPosition.x);
-		window.TitleBarPointerUp();
-		MouseAt(0, 300);
-		window.TitleBarPointerDown();
-		MouseAt(50, 300);
-		window.TitleBarDrag();
-		window.TitleBarPointerUp();
-		MouseAt(400, 300);
-		window.TitleBarDrag();
-		StandInPlayer.Frame();
-		Assert.Equal(50, window.rectTransform.anchoredPosition.x);
+		Pointer.Drag(window.titleBar.gameObject, new Vector2(50, 0), 2);
+		Assert.Equal(100, window.rectTransform.anchoredPosition.x);
 
 		// Resized from its corner: right and down make it wider and taller.
 		LayoutElement layout = window.GetComponent<LayoutElement>();
 		float width = layout.preferredWidth, height = layout.preferredHeight;
-		MouseAt(400, 300);
-		window.ResizerDown();
-		MouseAt(440, 280);
-		window.ResizerDrag();
-		StandInPlayer.Frame();
+		Pointer.Drag(window.panel.transform.Find("Resizer").gameObject, new Vector2(40, -20), 1);
 		Assert.Equal(width + 40, layout.preferredWidth);
 		Assert.Equal(height + 20, layout.preferredHeight);
 
 		// Minimized, only the title bar stays and counts as the window's rect.
-		window.minimizeButton.Execute();
-		StandInPlayer.Frame();
+		Click(window.minimizeButton);
 		Assert.False(window.panel.activeSelf);
 		Assert.Same(window.titleBar, window.containerRectTransform);
-		window.minimizeButton.Execute();
-		StandInPlayer.Frame();
+		Click(window.minimizeButton);
 		Assert.True(window.panel.activeSelf);
 		Assert.Same(window.rectTransform, window.containerRectTransform);
 
-		window.closeButton.Execute();
+		Click(window.closeButton);
 		Assert.False(window.panel.activeSelf || window.titleBar.gameObject.activeSelf);
 		NoEditorFault();
 	}
@@ -182,11 +159,9 @@ public class BookEditorTests : StandIn, IDisposable
 	}
 
 	/// <summary>Drags the source field's object onto the target, as the pointer would.</summary>
-	static void Drag(UnityEngine.EventSystems.IBeginDragHandler source, UnityEngine.EventSystems.IDropHandler target)
+	static void Drag(Component source, Component target)
 	{
-		source.OnBeginDrag(null);
-		target.OnDrop(null);
-		((UnityEngine.EventSystems.IEndDragHandler)source).OnEndDrag(null);
+		Pointer.Drag(source.gameObject, Vector2.zero, 1, target.gameObject);
 	}
 
 	static BookEditorToolbarContentBrowserEntry BrowserEntry(BookContentType type, string guid)
@@ -295,12 +270,12 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Same(first, BookData.instance.chapters[0]);
 		Assert.Same(second, BookData.instance.chapters[2]);
 		BookChapterData created = BookData.instance.chapters[1];
-		editor.SetChapterData(first);
+		Click(editor.selectPreviousChapterButton);
 		Click(editor.moveRightButton);
 		Assert.Equal(new[] { created, first, second }, BookData.instance.chapters);
 		Click(editor.moveLeftButton);
 		Assert.Equal(new[] { first, created, second }, BookData.instance.chapters);
-		editor.SetChapterData(created);
+		Click(editor.selectNextChapterButton);
 		Click(editor.deleteButton);
 		Assert.Equal(new[] { first, second }, BookData.instance.chapters);
 
@@ -353,8 +328,8 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.Same(b, first.sections[1]);
 		Assert.NotSame(b, first.sections[2]);
 		Assert.Equal(sections + 2, first.sections.Count);
-		// A section's title typed into its entry (the scene wires the field to the entry).
-		Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].TitleInputFieldValueChange("Start");
+		// A section's title typed into its entry.
+		Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].titleInputField.text = "Start";
 		StandInPlayer.Frames(40);
 		Assert.Equal("Start", a.title);
 		Assert.Equal("Start", Entries<BookEditorToolbarChapterSectionEntry>(editor.sectionPrefab)[0].titleInputField.text);
@@ -829,7 +804,7 @@ public class BookEditorTests : StandIn, IDisposable
 
 		// A change after an undo drops the states that were undone.
 		Click(main.undoButton);
-		Click(BookEditorToolbarChapterEditor.instance.createSectionButton);
+		Click(BookEditorToolbarContentBrowser.instance.addContentButton);
 		Assert.False(main.redoButton.interactable);
 		NoEditorFault();
 	}
@@ -851,7 +826,7 @@ public class BookEditorTests : StandIn, IDisposable
 	{
 		project = Path.Combine(folder, "New");
 		RestartEditor();
-		Assert.Equal(project, BookData.instance.id);
+		Assert.Equal("New", BookData.instance.id);
 		Assert.Single(BookData.instance.chapters);
 
 		Click(BookEditorToolbarMain.instance.chapterEditorButton);

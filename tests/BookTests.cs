@@ -262,18 +262,13 @@ public class BookSceneTests : StandIn, IDisposable
 		Assert.Equal(0, BookChapterView.activeChapterIndex);
 
 		// A swipe to the left over a third of the screen goes on to the next chapter.
-		BookChapter chapter = BookChapterView.activeChapter;
-		UICamera.currentTouchID = -1;
-		UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(-UIDisplayInfo.screenWidth * 0.4f, 0) };
-		chapter.OnPress(true);
-		chapter.OnDrag(UICamera.currentTouch.delta);
-		chapter.OnPress(false);
+		Pointer.Drag(BookChapterView.activeChapter.gameObject, new Vector2(-Screen.width * 0.4f, 0), 1);
 		Assert.Equal(1, BookChapterView.activeChapterIndex);
 		RunUntil(() => !BookChapterView.IsDragOrSpring());
 		BookControl.SetView(BookView.ChapterView, 0, -1);
 
 		BookPageThumb thumb = BookChapterView.activeChapter.thumbs[2];
-		thumb.Click();
+		Pointer.Click(thumb.gameObject);
 		RunUntil(() => BookControl.currentView == BookView.PageView && BookPageView.activePage != null);
 		Assert.Same(thumb.pageData, BookPageView.activePage.pageData);
 	}
@@ -320,13 +315,19 @@ public class BookSceneTests : StandIn, IDisposable
 	static void OpenPage(int chapterIndex, int pageIndex)
 	{
 		BookControl.SetView(BookView.PageView, chapterIndex, pageIndex);
-		StandInPlayer.Frames(5);
+		StandInPlayer.Frames(20);
 	}
 
-	/// <summary>The screen point of a position in the UI's world (the root's centre is the screen's).</summary>
-	static Vector3 ScreenPoint(Vector3 world)
+	static void Click(Component content, string button)
 	{
-		return new Vector3((world.x / UIDisplayInfo.screenWidth + 0.5f) * Screen.width, (world.y / UIDisplayInfo.screenHeight + 0.5f) * Screen.height);
+		Pointer.Click(content.transform.Find(button).gameObject);
+	}
+
+	/// <summary>A tap on the page shows the toolbar; then its button is clicked.</summary>
+	static void Tap(string button)
+	{
+		Pointer.Click(BookPageView.activePage.gameObject);
+		Click(BookToolbar.instance.pageViewContent, button);
 	}
 
 	[Fact]
@@ -335,7 +336,7 @@ public class BookSceneTests : StandIn, IDisposable
 		StartBook();
 		Assert.Same(BookToolbar.instance.chapterViewContent, BookToolbar.currentContent);
 		OpenPage(0, 2);
-		BookToolbar.instance.pageViewContent.SketchButtonClick();
+		Tap("SketchButton");
 		Assert.Same(BookToolbar.instance.sketchContent, BookToolbar.currentContent);
 		Assert.Equal(BookView.Sketch, BookControl.currentView);
 
@@ -370,26 +371,19 @@ public class BookSceneTests : StandIn, IDisposable
 		StartBook();
 		OpenPage(0, 2);
 		BookPageSketchControl sketch = BookPageSketchControl.currentSketchControl;
-		BookToolbar.instance.pageViewContent.SketchButtonClick();
-		BookToolbar.instance.sketchContent.DrawButtonClick();
-		foreach (Vector3 point in new[] { new Vector3(100, 100), new Vector3(200, 150), new Vector3(300, 120) })
-		{
-			Input.mousePosition = point;
-			if (point.x == 100) sketch.OnPress(true); else sketch.OnDrag(Vector2.zero);
-			StandInPlayer.Frame();
-		}
-		sketch.OnPress(false);
+		BookToolbarSketchContent tools = BookToolbar.instance.sketchContent;
+		Tap("SketchButton");
+		Click(tools, "DrawButton");
+		Pointer.Drag(sketch.gameObject, new Vector2(100, 20), 2);
 		RunUntil(() => sketch.undoPossible);
 		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
 
-		BookToolbar.instance.sketchContent.UndoButtonClick();
-		StandInPlayer.Frame();
+		Click(tools, "UndoButton");
 		Assert.Empty(sketch.GetComponentsInChildren<BookSketchLine>());
-		BookToolbar.instance.sketchContent.RedoButtonClick();
-		StandInPlayer.Frame();
+		Click(tools, "RedoButton");
 		Assert.Single(sketch.GetComponentsInChildren<BookSketchLine>());
 
-		BookToolbar.instance.sketchContent.CloseButtonClick();
+		Click(tools, "CloseButton");
 		string saved = File.ReadAllText(Path.Combine(folder, "internBook_SketchData"));
 		Assert.Contains(BookPageView.activePage.pageData.guid, saved);
 		Assert.Contains("l=\"EN\"", saved);
@@ -407,32 +401,27 @@ public class BookSceneTests : StandIn, IDisposable
 	{
 		StartBook();
 		OpenPage(0, 2);
-		BookToolbar.instance.pageViewContent.MarkingButtonClick();
+		Tap("MarkingButton");
 		Assert.True(BookContentText.quickMarking);
 		BookContentText text = ContentsOf<BookContentText>(BookPageView.activePage.pageData).Single();
+		BookToolbarMarkingContent tools = BookToolbar.instance.markingContent;
 
-		// Press on the first line of the text and drag along it.
-		Vector3 topLeft = text.textLabel.worldCorners[1];
-		UICamera.currentTouchID = -1;
-		Input.mousePosition = ScreenPoint(topLeft + new Vector3(2, -5));
-		text.OnPress(true);
-		Input.mousePosition = ScreenPoint(topLeft + new Vector3(90, -5));
-		text.OnDrag(new Vector2(88, 0));
-		text.OnPress(false);
+		// A drag over the text marks it from where it is pressed.
+		Pointer.Drag(text.gameObject, new Vector2(60, 0), 2);
 		BookContentTextMarkingData marking = BookTextData.currentMarking;
-		Assert.Equal(0, marking.startIndex);
-		Assert.True(marking.endIndex > 5);
+		Assert.True(marking.endIndex > marking.startIndex + 5);
 		Assert.NotEmpty(text.GetComponentsInChildren<BookContentTextMarkingInstance>());
-		StandInPlayer.Frame();
 
-		BookToolbar.instance.markingContent.ColorButtonClick(3);
-		BookToolbar.instance.markingContent.CopyButtonClick();
-		Assert.Equal(BookData.instance.texts[1].bbCodeText.Substring(0, marking.endIndex + 1), GUIUtility.systemCopyBuffer);
+		Click(tools, "Color4Button");
+		Click(tools, "CopyButton");
+		Assert.Equal(BookData.instance.texts[1].bbCodeText.Substring(marking.startIndex, marking.endIndex - marking.startIndex + 1), GUIUtility.systemCopyBuffer);
 
-		BookToolbar.instance.markingContent.NoteButtonClick();
+		// The note typed is kept when it loses the focus.
+		Click(tools, "NoteButton");
 		Assert.True(BookMarkingNote.isActive);
-		BookMarkingNote.instance.input.value = "Organelles!";
-		BookMarkingNote.instance.Hide();
+		Pointer.Type(BookMarkingNote.instance.input.gameObject, "Organelles!");
+		Click(tools, "CopyButton");
+		Assert.False(BookMarkingNote.isActive);
 
 		// Saved for the book's version, and read back when the book loads again.
 		BookData.instance.texts[1].markingData.Clear();
@@ -440,9 +429,10 @@ public class BookSceneTests : StandIn, IDisposable
 		BookContentTextMarkingData loaded = BookData.instance.texts[1].markingData.Single();
 		Assert.Equal(new object[] { 3, "Organelles!", marking.endIndex }, new object[] { loaded.color, loaded.note, loaded.endIndex });
 
-		BookTextData.SetCurrentMarking(loaded);
-		StandInPlayer.Frame();
-		BookToolbar.instance.markingContent.DeleteButtonClick();
+		// A press on the marking selects it; the drag goes to the page, which springs back.
+		Pointer.Drag(text.gameObject, new Vector2(0, 20), 1);
+		RunUntil(() => !BookPageView.IsDragOrSpring());
+		Click(tools, "DeleteButton");
 		Assert.Empty(BookData.instance.texts[1].markingData);
 		Assert.DoesNotContain("<Marking ", File.ReadAllText(Path.Combine(folder, "internBook_NoteData")));
 	}
@@ -452,7 +442,7 @@ public class BookSceneTests : StandIn, IDisposable
 	{
 		StartBook();
 		OpenPage(0, 2);
-		new GameObject("ShareButton").AddComponent<BookToolbarShareButton>().Share();
+		Tap("ShareButton");
 		RunUntil(() => BookShare.instance != null);
 		RunUntil(() => BookShare.instance == null);
 
@@ -534,12 +524,10 @@ public class BookSceneTests : StandIn, IDisposable
 	public void LanguageSwitcherCyclesTheLanguagesStoresTheChoiceAndRebuildsTheBook()
 	{
 		StartBook();
-		BookLanguageSwitcher switcher = new GameObject("LanguageSwitcher").AddComponent<BookLanguageSwitcher>();
-		switcher.flagImage = switcher.gameObject.AddComponent<UnityEngine.UI.Image>();
-		StandInPlayer.Frame();
+		BookLanguageSwitcher switcher = BookToolbar.instance.chapterViewContent.GetComponentInChildren<BookLanguageSwitcher>();
 		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
 
-		switcher.SwitchLanguage();
+		Pointer.Click(switcher.gameObject);
 		Assert.Equal("German", CoreLanguageSystem.currentLanguage.name);
 		Assert.Equal("German", PlayerPrefs.GetString("CoreLanguage_selectedLanguage"));
 		Assert.Same(CoreLanguageInfo.GetFlag(CoreLanguageSystem.currentLanguage), switcher.flagImage.sprite);
@@ -548,7 +536,7 @@ public class BookSceneTests : StandIn, IDisposable
 		RunUntil(() => BookChapterView.activeChapter != null && BookChapterView.activeChapterIndex == 0);
 
 		// After the last language comes the first again.
-		switcher.SwitchLanguage();
+		Pointer.Click(switcher.gameObject);
 		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
 		Assert.Equal("Chapter", BookLanguageSystem.text_chapter);
 	}

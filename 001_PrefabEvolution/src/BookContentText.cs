@@ -204,9 +204,10 @@ public class BookContentText : BookContent
 		}
 	}
 
+	/// <summary>The page's drag that Drag handed on ends there too.</summary>
 	public override void DragEnd(Vector2 lastDragDelta)
 	{
-		if (!quickMarking)
+		if (!quickMarking || BookPageView.IsDragOrSpring())
 			BookPageView.instance.DragEnd(lastDragDelta);
 	}
 
