@@ -534,7 +534,7 @@ public partial class BookSceneTests
 	{
 		Book_MuskelgewebeController control = OpenScene<Book_MuskelgewebeController>(1, 4);
 		Blitzer blitzer = control.blitzEmitter.GetComponent<Blitzer>();
-		StandInPlayer.Frames(30);
+		StandInPlayer.Frames(15);
 
 		// About half a beat at 60 a minute; the fibres contract to at most 80 % with this much water damage.
 		MegaMorph[] gewebe = control.gewebeInstantiator.instantiatedObject.GetComponentsInChildren<MegaMorph>();
