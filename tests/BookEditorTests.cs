@@ -26,7 +26,7 @@ public class BookEditorTests : StandIn, IDisposable
 
 	void StartEditor()
 	{
-		BookTests.ResetBookScene();
+		ResetBookScene();
 		SceneObjects.editorProject = Path.GetFileName(project);
 		SceneObjects.Make(SceneObjects.bookSceneName);
 		RunUntil(() => BookChapterView.activeChapter != null);
@@ -533,9 +533,11 @@ public class BookEditorTests : StandIn, IDisposable
 		Click(browser.filterButton);
 		Assert.Equal(BookData.instance.pictures.Count, Entries<BookEditorToolbarContentBrowserEntry>(browser.contentEntryPrefab).Length);
 
-		// Sorting numbers the pictures in the order the book uses them, unused ones last.
+		// Sorting numbers the pictures in the order the book uses them, the chapter pictures first, unused ones last.
+		BookData.instance.pictures.Reverse();
 		Click(browser.sortButton);
 		Assert.Equal(Enumerable.Range(0, BookData.instance.pictures.Count), BookData.instance.pictures.Select(p => p.readableId));
+		Assert.Equal(BookData.instance.chapters[0].pictureGuid, BookData.instance.pictures[0].guid);
 		Assert.Same(added, BookData.instance.pictures[BookData.instance.pictures.Count - 1]);
 
 		// Edit opens the content editor on it; an entry dragged onto the editor shows there too.

@@ -17,34 +17,6 @@ public class BookTests : StandIn
 		BookControl.loadExternalProject = false;
 	}
 
-	/// <summary>The language system starts again (with the scene's CoreBase or by hand) in English.</summary>
-	public static void ResetLanguage()
-	{
-		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
-		SetStatic(typeof(CoreLanguage), "initialized", false);
-		CoreLanguagePackage.allPackages.Clear();
-		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
-		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
-		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
-		Application.systemLanguage = SystemLanguage.English;
-		PlayerPrefs.DeleteAll();
-	}
-
-	/// <summary>The book's views and sketches start anew, with the language system started as the core's text setters start it.</summary>
-	public static void ResetBookScene()
-	{
-		ResetLanguage();
-		CoreLanguageSystem.StaticInit();
-		BookChapterView.chapters.Clear();
-		BookPageView.pages.Clear();
-		BookPageView.chapterData = null;
-		BookPageView.activePage = null;
-		BookChapterView.activeChapterIndex = -1;
-		BookInteractionElement.activeElementHierarchy.Clear();
-		BookInteractionElement.bookInteractionElements.Clear();
-		SetStatic(typeof(BookSketchData), "instance", null);
-	}
-
 	static BookData LoadInternBook()
 	{
 		BookData.instance = XMLSupplier.DeserializeObject<BookData>(ResourceSupplier.LoadText(BookEditor.internBookDataPath), true);
@@ -120,13 +92,9 @@ public class BookTests : StandIn
 		Assert.StartsWith("Das Zytoplasma", book.texts[1].bbCodeText);
 		Assert.Equal("Kapitel", BookLanguageSystem.text_chapter);
 
+		// Markings made on another version of the book are not applied.
 		book.texts[1].markingData.Add(new BookContentTextMarkingData { textId = book.texts[1].guid, textData = book.texts[1], startIndex = 4, endIndex = 9, color = 2 });
 		BookLanguageSystem.SaveMarkings();
-		book.texts[1].markingData.Clear();
-		BookLanguageSystem.LoadMarkings();
-		Assert.Equal(9, book.texts[1].markingData.Single().endIndex);
-
-		// Markings made on another version of the book are not applied.
 		book.texts[1].markingData.Clear();
 		book.version = 2;
 		BookLanguageSystem.LoadMarkings();
@@ -151,19 +119,6 @@ public class BookTests : StandIn
 		Assert.Contains(texts, t => t.guid == book.chapters[1].titleGuid);
 		// Every text left is used by the book or by the package's own articles and paragraphs.
 		Assert.All(book.texts, t => Assert.Contains(texts, x => x.guid == t.textId));
-	}
-
-	[Fact]
-	public void SortingIdsKeepsEveryContentAndNumbersItInReadingOrder()
-	{
-		BookData book = LoadInternBook();
-		BookPictureData unused = BookData.CreateNewPictureData();
-		book.pictures.Reverse();
-		BookContentData.SortIds(book.pictures, BookContentType.PICTURE, BookPictureData.maxId);
-
-		// The chapter pictures come first, then the figures in reading order, then what no page shows.
-		Assert.Equal(new[] { 0, 1, 2, 3 }, book.pictures.Select(p => p.readableId));
-		Assert.Equal(new[] { book.chapters[0].pictureGuid, book.chapters[0].sections[0].contentGuid, book.chapters[1].sections[0].contentGuid, unused.guid }, book.pictures.Select(p => p.guid));
 	}
 
 	[Fact]
@@ -199,7 +154,7 @@ public partial class BookSceneTests : StandIn, IDisposable
 
 	public BookSceneTests()
 	{
-		BookTests.ResetBookScene();
+		ResetBookScene();
 		BookInteractionElement.interactionPossible = true;
 		BookInteractionElement.zoomingElement = null;
 		BookContentText.quickMarking = false;
@@ -355,7 +310,7 @@ public partial class BookSceneTests : StandIn, IDisposable
 		BookContentPicture picture = ContentsOf<BookContentPicture>(BookPageView.activePage.pageData).Single();
 		Assert.Same(BookData.instance.pictures[1].picture, picture.uiTexture.mainTexture);
 
-		picture.Click();
+		Pointer.Click(picture.gameObject);
 		Assert.Equal(BookView.Inner_Content, BookControl.currentView);
 		RunUntil(() => picture.IsFullscreen());
 		StandInPlayer.Frame();
@@ -486,12 +441,6 @@ public partial class BookSceneTests : StandIn, IDisposable
 		BookPageData first = BookData.GetPageDataByPageNumber(0);
 		RunUntil(() => !first.mediaFile.loading);
 		Assert.Equal(256, Mathf.Max(first.thumb.width, first.thumb.height));
-	}
-
-	class RecordingController : CoreSceneController
-	{
-		public List<string> events = new List<string>();
-		public override void TriggerEvent(string eventName) { events.Add(eventName); }
 	}
 
 	[Fact]

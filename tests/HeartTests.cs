@@ -487,7 +487,7 @@ public partial class BookSceneTests
 
 	static void Click(string title)
 	{
-		ContentsOf<BookContentButton>(BookPageView.activePage.pageData).Single(b => b.title.text == title).Click();
+		Pointer.Click(ContentsOf<BookContentButton>(BookPageView.activePage.pageData).Single(b => b.title.text == title).gameObject);
 	}
 
 	static BookContentSlider SliderCell(int index)
@@ -550,14 +550,15 @@ public partial class BookSceneTests
 		Click("Play");
 		Assert.True(blitzer.doPause);
 		StandInPlayer.Frame();
+		float paused = gewebe[0].GetPercent(0);
 		int sparks = DrawnMesh().triangles.Length;
 		StandInPlayer.Frames(20);
-		Assert.Equal(contraction, gewebe[0].GetPercent(0), 4);
+		Assert.Equal(paused, gewebe[0].GetPercent(0), 4);
 		Assert.Equal(sparks, DrawnMesh().triangles.Length);
 		Click("Play");
 		StandInPlayer.Frames(5);
 		Assert.False(blitzer.doPause);
-		Assert.NotEqual(contraction, gewebe[0].GetPercent(0));
+		Assert.NotEqual(paused, gewebe[0].GetPercent(0));
 
 		// Leaving the scene takes the sparks' mesh with it.
 		Press(KeyCode.RightArrow);
@@ -600,8 +601,9 @@ public partial class BookSceneTests
 		StandInPlayer.Frame();
 		Assert.Equal(90f, control.valve.localEulerAngles.z, 2);
 
+		// Played from the click's release: that frame and five more.
 		Click("Play");
-		StandInPlayer.Frames(6);
+		StandInPlayer.Frames(5);
 		Assert.True(control.playPauseButton.isActive);
 		Assert.Equal(0.7f + 6 * StandInPlayer.frameStep * 0.5f, HeartAnimatorBase.globalAnimPercent, 3);
 

@@ -1,18 +1,9 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class SceneTests : StandIn
 {
-	class RecordingController : CoreSceneController
-	{
-		public List<string> states = new List<string>();
-		public List<string> events = new List<string>();
-		public override void SetState(string stateName, bool setImmediate) { states.Add(stateName); }
-		public override void TriggerEvent(string eventName) { events.Add(eventName); }
-	}
-
 	[Fact]
 	public void GlobalStatesAndEventsReachEveryControllerAndSignalTheChange()
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -27,6 +28,43 @@ public abstract class StandIn : IDisposable
 	{
 		StandInPlayer.Reset();
 		Directory.Delete(folder, true);
+	}
+
+	/// <summary>The language system starts again (with the scene's CoreBase or by hand) in English.</summary>
+	protected static void ResetLanguage()
+	{
+		SetStatic(typeof(CoreLanguageSystem), "initialized", false);
+		SetStatic(typeof(CoreLanguage), "initialized", false);
+		CoreLanguagePackage.allPackages.Clear();
+		CoreLanguageArticle.SetArticles(new CoreLanguageArticle[0]);
+		CoreLanguageParagraph.SetParagraphs(new CoreLanguageParagraph[0]);
+		CoreLanguageText.SetTexts(new CoreLanguageText[0]);
+		Application.systemLanguage = SystemLanguage.English;
+		PlayerPrefs.DeleteAll();
+	}
+
+	/// <summary>The book's views and sketches start anew, with the language system started as the core's text setters start it.</summary>
+	protected static void ResetBookScene()
+	{
+		ResetLanguage();
+		CoreLanguageSystem.StaticInit();
+		BookChapterView.chapters.Clear();
+		BookPageView.pages.Clear();
+		BookPageView.chapterData = null;
+		BookPageView.activePage = null;
+		BookChapterView.activeChapterIndex = -1;
+		BookInteractionElement.activeElementHierarchy.Clear();
+		BookInteractionElement.bookInteractionElements.Clear();
+		SetStatic(typeof(BookSketchData), "instance", null);
+	}
+
+	/// <summary>A scene controller that records the states and events that reach it.</summary>
+	protected class RecordingController : CoreSceneController
+	{
+		public List<string> states = new List<string>();
+		public List<string> events = new List<string>();
+		public override void SetState(string stateName, bool setImmediate) { states.Add(stateName); }
+		public override void TriggerEvent(string eventName) { events.Add(eventName); }
 	}
 
 	protected static void RunUntil(Func<bool> condition, int maxFrames = 600)

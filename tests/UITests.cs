@@ -318,35 +318,19 @@ public class UITests : StandIn
 		Assert.Equal(new[] { "Neu laden", "OK" }, Buttons(CoreUIUpdateInfoboxContent.instance.infobox).Select(b => b.text.text));
 	}
 
-	class EventRecorder : CoreSceneController
-	{
-		public System.Collections.Generic.List<string> events = new System.Collections.Generic.List<string>();
-		public override void TriggerEvent(string eventName) { events.Add(eventName); }
-	}
-
 	[Fact]
 	public void EventButtonsTriggerTheGlobalEvent()
 	{
-		EventRecorder recorder = new GameObject("controller").AddComponent<EventRecorder>();
-		GameObject go = new GameObject("eventButton");
-		go.AddComponent<RectTransform>();
-		Button button = go.AddComponent<Button>();
-		CoreUIEventButton eventButton = go.AddComponent<CoreUIEventButton>();
-		eventButton.eventName = "openValve";
-		try
-		{
-			// The event system hands the click to the button itself; a button that is not
-			// interactable does nothing.
-			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-			Assert.Equal(new[] { "openValve" }, recorder.events);
-			button.interactable = false;
-			eventButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-			Assert.Single(recorder.events);
-		}
-		finally
-		{
-			Object.DestroyImmediate(recorder.gameObject);
-		}
+		StartCore();
+		RecordingController recorder = new GameObject("controller").AddComponent<RecordingController>();
+		GameObject next = Pointer.Find("CS_nextState");
+		RunUntil(() => next.GetComponent<CoreUIEventButton>().interactable && next.GetComponent<CanvasGroup>().interactable, 60);
+		// A click raises the button's event on every scene controller; a button that is not interactable does nothing.
+		Pointer.Click(next);
+		Assert.Equal(new[] { "CS_nextState" }, recorder.events);
+		next.GetComponent<Button>().interactable = false;
+		Pointer.Click(next);
+		Assert.Single(recorder.events);
 	}
 
 	[Fact]
@@ -487,8 +471,7 @@ public class UITests : StandIn
 		toggle.thumb = UIObject<Image>("thumb", Vector2.zero);
 		StandInPlayer.Frame();
 		// A press and release without moving switches it on.
-		toggle.OnPointerDown(null);
-		toggle.OnPointerUp(null);
+		Pointer.Click(toggle.gameObject);
 		Assert.True(toggle.switchedOn);
 		Assert.Equal(toggle.activeBackgroundColor, toggle.background.color);
 
