@@ -6,10 +6,10 @@ namespace UnityEngine
 		None,
 		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
-		Return, Escape, Space, Backspace, Tab,
-		LeftControl, RightControl, LeftShift, RightShift, LeftAlt,
-		Plus, Minus, PageUp, PageDown, Home, End, KeypadPlus, KeypadMinus,
+		LeftArrow, RightArrow,
+		Escape, Space, Tab,
+		LeftControl, RightControl, LeftShift, RightShift,
+		KeypadPlus, KeypadMinus,
 		Mouse0, Mouse1, Mouse2
 	}
 }
