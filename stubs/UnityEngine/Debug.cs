@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{

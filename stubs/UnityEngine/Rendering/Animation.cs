@@ -3,24 +3,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
 	public class AnimationClip : Object
 	{
 		public AnimationClip() { name = string.Empty; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class AnimationState
 	{
-		internal AnimationState(AnimationClip clip, WrapMode wrapMode) { this.clip = clip; name = clip.name; this.wrapMode = wrapMode; }
+		internal AnimationState(AnimationClip clip) { this.clip = clip; name = clip.name; }
 
 		public AnimationClip clip { get; private set; }
 		public string name { get; set; }
 		public bool enabled { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public WrapMode wrapMode { get; set; }
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
 
@@ -30,7 +26,6 @@ namespace UnityEngine
 
 		/// <summary>The default clip; its state is there by its name.</summary>
 		public AnimationClip clip { get; set; }
-		public WrapMode wrapMode { get; set; }
 
 		/// <summary>The state of the clip of that name; null for a name that is no clip.</summary>
 		public AnimationState this[string name]
@@ -40,7 +35,7 @@ namespace UnityEngine
 				AnimationState state;
 				if (states.TryGetValue(name, out state)) return state;
 				if (clip == null || clip.name != name) return null;
-				state = new AnimationState(clip, clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode);
+				state = new AnimationState(clip);
 				states[name] = state;
 				return state;
 			}

@@ -1,8 +1,8 @@
 // Stand-in for Unity's RenderSettings and Graphics: fog and ambient settings as plain values; nothing is rendered.
 namespace UnityEngine
 {
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+	public enum FogMode { Linear, Exponential, ExponentialSquared }
+	public enum RenderTextureFormat { ARGB32 }
 
 	public static class RenderSettings
 	{
