@@ -76,6 +76,8 @@ public static class SceneObjects
 	/// </summary>
 	static void MakeBook()
 	{
+		// In the book's scene the camera turns by the drags on a page's 3D cell, which BookContentScene3D hands on as override input.
+		CoreCamera.instance.cameraInputManager.rotateType = CoreCameraInputManager.InputType.OVERRIDE;
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.SetActive(false);
 		// The root's scale, which NGUI's UIRoot keeps (in the editor too, so the scene holds it), fits

@@ -607,8 +607,8 @@ public partial class BookSceneTests
 		Assert.True(control.playPauseButton.isActive);
 		Assert.Equal(0.7f + 6 * StandInPlayer.frameStep * 0.5f, HeartAnimatorBase.globalAnimPercent, 3);
 
-		// A sideways drag turns the heart, and the engine with it, up to 60 degrees.
-		CoreCamera.instance.cameraInputManager.UserRotateHorizontal(1f);
+		// A sideways drag over the 3D cell turns the heart, and the engine with it, up to 60 degrees.
+		Pointer.Drag(ContentsOf<BookContentScene3D>(BookPageView.activePage.pageData).Single().gameObject, new Vector2(Screen.width, 0), 1);
 		StandInPlayer.Frames(3);
 		Assert.Equal(300f, control.heartRotator.eulerAngles.y, 2);
 		Assert.Equal(300f, control.engineAnimation.transform.eulerAngles.y, 2);
