@@ -1,8 +1,8 @@
 // The objects that every scene of the program holds, made as the scene would make them: the root
 // "Core" with CoreBase, and under Core/Modules the camera (CoreCamera makes its helper children from
 // their prefabs) and CoreUI with its canvas (from the prefab "CoreUICanvas", saved there by
-// CoreUI.RebuildObjectTree). The loading scene also holds CoreLoadingScene, the start scene the collagen stages
-// (CollagenObjects).
+// CoreUI.RebuildObjectTree). The loading scene also holds CoreLoadingScene, the start scene the
+// collagen stages (CollagenObjects).
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -54,7 +54,10 @@ public static class SceneObjects
 		{
 			MakeBook();
 		}
-		if (sceneName == LanguageEditorObjects.sceneName) LanguageEditorObjects.Make();
+		if (sceneName == LanguageEditorObjects.sceneName)
+		{
+			LanguageEditorObjects.Make();
+		}
 		return core;
 	}
 
@@ -76,7 +79,8 @@ public static class SceneObjects
 	/// </summary>
 	static void MakeBook()
 	{
-		// In the book's scene the camera turns by the drags on a page's 3D cell, which BookContentScene3D hands on as override input.
+		// In the book's scene the camera turns by the drags on a page's 3D cell, which
+		// BookContentScene3D hands on as override input.
 		CoreCamera.instance.cameraInputManager.rotateType = CoreCameraInputManager.InputType.OVERRIDE;
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.SetActive(false);

@@ -56,7 +56,6 @@ public class CoreBaseTests : StandIn
 	[Fact]
 	public void NewsThatFailsToLoadLeavesTheNewsAsTheyWere()
 	{
-		CoreBaseData.newsLocation = new Uri(System.IO.Path.Combine(folder, "missing.xml")).AbsoluteUri;
 		CoreNewsManager.news = new CoreNewsEntry[0];
 		SetStatic(typeof(CoreNewsManager), "newsLoaded", false);
 		GameObject core = StartCore();
