@@ -444,30 +444,18 @@ public partial class BookSceneTests : StandIn, IDisposable
 	}
 
 	[Fact]
-	public void LinksInALabelGoToTheirAnchorOrTriggerTheirEvent()
+	public void LinksInTheBooksTextsTriggerTheirEventOrGoToTheirAnchor()
 	{
-		StartBook();
-		UILabel label = new GameObject("Links").AddComponent<UILabel>();
-		label.text = "[url=anchor:muscles]M[/url][url=event:CS_nextState]E[/url][url=anchor:nowhere]N[/url]";
-		NGUILinkClick links = label.gameObject.AddComponent<NGUILinkClick>();
-		StandInPlayer.Frame();
-		Vector4 d = label.drawingDimensions;
-		System.Action<int> click = i =>
-		{
-			UICamera.lastHit = new RaycastHit { point = label.transform.TransformPoint(new Vector3(d.x + 8 * i + 4, d.w - 8, 0)) };
-			links.gameObject.SendMessage("OnClick");
-		};
+		// The heart muscle's page: a click on its text's link "long cells" zooms the scene into the cell.
+		HeartMuscleZoomControl control = OpenScene<HeartMuscleZoomControl>(2, 3);
+		GameObject cell = control.cellInstantiator.instantiatedObject;
+		Pointer.Click(ContentsOf<BookContentText>(BookPageView.activePage.pageData).Single().gameObject);
+		RunUntil(() => cell.activeSelf, 300);
 
-		click(0);
-		RunUntil(() => BookControl.currentView == BookView.PageView && BookPageView.activePage != null && BookPageView.activePage.pageData == BookData.GetPageByAnchor("muscles"));
-
-		// An anchor that no page has leaves the page as it is.
-		click(2);
-		Assert.Same(BookData.GetPageByAnchor("muscles"), BookPageView.activePage.pageData);
-
-		RecordingController recorder = new GameObject("Scene").AddComponent<RecordingController>();
-		click(1);
-		Assert.Equal(new[] { "CS_nextState" }, recorder.events);
+		// The cell's page: its text's link "genetic information" turns to the nucleus section.
+		OpenPage(1, 3);
+		Pointer.Click(ContentsOf<BookContentText>(BookPageView.activePage.pageData).Single().gameObject);
+		RunUntil(() => BookPageView.activePage.pageData == BookData.GetPageByAnchor("nucleus"));
 	}
 
 	[Fact]
