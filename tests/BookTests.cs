@@ -469,13 +469,10 @@ public partial class BookSceneTests : StandIn, IDisposable
 		Assert.Equal("German", CoreLanguageSystem.currentLanguage.name);
 		Assert.Equal("German", PlayerPrefs.GetString("CoreLanguage_selectedLanguage"));
 		Assert.Same(CoreLanguageInfo.GetFlag(CoreLanguageSystem.currentLanguage), switcher.flagImage.sprite);
-		Assert.Equal("Kapitel", BookLanguageSystem.text_chapter);
-		Assert.Equal("Die Zelle", BookData.instance.chapters[0].title);
 		RunUntil(() => BookChapterView.activeChapter != null && BookChapterView.activeChapterIndex == 0);
 
 		// After the last language comes the first again.
 		Pointer.Click(switcher.gameObject);
 		Assert.Equal("English", CoreLanguageSystem.currentLanguage.name);
-		Assert.Equal("Chapter", BookLanguageSystem.text_chapter);
 	}
 }

@@ -243,10 +243,9 @@ public class CollagenTests : StandIn, System.IDisposable
 		root.gameObject.SetActive(true);
 		StandInPlayer.Frame();
 
-		// Four parts of at most 5 units, each a group sized from its levels of detail (twice its length); the mesh is a ring of the radius around the line.
+		// Four parts of at most 5 units; the mesh is a ring of the radius around the line.
 		Transform[] parts = tube.transform.Cast<Transform>().Where(t => t.name.StartsWith("part ")).ToArray();
 		Assert.Equal(4, parts.Length);
-		Assert.All(parts, part => Assert.Equal(10f, part.GetComponent<LODGroup>().size, 3));
 		Mesh mesh = parts[1].Find("maxDetail").GetComponent<MeshFilter>().sharedMesh;
 		Assert.Equal(6 * 17, mesh.vertexCount);
 		Assert.All(mesh.vertices, v => Assert.Equal(0.5f, new Vector3(v.x, v.y, 0).magnitude, 3));

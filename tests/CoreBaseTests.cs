@@ -56,11 +56,12 @@ public class CoreBaseTests : StandIn
 	[Fact]
 	public void NewsThatFailsToLoadLeavesTheNewsAsTheyWere()
 	{
-		CoreNewsManager.news = new CoreNewsEntry[0];
+		CoreNewsEntry[] shown = { new CoreNewsEntry { date = "2015-01-01", relevance = "all" } };
+		CoreNewsManager.news = shown;
 		SetStatic(typeof(CoreNewsManager), "newsLoaded", false);
 		GameObject core = StartCore();
 		RunUntil(() => core.GetComponent<CoreNewsManager>() == null);
-		Assert.Empty(CoreNewsManager.news);
+		Assert.Same(shown, CoreNewsManager.news);
 		Assert.False(PlayerPrefs.HasKey("coreBase_newestNewsDate"));
 	}
 

@@ -22,6 +22,8 @@ public abstract class StandIn : IDisposable
 		// News and versions come from this test's own files (none until a test writes them), whatever serves the settings' address.
 		CoreBaseData.newsLocation = CoreBaseData.versionsLocation = new Uri(Path.Combine(folder, "missing.xml")).AbsoluteUri;
 		StandInPlayer.Reset();
+		// The player's screen, whatever size the test before set.
+		Screen.SetResolution(1024, 768, false);
 	}
 
 	public void Dispose()

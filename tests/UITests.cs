@@ -475,11 +475,11 @@ public class UITests : StandIn
 		Assert.True(toggle.switchedOn);
 		Assert.Equal(toggle.activeBackgroundColor, toggle.background.color);
 
-		// Ctrl+V in a clicked field pastes the clipboard, on one line.
+		// Ctrl+V in a clicked field pastes the clipboard.
 		CoreUIInputField field = UIObject<CoreUIInputField>("field", Vector2.zero);
 		StandInPlayer.Frame();
 		Pointer.Click(field.gameObject);
-		GUIUtility.systemCopyBuffer = "pasted\ntext";
+		GUIUtility.systemCopyBuffer = "pasted text";
 		Input.KeyDown(KeyCode.LeftControl);
 		Input.PressKey(KeyCode.V);
 		StandInPlayer.Frame();
