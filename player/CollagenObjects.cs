@@ -8,43 +8,41 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneObjects;
 
 public static class CollagenObjects
 {
-	static Transform canvas;
-	static float zoom;
-
 	/// <summary>Makes the scene under an inactive root, so each script wakes once its fields are set.</summary>
 	public static GameObject Make()
 	{
 		GameObject root = new GameObject("Collagen");
 		root.SetActive(false);
-		canvas = Go("CollagenUI", root.transform).AddComponent<RectTransform>();
-		canvas.gameObject.AddComponent<Canvas>();
-		zoom = 10;
+		GameObject canvas = Child("CollagenUI", root);
+		canvas.AddComponent<RectTransform>();
+		canvas.AddComponent<Canvas>();
 
-		MicronutrientSlider micronutrients = Slider<MicronutrientSlider>("MicronutrientSlider", 1f);
+		MicronutrientSlider micronutrients = Slider<MicronutrientSlider>("MicronutrientSlider", canvas, 1f);
 		// The scene starts with the full supply.
 		micronutrients.slider.value = 1f;
-		Slider<CoreUISpeedSlider>("SpeedSlider", 10f);
+		Slider<CoreUISpeedSlider>("SpeedSlider", canvas, 10f);
 
-		CS_GlobalControl global = Go("CS_GlobalControl", root.transform).AddComponent<CS_GlobalControl>();
-		global.skipIntroButton = Button("CS_skipIntro").coreUIWidget;
-		global.previousStateButton = Button("CS_previousState");
-		global.nextStateButton = Button("CS_nextState");
-		global.switchViewButton = Button("CS_switchView");
+		CS_GlobalControl global = Child("CS_GlobalControl", root).AddComponent<CS_GlobalControl>();
+		global.skipIntroButton = EventButton("CS_skipIntro", canvas).coreUIWidget;
+		global.previousStateButton = EventButton("CS_previousState", canvas);
+		global.nextStateButton = EventButton("CS_nextState", canvas);
+		global.switchViewButton = EventButton("CS_switchView", canvas);
 
-		CS_StartControl start = global.startControl = Go("Start", root.transform).AddComponent<CS_StartControl>();
-		Transform t = start.transform;
-		start.cell = Go("Cell", t);
+		CS_StartControl start = global.startControl = Child("Start", root).AddComponent<CS_StartControl>();
+		GameObject t = start.gameObject;
+		start.cell = Child("Cell", t);
 		start.freeVitCs = Background(t);
 		start.transStart = Trans("transStart", t);
 		start.mainChromosomeControl = Chromosome("MainChromosome", t);
-		start.singleVitC = Go("SingleVitC", t);
-		start.cellCoreInner = Go("CellCoreInner", t);
+		start.singleVitC = Child("SingleVitC", t);
+		start.cellCoreInner = Child("CellCoreInner", t);
 
-		CS_ChromosomeControl chromosome = global.chromosomeControl = Go("Chromosome", root.transform).AddComponent<CS_ChromosomeControl>();
-		t = chromosome.transform;
+		CS_ChromosomeControl chromosome = global.chromosomeControl = Child("Chromosome", root).AddComponent<CS_ChromosomeControl>();
+		t = chromosome.gameObject;
 		chromosome.freeVitCs = Background(t);
 		chromosome.transToVitC = Trans("transToVitC", t);
 		chromosome.transToChromosome = Trans("transToChromosome", t);
@@ -53,32 +51,32 @@ public static class CollagenObjects
 		chromosome.mainChromosomeControl = start.mainChromosomeControl;
 		chromosome.otherChromosomeControls = Enumerable.Range(0, 10).Select(i => Chromosome("Chromosome" + i, t)).ToArray();
 		chromosome.startControl = start;
-		chromosome.cellCoreInside = Go("CellCoreInside", t);
-		chromosome.marker = Go("Marker", t);
-		chromosome.eventButtons = Buttons("CS_ch_chomosome", "CS_ch_vitC");
+		chromosome.cellCoreInside = Child("CellCoreInside", t);
+		chromosome.marker = Child("Marker", t);
+		chromosome.eventButtons = EventButtons(canvas, "CS_ch_chomosome", "CS_ch_vitC");
 
-		CS_DNAControl dna = global.dNAControl = Go("DNA", root.transform).AddComponent<CS_DNAControl>();
-		t = dna.transform;
+		CS_DNAControl dna = global.dNAControl = Child("DNA", root).AddComponent<CS_DNAControl>();
+		t = dna.gameObject;
 		dna.chromosomeControl = chromosome;
 		dna.dnaPartLeft1 = dna.dnaPartLeft2 = Resources.Load<GameObject>("collagen/DNAPartLeft");
 		dna.dnaPartRight1 = dna.dnaPartRight2 = Resources.Load<GameObject>("collagen/DNAPartRight");
 		dna.partCount = 20;
-		dna.freeBase = Go("FreeBases", t);
+		dna.freeBase = Child("FreeBases", t);
 		dna.freeBase1 = dna.freeBase2 = Resources.Load<GameObject>("collagen/FreeBase");
 		dna.freeBasesCount = 10;
 		dna.freeBaseContainer = dna.freeBase.transform;
-		dna.dnaBaseContainer = Go("DNABases", t).transform;
-		dna.polymerasis = Go("Polymerase", t);
+		dna.dnaBaseContainer = Child("DNABases", t).transform;
+		dna.polymerasis = Child("Polymerase", t);
 		dna.polymerasisAttractor = dna.polymerasis.transform;
-		dna.polymerasisStart = Go("PolymeraseStart", t).transform;
-		dna.polymerasisEnd = Go("PolymeraseEnd", t).transform;
+		dna.polymerasisStart = Child("PolymeraseStart", t).transform;
+		dna.polymerasisEnd = Child("PolymeraseEnd", t).transform;
 		dna.spline = Line("DNASpline", t, Vector3.zero, new Vector3(0, 0, 10), 4, true);
 		dna.betweenSpline1 = Line("BetweenSpline1", t, Vector3.right, new Vector3(1, 0, 10));
 		dna.betweenSpline2 = Line("BetweenSpline2", t, Vector3.right * 2, new Vector3(2, 0, 10));
 		dna.endSpline = Line("EndSpline", t, Vector3.right * 3, new Vector3(3, 0, 10));
 		dna.flyOutSpline = Line("RNAFlyOutSpline", t, Vector3.zero, new Vector3(0, 50, 0));
-		dna.vitamineC = Go("VitC", t);
-		dna.cellCoreInside = Go("CellCoreInside", t);
+		dna.vitamineC = Child("VitC", t);
+		dna.cellCoreInside = Child("CellCoreInside", t);
 		dna.rnaPrefab = Resources.Load<RNAControl>("collagen/RNA");
 		dna.transZoomToVitC = Trans("transZoomToVitC", t);
 		dna.transTopView = Trans("transTopView", t);
@@ -87,17 +85,17 @@ public static class CollagenObjects
 		dna.transPolymeraseCloseUp = Trans("transPolymeraseCloseUp", t);
 		dna.transVitCCloseUp = Trans("transVitCCloseUp", t);
 		dna.transFreeBaseCloseUp = Trans("transFreeBaseCloseUp", t);
-		dna.eventButtons = Buttons("CS_dna_overlook", "CS_dna_vitC", "CS_dna_polymerase", "CS_dna_freeBase");
+		dna.eventButtons = EventButtons(canvas, "CS_dna_overlook", "CS_dna_vitC", "CS_dna_polymerase", "CS_dna_freeBase");
 
-		CS_ERControl er = global.eRControl = Go("ER", root.transform).AddComponent<CS_ERControl>();
-		t = er.transform;
+		CS_ERControl er = global.eRControl = Child("ER", root).AddComponent<CS_ERControl>();
+		t = er.gameObject;
 		er.dNAControl = dna;
-		er.cell = Go("Cell", t);
-		er.aminoAcid = Go("AminoAcid", t);
-		er.eRBackground = Go("Background", t);
+		er.cell = Child("Cell", t);
+		er.aminoAcid = Child("AminoAcid", t);
+		er.eRBackground = Child("Background", t);
 		er.freeObjectPrefabs = new[] { Resources.Load<GameObject>("collagen/FreeObject") };
 		er.freeObjectCount = 10;
-		er.drillSplines = Go("DrillSplines", t);
+		er.drillSplines = Child("DrillSplines", t);
 		er.factory1 = Factory(1, er);
 		er.factory2 = Factory(2, er);
 		er.factory3 = Factory(3, er);
@@ -110,17 +108,17 @@ public static class CollagenObjects
 		er.transRibosomeCloseUp = Trans("transRibosomeCloseUp", t);
 		er.transGetHO = Trans("transGetHO", t);
 		er.transVerdrillung = Trans("transVerdrillung", t);
-		er.collagenMarker = Go("CollagenMarker", t).AddComponent<CoreMarker>();
-		er.eventButtons = Buttons("CS_er_translation", "CS_er_ribosome", "CS_er_getHO", "CS_er_vitC", "CS_er_ohBridge", "CS_er_verdrillung");
+		er.collagenMarker = Child("CollagenMarker", t).AddComponent<CoreMarker>();
+		er.eventButtons = EventButtons(canvas, "CS_er_translation", "CS_er_ribosome", "CS_er_getHO", "CS_er_vitC", "CS_er_ohBridge", "CS_er_verdrillung");
 
-		CS_CollagenCombineControl combine = global.combineControl = Go("Combine", root.transform).AddComponent<CS_CollagenCombineControl>();
-		t = combine.transform;
+		CS_CollagenCombineControl combine = global.combineControl = Child("Combine", root).AddComponent<CS_CollagenCombineControl>();
+		t = combine.gameObject;
 		combine.erControl = er;
 		combine.flyOutSpline = Line("FlyOutSpline", t, new Vector3(0, -30, -240), new Vector3(0, 0, -100));
 		combine.collagenFloatControl = Shape("Inner", t).AddComponent<CollagenInnerControl>();
 		combine.collagenFloatControl.flyOutSpline = combine.flyOutSpline;
 		combine.outerCollagenControl = Shape("Outer", t).AddComponent<CollagenOuterControl>();
-		combine.outerCollagenControl.vitCs = new[] { Go("VitC1", combine.outerCollagenControl.transform), Go("VitC2", combine.outerCollagenControl.transform) };
+		combine.outerCollagenControl.vitCs = new[] { Child("VitC1", combine.outerCollagenControl.gameObject), Child("VitC2", combine.outerCollagenControl.gameObject) };
 		combine.collagenFibrilleControl = Shape("Fibril", t).AddComponent<CollagenFibrilleControl>();
 		combine.collagenFibrilleOneMatControl = Shape("FibrilOneMat", t).AddComponent<CollagenFibrilleControl>();
 		GameObject fiberObject = Shape("Fiber", t);
@@ -129,15 +127,15 @@ public static class CollagenObjects
 		fiberObject.AddComponent<MeshFilter>().sharedMesh = rod;
 		CollagenFiberControl fiber = combine.collagenFiberControl = fiberObject.AddComponent<CollagenFiberControl>();
 		fiber.bender = fiberObject.AddComponent<SplineBender>();
-		combine.fiberSpline = Go("FiberSplines", t);
-		fiber.fiberSpline = Line("FiberSpline", combine.fiberSpline.transform, Vector3.zero, new Vector3(0, 0, 30));
+		combine.fiberSpline = Child("FiberSplines", t);
+		fiber.fiberSpline = Line("FiberSpline", combine.fiberSpline, Vector3.zero, new Vector3(0, 0, 30));
 		fiber.moveSpline = Line("FiberMoveSpline", t, Vector3.zero, new Vector3(100, 0, 0));
 		combine.fiberMoveSpline = fiber.moveSpline.gameObject;
 		combine.flowFibers = new CollagenFiberControl[0];
-		combine.cell = Go("Cell", t);
-		combine.buildPosition = Go("BuildPosition", t).transform;
-		combine.buildFiberPosition = Go("BuildFiberPosition", t).transform;
-		combine.vitC = Go("VitC", t);
+		combine.cell = Child("Cell", t);
+		combine.buildPosition = Child("BuildPosition", t).transform;
+		combine.buildFiberPosition = Child("BuildFiberPosition", t).transform;
+		combine.vitC = Child("VitC", t);
 		combine.transBindToCollagene = Trans("transBindToCollagene", t);
 		combine.transStartIntro = Trans("transStartIntro", t);
 		combine.transStart = Trans("transStart", t);
@@ -149,62 +147,62 @@ public static class CollagenObjects
 		combine.transProductionState3 = Trans("transProductionState3", t);
 		combine.transOverview = Trans("transOverview", t);
 		combine.transFollowProduction = Trans("transFollowProduction", t);
-		combine.eventButtons = Buttons("CS_combine_overview", "CS_combine_start", "CS_combine_stage1", "CS_combine_vitCCloseUp", "CS_combine_followProduction");
+		combine.eventButtons = EventButtons(canvas, "CS_combine_overview", "CS_combine_start", "CS_combine_stage1", "CS_combine_vitCCloseUp", "CS_combine_followProduction");
 
 		root.SetActive(true);
 		return root;
 	}
 
-	static GameObject Go(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	/// <summary>An object drawn with two blank materials (a chromosome's second one takes its tint).</summary>
-	static GameObject Shape(string name, Transform parent)
+	static GameObject Shape(string name, GameObject parent)
 	{
-		GameObject go = Go(name, parent);
+		GameObject go = Child(name, parent);
 		go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
 		return go;
 	}
 
 	/// <summary>A straight spline of evenly spaced nodes; moving nodes carry DNATestSplineNodeMove.</summary>
-	static Spline Line(string name, Transform parent, Vector3 from, Vector3 to, int nodes = 4, bool moving = false)
+	static Spline Line(string name, GameObject parent, Vector3 from, Vector3 to, int nodes = 4, bool moving = false)
 	{
-		Spline spline = Go(name, parent).AddComponent<Spline>();
+		Spline spline = Child(name, parent).AddComponent<Spline>();
 		for (int i = 0; i < nodes; i++)
 		{
-			GameObject node = Go("Node" + i, spline.transform);
+			GameObject node = Child("Node" + i, spline.gameObject);
 			node.transform.localPosition = Vector3.Lerp(from, to, i / (nodes - 1f));
 			if (moving) node.AddComponent<DNATestSplineNodeMove>();
 		}
 		return spline;
 	}
 
-	static CoreCameraTransitionInstance Trans(string name, Transform parent)
+	/// <summary>A camera transition whose goal has a zoom of its own: 10 for the scene's first, one more for each next.</summary>
+	static CoreCameraTransitionInstance Trans(string name, GameObject parent)
 	{
-		CoreCameraTransitionInstance transition = Go(name, parent).AddComponent<CoreCameraTransitionInstance>();
-		transition.coreCameraTransition.goalValues = new CoreCameraValues { zoom = zoom++ };
+		Transform root = parent.transform;
+		while (root.parent != null)
+		{
+			root = root.parent;
+		}
+		int before = root.GetComponentsInChildren<CoreCameraTransitionInstance>(true).Length;
+		CoreCameraTransitionInstance transition = Child(name, parent).AddComponent<CoreCameraTransitionInstance>();
+		transition.coreCameraTransition.goalValues = new CoreCameraValues { zoom = 10 + before };
 		return transition;
 	}
 
-	static CS_SingleChromosome Chromosome(string name, Transform parent)
+	static CS_SingleChromosome Chromosome(string name, GameObject parent)
 	{
 		CS_SingleChromosome c = Shape(name, parent).AddComponent<CS_SingleChromosome>();
 		c.chromosomeRenderer = c.GetComponent<Renderer>();
-		c.vitamineC = Go("VitC", c.transform);
-		c.vitamineCHalo = Shape("Halo", c.transform).transform;
-		c.vitamineCSFlypline = Line("FlySpline", c.transform, Vector3.zero, new Vector3(0, 0, 40));
-		c.dnaBallControl = Go("DNABall", c.transform).AddComponent<DNABallControl>();
-		c.dnaBallControl.ball = Go("Ball", c.dnaBallControl.transform).transform;
+		c.vitamineC = Child("VitC", c.gameObject);
+		c.vitamineCHalo = Shape("Halo", c.gameObject).transform;
+		c.vitamineCSFlypline = Line("FlySpline", c.gameObject, Vector3.zero, new Vector3(0, 0, 40));
+		c.dnaBallControl = Child("DNABall", c.gameObject).AddComponent<DNABallControl>();
+		c.dnaBallControl.ball = Child("Ball", c.dnaBallControl.gameObject).transform;
 		return c;
 	}
 
-	static VitaminCBackgroundControl Background(Transform parent)
+	static VitaminCBackgroundControl Background(GameObject parent)
 	{
-		VitaminCBackgroundControl background = Go("FreeVitCs", parent).AddComponent<VitaminCBackgroundControl>();
+		VitaminCBackgroundControl background = Child("FreeVitCs", parent).AddComponent<VitaminCBackgroundControl>();
 		background.freeVitCPrefab = Resources.Load<CS_FreeVitC>("collagen/FreeVitC");
 		background.count = 20;
 		return background;
@@ -213,25 +211,18 @@ public static class CollagenObjects
 	/// <summary>A ribosome of the reticulum with its drill spline, which sways with the supply of vitamin C.</summary>
 	static TranslationFactoryControl Factory(int index, CS_ERControl er)
 	{
-		TranslationFactoryControl factory = Go("Factory" + index, er.transform).AddComponent<TranslationFactoryControl>();
+		TranslationFactoryControl factory = Child("Factory" + index, er.gameObject).AddComponent<TranslationFactoryControl>();
 		factory.strandPrefab = Resources.Load<ACollControl>("collagen/AlphaChain");
-		factory.ribosome = Go("Ribosome", factory.transform).transform;
-		factory.drillSpline = Line("DrillSpline" + index, er.drillSplines.transform, new Vector3(index, 0, 0), new Vector3(index, 0, 100), 6, true);
-		factory.markerBuildPosition = Go("MarkerBuildPosition", factory.transform).transform;
+		factory.ribosome = Child("Ribosome", factory.gameObject).transform;
+		factory.drillSpline = Line("DrillSpline" + index, er.drillSplines, new Vector3(index, 0, 0), new Vector3(index, 0, 100), 6, true);
+		factory.markerBuildPosition = Child("MarkerBuildPosition", factory.gameObject).transform;
 		return factory;
 	}
 
-	static GameObject UIObject(string name, Transform parent)
-	{
-		GameObject go = Go(name, parent);
-		go.AddComponent<RectTransform>();
-		return go;
-	}
-
 	/// <summary>A button that raises its event on the scene's controllers when clicked.</summary>
-	static CoreUIEventButton Button(string eventName)
+	static CoreUIEventButton EventButton(string eventName, GameObject canvas)
 	{
-		GameObject go = UIObject(eventName, canvas);
+		GameObject go = Child(eventName, canvas);
 		go.AddComponent<Button>();
 		CoreUIEventButton button = go.AddComponent<CoreUIEventButton>();
 		button.coreUIWidget = go.AddComponent<CoreUIWidget>();
@@ -239,19 +230,19 @@ public static class CollagenObjects
 		return button;
 	}
 
-	static CoreUIEventButton[] Buttons(params string[] eventNames)
+	static CoreUIEventButton[] EventButtons(GameObject canvas, params string[] eventNames)
 	{
-		return eventNames.Select(Button).ToArray();
+		return eventNames.Select(eventName => EventButton(eventName, canvas)).ToArray();
 	}
 
-	static T Slider<T>(string name, float maxValue) where T : CoreUISlider
+	static T Slider<T>(string name, GameObject canvas, float maxValue) where T : CoreUISlider
 	{
-		T slider = UIObject(name, canvas).AddComponent<T>();
-		slider.slider = UIObject("Slider", slider.transform).AddComponent<Slider>();
+		T slider = Child(name, canvas).AddComponent<T>();
+		slider.slider = Child("Slider", slider.gameObject).AddComponent<Slider>();
 		((RectTransform)slider.slider.transform).sizeDelta = new Vector2(200, 20);
-		slider.sliderArea = UIObject("Area", slider.slider.transform).GetComponent<RectTransform>();
-		slider.sliderHandle = UIObject("Handle", slider.sliderArea).GetComponent<RectTransform>();
-		slider.titleButton = UIObject("Title", slider.transform).AddComponent<CoreUIButton>();
+		slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
+		slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
+		slider.titleButton = Child("Title", slider.gameObject).AddComponent<CoreUIButton>();
 		slider.maxValue = maxValue;
 		return slider;
 	}

@@ -10,11 +10,12 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static SceneObjects;
 
 public static class EditorObjects
 {
 	/// <summary>Makes the editor under parent; its scripts wake when parent is active.</summary>
-	public static GameObject Make(Transform parent, Camera nGUICamera)
+	public static GameObject Make(GameObject parent, Camera nGUICamera)
 	{
 		GameObject canvas = Child("BookEditor", parent);
 		canvas.AddComponent<Canvas>();
@@ -179,21 +180,5 @@ public static class EditorObjects
 			Fill((MonoBehaviour)part);
 		}
 		return part;
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent.transform, false);
-		return child;
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent, false);
-		return child;
 	}
 }

@@ -4,6 +4,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static SceneObjects;
 
 public static class LanguageEditorObjects
 {
@@ -38,13 +39,5 @@ public static class LanguageEditorObjects
 	static void Button(string name, GameObject parent, UnityAction call)
 	{
 		Child(name, parent).AddComponent<Button>().onClick.AddListener(call);
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent.transform, false);
-		return child;
 	}
 }

@@ -113,7 +113,6 @@ public static class SceneObjects
 		BookToolbar toolbar = Child("BookToolbar", canvas).AddComponent<BookToolbar>();
 		toolbar.topPanelRepresentative = Child("ToolbarRepresentative", uiRoot).AddComponent<UIPanel>();
 		toolbar.topPanel = Child("TopPanel", toolbar.gameObject);
-		toolbar.topPanel.AddComponent<RectTransform>();
 		toolbar.topPanelLayoutSetter = toolbar.topPanel.AddComponent<CoreUILayoutSetter>();
 		toolbar.topPanelLayoutSetter.rectTransform = toolbar.topPanel.GetComponent<RectTransform>();
 
@@ -163,7 +162,7 @@ public static class SceneObjects
 		note.shieldCollider.gameObject.AddComponent<BookMarkingNoteShieldHandler>();
 		noteObject.SetActive(true);
 
-		EditorObjects.Make(canvas.transform, uiCamera);
+		EditorObjects.Make(canvas, uiCamera);
 
 		book.SetActive(true);
 	}
@@ -171,7 +170,6 @@ public static class SceneObjects
 	static CoreUITextSetter TextSetter(string name, GameObject parent)
 	{
 		GameObject go = Child(name, parent);
-		go.AddComponent<RectTransform>();
 		CoreUITextSetter setter = go.AddComponent<CoreUITextSetter>();
 		setter.textField = go.AddComponent<Text>();
 		return setter;
@@ -212,9 +210,18 @@ public static class SceneObjects
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
-	static GameObject Child(string name, GameObject parent)
+	/// <summary>
+	/// A new object under parent; under a uGUI object (one laid out by a RectTransform) it gets a
+	/// RectTransform too, as an object made there in Unity's editor does. Every player file makes its
+	/// scene's objects with it.
+	/// </summary>
+	public static GameObject Child(string name, GameObject parent)
 	{
 		GameObject child = new GameObject(name);
+		if (parent.transform is RectTransform)
+		{
+			child.AddComponent<RectTransform>();
+		}
 		child.transform.SetParent(parent.transform, false);
 		return child;
 	}
