@@ -119,7 +119,7 @@ public static class SceneObjects
 		BookToolbarChapterViewContent chapterContent = toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
 		chapterContent.titleTextSetter = TextSetter("Title", chapterContent.gameObject);
 		BookLanguageSwitcher switcher = Button("LanguageSwitcher", chapterContent.gameObject).gameObject.AddComponent<BookLanguageSwitcher>();
-		switcher.flagImage = switcher.GetComponent<Image>();
+		switcher.flagImage = switcher.gameObject.AddComponent<Image>();
 		switcher.GetComponent<Button>().onClick.AddListener(switcher.SwitchLanguage);
 
 		BookToolbarPageViewContent pageContent = toolbar.pageViewContent = Child("PageViewContent", toolbar.topPanel).AddComponent<BookToolbarPageViewContent>();
@@ -199,9 +199,7 @@ public static class SceneObjects
 
 	static Button Button(string name, GameObject parent)
 	{
-		GameObject go = Child(name, parent);
-		go.AddComponent<Image>();
-		return go.AddComponent<Button>();
+		return Child(name, parent).AddComponent<Button>();
 	}
 
 	/// <summary>A serialized field's value, as the scene file holds it.</summary>
