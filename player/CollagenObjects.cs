@@ -7,7 +7,6 @@
 // blank materials, and each camera transition's goal told apart by its zoom alone.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using static SceneObjects;
 
 public static class CollagenObjects
@@ -21,10 +20,10 @@ public static class CollagenObjects
 		canvas.AddComponent<RectTransform>();
 		canvas.AddComponent<Canvas>();
 
-		MicronutrientSlider micronutrients = Slider<MicronutrientSlider>("MicronutrientSlider", canvas, 1f);
+		MicronutrientSlider micronutrients = Slider<MicronutrientSlider>(Child("MicronutrientSlider", canvas));
 		// The scene starts with the full supply.
 		micronutrients.slider.value = 1f;
-		Slider<CoreUISpeedSlider>("SpeedSlider", canvas, 10f);
+		Slider<CoreUISpeedSlider>(Child("SpeedSlider", canvas)).maxValue = 10f;
 
 		CS_GlobalControl global = Child("CS_GlobalControl", root).AddComponent<CS_GlobalControl>();
 		global.skipIntroButton = EventButton("CS_skipIntro", canvas).coreUIWidget;
@@ -222,8 +221,7 @@ public static class CollagenObjects
 	/// <summary>A button that raises its event on the scene's controllers when clicked.</summary>
 	static CoreUIEventButton EventButton(string eventName, GameObject canvas)
 	{
-		GameObject go = Child(eventName, canvas);
-		go.AddComponent<Button>();
+		GameObject go = Button(eventName, canvas).gameObject;
 		CoreUIEventButton button = go.AddComponent<CoreUIEventButton>();
 		button.coreUIWidget = go.AddComponent<CoreUIWidget>();
 		button.eventName = eventName;
@@ -233,17 +231,5 @@ public static class CollagenObjects
 	static CoreUIEventButton[] EventButtons(GameObject canvas, params string[] eventNames)
 	{
 		return eventNames.Select(eventName => EventButton(eventName, canvas)).ToArray();
-	}
-
-	static T Slider<T>(string name, GameObject canvas, float maxValue) where T : CoreUISlider
-	{
-		T slider = Child(name, canvas).AddComponent<T>();
-		slider.slider = Child("Slider", slider.gameObject).AddComponent<Slider>();
-		((RectTransform)slider.slider.transform).sizeDelta = new Vector2(200, 20);
-		slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
-		slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
-		slider.titleButton = Child("Title", slider.gameObject).AddComponent<CoreUIButton>();
-		slider.maxValue = maxValue;
-		return slider;
 	}
 }

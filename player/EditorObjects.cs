@@ -158,21 +158,11 @@ public static class EditorObjects
 		}
 		if (type == typeof(CoreUITextSetter))
 		{
-			CoreUITextSetter setter = o.AddComponent<CoreUITextSetter>();
-			setter.textField = o.AddComponent<Text>();
-			return setter;
+			return TextSetter(o);
 		}
 		if (type == typeof(CoreUISlider))
 		{
-			CoreUISlider slider = o.AddComponent<CoreUISlider>();
-			slider.rectTransform = o.GetComponent<RectTransform>();
-			slider.canvasGroup = o.GetComponent<CanvasGroup>();
-			slider.slider = Child("Slider", o).AddComponent<Slider>();
-			slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
-			slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
-			slider.titleButton = Child("Title", o).AddComponent<CoreUIButton>();
-			slider.slider.onValueChanged.AddListener(value => slider.SliderValueChanged());
-			return slider;
+			return Slider<CoreUISlider>(o);
 		}
 		Component part = o.AddComponent(type);
 		if (part is MonoBehaviour && type.Name.StartsWith("BookEditor"))

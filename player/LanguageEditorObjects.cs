@@ -2,8 +2,6 @@
 // the prefabs "CoreLanguageEditorPanel" and "CoreLanguageEditorPanelLink", and its menu with a button
 // for each of the menu's jobs.
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using static SceneObjects;
 
 public static class LanguageEditorObjects
@@ -26,18 +24,13 @@ public static class LanguageEditorObjects
 
 		CoreLanguageEditorMenu menu = Child("Menu", canvas).AddComponent<CoreLanguageEditorMenu>();
 		menu.myRectTransform = menu.GetComponent<RectTransform>();
-		Button("MenuButton", canvas, menu.Open);
-		Button("SearchButton", menu.gameObject, menu.Search);
-		Button("PackagesButton", menu.gameObject, menu.ShowLoadedPackages);
-		Button("ImportButton", menu.gameObject, menu.ImportOldFile);
-		Button("CloseAllButton", menu.gameObject, menu.CloseAll);
+		Button("MenuButton", canvas).onClick.AddListener(menu.Open);
+		Button("SearchButton", menu.gameObject).onClick.AddListener(menu.Search);
+		Button("PackagesButton", menu.gameObject).onClick.AddListener(menu.ShowLoadedPackages);
+		Button("ImportButton", menu.gameObject).onClick.AddListener(menu.ImportOldFile);
+		Button("CloseAllButton", menu.gameObject).onClick.AddListener(menu.CloseAll);
 
 		canvas.SetActive(true);
 		return editor;
-	}
-
-	static void Button(string name, GameObject parent, UnityAction call)
-	{
-		Child(name, parent).AddComponent<Button>().onClick.AddListener(call);
 	}
 }

@@ -117,13 +117,13 @@ public static class SceneObjects
 		toolbar.topPanelLayoutSetter.rectTransform = toolbar.topPanel.GetComponent<RectTransform>();
 
 		BookToolbarChapterViewContent chapterContent = toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
-		chapterContent.titleTextSetter = TextSetter("Title", chapterContent.gameObject);
+		chapterContent.titleTextSetter = TextSetter(Child("Title", chapterContent.gameObject));
 		BookLanguageSwitcher switcher = Button("LanguageSwitcher", chapterContent.gameObject).gameObject.AddComponent<BookLanguageSwitcher>();
 		switcher.flagImage = switcher.gameObject.AddComponent<Image>();
 		switcher.GetComponent<Button>().onClick.AddListener(switcher.SwitchLanguage);
 
 		BookToolbarPageViewContent pageContent = toolbar.pageViewContent = Child("PageViewContent", toolbar.topPanel).AddComponent<BookToolbarPageViewContent>();
-		pageContent.titleTextSetter = TextSetter("Title", pageContent.gameObject);
+		pageContent.titleTextSetter = TextSetter(Child("Title", pageContent.gameObject));
 		BookToolbarShareButton share = Button("ShareButton", pageContent.gameObject).gameObject.AddComponent<BookToolbarShareButton>();
 		share.GetComponent<Button>().onClick.AddListener(share.Share);
 
@@ -167,13 +167,6 @@ public static class SceneObjects
 		book.SetActive(true);
 	}
 
-	static CoreUITextSetter TextSetter(string name, GameObject parent)
-	{
-		GameObject go = Child(name, parent);
-		CoreUITextSetter setter = go.AddComponent<CoreUITextSetter>();
-		setter.textField = go.AddComponent<Text>();
-		return setter;
-	}
 
 	/// <summary>
 	/// A button of a toolbar content that calls click; the content's field of that name points at it,
@@ -197,15 +190,41 @@ public static class SceneObjects
 		}
 	}
 
-	static Button Button(string name, GameObject parent)
-	{
-		return Child(name, parent).AddComponent<Button>();
-	}
 
 	/// <summary>A serialized field's value, as the scene file holds it.</summary>
 	static void Serialize(Object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	/// <summary>A button under parent; its caller adds what its onClick calls.</summary>
+	public static Button Button(string name, GameObject parent)
+	{
+		return Child(name, parent).AddComponent<Button>();
+	}
+
+	/// <summary>A text setter on o with the Text it sets.</summary>
+	public static CoreUITextSetter TextSetter(GameObject o)
+	{
+		CoreUITextSetter setter = o.AddComponent<CoreUITextSetter>();
+		setter.textField = o.AddComponent<Text>();
+		return setter;
+	}
+
+	/// <summary>
+	/// A slider T on o with its uGUI slider (200 by 20 units), whose changes it takes, the slider's area
+	/// and handle and its title button.
+	/// </summary>
+	public static T Slider<T>(GameObject o) where T : CoreUISlider
+	{
+		T slider = o.AddComponent<T>();
+		slider.slider = Child("Slider", o).AddComponent<Slider>();
+		((RectTransform)slider.slider.transform).sizeDelta = new Vector2(200, 20);
+		slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
+		slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
+		slider.titleButton = Child("Title", o).AddComponent<CoreUIButton>();
+		slider.slider.onValueChanged.AddListener(value => slider.SliderValueChanged());
+		return slider;
 	}
 
 	/// <summary>
