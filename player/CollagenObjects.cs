@@ -12,7 +12,7 @@ using static SceneObjects;
 public static class CollagenObjects
 {
 	/// <summary>Makes the scene under an inactive root, so each script wakes once its fields are set.</summary>
-	public static GameObject Make()
+	public static void Make()
 	{
 		GameObject root = new GameObject("Collagen");
 		root.SetActive(false);
@@ -149,7 +149,6 @@ public static class CollagenObjects
 		combine.eventButtons = EventButtons(canvas, "CS_combine_overview", "CS_combine_start", "CS_combine_stage1", "CS_combine_vitCCloseUp", "CS_combine_followProduction");
 
 		root.SetActive(true);
-		return root;
 	}
 
 	/// <summary>An object drawn with two blank materials (a chromosome's second one takes its tint).</summary>

@@ -15,13 +15,12 @@ using static SceneObjects;
 public static class EditorObjects
 {
 	/// <summary>Makes the editor under parent; its scripts wake when parent is active.</summary>
-	public static GameObject Make(GameObject parent, Camera nGUICamera)
+	public static void Make(GameObject parent, Camera nGUICamera)
 	{
 		GameObject canvas = Child("BookEditor", parent);
 		canvas.AddComponent<Canvas>();
 
 		BookEditorToolbarMain main = Child("MainToolbar", canvas).AddComponent<BookEditorToolbarMain>();
-		Fill(main);
 		main.nGUICamera = nGUICamera;
 
 		BookEditorToolbarCellEditor cellEditor = Window<BookEditorToolbarCellEditor>(canvas, "CellEditor", out main.cellEditor);
@@ -60,6 +59,8 @@ public static class EditorObjects
 		mediaBrowser.entryPrefab = Template<BookEditorMediaFileDragDropField>(mediaBrowser.gameObject, "Entry").gameObject;
 		mediaBrowser.sizeSlider.slider.onValueChanged.AddListener(mediaBrowser.SizeSliderChange);
 
+		// The rest of the main toolbar, whose camera and windows are set.
+		Fill(main);
 		Fill(Child("ContentCreator", canvas).AddComponent<BookEditorContentCreator>());
 
 		// The template of an empty container, which BookEditorToolbarPrefab hands out.
@@ -68,7 +69,6 @@ public static class EditorObjects
 		container.AddComponent<UIWidget>();
 		container.SetActive(false);
 		prefabs.containerPrefab = container.transform;
-		return canvas;
 	}
 
 	/// <summary>
@@ -120,7 +120,7 @@ public static class EditorObjects
 	{
 		foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (field.GetValue(script) as UnityEngine.Object != null || field.FieldType == typeof(BookEditorToolbar) || field.FieldType == typeof(Camera))
+			if (field.GetValue(script) as UnityEngine.Object != null)
 			{
 				continue;
 			}

@@ -9,7 +9,7 @@ public static class LanguageEditorObjects
 	/// <summary>The language editor's scene: started with its name as the player's argument.</summary>
 	public const string sceneName = "LanguageEditor";
 
-	public static CoreLanguageEditor Make()
+	public static void Make()
 	{
 		GameObject canvas = new GameObject("LanguageEditor");
 		canvas.SetActive(false);
@@ -31,6 +31,5 @@ public static class LanguageEditorObjects
 		Button("CloseAllButton", menu.gameObject).onClick.AddListener(menu.CloseAll);
 
 		canvas.SetActive(true);
-		return editor;
 	}
 }
