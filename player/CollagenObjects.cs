@@ -167,7 +167,10 @@ public static class CollagenObjects
 		{
 			GameObject node = Child("Node" + i, spline.gameObject);
 			node.transform.localPosition = Vector3.Lerp(from, to, i / (nodes - 1f));
-			if (moving) node.AddComponent<DNATestSplineNodeMove>();
+			if (moving)
+			{
+				node.AddComponent<DNATestSplineNodeMove>();
+			}
 		}
 		return spline;
 	}

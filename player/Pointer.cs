@@ -40,12 +40,18 @@ public static class Pointer
 		for (int i = 0; i < t.childCount; i++)
 		{
 			Transform child = t.GetChild(i);
-			if (child.gameObject.activeInHierarchy) Collect(child, fullPath + "/" + child.name, path, found);
+			if (child.gameObject.activeInHierarchy)
+			{
+				Collect(child, fullPath + "/" + child.name, path, found);
+			}
 		}
 	}
 
 	/// <summary>uGUI's objects are laid out by a RectTransform; NGUI's widgets have a plain Transform.</summary>
-	static bool IsNGUI(GameObject go) { return !(go.transform is RectTransform); }
+	static bool IsNGUI(GameObject go)
+	{
+		return !(go.transform is RectTransform);
+	}
 
 	public static void Click(GameObject go)
 	{
@@ -57,7 +63,10 @@ public static class Pointer
 	public static void Drag(GameObject go, Vector2 delta, int steps, GameObject dropTarget = null)
 	{
 		PointerEventData data = Press(go);
-		if (!IsNGUI(go)) Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+		if (!IsNGUI(go))
+		{
+			Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+		}
 		for (int i = 0; i < steps; i++)
 		{
 			Input.mousePosition += (Vector3)delta;
@@ -75,8 +84,14 @@ public static class Pointer
 			StandInPlayer.Frame();
 		}
 		Release(go, data, false);
-		if (dropTarget != null) Execute<IDropHandler>(dropTarget, h => h.OnDrop(data));
-		if (!IsNGUI(go)) Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
+		if (dropTarget != null)
+		{
+			Execute<IDropHandler>(dropTarget, h => h.OnDrop(data));
+		}
+		if (!IsNGUI(go))
+		{
+			Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
+		}
 		StandInPlayer.Frame();
 	}
 
@@ -107,7 +122,10 @@ public static class Pointer
 		if (IsNGUI(go))
 		{
 			// UICamera: the mouse's touch id, the pressed object selected, the hit where the object is.
-			if (UICamera.currentCamera != null) Input.mousePosition = UICamera.currentCamera.WorldToScreenPoint(go.transform.position);
+			if (UICamera.currentCamera != null)
+			{
+				Input.mousePosition = UICamera.currentCamera.WorldToScreenPoint(go.transform.position);
+			}
 			data.position = Input.mousePosition;
 			UICamera.lastHit = new RaycastHit { point = go.transform.position };
 			UICamera.currentTouchID = -1;
@@ -131,14 +149,23 @@ public static class Pointer
 		{
 			UICamera.currentTouchID = -1;
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			if (click) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			if (click)
+			{
+				go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 		else
 		{
 			Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-			if (click) Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+			if (click)
+			{
+				Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+			}
 		}
-		if (click) StandInPlayer.Frame();
+		if (click)
+		{
+			StandInPlayer.Frame();
+		}
 	}
 
 	/// <summary>As the event system does: the handlers on the nearest object from go upward that has any; an exception is logged.</summary>
@@ -147,11 +174,20 @@ public static class Pointer
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
 			T[] handlers = t.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled)).Cast<T>().ToArray();
-			if (handlers.Length == 0) continue;
+			if (handlers.Length == 0)
+			{
+				continue;
+			}
 			foreach (T handler in handlers)
 			{
-				try { call(handler); }
-				catch (Exception e) { Debug.LogException(e); }
+				try
+				{
+					call(handler);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 			return;
 		}

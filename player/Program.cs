@@ -35,17 +35,17 @@ public static class Program
 			}
 			int frames;
 			float wheel;
-			KeyCode key;
 			List<string> words = Words(line);
+			List<KeyCode> keys = Keys(line);
 			if (int.TryParse(line, out frames))
 			{
 				RunFrames(frames);
 			}
-			else if (line.Split('+').All(k => Enum.TryParse(k, true, out key)))
+			else if (keys != null)
 			{
-				foreach (string k in line.Split('+'))
+				foreach (KeyCode key in keys)
 				{
-					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true));
+					Input.PressKey(key);
 				}
 				RunFrames(1);
 			}
@@ -68,6 +68,22 @@ public static class Program
 		return 0;
 	}
 
+	/// <summary>The keys of a line of KeyCode names joined by "+"; null if a name is none.</summary>
+	static List<KeyCode> Keys(string line)
+	{
+		List<KeyCode> keys = new List<KeyCode>();
+		foreach (string name in line.Split('+'))
+		{
+			KeyCode key;
+			if (!Enum.TryParse(name, true, out key))
+			{
+				return null;
+			}
+			keys.Add(key);
+		}
+		return keys;
+	}
+
 	/// <summary>A line's words; a word in double quotes may hold spaces; the path of click and show, and type's text, are the rest of the line.</summary>
 	static List<string> Words(string line)
 	{
@@ -79,9 +95,15 @@ public static class Program
 				words.Add(words.Count == 2 ? line.Substring(i) : line.Substring(i).Trim());
 				break;
 			}
-			if (line[i] == ' ') continue;
+			if (line[i] == ' ')
+			{
+				continue;
+			}
 			int end = line[i] == '"' ? line.IndexOf('"', i + 1) : line.IndexOf(' ', i);
-			if (end < 0) end = line.Length;
+			if (end < 0)
+			{
+				end = line.Length;
+			}
 			words.Add(line.Substring(line[i] == '"' ? i + 1 : i, end - (line[i] == '"' ? i + 1 : i)));
 			i = end;
 		}
