@@ -2,7 +2,8 @@
 // "Core" with CoreBase, and under Core/Modules the camera (CoreCamera makes its helper children from
 // their prefabs) and CoreUI with its canvas (from the prefab "CoreUICanvas", saved there by
 // CoreUI.RebuildObjectTree). The loading scene also holds CoreLoadingScene, the start scene the
-// collagen stages (CollagenObjects).
+// collagen stages (CollagenObjects). Child, Button, TextSetter and Slider make the parts of every
+// player file's scene.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -167,7 +168,6 @@ public static class SceneObjects
 		book.SetActive(true);
 	}
 
-
 	/// <summary>
 	/// A button of a toolbar content that calls click; the content's field of that name points at it,
 	/// and the field of its selection mark (e.g. drawButtonSelection) at the mark on it.
@@ -189,7 +189,6 @@ public static class SceneObjects
 			}
 		}
 	}
-
 
 	/// <summary>A serialized field's value, as the scene file holds it.</summary>
 	static void Serialize(Object target, string field, object value)
