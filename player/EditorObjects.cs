@@ -10,17 +10,17 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static SceneObjects;
 
 public static class EditorObjects
 {
 	/// <summary>Makes the editor under parent; its scripts wake when parent is active.</summary>
-	public static GameObject Make(Transform parent, Camera nGUICamera)
+	public static void Make(GameObject parent, Camera nGUICamera)
 	{
 		GameObject canvas = Child("BookEditor", parent);
 		canvas.AddComponent<Canvas>();
 
 		BookEditorToolbarMain main = Child("MainToolbar", canvas).AddComponent<BookEditorToolbarMain>();
-		Fill(main);
 		main.nGUICamera = nGUICamera;
 
 		BookEditorToolbarCellEditor cellEditor = Window<BookEditorToolbarCellEditor>(canvas, "CellEditor", out main.cellEditor);
@@ -59,6 +59,8 @@ public static class EditorObjects
 		mediaBrowser.entryPrefab = Template<BookEditorMediaFileDragDropField>(mediaBrowser.gameObject, "Entry").gameObject;
 		mediaBrowser.sizeSlider.slider.onValueChanged.AddListener(mediaBrowser.SizeSliderChange);
 
+		// The rest of the main toolbar, whose camera and windows are set.
+		Fill(main);
 		Fill(Child("ContentCreator", canvas).AddComponent<BookEditorContentCreator>());
 
 		// The template of an empty container, which BookEditorToolbarPrefab hands out.
@@ -67,7 +69,6 @@ public static class EditorObjects
 		container.AddComponent<UIWidget>();
 		container.SetActive(false);
 		prefabs.containerPrefab = container.transform;
-		return canvas;
 	}
 
 	/// <summary>
@@ -119,7 +120,7 @@ public static class EditorObjects
 	{
 		foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (field.GetValue(script) as UnityEngine.Object != null || field.FieldType == typeof(BookEditorToolbar) || field.FieldType == typeof(Camera))
+			if (field.GetValue(script) as UnityEngine.Object != null)
 			{
 				continue;
 			}
@@ -157,21 +158,11 @@ public static class EditorObjects
 		}
 		if (type == typeof(CoreUITextSetter))
 		{
-			CoreUITextSetter setter = o.AddComponent<CoreUITextSetter>();
-			setter.textField = o.AddComponent<Text>();
-			return setter;
+			return TextSetter(o);
 		}
 		if (type == typeof(CoreUISlider))
 		{
-			CoreUISlider slider = o.AddComponent<CoreUISlider>();
-			slider.rectTransform = o.GetComponent<RectTransform>();
-			slider.canvasGroup = o.GetComponent<CanvasGroup>();
-			slider.slider = Child("Slider", o).AddComponent<Slider>();
-			slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
-			slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
-			slider.titleButton = Child("Title", o).AddComponent<CoreUIButton>();
-			slider.slider.onValueChanged.AddListener(value => slider.SliderValueChanged());
-			return slider;
+			return Slider<CoreUISlider>(o);
 		}
 		Component part = o.AddComponent(type);
 		if (part is MonoBehaviour && type.Name.StartsWith("BookEditor"))
@@ -179,21 +170,5 @@ public static class EditorObjects
 			Fill((MonoBehaviour)part);
 		}
 		return part;
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent.transform, false);
-		return child;
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent, false);
-		return child;
 	}
 }

@@ -2,15 +2,14 @@
 // the prefabs "CoreLanguageEditorPanel" and "CoreLanguageEditorPanelLink", and its menu with a button
 // for each of the menu's jobs.
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
+using static SceneObjects;
 
 public static class LanguageEditorObjects
 {
 	/// <summary>The language editor's scene: started with its name as the player's argument.</summary>
 	public const string sceneName = "LanguageEditor";
 
-	public static CoreLanguageEditor Make()
+	public static void Make()
 	{
 		GameObject canvas = new GameObject("LanguageEditor");
 		canvas.SetActive(false);
@@ -25,26 +24,12 @@ public static class LanguageEditorObjects
 
 		CoreLanguageEditorMenu menu = Child("Menu", canvas).AddComponent<CoreLanguageEditorMenu>();
 		menu.myRectTransform = menu.GetComponent<RectTransform>();
-		Button("MenuButton", canvas, menu.Open);
-		Button("SearchButton", menu.gameObject, menu.Search);
-		Button("PackagesButton", menu.gameObject, menu.ShowLoadedPackages);
-		Button("ImportButton", menu.gameObject, menu.ImportOldFile);
-		Button("CloseAllButton", menu.gameObject, menu.CloseAll);
+		Button("MenuButton", canvas).onClick.AddListener(menu.Open);
+		Button("SearchButton", menu.gameObject).onClick.AddListener(menu.Search);
+		Button("PackagesButton", menu.gameObject).onClick.AddListener(menu.ShowLoadedPackages);
+		Button("ImportButton", menu.gameObject).onClick.AddListener(menu.ImportOldFile);
+		Button("CloseAllButton", menu.gameObject).onClick.AddListener(menu.CloseAll);
 
 		canvas.SetActive(true);
-		return editor;
-	}
-
-	static void Button(string name, GameObject parent, UnityAction call)
-	{
-		Child(name, parent).AddComponent<Button>().onClick.AddListener(call);
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject child = new GameObject(name);
-		child.AddComponent<RectTransform>();
-		child.transform.SetParent(parent.transform, false);
-		return child;
 	}
 }

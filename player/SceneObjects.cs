@@ -2,7 +2,8 @@
 // "Core" with CoreBase, and under Core/Modules the camera (CoreCamera makes its helper children from
 // their prefabs) and CoreUI with its canvas (from the prefab "CoreUICanvas", saved there by
 // CoreUI.RebuildObjectTree). The loading scene also holds CoreLoadingScene, the start scene the
-// collagen stages (CollagenObjects).
+// collagen stages (CollagenObjects). Child, Button, TextSetter and Slider make the parts of every
+// player file's scene.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -113,18 +114,17 @@ public static class SceneObjects
 		BookToolbar toolbar = Child("BookToolbar", canvas).AddComponent<BookToolbar>();
 		toolbar.topPanelRepresentative = Child("ToolbarRepresentative", uiRoot).AddComponent<UIPanel>();
 		toolbar.topPanel = Child("TopPanel", toolbar.gameObject);
-		toolbar.topPanel.AddComponent<RectTransform>();
 		toolbar.topPanelLayoutSetter = toolbar.topPanel.AddComponent<CoreUILayoutSetter>();
 		toolbar.topPanelLayoutSetter.rectTransform = toolbar.topPanel.GetComponent<RectTransform>();
 
 		BookToolbarChapterViewContent chapterContent = toolbar.chapterViewContent = Child("ChapterViewContent", toolbar.topPanel).AddComponent<BookToolbarChapterViewContent>();
-		chapterContent.titleTextSetter = TextSetter("Title", chapterContent.gameObject);
+		chapterContent.titleTextSetter = TextSetter(Child("Title", chapterContent.gameObject));
 		BookLanguageSwitcher switcher = Button("LanguageSwitcher", chapterContent.gameObject).gameObject.AddComponent<BookLanguageSwitcher>();
-		switcher.flagImage = switcher.GetComponent<Image>();
+		switcher.flagImage = switcher.gameObject.AddComponent<Image>();
 		switcher.GetComponent<Button>().onClick.AddListener(switcher.SwitchLanguage);
 
 		BookToolbarPageViewContent pageContent = toolbar.pageViewContent = Child("PageViewContent", toolbar.topPanel).AddComponent<BookToolbarPageViewContent>();
-		pageContent.titleTextSetter = TextSetter("Title", pageContent.gameObject);
+		pageContent.titleTextSetter = TextSetter(Child("Title", pageContent.gameObject));
 		BookToolbarShareButton share = Button("ShareButton", pageContent.gameObject).gameObject.AddComponent<BookToolbarShareButton>();
 		share.GetComponent<Button>().onClick.AddListener(share.Share);
 
@@ -163,18 +163,9 @@ public static class SceneObjects
 		note.shieldCollider.gameObject.AddComponent<BookMarkingNoteShieldHandler>();
 		noteObject.SetActive(true);
 
-		EditorObjects.Make(canvas.transform, uiCamera);
+		EditorObjects.Make(canvas, uiCamera);
 
 		book.SetActive(true);
-	}
-
-	static CoreUITextSetter TextSetter(string name, GameObject parent)
-	{
-		GameObject go = Child(name, parent);
-		go.AddComponent<RectTransform>();
-		CoreUITextSetter setter = go.AddComponent<CoreUITextSetter>();
-		setter.textField = go.AddComponent<Text>();
-		return setter;
 	}
 
 	/// <summary>
@@ -199,22 +190,54 @@ public static class SceneObjects
 		}
 	}
 
-	static Button Button(string name, GameObject parent)
-	{
-		GameObject go = Child(name, parent);
-		go.AddComponent<Image>();
-		return go.AddComponent<Button>();
-	}
-
 	/// <summary>A serialized field's value, as the scene file holds it.</summary>
 	static void Serialize(Object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
-	static GameObject Child(string name, GameObject parent)
+	/// <summary>A button under parent; its caller adds what its onClick calls.</summary>
+	public static Button Button(string name, GameObject parent)
+	{
+		return Child(name, parent).AddComponent<Button>();
+	}
+
+	/// <summary>A text setter on o with the Text it sets.</summary>
+	public static CoreUITextSetter TextSetter(GameObject o)
+	{
+		CoreUITextSetter setter = o.AddComponent<CoreUITextSetter>();
+		setter.textField = o.AddComponent<Text>();
+		return setter;
+	}
+
+	/// <summary>
+	/// A slider T on o with its uGUI slider (200 by 20 units), whose changes it takes, the slider's area
+	/// and handle and its title button.
+	/// </summary>
+	public static T Slider<T>(GameObject o) where T : CoreUISlider
+	{
+		T slider = o.AddComponent<T>();
+		slider.slider = Child("Slider", o).AddComponent<Slider>();
+		((RectTransform)slider.slider.transform).sizeDelta = new Vector2(200, 20);
+		slider.sliderArea = Child("Area", slider.slider.gameObject).GetComponent<RectTransform>();
+		slider.sliderHandle = Child("Handle", slider.sliderArea.gameObject).GetComponent<RectTransform>();
+		slider.titleButton = Child("Title", o).AddComponent<CoreUIButton>();
+		slider.slider.onValueChanged.AddListener(value => slider.SliderValueChanged());
+		return slider;
+	}
+
+	/// <summary>
+	/// A new object under parent; under a uGUI object (one laid out by a RectTransform) it gets a
+	/// RectTransform too, as an object made there in Unity's editor does. Every player file makes its
+	/// scene's objects with it.
+	/// </summary>
+	public static GameObject Child(string name, GameObject parent)
 	{
 		GameObject child = new GameObject(name);
+		if (parent.transform is RectTransform)
+		{
+			child.AddComponent<RectTransform>();
+		}
 		child.transform.SetParent(parent.transform, false);
 		return child;
 	}
