@@ -270,7 +270,7 @@ public class CollagenTests : StandIn, System.IDisposable
 		StartScene();
 		global.SetState("DNA", true);
 		speed.value = 10f;
-		RNAControl[] rnas = dna.GetComponentsInChildren<RNAControl>(true);
+		RNAControl[] rnas = dna.gameObject.GetComponentsInChildren<RNAControl>(true);
 		Assert.Equal(2, rnas.Length);
 		RNAControl.RNAState firstState = rnas[0].state;
 		Assert.NotEqual(firstState, rnas[1].state);

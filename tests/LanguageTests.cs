@@ -186,7 +186,7 @@ public class LanguageTests : StandIn
 
 	static string[] Values(CoreLanguageEditorPanel panel)
 	{
-		return panel.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.valueField.text).ToArray();
+		return panel.content.gameObject.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.valueField.text).ToArray();
 	}
 
 	static string[] Labels(CoreLanguageEditorPanel panel)
@@ -207,7 +207,7 @@ public class LanguageTests : StandIn
 		Pointer.Click(packages.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>()[1].infoButton.gameObject);
 		CoreLanguageEditorPanel package = CoreLanguageEditor.allPanels[1];
 		Assert.Equal("Package", package.titel.text);
-		Assert.Contains("Articles (2)", package.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
+		Assert.Contains("Articles (2)", package.content.gameObject.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
 		Assert.Contains("heart_phase_names", Values(package));
 		Assert.NotNull(package.link);
 
@@ -243,7 +243,7 @@ public class LanguageTests : StandIn
 		Pointer.Click(searchInput.executeButton.gameObject);
 		CoreLanguageEditorPanel result = CoreLanguageEditor.allPanels.Last();
 		Assert.Equal("Search Result", result.titel.text);
-		Assert.Contains("Text entries: (2)", result.content.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
+		Assert.Contains("Text entries: (2)", result.content.gameObject.GetComponentsInChildren<CoreLanguageEditorPanelEntry>(true).Select(e => e.descriptionText.text));
 		Assert.Equal("filling", PlayerPrefs.GetString("CoreLanguageEditorSearchValue"));
 
 		// Closing fades the panel out and destroys it.

@@ -19,9 +19,3 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { required = requiredComponent; }
 	}
 }
-
-namespace UnityEngine.Serialization
-{
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
-}

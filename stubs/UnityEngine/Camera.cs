@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
@@ -103,7 +102,7 @@ namespace UnityEngine
 	{
 		Vector3 _direction;
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+		public Vector3 direction { get { return _direction; } }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; _direction = direction.normalized; }
 		public Vector3 GetPoint(float distance) { return origin + _direction * distance; }
 	}

@@ -14,12 +14,9 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this(string.Empty) { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public byte[] bytes { get { return data; } }
-		public override string ToString() { return text; }
 	}
 
 	public class ResourceRequest : AsyncOperation

@@ -15,11 +15,9 @@ namespace UnityEngine
 		Quaternion _localRotation = Quaternion.identity;
 		Vector3 _localScale = Vector3.one;
 
-		public bool hasChanged { get; set; }
-
-		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get { return _localScale; } set { _localScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
+		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Matrix4x4 localToWorldMatrix
@@ -47,9 +45,9 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? _localScale : Vector3.Scale(parentTransform.lossyScale, _localScale); }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public int childCount { get { return children.Count; } }

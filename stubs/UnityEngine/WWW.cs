@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<byte[]> task;
@@ -52,6 +52,5 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(bytes);
 			}
 		}
-		public void Dispose() { }
 	}
 }

@@ -13,7 +13,7 @@ public struct Bounds
     public Vector3 extents { get; set; }
 
     [XmlIgnore]
-    public Vector3 size { get => extents * 2F; set => extents = value * 0.5F; }
+    public Vector3 size => extents * 2F;
 
     [XmlIgnore]
     public Vector3 min { get => center - extents; set => Span(value, max); }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Color: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine;
 
@@ -41,6 +42,6 @@ public struct Color : IEquatable<Color>
 
     public override string ToString() => ToString("F3");
     public string ToString(string format) =>
-        "RGBA(" + Mathf.Format(r, format) + ", " + Mathf.Format(g, format) + ", " +
-        Mathf.Format(b, format) + ", " + Mathf.Format(a, format) + ")";
+        "RGBA(" + r.ToString(format, CultureInfo.InvariantCulture) + ", " + g.ToString(format, CultureInfo.InvariantCulture) + ", " +
+        b.ToString(format, CultureInfo.InvariantCulture) + ", " + a.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

@@ -20,7 +20,6 @@ public struct Mathf
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Exp(float power) => (float)Math.Exp(power);
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static float Round(float f) => (float)Math.Round(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
@@ -58,10 +57,4 @@ public struct Mathf
 
     /// <summary>t wrapped into [0, length).</summary>
     public static float Repeat(float t, float length) => t - Floor(t / length) * length;
-
-    internal static string Format(float f, string format)
-    {
-        string s = f.ToString(format, System.Globalization.CultureInfo.InvariantCulture);
-        return s.Length > 1 && s[0] == '-' && s.Trim('-', '0', '.').Length == 0 ? s.Substring(1) : s;
-    }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Quaternion: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace UnityEngine;
@@ -80,7 +81,6 @@ public struct Quaternion : IEquatable<Quaternion>
             }
             return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
         }
-        set { this = Euler(value); }
     }
 
     // Radians to degrees in [0, 360); a hair below 360 counts as 0.
@@ -192,6 +192,6 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>
-        "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ", " +
-        Mathf.Format(z, format) + ", " + Mathf.Format(w, format) + ")";
+        "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " +
+        z.ToString(format, CultureInfo.InvariantCulture) + ", " + w.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Rect: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace UnityEngine;
@@ -17,36 +18,31 @@ public struct Rect : IEquatable<Rect>
     public Rect(Rect source) { x = source.x; y = source.y; width = source.width; height = source.height; }
 
     [XmlIgnore]
-    public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
+    public Vector2 position => new Vector2(x, y);
 
     [XmlIgnore]
-    public Vector2 center
-    {
-        get => new Vector2(x + width / 2F, y + height / 2F);
-        set { x = value.x - width / 2F; y = value.y - height / 2F; }
-    }
+    public Vector2 center => new Vector2(x + width / 2F, y + height / 2F);
 
     [XmlIgnore]
-    public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
+    public Vector2 min => new Vector2(xMin, yMin);
 
     [XmlIgnore]
-    public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
+    public Vector2 max => new Vector2(xMax, yMax);
 
     [XmlIgnore]
-    public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
+    public Vector2 size => new Vector2(width, height);
 
     [XmlIgnore]
-    // Moving the left or bottom edge keeps the opposite edge where it is.
-    public float xMin { get => x; set { width += x - value; x = value; } }
+    public float xMin => x;
 
     [XmlIgnore]
-    public float yMin { get => y; set { height += y - value; y = value; } }
+    public float yMin => y;
 
     [XmlIgnore]
-    public float xMax { get => width + x; set => width = value - x; }
+    public float xMax => width + x;
 
     [XmlIgnore]
-    public float yMax { get => height + y; set => height = value - y; }
+    public float yMax => height + y;
 
     public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
     public bool Contains(Vector3 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
@@ -57,6 +53,6 @@ public struct Rect : IEquatable<Rect>
 
     public override string ToString() => ToString("F2");
     public string ToString(string format) =>
-        "(x:" + Mathf.Format(x, format) + ", y:" + Mathf.Format(y, format) +
-        ", width:" + Mathf.Format(width, format) + ", height:" + Mathf.Format(height, format) + ")";
+        "(x:" + x.ToString(format, CultureInfo.InvariantCulture) + ", y:" + y.ToString(format, CultureInfo.InvariantCulture) +
+        ", width:" + width.ToString(format, CultureInfo.InvariantCulture) + ", height:" + height.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Vector2: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine;
 
@@ -45,5 +46,5 @@ public struct Vector2 : IEquatable<Vector2>
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>
-        "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ")";
+        "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Vector3: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine;
 
@@ -28,8 +29,6 @@ public struct Vector3 : IEquatable<Vector3>
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized => Normalize(this);
-
-    public static float Magnitude(Vector3 v) => v.magnitude;
 
     /// <summary>The vector at length 1; one shorter than Tiny has no direction and gives zero.</summary>
     public static Vector3 Normalize(Vector3 value)
@@ -72,6 +71,6 @@ public struct Vector3 : IEquatable<Vector3>
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>
-        "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ", " +
-        Mathf.Format(z, format) + ")";
+        "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " +
+        z.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

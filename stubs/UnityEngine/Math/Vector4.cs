@@ -1,5 +1,6 @@
 // Stand-in for Unity's Vector4: plain value type with real math, members the project calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine;
 
@@ -35,6 +36,6 @@ public struct Vector4 : IEquatable<Vector4>
 
     public override string ToString() => ToString("F1");
     public string ToString(string format) =>
-        "(" + Mathf.Format(x, format) + ", " + Mathf.Format(y, format) + ", " +
-        Mathf.Format(z, format) + ", " + Mathf.Format(w, format) + ")";
+        "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " +
+        z.ToString(format, CultureInfo.InvariantCulture) + ", " + w.ToString(format, CultureInfo.InvariantCulture) + ")";
 }

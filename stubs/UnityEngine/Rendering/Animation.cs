@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class AnimationClip : Object
 	{
-		public AnimationClip() { name = string.Empty; }
 	}
 
 	public class AnimationState

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 
 		ButtonClickedEvent clicked = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return clicked; } set { clicked = value; } }
+		public ButtonClickedEvent onClick { get { return clicked; } }
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 		string current = string.Empty;
 		OnChangeEvent changed = new OnChangeEvent();
 
-		public OnChangeEvent onValueChanged { get { return changed; } set { changed = value; } }
+		public OnChangeEvent onValueChanged { get { return changed; } }
 		// No field of the project takes more than one line.
 		public bool multiLine { get { return false; } }
 		public bool isFocused { get; private set; }

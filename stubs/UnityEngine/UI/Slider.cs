@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 		float lowest = 0f, highest = 1f, current;
 		SliderEvent changed = new SliderEvent();
 
-		public SliderEvent onValueChanged { get { return changed; } set { changed = value; } }
+		public SliderEvent onValueChanged { get { return changed; } }
 		public virtual float value { get { return current; } set { Set(value); } }
 
 		void Set(float input)
