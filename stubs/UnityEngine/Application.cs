@@ -17,11 +17,11 @@ namespace UnityEngine
 		static string _dataPath;
 		static string _persistentDataPath;
 
-		public static bool isPlaying { get; set; } = true;
+		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
-		public static string productName { get; set; } = "Player";
-		public static string companyName { get; set; } = "DefaultCompany";
+		public static string productName { get; } = "Player";
+		public static string companyName { get; } = "DefaultCompany";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		/// <summary>The platform of this machine, or the one named by the setting STANDIN_PLATFORM (e.g. WindowsPlayer).</summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox, SolidColor }
 
 	public class Camera : Behaviour
 	{
@@ -114,7 +114,7 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public void Release() { }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
 		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 }

@@ -6,7 +6,7 @@ using SkiaSharp;
 namespace UnityEngine
 {
 	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureWrapMode { Clamp }
 
 	public class Texture : Object
 	{

@@ -5,12 +5,6 @@ public class UIButton : MonoBehaviour
 {
 	public bool isEnabled
 	{
-		get
-		{
-			if (!enabled) return false;
-			Collider c = GetComponent<Collider>();
-			return c == null || c.enabled;
-		}
 		set
 		{
 			Collider c = GetComponent<Collider>();

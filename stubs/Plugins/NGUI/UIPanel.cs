@@ -10,7 +10,7 @@ public class UIPanel : UIRect
 	[SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
-	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
 	public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }

@@ -67,7 +67,6 @@ public abstract class UIRect : MonoBehaviour
 	public UIRoot root { get { return NGUITools.FindInParents<UIRoot>(gameObject); } }
 	public bool isAnchored { get { return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null; } }
 
-	public abstract float alpha { get; set; }
 	public abstract Vector3[] localCorners { get; }
 	public abstract Vector3[] worldCorners { get; }
 	public abstract void SetRect(float x, float y, float width, float height);

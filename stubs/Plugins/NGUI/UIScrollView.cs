@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement { Horizontal, Vertical }
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { None, MomentumAndSpring }
 
 	public Movement movement = Movement.Horizontal;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;

@@ -7,7 +7,7 @@ public class UITexture : UIBasicSprite
 	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 	[SerializeField] bool mFixedAspect;
 
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 	public Rect uvRect { get { return mRect; } set { mRect = value; } }
 	public bool fixedAspect { get { return mFixedAspect; } set { mFixedAspect = value; } }
 }

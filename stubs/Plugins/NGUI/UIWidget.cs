@@ -17,11 +17,9 @@ public class UIWidget : UIRect
 	public bool autoResizeBoxCollider;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
-	public override float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 	public Vector2 pivotOffset { get { return GetPivotOffset(mPivot); } }
-	public virtual Texture mainTexture { get { return null; } set { } }
 
 	public int width { get { return mWidth; } set { SetSize(value, mHeight); } }
 	public int height { get { return mHeight; } set { SetSize(mWidth, value); } }

@@ -3,7 +3,7 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public int pointerId { get; set; } = -1;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Light: a plain holder of its settings; nothing is lit.
 namespace UnityEngine
 {
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightShadows { None }
 
 	public class Light : Behaviour
 	{

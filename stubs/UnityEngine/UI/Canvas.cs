@@ -1,7 +1,7 @@
 // Stand-in for Unity's Canvas and RenderMode (UnityEngine): plain holder of the values set; nothing is drawn.
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
