@@ -18,6 +18,6 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 }
