@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox, SolidColor }
 
 	public class Camera : Behaviour
 	{
@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
@@ -103,7 +102,7 @@ namespace UnityEngine
 	{
 		Vector3 _direction;
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+		public Vector3 direction { get { return _direction; } }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; _direction = direction.normalized; }
 		public Vector3 GetPoint(float distance) { return origin + _direction * distance; }
 	}
@@ -115,7 +114,7 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public void Release() { }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
 		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 }
