@@ -183,7 +183,7 @@ public static class CollagenObjects
 		{
 			root = root.parent;
 		}
-		int before = root.GetComponentsInChildren<CoreCameraTransitionInstance>(true).Length;
+		int before = root.gameObject.GetComponentsInChildren<CoreCameraTransitionInstance>(true).Length;
 		CoreCameraTransitionInstance transition = Child(name, parent).AddComponent<CoreCameraTransitionInstance>();
 		transition.coreCameraTransition.goalValues = new CoreCameraValues { zoom = 10 + before };
 		return transition;
