@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public float springStrength = 8f;
-	public float nextPageThreshold = 0f;
+	public float springStrength;
+	public float nextPageThreshold;
 
 	protected UIScrollView mScrollView;
 

@@ -4,34 +4,34 @@ using UnityEngine;
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	public bool selectAllTextOnFocus = true;
+	public bool selectAllTextOnFocus;
 	public bool hideInput;
 
-	[SerializeField] string mValue = string.Empty;
-	int mCursor, mSelectionStart, mSelectionEnd;
+	[SerializeField] string typed = string.Empty;
+	int cursor, selectedFrom, selectedTo;
 
 	public string value
 	{
-		get { return mValue; }
+		get { return typed; }
 		set
 		{
-			mValue = value ?? string.Empty;
-			if (label != null) label.text = mValue;
-			mCursor = mSelectionStart = mSelectionEnd = mValue.Length;
+			typed = value ?? string.Empty;
+			if (label != null) label.text = typed;
+			cursor = selectedFrom = selectedTo = typed.Length;
 		}
 	}
 
-	public int cursorPosition { get { return mCursor; } set { mCursor = Mathf.Clamp(value, 0, mValue.Length); } }
-	public int selectionStart { get { return mSelectionStart; } set { mSelectionStart = Mathf.Clamp(value, 0, mValue.Length); } }
-	public int selectionEnd { get { return mSelectionEnd; } set { mSelectionEnd = Mathf.Clamp(value, 0, mValue.Length); } }
+	public int cursorPosition { get { return cursor; } set { cursor = Mathf.Clamp(value, 0, typed.Length); } }
+	public int selectionStart { get { return selectedFrom; } set { selectedFrom = Mathf.Clamp(value, 0, typed.Length); } }
+	public int selectionEnd { get { return selectedTo; } set { selectedTo = Mathf.Clamp(value, 0, typed.Length); } }
 
 	// The selected input takes the characters typed this frame at its cursor.
 	void Update()
 	{
 		if (!isSelected || Input.inputString.Length == 0) return;
-		int at = mCursor + Input.inputString.Length;
-		value = mValue.Insert(mCursor, Input.inputString);
-		mCursor = mSelectionStart = mSelectionEnd = at;
+		int at = cursor + Input.inputString.Length;
+		value = typed.Insert(cursor, Input.inputString);
+		cursor = selectedFrom = selectedTo = at;
 	}
 
 	// Selected means UICamera's selected object is this input's object.

@@ -9,7 +9,7 @@ public class UILabel : UIWidget
 
 	[SerializeField] string mText = string.Empty;
 	[SerializeField] Font mTrueTypeFont;
-	[SerializeField] int mFontSize = 16;
+	[SerializeField] int letterSize;
 	[SerializeField] int mSpacingX;
 	[SerializeField] int mSpacingY;
 	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
@@ -19,12 +19,12 @@ public class UILabel : UIWidget
 
 	public string text { get { return mText; } set { mText = value ?? string.Empty; Fit(); } }
 	public Font trueTypeFont { get { return mTrueTypeFont; } set { mTrueTypeFont = value; Fit(); } }
-	public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Clamp(value, 0, 256); Fit(); } }
+	public int fontSize { get { return letterSize; } set { letterSize = Mathf.Clamp(value, 0, 256); Fit(); } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; Fit(); } }
 	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; Fit(); } }
 
-	float charWidth { get { return Mathf.Max(1f, mFontSize * 0.5f + mSpacingX); } }
-	float lineHeight { get { return Mathf.Max(1f, mFontSize + mSpacingY); } }
+	float charWidth { get { return Mathf.Max(1f, letterSize * 0.5f + mSpacingX); } }
+	float lineHeight { get { return Mathf.Max(1f, letterSize + mSpacingY); } }
 
 	public Vector2 printedSize
 	{
@@ -57,11 +57,11 @@ public class UILabel : UIWidget
 	{
 		if (mOverflow != Overflow.ResizeFreely && mOverflow != Overflow.ResizeHeight) return;
 		Vector2 size = printedSize;
-		int w = mOverflow == Overflow.ResizeFreely ? Mathf.Max(2, Mathf.CeilToInt(size.x)) : mWidth;
+		int w = mOverflow == Overflow.ResizeFreely ? Mathf.Max(2, Mathf.CeilToInt(size.x)) : sizeX;
 		int h = Mathf.Max(2, Mathf.CeilToInt(size.y));
-		if (w == mWidth && h == mHeight) return;
-		mWidth = w;
-		mHeight = h;
+		if (w == sizeX && h == sizeY) return;
+		sizeX = w;
+		sizeY = h;
 		OnSizeChanged();
 	}
 
@@ -97,7 +97,7 @@ public class UILabel : UIWidget
 		List<List<int>> lines = new List<List<int>>();
 		List<char> chars = new List<char>();
 		List<int> line = new List<int>();
-		int max = mOverflow == Overflow.ResizeFreely ? int.MaxValue : Mathf.Max(1, Mathf.FloorToInt(mWidth / charWidth));
+		int max = mOverflow == Overflow.ResizeFreely ? int.MaxValue : Mathf.Max(1, Mathf.FloorToInt(sizeX / charWidth));
 		for (int i = 0; i < mText.Length; i++)
 		{
 			Match m = code.Match(mText, i);

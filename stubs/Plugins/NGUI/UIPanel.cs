@@ -6,23 +6,23 @@ public class UIPanel : UIRect
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth;
 	[SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
-	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-	[SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
+	[SerializeField] Vector4 region;
+	[SerializeField] Vector2 softness;
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
-	public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
+	public Vector2 clipSoftness { get { return softness; } set { softness = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
+	public Vector4 baseClipRegion { get { return region; } set { region = value; } }
 
 	// The visible region in the panel's space: the base region moved by the clip offset; without clipping, the screen's size in UI units.
 	public Vector4 finalClipRegion
 	{
 		get
 		{
-			if (mClipping != UIDrawCall.Clipping.None) return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w);
+			if (mClipping != UIDrawCall.Clipping.None) return new Vector4(region.x + mClipOffset.x, region.y + mClipOffset.y, region.z, region.w);
 			Vector2 size = GetViewSize();
 			return new Vector4(mClipOffset.x, mClipOffset.y, size.x, size.y);
 		}
@@ -30,7 +30,7 @@ public class UIPanel : UIRect
 
 	public Vector2 GetViewSize()
 	{
-		if (mClipping != UIDrawCall.Clipping.None) return new Vector2(mClipRange.z, mClipRange.w);
+		if (mClipping != UIDrawCall.Clipping.None) return new Vector2(region.z, region.w);
 		UIRoot r = root;
 		float h = r != null ? r.activeHeight : Screen.height;
 		return new Vector2(Screen.height > 0 ? h * Screen.width / Screen.height : h, h);
@@ -58,7 +58,7 @@ public class UIPanel : UIRect
 	// x and y are the centre of the region in the panel's space.
 	public override void SetRect(float x, float y, float width, float height)
 	{
-		mClipRange = new Vector4(x, y, Mathf.Max(2, Mathf.FloorToInt(width + 0.5f)), Mathf.Max(2, Mathf.FloorToInt(height + 0.5f)));
+		region = new Vector4(x, y, Mathf.Max(2, Mathf.FloorToInt(width + 0.5f)), Mathf.Max(2, Mathf.FloorToInt(height + 0.5f)));
 		if (isAnchored) MatchAnchors(Edges());
 	}
 
@@ -76,6 +76,6 @@ public class UIPanel : UIRect
 		Vector4 e = AnchoredEdges(Edges());
 		Vector3 pos = cachedTransform.localPosition;
 		float w = Mathf.Max(2f, e.z - e.x), h = Mathf.Max(2f, e.w - e.y);
-		mClipRange = new Vector4((e.x + e.z) * 0.5f - pos.x - mClipOffset.x, (e.y + e.w) * 0.5f - pos.y - mClipOffset.y, w, h);
+		region = new Vector4((e.x + e.z) * 0.5f - pos.x - mClipOffset.x, (e.y + e.w) * 0.5f - pos.y - mClipOffset.y, w, h);
 	}
 }

@@ -5,21 +5,21 @@ using UnityEngine.Events;
 
 public class UIProgressBar : MonoBehaviour
 {
-	[SerializeField] float mValue = 1f;
-	[SerializeField] float mAlpha = 1f;
+	[SerializeField] float current;
+	[SerializeField] float opacity;
 
 	public UnityEvent onChange = new UnityEvent();
 
 	public float value
 	{
-		get { return mValue; }
+		get { return current; }
 		set
 		{
 			float v = Mathf.Clamp01(value);
-			if (v == mValue) return;
-			mValue = v;
+			if (v == current) return;
+			current = v;
 			onChange.Invoke();
 		}
 	}
-	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+	public float alpha { get { return opacity; } set { opacity = Mathf.Clamp01(value); } }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIScrollBar : UISlider
 {
-	[SerializeField] float mSize = 1f;
+	[SerializeField] float share;
 
-	public float barSize { get { return mSize; } set { mSize = Mathf.Clamp01(value); } }
+	public float barSize { get { return share; } set { share = Mathf.Clamp01(value); } }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-	[SerializeField] string mSpriteName = string.Empty;
+	[SerializeField] string shownSprite;
 
-	public UISpriteData GetAtlasSprite() { return new UISpriteData { name = mSpriteName }; }
+	public UISpriteData GetAtlasSprite() { return new UISpriteData { name = shownSprite }; }
 }

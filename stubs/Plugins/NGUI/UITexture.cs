@@ -4,10 +4,10 @@ using UnityEngine;
 public class UITexture : UIBasicSprite
 {
 	[SerializeField] Texture mTexture;
-	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
+	[SerializeField] Rect shownPart;
 	[SerializeField] bool mFixedAspect;
 
 	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
-	public Rect uvRect { get { return mRect; } set { mRect = value; } }
+	public Rect uvRect { get { return shownPart; } set { shownPart = value; } }
 	public bool fixedAspect { get { return mFixedAspect; } set { mFixedAspect = value; } }
 }

@@ -8,8 +8,8 @@ public class UIWidget : UIRect
 
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
+	[SerializeField] protected int sizeX;
+	[SerializeField] protected int sizeY;
 	[SerializeField] protected int mDepth;
 
 	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
@@ -21,8 +21,8 @@ public class UIWidget : UIRect
 	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 	public Vector2 pivotOffset { get { return GetPivotOffset(mPivot); } }
 
-	public int width { get { return mWidth; } set { SetSize(value, mHeight); } }
-	public int height { get { return mHeight; } set { SetSize(mWidth, value); } }
+	public int width { get { return sizeX; } set { SetSize(value, sizeY); } }
+	public int height { get { return sizeY; } set { SetSize(sizeX, value); } }
 
 	// Local rectangle as (x0, y0, x1, y1) around the pivot.
 	public virtual Vector4 drawingDimensions
@@ -30,8 +30,8 @@ public class UIWidget : UIRect
 		get
 		{
 			Vector2 po = pivotOffset;
-			float x0 = -po.x * mWidth, y0 = -po.y * mHeight;
-			return new Vector4(x0, y0, x0 + mWidth, y0 + mHeight);
+			float x0 = -po.x * sizeX, y0 = -po.y * sizeY;
+			return new Vector4(x0, y0, x0 + sizeX, y0 + sizeY);
 		}
 	}
 
@@ -81,8 +81,8 @@ public class UIWidget : UIRect
 		int w = Mathf.Max(2, Mathf.FloorToInt(width + 0.5f)), h = Mathf.Max(2, Mathf.FloorToInt(height + 0.5f));
 		Vector3 pos = cachedTransform.localPosition;
 		cachedTransform.localPosition = new Vector3(x + po.x * w, y + po.y * h, pos.z);
-		mWidth = w;
-		mHeight = h;
+		sizeX = w;
+		sizeY = h;
 		OnSizeChanged();
 		if (isAnchored) MatchAnchors(Edges());
 	}
@@ -94,8 +94,8 @@ public class UIWidget : UIRect
 	{
 		Vector3 pos = cachedTransform.localPosition;
 		Vector2 po = pivotOffset;
-		float l = pos.x - po.x * mWidth, b = pos.y - po.y * mHeight;
-		return new Vector4(l, b, l + mWidth, b + mHeight);
+		float l = pos.x - po.x * sizeX, b = pos.y - po.y * sizeY;
+		return new Vector4(l, b, l + sizeX, b + sizeY);
 	}
 
 	// A new size keeps the pivot where it is; the aspect source, if any, gives the other side.
@@ -105,9 +105,9 @@ public class UIWidget : UIRect
 		h = Mathf.Max(2, h);
 		if (keepAspectRatio == AspectRatioSource.BasedOnWidth && aspectRatio > 0f) h = Mathf.Max(2, Mathf.RoundToInt(w / aspectRatio));
 		else if (keepAspectRatio == AspectRatioSource.BasedOnHeight) w = Mathf.Max(2, Mathf.RoundToInt(h * aspectRatio));
-		if (w == mWidth && h == mHeight) return;
-		mWidth = w;
-		mHeight = h;
+		if (w == sizeX && h == sizeY) return;
+		sizeX = w;
+		sizeY = h;
 		OnSizeChanged();
 		if (isAnchored) MatchAnchors(Edges());
 	}
@@ -127,8 +127,8 @@ public class UIWidget : UIRect
 	{
 		Vector4 e = AnchoredEdges(Edges());
 		bool l = leftAnchor.target != null, r = rightAnchor.target != null, b = bottomAnchor.target != null, t = topAnchor.target != null;
-		if (l && !r) e.z = e.x + mWidth; else if (r && !l) e.x = e.z - mWidth;
-		if (b && !t) e.w = e.y + mHeight; else if (t && !b) e.y = e.w - mHeight;
+		if (l && !r) e.z = e.x + sizeX; else if (r && !l) e.x = e.z - sizeX;
+		if (b && !t) e.w = e.y + sizeY; else if (t && !b) e.y = e.w - sizeY;
 		float w = Mathf.Max(2f, e.z - e.x), h = Mathf.Max(2f, e.w - e.y);
 		Vector2 po = pivotOffset;
 		float px = e.x + po.x * (e.z - e.x), py = e.y + po.y * (e.w - e.y);
@@ -138,9 +138,9 @@ public class UIWidget : UIRect
 		Vector3 next = new Vector3(px, py, pos.z);
 		if (next != pos) cachedTransform.localPosition = next;
 		int iw = Mathf.FloorToInt(w + 0.5f), ih = Mathf.FloorToInt(h + 0.5f);
-		if (iw == mWidth && ih == mHeight) return;
-		mWidth = iw;
-		mHeight = ih;
+		if (iw == sizeX && ih == sizeY) return;
+		sizeX = iw;
+		sizeY = ih;
 		OnSizeChanged();
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
+		public void Play(string stateName, int layer, float normalizedTime) { }
 		public void ForceStateNormalizedTime(float normalizedTime) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}

@@ -17,10 +17,10 @@ namespace UnityEngine
 
 		List<Particle> particles = new List<Particle>();
 
-		public float emissionRate { get; set; } = 10f;
-		public float startLifetime { get; set; } = 5f;
-		public float startSize { get; set; } = 1f;
-		public int maxParticles { get; set; } = 1000;
+		public float emissionRate { get; set; }
+		public float startLifetime { get; set; }
+		public float startSize { get; set; }
+		public int maxParticles { get; set; }
 
 		/// <summary>Copies the particles alive into the array, as many as fit; returns how many.</summary>
 		public int GetParticles(Particle[] particles)

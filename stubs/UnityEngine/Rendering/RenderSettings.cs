@@ -7,12 +7,12 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
-		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static float fogDensity { get; set; } = 0.01f;
+		public static FogMode fogMode { get; set; }
+		public static Color fogColor { get; set; }
+		public static float fogDensity { get; set; }
 		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; } = 300f;
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static float fogEndDistance { get; set; }
+		public static Color ambientLight { get; set; }
 		public static Material skybox { get; set; }
 	}
 

@@ -101,7 +101,7 @@ namespace UnityEngine
 		}
 		public void SetPosition(int index, Vector3 position)
 		{
-			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
+			if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer: no point " + index + " among the line's " + positions.Length); return; }
 			positions[index] = position;
 		}
 		// Nothing is drawn: the width and the colours are not kept.

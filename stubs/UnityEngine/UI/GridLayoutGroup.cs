@@ -3,10 +3,10 @@ namespace UnityEngine.UI
 {
 	public class GridLayoutGroup : LayoutGroup
 	{
-		int columns = 2;
+		int columns;
 
-		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-		public Vector2 spacing { get; set; } = Vector2.zero;
+		public Vector2 cellSize { get; set; }
+		public Vector2 spacing { get; set; }
 		public int constraintCount { get { return columns; } set { columns = Mathf.Max(1, value); } }
 	}
 }

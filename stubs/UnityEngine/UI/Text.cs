@@ -7,10 +7,10 @@ namespace UnityEngine.UI
 
 		// As in Unity: null is kept as an empty string.
 		public virtual string text { get { return shown; } set { shown = value ?? string.Empty; } }
-		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
+		public int fontSize { get; set; }
+		public TextAnchor alignment { get; set; }
 		public bool resizeTextForBestFit { get; set; }
-		public int resizeTextMinSize { get; set; } = 10;
-		public int resizeTextMaxSize { get; set; } = 40;
+		public int resizeTextMinSize { get; set; }
+		public int resizeTextMaxSize { get; set; }
 	}
 }
