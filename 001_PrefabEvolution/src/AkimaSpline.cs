@@ -96,7 +96,7 @@ public class AkimaSpline : MonoBehaviour
                 }
                 else
                 {
-                    t[i] = (m[i + 1] + m[i]) * 0.5f;
+                    t[i] = (m[i - 1] + m[i]) * 0.5f;
                 }
             }
             p.xA = new float[n];
@@ -142,7 +142,7 @@ public class AkimaSpline : MonoBehaviour
                 }
                 else
                 {
-                    t[i] = (m[i + 1] + m[i]) * 0.5f;
+                    t[i] = (m[i - 1] + m[i]) * 0.5f;
                 }
             }
             p.yA = new float[n];
