@@ -22,10 +22,11 @@ public class BookCellHighlight : MonoBehaviour
         set
         {
             // Only one highlight is active at a time. Deactivating the previous one first keeps
-            // the static activeHighlight consistent. It is reassigned even when value is false.
+            // the static activeHighlight consistent. It is reassigned only when value is true.
             if (value && activeHighlight != null)
                 activeHighlight.active = false;
-            activeHighlight = this;
+            if (value)
+                activeHighlight = this;
             _active = value;
             activeSprite.enabled = value;
             inactiveSprite.enabled = !value;
