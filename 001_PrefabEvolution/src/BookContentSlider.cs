@@ -45,7 +45,8 @@ public class BookContentSlider : BookContent
 				cellData.contentGuid = sliderData.guid;
 		}
         base.UpdateContent ();
-        UpdateSlider ();
+        if (sliderData != null)
+            UpdateSlider ();
     }
 
     public Texture2D lastMediaTexture;
