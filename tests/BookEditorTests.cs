@@ -666,6 +666,14 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.NotEqual(eventType, button.eventType);
 		editor.buttonHighlightedSwitch.Switch();
 		Assert.True(button.highlighted);
+		// Another button shows its own event and highlight, not those of the button before.
+		BookButtonData other = BookData.CreateNewButtonData();
+		other.eventString = "Stop";
+		editor.SetContent(BookContentType.BUTTON, other.guid);
+		Assert.Equal("Stop", editor.eventInputField.text);
+		Assert.False(editor.buttonHighlightedSwitch.switchedOn);
+		editor.SetContent(BookContentType.BUTTON, button.guid);
+		Assert.Equal("Play", editor.eventInputField.text);
 		editor.isIconButtonSwitch.Switch();
 		Assert.True(button.isIconButton);
 		Assert.True(editor.mediaFieldBlock.activeSelf && !editor.buttonTextInputBlock.activeSelf);

@@ -477,6 +477,13 @@ public class BookEditorToolbarContentEditor : MonoBehaviour
 						eventBlock.SetActive(true);
 						buttonBlock.SetActive(true);
 
+						if (StringSupplier.IsNullOrEmpty(buttonData.eventString))
+							eventInputField.text = string.Empty;
+						else
+							eventInputField.text = buttonData.eventString;
+
+						buttonHighlightedSwitch.switchedOn = buttonData.highlighted;
+
 						isIconButtonSwitch.switchedOn = buttonData.isIconButton;
 
 						// Icon buttons take a picture from the media field, while text buttons use
