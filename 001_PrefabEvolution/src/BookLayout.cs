@@ -184,7 +184,7 @@ public class BookLayout {
         font_verdana_bold = ResourceSupplier.LoadResource("book_static/fonts/Verdana Bold", typeof (Font)) as Font;
         font_verdana_italic = ResourceSupplier.LoadResource("book_static/fonts/Verdana Italic", typeof (Font)) as Font;
         SetDefaultRenderSettings();
-        if (CoreBase.isMobile) {
+        if (CoreBase.isMobile && Screen.dpi > 0) {
             // Ties font size to screen density: at 400 dpi the factor is 1, at 320 dpi it is 0.8,
             // making the cap 24 there.
             physicalFontSizeFactor = 0.0025f * Screen.dpi;
