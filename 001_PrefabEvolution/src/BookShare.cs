@@ -32,6 +32,10 @@ public class BookShare : MonoBehaviour {
 	}
 	
 	void OnDestroy(){
+		if(screenshotTexture != null){
+			Destroy(screenshotTexture);
+			screenshotTexture = null;
+		}
 		instance = null;
 	}
 	
@@ -48,6 +52,7 @@ public class BookShare : MonoBehaviour {
 
     int sharedScreenshotHeight = 720;
     bool sharingFinished = false;
+    Texture2D screenshotTexture;
 	
 	// Update is called once per frame
 	void Update () {
@@ -69,6 +74,7 @@ public class BookShare : MonoBehaviour {
 		
 	    // Take a shot immediately
 		Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		screenshotTexture = screenshot;
 	    screenshot.ReadPixels (new Rect (0, 0, screenshot.width, screenshot.height), 0, 0, false);
 		// Scaled to 720 pixels high with the aspect kept, e.g. 1920x1080 becomes 1280x720.
 		TextureScale.Bilinear(screenshot, Mathf.RoundToInt(Screen.width / (float) Screen.height * sharedScreenshotHeight), sharedScreenshotHeight);
