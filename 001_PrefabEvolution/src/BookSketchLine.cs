@@ -21,6 +21,7 @@ public class BookSketchLine : MonoBehaviour
     private Vector2 lastDrawPosition = Vector2.zero;
     private float lastThickness = -1;
     private int penRestingFrameCounter;
+    private int appliedStyle = -1;
 
     public float subdiv = 4;
 
@@ -158,7 +159,16 @@ public class BookSketchLine : MonoBehaviour
             lineRenderer.SetPosition(i, akimaData[i]);
         }
 
-        lineRenderer.sharedMaterial = styleMaterials[style];
+        if (appliedStyle != style)
+        {
+            var previous = lineRenderer.sharedMaterial;
+            lineRenderer.sharedMaterial = styleMaterials[style];
+            if (appliedStyle >= 0 && previous != null && previous != styleMaterials[appliedStyle])
+            {
+                Destroy(previous);
+            }
+            appliedStyle = style;
+        }
         lineRenderer.SetWidth(thickness, thickness);
         var col = BookPageSketchControl.GetLineColor(colorIndex);
         col.a = BookPageSketchControl.GetLineTransparency(opacityType);
