@@ -112,9 +112,9 @@ public class BookVideoData : BookContentData
     {
         bool cleaned = NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text);
 
-        cleaned = cleaned || NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text);
+        cleaned = NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text) || cleaned;
 
-        cleaned = cleaned || NGUISupplier.CleanSingleText(ref reference);
+        cleaned = NGUISupplier.CleanSingleText(ref reference) || cleaned;
 
         return cleaned;
     }
