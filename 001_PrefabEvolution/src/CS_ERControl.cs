@@ -318,6 +318,9 @@ public class CS_ERControl : CoreSceneController, CS_IStateControl {
 
 				lastProductionPercent = productionPercent;
 				
+				if(this.productionPercent == 0f && this.vitPercent == 0f) {
+					speed = 0f;
+				}
 				this.productionPercent += Time.deltaTime*speed;
 				
 				collagenMarker.closed = productionPercent > 0.42f && productionPercent < 0.95f;
