@@ -19,4 +19,9 @@ public class ChapterPage : MonoBehaviour {
     private void ResolutionChangeCallFunction(CoreEvent e) {
         backgroundSprite.SetDimensions(((UIScreenEvent)e).uiScreenWidth, ((UIScreenEvent)e).uiScreenHeight);
     }
+
+    private void OnDestroy() {
+        chapterPages.Remove(this);
+        CoreEventSystem.RemoveEventListener("UIScreenEvent_resolutionChange", ResolutionChangeCallFunction, true);
+    }
 }
