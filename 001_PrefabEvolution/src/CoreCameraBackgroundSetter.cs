@@ -21,6 +21,14 @@ public class CoreCameraBackgroundSetter : MonoBehaviour {
 		fillMode=CoreCameraBackground.defaultFillMode;
 	}
 
+	void Awake(){
+		// A new setter starts from the background's defaults; a placed one keeps what it was given.
+		if(!gotValues){
+			gotValues=true;
+			GetDefaultValues();
+		}
+	}
+
 	void OnDisable(){
 		// Disabling the setter returns the background to its defaults instead of keeping this
 		// component's settings.
