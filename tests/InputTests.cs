@@ -114,7 +114,7 @@ public class InputTests : StandIn
 		CoreInput input = MakeInput(
 			new CoreInputRule { ruleType = CoreInputRule.RuleType.Keyboard, useKeyCode = true, keyCode = KeyCode.LeftShift, keyboardRule = CoreInputRule.KeyboardRules.Hold },
 			new CoreInputRule { ruleType = CoreInputRule.RuleType.Axis, axisName = "Horizontal" },
-			new CoreInputRule { ruleType = CoreInputRule.RuleType.Axis, axisName = "not an axis" });
+			new CoreInputRule { ruleType = CoreInputRule.RuleType.Axis, axisName = "not an axis", axisAcceptZeroValues = true });
 		input.ruleValueIndex = 1;
 		input.valueMultiplier = 2;
 		Input.SetAxis("Horizontal", 0.25f);

@@ -521,7 +521,10 @@ public class CoreInputRule
 				{
 					
 				}
-				SetValue(axisValue);
+				if(axisAcceptZeroValues || axisValue != 0)
+				{
+					SetValue(axisValue);
+				}
 				break;
 		}
 	}
