@@ -163,9 +163,9 @@ public partial class CoreLanguage {
 				name = CoreLanguage.ROMANIAN;
 				break;
 			}
-			// The A id maps to the English name, not to Arabic.
+			// The A id maps to the Arabic name.
 			case CoreLanguageID.A: {
-				name = CoreLanguage.ENGLISH;
+				name = CoreLanguage.ARABIC;
 				break;
 			}
 			case CoreLanguageID.RU: {
