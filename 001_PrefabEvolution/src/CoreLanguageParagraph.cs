@@ -103,6 +103,7 @@ public class CoreLanguageParagraph : GuidObject {
                 textGuid = null;
                 return true;
             }
+            return false;
         }
 
 	    if (linkedText != null) {
