@@ -247,6 +247,7 @@ public class CoreLanguageTerm {
 		title = clone.title;
 		isCoreTerm = clone.isCoreTerm;
 		needsEditing = clone.needsEditing;
+		titleNeedsEditing = clone.titleNeedsEditing;
 		contents = clone.contents;
 		IdentifySceneRelatedContent ();
 	}
