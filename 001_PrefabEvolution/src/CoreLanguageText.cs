@@ -343,9 +343,9 @@ public class CoreLanguageText : GuidObject
 		{
 			CoreLanguageTextEntry overlapEntry = text.GetEntry(ourEntry.languageID, false);
 
-			// Only compares languages present in both; with equal counts, a language missing on
-			// one side is skipped.
-			if (overlapEntry != null && ourEntry.text != overlapEntry.text)
+			// Every language must be present in both with the same text; with equal counts, a
+			// language missing on one side makes the texts differ.
+			if (overlapEntry == null || ourEntry.text != overlapEntry.text)
 			{
 				return false;
 			}
