@@ -253,7 +253,7 @@ public class CoreLanguageTextContainer
 
 					if (ft.EqualsByContent(st))
 					{
-						Debug.LogWarningFormat(DebugSupplier.GetMessage("Two texts found with the same content but different guids. This needs to be fixed manually. (guids: " + ft.guid + ", " + st.guid + "). text: " + ft.currentTextContent, DebugType.WARNING, DebugImportance.MEDIUM));
+						Debug.LogWarningFormat("{0}", DebugSupplier.GetMessage("Two texts found with the same content but different guids. This needs to be fixed manually. (guids: " + ft.guid + ", " + st.guid + "). text: " + ft.currentTextContent, DebugType.WARNING, DebugImportance.MEDIUM));
 
 						DebugSupplier.BeginTab();
 
