@@ -132,6 +132,10 @@ public class LanguageTests : StandIn
 		// Lists number per list, styles give colour and indent, entities are unescaped.
 		Assert.Equal("1. a" + nl + "2. b" + nl + nl + "• c", CoreLanguageTextConverter.ConvertToBBCode("<ol><li>a</li><li>b</li></ol><ul><li>c</li></ul>"));
 		Assert.Equal("  in" + nl + nl + "[ff0000]red[-] x <y> &", CoreLanguageTextConverter.ConvertToBBCode("<p style=\"padding-left: 25px;\">in</p><span style=\"color: #ff0000;\">red</span> x &lt;y&gt; &amp;"));
+		// The text colour is not the background colour and its declaration needs no semicolon; a
+		// tag that is never closed keeps the text after it.
+		Assert.Equal("[ff0000]red[-]", CoreLanguageTextConverter.ConvertToBBCode("<span style=\"background-color: #ffffff; color: #ff0000\">red</span>"));
+		Assert.Equal("ab", CoreLanguageTextConverter.ConvertToBBCode("a<hr>b"));
 		Assert.Equal("[b]s[/b][i]e[/i][s]d[/s][sup]2[/sup]", CoreLanguageTextConverter.ConvertToBBCode("<strong>s</strong><em>e</em><del>d</del><sup>2</sup>"));
 
 		Assert.Null(CoreLanguageTextConverter.ConvertOldBBCode(string.Empty));

@@ -275,6 +275,13 @@ public class CoreLanguageTextConverter {
 
 			preText = currentText.Substring(0, foundIndex);
 
+			// A tag without a closing counterpart keeps no content; the text after it is parsed on.
+			if(closeStartIndex == -1) {
+				inText = string.Empty;
+				postText = currentText.Substring(inTextIndex);
+				return;
+			}
+
 			postText = currentText.Substring(closeStartIndex + closeTag.Length);
 			try {
 				inText = currentText.Substring(inTextIndex, closeStartIndex - inTextIndex);
@@ -360,6 +367,9 @@ public class CoreLanguageTextConverter {
 					}
 
 					int indexOfColor = styleInfo.IndexOf("color:");
+					while(indexOfColor > 0 && styleInfo[indexOfColor - 1] == '-') {
+						indexOfColor = styleInfo.IndexOf("color:", indexOfColor + 1);
+					}
 					if(indexOfColor != -1) {
 						string color = GetStyleValue(styleInfo, indexOfColor + "color:".Length);
 						color = color.Replace("#", string.Empty);
@@ -372,11 +382,18 @@ public class CoreLanguageTextConverter {
 		}
 
 		/// <summary>
-		/// Takes the value up to the next ";", so a style entry without a trailing semicolon would
-		/// not be found.
+		/// Takes the value up to the next ";", or up to the closing quote or the end when the entry
+		/// has no trailing semicolon.
 		/// </summary>
 		private string GetStyleValue(string styleText, int startIndex) {
-			string styleValue = styleText.Substring(startIndex, styleText.IndexOf(";", startIndex) - startIndex);
+			int endIndex = styleText.IndexOf(";", startIndex);
+			if(endIndex == -1) {
+				endIndex = styleText.IndexOf("\"", startIndex);
+				if(endIndex == -1) {
+					endIndex = styleText.Length;
+				}
+			}
+			string styleValue = styleText.Substring(startIndex, endIndex - startIndex);
 			if(styleValue.StartsWith(" ")) {
 				styleValue = styleValue.Substring(1);
 			}
