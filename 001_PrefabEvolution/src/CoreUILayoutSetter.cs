@@ -214,7 +214,7 @@ public class CoreUILayoutSetter : MonoBehaviour {
 			}
 			
 			if (setRectTransformWidthByHeight)
-				rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.y, rectTransform.rect.height);
+				rectTransform.sizeDelta = new Vector2(rectTransform.rect.height, rectTransform.sizeDelta.y);
 			
 			if (setRectTransformHeightByWidth)
 				rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, rectTransform.rect.width);
