@@ -98,10 +98,8 @@ public class CoreUIMarker : CoreUIObject
 			UpdateTextSetter();
 			headTransform.gameObject.SetActive(_markerInstance.closed);
 			textTransform.gameObject.SetActive(!_markerInstance.closed);
+			_markerInstance.LateUpdate();
 		}
-		// Unlike the guarded block above, this line runs even when no marker instance was
-		// assigned.
-		_markerInstance.LateUpdate();
 		Update();
 	}
 
