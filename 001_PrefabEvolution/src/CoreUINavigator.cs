@@ -65,8 +65,8 @@ public class CoreUINavigator : CoreUIObject
 	 
 	public void UpdateContent ()
 	{
-		// Only the text is guarded against a missing current scene; the neighbour checks below use
-		// currentScene directly.
+		// The text is set only when a current scene exists; the neighbour checks below treat a
+		// missing current scene as having no neighbours.
 		if(CoreSceneManager.currentScene != null)
 		{
 			if(CoreSceneManager.currentScene is CoreSceneTermLink)
@@ -79,8 +79,8 @@ public class CoreUINavigator : CoreUIObject
 			}
 		}
 		
-		bool leftActive = CoreSceneManager.currentScene.leftNeighbour != null;
-		bool rightActive = CoreSceneManager.currentScene.rightNeighbour != null;
+		bool leftActive = CoreSceneManager.currentScene != null && CoreSceneManager.currentScene.leftNeighbour != null;
+		bool rightActive = CoreSceneManager.currentScene != null && CoreSceneManager.currentScene.rightNeighbour != null;
 		
 		switchLeftButton.interactable = leftActive;
 		switchRightButton.interactable = rightActive;
