@@ -87,6 +87,7 @@ public class CoreUISwitch : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
 	public void OnPointerDown (PointerEventData eventData)
 	{
+		if (!interactable) return;
 		pointerDown = true;
 		pointerDownPercent = movePercent;
 		lastMousePosition = Input.mousePosition.x;
@@ -95,6 +96,7 @@ public class CoreUISwitch : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 	public void OnPointerUp (PointerEventData eventData)
 	{
 		pointerDown = false;
+		if (!interactable) return;
 		// this is a crude method to check whether the mouse has moved away from the mouse position when being pressed but still be released on the switch
 		if (Mathf.Abs(pointerDownPercent - movePercent) < 0.01f) {
 			Switch ();
