@@ -270,7 +270,7 @@ public class CoreUITextSetter : MonoBehaviour {
 			return _languageTermParagraphID;
 		}
 		set {
-			bool hasChanged = textType == TextType.TERM && !_useLanguageTermTitle && !useLanguageTermParagraphID && _languageTermParagraphID != value;
+			bool hasChanged = textType == TextType.TERM && !_useLanguageTermTitle && _useLanguageTermParagraphID && _languageTermParagraphID != value;
 			_languageTermParagraphID = value;
 			if (hasChanged) {
 				ReloadTerm();
