@@ -66,9 +66,10 @@ public class CoreBaseTests : StandIn
 	}
 
 	[Theory]
-	[InlineData("1.1", true)]
-	[InlineData("0.9", false)]
-	public void UpdateCheckFindsOnlyNewerVersionsAndAnswersTheUser(string serverVersion, bool newer)
+	[InlineData("1.0", "1.1", true)]
+	[InlineData("1.0", "0.9", false)]
+	[InlineData("1.10", "2.0", true)]
+	public void UpdateCheckFindsOnlyNewerVersionsAndAnswersTheUser(string runningVersion, string serverVersion, bool newer)
 	{
 		CoreBaseData.versionsLocation = WriteFile("versions.xml",
 			"<VersionEntries><entries>" +
@@ -81,7 +82,7 @@ public class CoreBaseTests : StandIn
 		try
 		{
 			GameObject core = StartCore();
-			CoreBase.applicationVersion = "1.0";
+			CoreBase.applicationVersion = runningVersion;
 			CoreUpdateManager.CheckForUpdates(true);
 			RunUntil(() => core.GetComponent<CoreUpdateManager>() == null);
 

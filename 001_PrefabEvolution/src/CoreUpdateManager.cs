@@ -76,8 +76,8 @@ public class CoreUpdateManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Parts are missing-padded with 0 and folded in base 10; for example 1.2 vs 1.10 gives 120 vs
-	/// 200. Non-numeric parts throw from int.Parse.
+	/// Parts are missing-padded with 0 and compared one by one from the left; for example 1.2 is
+	/// older than 1.10. Non-numeric parts throw from int.Parse.
 	/// </summary>
 	private static bool CheckNewVersion(string newVersionString)
 	{
@@ -97,19 +97,16 @@ public class CoreUpdateManager : MonoBehaviour
 			newVersionInt[i] = int.Parse(newVersionParts[i]);
 		}
 		
-		//Calculate composed version numbers
-		int runningVersionFormula = 0;
-		int newVersionFormula = 0;
+		//Compare version parts from the left
 		for (int i = 0; i < runningVersionInt.Length; i++) 
 		{
-			runningVersionFormula += runningVersionInt[i];
-			runningVersionFormula *= 10;
-
-			newVersionFormula += newVersionInt[i];			
-			newVersionFormula *= 10;
+			if (newVersionInt[i] != runningVersionInt[i])
+			{
+				return newVersionInt[i] > runningVersionInt[i];
+			}
 		}
 		
-		return newVersionFormula > runningVersionFormula;
+		return false;
 	}
 	#endregion
 
