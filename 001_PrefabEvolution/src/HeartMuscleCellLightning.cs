@@ -6,7 +6,7 @@ public class HeartMuscleCellLightning : MonoBehaviour
     /// <summary>
     /// Passed to Resources.Load as a path.
     /// </summary>
-    public string FilenameBinary = "Resources/Precalc/test.bytes";
+    public string FilenameBinary = "Precalc/test";
 	public float lifeTime = 0.05f;
 	public bool doSpawn = true;
 	public float maxSpawnDelay = 0.05f;
