@@ -424,6 +424,8 @@ public class HeartTests : StandIn
 		StandInPlayer.Frame();
 		Assert.Equal("zelle_trans (Instance)", cellRenderer.sharedMaterials[0].name);
 		Assert.All(cellRenderer.sharedMaterials, m => Assert.Equal(0.25f, m.GetColor("_Color").a, 4));
+		// The reticulum and the muscle strand fade with it.
+		Assert.All(new[] { cell.gelbes_etwas, cell.musklestrang }, part => Assert.Equal(0.25f, part.GetComponent<Renderer>().sharedMaterial.GetColor("_Color").a, 4));
 
 		// The transparency fix puts the objects' own materials in the late queue.
 		GameObject glass = New("Glass", typeof(MeshRenderer));

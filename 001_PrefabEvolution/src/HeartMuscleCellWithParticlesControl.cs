@@ -56,12 +56,16 @@ public class HeartMuscleCellWithParticlesControl : MonoBehaviour
             if (!fadeMatrialsActive)
             {
                 fadeMatrialsActive = true;
+                gelbes_etwas.GetComponent<Renderer>().material = retikulum_trans;
                 muskel_Zelle_001.GetComponent<Renderer>().materials = new Material[] { zelle_trans, aterie_trans };
+                musklestrang.GetComponent<Renderer>().material = muskel_wand_trans;
             }
             // Writes to the renderer's current materials, which are the transparent ones put in
             // just above.
+            gelbes_etwas.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1, 1 - percent));
             muskel_Zelle_001.GetComponent<Renderer>().materials[0].SetColor("_Color", new Color(1, 1, 1, 1 - percent));
             muskel_Zelle_001.GetComponent<Renderer>().materials[1].SetColor("_Color", new Color(1, 1, 1, 1 - percent));
+            musklestrang.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1, 1 - percent));
         }
         else
         {
