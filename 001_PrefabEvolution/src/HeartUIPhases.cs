@@ -148,11 +148,10 @@ public class HeartUIPhases : MonoBehaviour
         if (knob != null)
         {
             float curveY = 1;
-            // this.phase holds the last phase in the loop, so that phase's curve sets the knob
-            // height.
-            if (this.phase.curveFunction != null)
+            // The active phase's curve sets the knob height.
+            if (this.activePhase != null && this.activePhase.curveFunction != null)
             {
-                curveY = this.phase.curveFunction.Invoke(this.globalPercent);
+                curveY = this.activePhase.curveFunction.Invoke(this.globalPercent);
             }
             knob.anchoredPosition = new Vector2(globalShiftedPercent * this.currentWidth, curveY * currentHeight);
         }
