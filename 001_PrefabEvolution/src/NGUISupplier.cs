@@ -181,7 +181,7 @@ public class NGUISupplier : MonoBehaviour {
 		// size.
 		if (UICamera.currentCamera == null) return new Rect();
 		
-		Vector3 v1 = UICamera.currentCamera.WorldToScreenPoint(uiPanel.transform.position) + new Vector3(uiPanel.baseClipRegion.x, uiPanel.baseClipRegion.y);
+		Vector3 v1 = UICamera.currentCamera.WorldToScreenPoint(uiPanel.transform.position) + new Vector3((uiPanel.baseClipRegion.x / UIDisplayInfo.screenWidth) * Screen.width, (uiPanel.baseClipRegion.y / UIDisplayInfo.screenHeight) * Screen.height);
 		// The clip size is in NGUI units and is scaled to real pixels. For example, 800 wide in a
 		// 1600-unit UI on a 1920 pixel screen gives 960.
 		Vector3 v2 = new Vector3((uiPanel.baseClipRegion.z / UIDisplayInfo.screenWidth) * Screen.width, (uiPanel.baseClipRegion.w / UIDisplayInfo.screenHeight) * Screen.height);
@@ -287,6 +287,11 @@ public class NGUISupplier : MonoBehaviour {
 		
 		// labels
 		result = result.Replace("•    ", "    •  ");
+		// These replacements run before the ones for 1 to 9. That order matters because "1.    "
+		// and "2.    " are substrings of "11.    " and "12.    ".
+		result = result.Replace("10.    ", "    10. ");
+		result = result.Replace("11.    ", "    11. ");
+		result = result.Replace("12.    ", "    12. ");
 		result = result.Replace("1.    ", "    1. ");
 		result = result.Replace("2.    ", "    2. ");
 		result = result.Replace("3.    ", "    3. ");
@@ -296,11 +301,6 @@ public class NGUISupplier : MonoBehaviour {
 		result = result.Replace("7.    ", "    7. ");
 		result = result.Replace("8.    ", "    8. ");
 		result = result.Replace("9.    ", "    9. ");
-		// These replacements run after the ones for 1 to 9. That order matters because "1.    " is
-		// not a substring of "10.    ".
-		result = result.Replace("10.    ", "    10. ");
-		result = result.Replace("11.    ", "    11. ");
-		result = result.Replace("12.    ", "    12. ");		
 		
 		return result;
 	}
