@@ -74,7 +74,7 @@ public class TestTubeControl : MonoBehaviour {
 				
 			// Zentrifug: Boden hoch
 			case ZentrifugStates.Intro :
-				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.deltaTime/Time.timeScale);
+				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.unscaledDeltaTime);
 				zentrifuge.transform.position = new Vector3(zentrifuge.transform.position.x, startY - 50 + 50 * Transition.Calc(TransitionCurve.easeOut, 0, Mathf.Clamp01(zentrifugStatePercent * 0.5f)), zentrifuge.transform.position.z);
 				for (int i = 1; i < 12; i++){
 					testTubes[i].transform.localPosition = new Vector3(testTubes[i].transform.localPosition.x, startY + 50*(1-Transition.Calc(TransitionCurve.easeOut, 0, Mathf.Clamp01(zentrifugStatePercent - i * 0.08f))), testTubes[i].transform.localPosition.z);
@@ -90,7 +90,7 @@ public class TestTubeControl : MonoBehaviour {
 
 			// Zentrifug: drehen
 			case ZentrifugStates.Spin :
-				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.deltaTime/Time.timeScale * 0.25f);
+				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.unscaledDeltaTime * 0.25f);
 				zentrifuge.transform.localEulerAngles = new Vector3(270, 0, Transition.Calc(TransitionCurve.easeIn, 2, zentrifugStatePercent) * 360 * 30);
 				for (int i = 0; i < 12; i++){
 					foreach (Transform child in testTubes[i].transform){
@@ -112,7 +112,7 @@ public class TestTubeControl : MonoBehaviour {
 
 			// Zentrifug: Boden runter				
 			case ZentrifugStates.Outtro :
-				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.deltaTime/Time.timeScale);
+				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.unscaledDeltaTime);
 				zentrifuge.transform.position = new Vector3(zentrifuge.transform.position.x, startY - 50 * (Transition.Calc(TransitionCurve.easeIn, 1, Mathf.Clamp01(zentrifugStatePercent * 0.5f))), zentrifuge.transform.position.z);
 				for (int i = 1; i < 12; i++){
 					testTubes[i].transform.localPosition = new Vector3(testTubes[i].transform.localPosition.x, startY + 50 * (Transition.Calc(TransitionCurve.easeIn, 1, Mathf.Clamp01(zentrifugStatePercent - i * 0.08f))), testTubes[i].transform.localPosition.z);
@@ -143,7 +143,7 @@ public class TestTubeControl : MonoBehaviour {
 
 			// Mixer:
 			case ZentrifugStates.Mix:
-				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.deltaTime/Time.timeScale * 0.5f);
+				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.unscaledDeltaTime * 0.5f);
 				float lerp =  Transition.Calc(TransitionCurve.easeInEaseOut, 2, zentrifugStatePercent, 2);
 				testTube.transform.localPosition = new Vector3(testTube.transform.localPosition.x, startY + Mathf.Sin((zentrifugStatePercent * 360) * 20 * Mathf.Deg2Rad) * 4 * lerp, testTube.transform.localPosition.z);
 
