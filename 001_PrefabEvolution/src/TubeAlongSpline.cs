@@ -151,9 +151,9 @@ public class TubeAlongSpline : MonoBehaviour {
 		LineRenderer lineRenderer = gameObject.AddComponent<LineRenderer>();
 		lineRenderer.material = lineMaterial;
 		lineRenderer.SetWidth(tubeRadius*2,tubeRadius*2);
-		// Step count rounds down, so a part shorter than one step gives zero steps and divides by
-		// zero below.
-		lengthSteps = Mathf.FloorToInt(spline.splineLength*length/tmpStepsSize);
+		// Step count rounds down but is at least one, so a part shorter than one step still gets
+		// a single step.
+		lengthSteps = Mathf.Max(1, Mathf.FloorToInt(spline.splineLength*length/tmpStepsSize));
 		lineRenderer.SetVertexCount(lengthSteps + 1);
 		for (int i = 0; i < lengthSteps+1; i++) {
 			lineRenderer.SetPosition(i,spline.GetPositionOnSpline(startPercent+(float)i*1f/lengthSteps*length));
@@ -165,7 +165,7 @@ public class TubeAlongSpline : MonoBehaviour {
 		const float PI = 3.14159265359f;
 		float circleLength = 2*PI*tubeRadius;
 
-		lengthSteps = Mathf.FloorToInt(spline.splineLength*length/tmpStepsSize);
+		lengthSteps = Mathf.Max(1, Mathf.FloorToInt(spline.splineLength*length/tmpStepsSize));
 		// One extra ring vertex repeats the first so the texture seam can wrap from u 0 to u 1.
 		int numSides = tmpRoundSteps + 1;
 		int numVertices = (lengthSteps+1) * numSides;
@@ -193,7 +193,7 @@ public class TubeAlongSpline : MonoBehaviour {
 			    	0);
 
 			    vertices[lengthStep*numSides+roundStep]		= position + orientation * down;
-				uvs[lengthStep*numSides+roundStep]			= new Vector2((float)roundStep/numSides,invertedPercent*(spline.splineLength/circleLength));
+				uvs[lengthStep*numSides+roundStep]			= new Vector2((float)roundStep/tmpRoundSteps,invertedPercent*(spline.splineLength/circleLength));
 			}
 		}
 		for (int lengthStep = 0; lengthStep < lengthSteps; lengthStep++) {
