@@ -29,7 +29,7 @@ public TextAsset dictionaryTextFile;
 
     theWholeFileAsOneLongString = theWholeFileAsOneLongString.Replace ("&#xA;", "§");
 
-    while (index < 89000) {
+    while (index < theWholeFileAsOneLongString.Length) {
 
       index = theWholeFileAsOneLongString.IndexOf ("text=\"", index);
       if (index < 0)
