@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using System.Xml;
 
@@ -41,13 +42,17 @@ public static class XMLSupplier {
 		string xmlString = null;
 		MemoryStream memoryStream = new MemoryStream();
 		XmlSerializer xs = new XmlSerializer(classInstance.GetType());
-		XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
+		XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, new UTF8Encoding(false));
 		
 		xs.Serialize(xmlTextWriter, classInstance);
 		// Reads back the stream the writer wrote into, so the bytes include everything serialized.
 		memoryStream = xmlTextWriter.BaseStream as MemoryStream;
 		xmlString = UTF8ByteArrayToString(memoryStream.ToArray());
 		memoryStream.Close();
+		// The writer keeps control characters as character references, which no reader takes back.
+		if (removeInvalidChars) {
+			xmlString = Regex.Replace(xmlString, "&#x([0-8BCEF]|1[0-9A-F]);", string.Empty);
+		}
 		
 		return xmlString;
 	}
