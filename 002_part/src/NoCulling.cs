@@ -36,10 +36,10 @@ public class NoCulling : MonoBehaviour
 			distToCenter = (cam.farClipPlane - cam.nearClipPlane)/2;
 			center = camTransform.position+camTransform.forward*distToCenter;
 			if(meshFilter)
-				meshFilter.sharedMesh.bounds = new Bounds(center,Vector3.one*extremeBound);
+				meshFilter.mesh.bounds = new Bounds(transform.InverseTransformPoint(center),Vector3.one*extremeBound);
 			if(skinnedMeshRenderer)
 			{
-				skinnedMeshRenderer.sharedMesh.bounds = new Bounds(center,Vector3.one*extremeBound);
+				skinnedMeshRenderer.sharedMesh.bounds = new Bounds(transform.InverseTransformPoint(center),Vector3.one*extremeBound);
 				Debug.Log(skinnedMeshRenderer.isVisible);
 			}
 		}
