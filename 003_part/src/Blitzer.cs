@@ -14,7 +14,7 @@ public class Blitzer : MonoBehaviour
 		new Vector2(0, 0)
 	};
 	
-	public string FilenameBinary = "Resources/Precalc/test.bytes";
+	public string FilenameBinary = "Precalc/test";
 	
 	public bool runInLateUpdate = false;
 		
