@@ -112,7 +112,7 @@ public class BookButtonData : BookContentData
 	public bool CleanTexts(){
 		// Short-circuits: if the title was cleaned, the description is not cleaned in the same
 		// call.
-		return NGUISupplier.CleanSingleText( ref titleTextInstance.currentLanguageEntry.text ) || NGUISupplier.CleanSingleText( ref descriptionTextInstance.currentLanguageEntry.text );
+		return NGUISupplier.CleanSingleText( ref titleTextInstance.currentLanguageEntry.text ) | NGUISupplier.CleanSingleText( ref descriptionTextInstance.currentLanguageEntry.text );
 	}
 
 	public void ResetMedia(){

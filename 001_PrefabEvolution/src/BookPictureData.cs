@@ -217,7 +217,7 @@ public class BookPictureData : BookContentData
     /// </summary>
     public bool CleanTexts()
     {
-        return NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text) || NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text) || NGUISupplier.CleanSingleText(ref reference);
+        return NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text) | NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text) | NGUISupplier.CleanSingleText(ref reference);
     }
 
     public void ResetMedia()

@@ -100,6 +100,6 @@ public class BookScene3DData : BookContentData
 
     public bool CleanTexts()
     {
-        return NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text) || NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text) || NGUISupplier.CleanSingleText(ref reference);
+        return NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text) | NGUISupplier.CleanSingleText(ref descriptionTextInstance.currentLanguageEntry.text) | NGUISupplier.CleanSingleText(ref reference);
     }
 }

@@ -71,7 +71,7 @@ public class BookSectionData
     {
         bool cleaned = NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text);
 
-        cleaned = cleaned || NGUISupplier.CleanSingleText(ref anchor);
+        cleaned = NGUISupplier.CleanSingleText(ref anchor) || cleaned;
 
         return cleaned;
     }

@@ -131,9 +131,9 @@ public class BookSliderData : BookContentData
         bool cleaned = NGUISupplier.CleanSingleText(ref titleTextInstance.currentLanguageEntry.text);
 
         // Short-circuit OR: after the first change, later texts are not cleaned in this call.
-        cleaned = cleaned || NGUISupplier.CleanSingleText(ref minTextInstance.currentLanguageEntry.text);
+        cleaned = NGUISupplier.CleanSingleText(ref minTextInstance.currentLanguageEntry.text) || cleaned;
 
-        cleaned = cleaned || NGUISupplier.CleanSingleText(ref maxTextInstance.currentLanguageEntry.text);
+        cleaned = NGUISupplier.CleanSingleText(ref maxTextInstance.currentLanguageEntry.text) || cleaned;
 
         return cleaned;
     }

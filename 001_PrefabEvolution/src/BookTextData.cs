@@ -18,8 +18,7 @@ public class BookTextData : BookContentData
 
     public bool CleanTexts()
     {
-        // Both texts are cleaned before combining, unlike the short-circuit chains in the other
-        // content types.
+        // Both texts are cleaned before combining.
         var cleanedContent = NGUISupplier.CleanSingleText(ref countiuousTextInstance.currentLanguageEntry.text);
         var cleanedHeadline = NGUISupplier.CleanSingleText(ref headlineTextInstance.currentLanguageEntry.text);
 
