@@ -717,13 +717,22 @@ public partial class BookSceneTests
 		Assert.Equal(new Vector3(0, 4f, 3.8f), control.testTube.transform.localPosition);
 		Assert.False(control.zentrifuge.GetComponent<Renderer>().enabled);
 
-		// Separating again changes nothing; mixing shakes the tube back to one liquid.
+		// Separating again changes nothing; mixing shakes the tube back to one liquid, in real time
+		// also while the application is paused.
 		Click("Separate");
 		Assert.Equal(BloodComponentsControl.ZentrifugStates.None, control.zentrifugState);
-		Click("Mix");
-		StandInPlayer.Frames(30);
-		Assert.InRange(liquid.lerp, 0.01f, 0.99f);
-		RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.None, 200);
+		CoreBasePrefs.applicationPaused = true;
+		try
+		{
+			Click("Mix");
+			StandInPlayer.Frames(30);
+			Assert.InRange(liquid.lerp, 0.01f, 0.99f);
+			RunUntil(() => control.zentrifugState == BloodComponentsControl.ZentrifugStates.None, 200);
+		}
+		finally
+		{
+			CoreBasePrefs.applicationPaused = false;
+		}
 		Assert.Equal(0f, liquid.lerp);
 		Assert.True(control.separateButton.interactable);
 		Assert.False(control.mixButton.interactable);

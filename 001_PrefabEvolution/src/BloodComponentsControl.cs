@@ -146,9 +146,9 @@ public class BloodComponentsControl : CoreSceneController {
 			
 			// Zentrifug: Boden hoch
 			case ZentrifugStates.Intro:
-				// Divided by timeScale so the animation runs in real time; the percent runs 0 to 2
+				// Unscaled time, so the animation runs in real time; the percent runs 0 to 2
 				// over about two seconds.
-				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.deltaTime/Time.timeScale);
+				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.unscaledDeltaTime);
 				zentrifuge.transform.position = new Vector3(zentrifuge.transform.position.x, startY - 50 + 50 * Transition.Calc(TransitionCurve.easeOut, 0, Mathf.Clamp01(zentrifugStatePercent * 0.5f)), zentrifuge.transform.position.z);
 				for (int i = 1; i < 12; i++){
 					// Each clone starts 0.08 later than the one before, so the tubes drop in one
@@ -169,7 +169,7 @@ public class BloodComponentsControl : CoreSceneController {
 			// Zentrifug: drehen
 			case ZentrifugStates.Spin:
 				// At 0.25 per second the spin takes about four seconds.
-				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.deltaTime/Time.timeScale * 0.25f);
+				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.unscaledDeltaTime * 0.25f);
 				// Eased up to 30 full turns over the spin.
 				zentrifuge.transform.localEulerAngles = new Vector3(270, 0, Transition.Calc(TransitionCurve.easeIn, 2, zentrifugStatePercent) * 360 * 30);
 				for (int i = 0; i < 12; i++){
@@ -193,7 +193,7 @@ public class BloodComponentsControl : CoreSceneController {
 
 			// Zentrifug: Boden runter
 			case ZentrifugStates.Outtro:
-				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.deltaTime/Time.timeScale);
+				zentrifugStatePercent = Mathf.Min(2, zentrifugStatePercent + Time.unscaledDeltaTime);
 				// The centrifuge drops back 50 units below startY as the clones rise away.
 				zentrifuge.transform.position = new Vector3(zentrifuge.transform.position.x, startY - 50 * (Transition.Calc(TransitionCurve.easeIn, 1, Mathf.Clamp01(zentrifugStatePercent * 0.5f))), zentrifuge.transform.position.z);
 				for (int i = 1; i < 12; i++){
@@ -218,7 +218,7 @@ public class BloodComponentsControl : CoreSceneController {
 
 			// Mixer:
 			case ZentrifugStates.Mix:
-				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.deltaTime/Time.timeScale * 0.5f);
+				zentrifugStatePercent = Mathf.Min(1, zentrifugStatePercent + Time.unscaledDeltaTime * 0.5f);
 				// The shake rises and falls in strength, so it begins and ends still.
 				float lerp =  Transition.Calc(TransitionCurve.easeInEaseOut, 2, zentrifugStatePercent, 2);
 				// Twenty shake cycles, up to 4 units high, over the mix.

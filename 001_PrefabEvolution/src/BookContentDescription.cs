@@ -95,11 +95,10 @@ public class BookContentDescription : MonoBehaviour {
 
     private void Update() {
         if (hide && showingPercent > 0f) {
-            // Dividing by timeScale keeps the fade speed independent of slow motion; a timeScale
-            // of zero would not work here.
-            showingPercent = Mathf.Max(0f, showingPercent - Time.deltaTime / Time.timeScale * BookLayout.contentDescriptionBlendSpeed);
+            // Unscaled time keeps the fade speed independent of slow motion.
+            showingPercent = Mathf.Max(0f, showingPercent - Time.unscaledDeltaTime * BookLayout.contentDescriptionBlendSpeed);
         } else if (!hide && showingPercent < 1f) {
-            showingPercent = Mathf.Min(1f, showingPercent + Time.deltaTime / Time.timeScale * BookLayout.contentDescriptionBlendSpeed);
+            showingPercent = Mathf.Min(1f, showingPercent + Time.unscaledDeltaTime * BookLayout.contentDescriptionBlendSpeed);
         }
 
         if (killRequest) {

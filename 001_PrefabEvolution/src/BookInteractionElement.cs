@@ -739,14 +739,14 @@ public class BookInteractionElement : MonoBehaviour
                 if (isFullScreen)
                 {
                     // Transparenz des Hintergrunds bestimmen
-                    backgroundAlpha = Mathf.Max(0f, backgroundAlpha - Time.deltaTime/Time.timeScale*BookLayout.zoomSwitchSpeed*2f);
+                    backgroundAlpha = Mathf.Max(0f, backgroundAlpha - Time.unscaledDeltaTime*BookLayout.zoomSwitchSpeed*2f);
                 }
             }
             
             // Erneute Vergrößerung mit animierten Vorgängen den Ausgang definieren lassen.
             else if (currentZoomAniTime < 1.0f)
             {
-                currentZoomAniTime = Mathf.Min(1.0f, currentZoomAniTime + Time.deltaTime / Time.timeScale * BookLayout.zoomSwitchSpeed);
+                currentZoomAniTime = Mathf.Min(1.0f, currentZoomAniTime + Time.unscaledDeltaTime * BookLayout.zoomSwitchSpeed);
 
                 // A spring overshoot and a bounce are blended, moving from the spring toward the
                 // bounce as the animation progresses.
@@ -854,7 +854,7 @@ public class BookInteractionElement : MonoBehaviour
 
         // Transparenz des Hintergrunds bestimmen
         backgroundAlpha = Mathf.Min(1f,
-            backgroundAlpha + Time.deltaTime/Time.timeScale*BookLayout.zoomSwitchSpeed*2f);
+            backgroundAlpha + Time.unscaledDeltaTime*BookLayout.zoomSwitchSpeed*2f);
 
         // Comparing with exactly 1 works because currentZoomAniTime is clamped to 1 with
         // Mathf.Min, and the no-animation calls pass 1.
@@ -911,7 +911,7 @@ public class BookInteractionElement : MonoBehaviour
 
         // Transparenz des Hintergrunds bestimmen
         backgroundAlpha = Mathf.Max(0f,
-            backgroundAlpha - Time.deltaTime/Time.timeScale*BookLayout.zoomSwitchSpeed*2f);
+            backgroundAlpha - Time.unscaledDeltaTime*BookLayout.zoomSwitchSpeed*2f);
 
         if (percent == 1.0f)
         {

@@ -175,9 +175,8 @@ public class BookPageThumb : BookInteractionElement
 
 	public override void FingerZoom (float scaleFactor)
 	{
-		// Fades the label by about 10 alpha per real second, because dividing by timeScale cancels
-		// out game-time scaling.
-		pageNrLabel.color = new Color(0,0,0,pageNrLabel.color.a - Time.deltaTime / Time.timeScale * 10f);
+		// Fades the label by about 10 alpha per real second, in unscaled time.
+		pageNrLabel.color = new Color(0,0,0,pageNrLabel.color.a - Time.unscaledDeltaTime * 10f);
 	}
 
 

@@ -185,9 +185,9 @@ public class BookPageView : BookInteractionElement {
 		
 		uiScrollBar.barSize = visualDamping / pages.Count;
 		
-		// Dividing by timeScale keeps the fade speed independent of slow motion; the fade takes a
-		// quarter second.
-		uiScrollBar.alpha = IsDragOrSpring()? 1f : Mathf.Max(0f, uiScrollBar.alpha - Time.deltaTime / Time.timeScale * 4);
+		// Unscaled time keeps the fade speed independent of slow motion; the fade takes a quarter
+		// second.
+		uiScrollBar.alpha = IsDragOrSpring()? 1f : Mathf.Max(0f, uiScrollBar.alpha - Time.unscaledDeltaTime * 4);
 		if(relOffsetFromCenterView > 1){
 			relOffsetFromCenterView = 2 - relOffsetFromCenterView;
 		}

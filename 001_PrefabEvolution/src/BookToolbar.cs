@@ -108,9 +108,8 @@ public class BookToolbar : MonoBehaviour {
 	
 	public void Update() {
 		if (isHidden) {
-			// Dividing by timeScale keeps the slide speed the same in real time. A timeScale of 0
-			// makes this divide by zero.
-			showingPercent = Mathf.Max(0, showingPercent - (Time.deltaTime / Time.timeScale) * BookLayout.toolbarBlendSpeed);
+			// Unscaled time keeps the slide speed the same in real time.
+			showingPercent = Mathf.Max(0, showingPercent - Time.unscaledDeltaTime * BookLayout.toolbarBlendSpeed);
 			if (showingPercent == 0) {
 				if (contentAfterHiding != BookView.Unknown) {
 					// The queued content is swapped in only when the toolbar is fully out of view,
@@ -123,7 +122,7 @@ public class BookToolbar : MonoBehaviour {
 				topPanelRepresentative.gameObject.SetActive(false);
 			}
 		} else {
-			showingPercent = Mathf.Min(1, showingPercent + (Time.deltaTime / Time.timeScale) * BookLayout.toolbarBlendSpeed);
+			showingPercent = Mathf.Min(1, showingPercent + Time.unscaledDeltaTime * BookLayout.toolbarBlendSpeed);
 		}
 		// The panel's top is offset by up to its full height, scaled by an eased value of
 		// 1-showingPercent. This slides it above the screen.

@@ -36,9 +36,8 @@ public class TestTubeDisplay : MonoBehaviour {
 	/// </summary>
 	public void Update () {
 		Compute2DBounds();
-		// Dividing by timeScale keeps the fade speed tied to real time; a time scale of zero gives
-		// a division by zero.
-		if (show) fade = Mathf.Min(1f, fade+Time.deltaTime/Time.timeScale); else fade = Mathf.Max(0f, fade-Time.deltaTime/Time.timeScale);
+		// Unscaled time keeps the fade speed tied to real time.
+		if (show) fade = Mathf.Min(1f, fade+Time.unscaledDeltaTime); else fade = Mathf.Max(0f, fade-Time.unscaledDeltaTime);
 	}
 
 	/// <summary>
