@@ -408,7 +408,7 @@ public class CoreLanguageText : GuidObject
 
 	public void GetInfo()
 	{
-		Debug.LogFormat(DebugSupplier.GetMessage("<b>TEXT</b> - guid: <i>" + guid + "</i>, currentContent: <i>" + currentTextContent + "</i>", DebugType.NEUTRAL, DebugImportance.NONE));
+		Debug.LogFormat("{0}", DebugSupplier.GetMessage("<b>TEXT</b> - guid: <i>" + guid + "</i>, currentContent: <i>" + currentTextContent + "</i>", DebugType.NEUTRAL, DebugImportance.NONE));
 
 		var pList = CoreLanguageParagraph.GetParagraphsByTextGuid(guid);
 
