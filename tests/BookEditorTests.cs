@@ -666,6 +666,14 @@ public class BookEditorTests : StandIn, IDisposable
 		Assert.NotEqual(eventType, button.eventType);
 		editor.buttonHighlightedSwitch.Switch();
 		Assert.True(button.highlighted);
+		// Another button shows its own event and highlight, not those of the button before.
+		BookButtonData other = BookData.CreateNewButtonData();
+		other.eventString = "Stop";
+		editor.SetContent(BookContentType.BUTTON, other.guid);
+		Assert.Equal("Stop", editor.eventInputField.text);
+		Assert.False(editor.buttonHighlightedSwitch.switchedOn);
+		editor.SetContent(BookContentType.BUTTON, button.guid);
+		Assert.Equal("Play", editor.eventInputField.text);
 		editor.isIconButtonSwitch.Switch();
 		Assert.True(button.isIconButton);
 		Assert.True(editor.mediaFieldBlock.activeSelf && !editor.buttonTextInputBlock.activeSelf);
@@ -839,7 +847,8 @@ public class BookEditorTests : StandIn, IDisposable
 		Click(BookEditorToolbarMain.instance.pageEditorButton);
 		Click(ShowPage(1).createButton);
 		BookTextData text = BookData.CreateNewTextData();
-		text.headline = "Saved";
+		// A line break pasted from a word processor is a control character, which the saved XML leaves out.
+		text.headline = "Saved\v";
 		Click(BookEditorToolbarMain.instance.saveButton);
 		Assert.False(BookEditor.unsavedChangesMade);
 		string saved = XMLSupplier.SerializeObject(BookData.instance, true);
