@@ -16,7 +16,7 @@ public TextAsset dictionaryTextFile;
 
     // Stap 1) Maak een textbestand aan, opent het, en overschrijft het
 
-    StreamWriter newtask = new StreamWriter("Assets/foo.txt");
+    StreamWriter outputWriter = new StreamWriter("Assets/foo.txt");
 
 
     // Stap 2) Haal alle tekst uit het tekstbestand
@@ -43,8 +43,8 @@ public TextAsset dictionaryTextFile;
         break;
 
 
-      string twelfege = theWholeFileAsOneLongString.Substring (index + 5, doneOnCurrentIndex - index - 5);
-       UnityEngine.Debug.Log (twelfege);
+      string textValue = theWholeFileAsOneLongString.Substring (index + 5, doneOnCurrentIndex - index - 5);
+       UnityEngine.Debug.Log (textValue);
 
 
 
@@ -52,7 +52,7 @@ public TextAsset dictionaryTextFile;
       index = doneOnCurrentIndex + 1;
 
 
-      newString += twelfege + ("§");
+      newString += textValue + ("§");
 
       UnityEngine.Debug.Log (newString);
 
@@ -67,12 +67,12 @@ public TextAsset dictionaryTextFile;
 
     for (int i = 0; i < eachLine.Count; i++) {
 		UnityEngine.Debug.Log(eachLine [i]);
-		newtask.WriteLine(eachLine[i]);
+		outputWriter.WriteLine(eachLine[i]);
       
     }
 
 
-	newtask.Flush();
+	outputWriter.Flush();
 
   }
     
