@@ -77,7 +77,7 @@ public class CoreUIMarker : CoreUIObject
 	
 	
 
-	private int quickHack = 2;
+	private int reactivationFrames = 2;
 
 
 	//-------------------------
@@ -180,8 +180,8 @@ public class CoreUIMarker : CoreUIObject
 		{
 			
 			// For the first two frames the object is switched off and on again; after that
-			// quickHack stays at or below zero.
-			if(quickHack-- > 0)
+			// reactivationFrames stays at or below zero.
+			if(reactivationFrames-- > 0)
 			{
 				gameObject.SetActive(false);
 				gameObject.SetActive(true);
