@@ -847,7 +847,8 @@ public class BookEditorTests : StandIn, IDisposable
 		Click(BookEditorToolbarMain.instance.pageEditorButton);
 		Click(ShowPage(1).createButton);
 		BookTextData text = BookData.CreateNewTextData();
-		// A line break pasted from a word processor is a control character, which the saved XML leaves out.
+		// A line break pasted from a word processor is a control character, which the saved XML
+		// leaves out.
 		text.headline = "Saved\v";
 		Click(BookEditorToolbarMain.instance.saveButton);
 		Assert.False(BookEditor.unsavedChangesMade);

@@ -130,30 +130,22 @@ public class CameraTests : StandIn
 		fader.texture = square;
 		fader.color = Color.red;
 		fader.fadePercent = 0.5f;
-		try
-		{
-			StandInPlayer.Frame();
+		StandInPlayer.Frame();
 
-			CoreCameraBackground background = CoreCameraBackground.instance;
-			Assert.Same(wide, background.rawImage.texture);
-			Assert.Equal(2f, background.aspectRatioFitter.aspectRatio, 3);
-			Assert.True(background.fadeRawImage.gameObject.activeSelf);
-			Assert.Same(square, background.fadeRawImage.texture);
-			Assert.Equal(0.5f, background.fadeRawImage.color.a, 3);
-			Assert.Equal(1f, background.fadeAspectRatioFitter.aspectRatio, 3);
+		CoreCameraBackground background = CoreCameraBackground.instance;
+		Assert.Same(wide, background.rawImage.texture);
+		Assert.Equal(2f, background.aspectRatioFitter.aspectRatio, 3);
+		Assert.True(background.fadeRawImage.gameObject.activeSelf);
+		Assert.Same(square, background.fadeRawImage.texture);
+		Assert.Equal(0.5f, background.fadeRawImage.color.a, 3);
+		Assert.Equal(1f, background.fadeAspectRatioFitter.aspectRatio, 3);
 
-			// Disabled, the fader takes its fade away and the setter returns the default image.
-			fader.enabled = false;
-			setter.enabled = false;
-			Assert.False(background.fadeRawImage.gameObject.activeSelf);
-			Assert.Same(CoreCameraBackground.defaultTexture, background.rawImage.texture);
-			Assert.NotNull(CoreCameraBackground.defaultTexture);
-		}
-		finally
-		{
-			// The fill settings are static and outlive the scene.
-			CoreCameraBackground.autoAspect = false;
-		}
+		// Disabled, the fader takes its fade away and the setter returns the default image.
+		fader.enabled = false;
+		setter.enabled = false;
+		Assert.False(background.fadeRawImage.gameObject.activeSelf);
+		Assert.Same(CoreCameraBackground.defaultTexture, background.rawImage.texture);
+		Assert.NotNull(CoreCameraBackground.defaultTexture);
 	}
 
 	[Fact]

@@ -22,8 +22,8 @@ public abstract class StandIn : IDisposable
 		// News and versions come from this test's own files (none until a test writes them), whatever serves the settings' address.
 		CoreBaseData.newsLocation = CoreBaseData.versionsLocation = new Uri(Path.Combine(folder, "missing.xml")).AbsoluteUri;
 		StandInPlayer.Reset();
-		// The camera background's fill settings are static: a scene's background setter leaves them
-		// to the next scene, and each test starts a new process's scene.
+		// The camera background's fill settings are static and outlive the scene whose setter set
+		// them; each test starts with the fill of a fresh run.
 		SetStatic(typeof(CoreCameraBackground), "_autoAspect", false);
 		// The player's screen, whatever size the test before set.
 		Screen.SetResolution(1024, 768, false);
