@@ -764,6 +764,7 @@ public class BookEditorTests : StandIn, IDisposable
 		BookVideoData video = BookData.CreateNewVideoData();
 		// Its thumbnail is the picture stored under its name.
 		video.videoName = "clip";
+		video.centerPercent = 0f;
 		BookCellData cell = BookData.instance.chapters[0].pages[2].contentCell.children[1];
 		cell.contentType = BookContentType.VIDEO;
 		cell.contentGuid = video.guid;
@@ -775,6 +776,12 @@ public class BookEditorTests : StandIn, IDisposable
 		RunUntil(() => !video.mediaFile.loading);
 		Assert.Same(video.thumb, content.uiTexture.mainTexture);
 		Assert.Equal(4, video.thumb.width);
+		// Enveloped, the thumbnail's overflow is shifted by the size that it has once loaded.
+		StandInPlayer.Frame();
+		Vector4 clip = content.GetComponent<UIPanel>().finalClipRegion;
+		Vector2 overflow = content.croppedVertical ? new Vector2(0, content.uiTexture.height - clip.w) : new Vector2(clip.z - content.uiTexture.width, 0);
+		Assert.NotEqual(Vector2.zero, overflow);
+		Assert.Equal(new Vector2(clip.x, clip.y) - 0.5f * overflow, (Vector2)content.uiTexture.transform.localPosition);
 		NoEditorFault();
 	}
 
@@ -794,16 +801,21 @@ public class BookEditorTests : StandIn, IDisposable
 		Click(BookEditorToolbarMain.instance.cellEditorButton);
 		BookEditorToolbarCellEditor.instance.SetCellData(BookPageView.activePage.pageData.contentCell);
 		Click(BookEditorToolbarCellEditor.instance.addChildButton);
+		// A text dropped on the edited cell itself.
+		BookCellData child = BookPageView.activePage.pageData.contentCell.children[0];
+		BookEditorToolbarCellEditor.instance.SetCellData(child);
+		Drag(BrowserEntry(BookContentType.TEXT, BookData.instance.texts.Last().guid).contentDragDropField, BookEditorToolbarCellEditor.instance.cellContent.contentDragDropField);
+		Assert.Equal(BookData.instance.texts.Last().guid, child.contentGuid);
 		string changed = XMLSupplier.SerializeObject(BookData.instance, true);
 
 		BookEditorToolbarMain main = BookEditorToolbarMain.instance;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			Click(main.undoButton);
 		}
 		Assert.False(main.undoButton.interactable);
 		Assert.Equal(loaded, XMLSupplier.SerializeObject(BookData.instance, true));
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			Click(main.redoButton);
 		}

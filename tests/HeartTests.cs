@@ -502,9 +502,11 @@ public partial class BookSceneTests
 	[Fact]
 	public void CellSceneShowsTheOpaqueCutOrTransparentCell()
 	{
+		// On a 21:9 screen; the live scene is drawn into its cell's texture, at the screen's ratio.
+		Screen.SetResolution(2560, 1080, false);
 		Book_CellController control = OpenScene<Book_CellController>(1, 3);
-		// The live scene is drawn into its cell's texture.
 		BookContentScene3D scene = ContentsOf<BookContentScene3D>(BookPageView.activePage.pageData).Single();
+		Assert.Equal(2560f / 1080, (float)scene.uiTexture.width / scene.uiTexture.height, 1);
 		Assert.Same(scene, Book3DSceneManager.actualContentObject);
 		Assert.Equal("BookCell", Book3DSceneManager.actualSceneName);
 		Assert.Same(Book3DSceneManager.renderTexture, scene.uiTexture.mainTexture);

@@ -410,6 +410,13 @@ public class UITests : StandIn
 		Assert.Equal(4f, speed.value, 3);
 		speed.value = 20;
 		Assert.Equal(1f, speed.percentValue, 3);
+		// Only the user's changes reach the user's callback, as the scenes wire the slider.
+		int byUser = 0;
+		speed.slider.onValueChanged.AddListener(v => speed.SliderValueChanged());
+		speed.valueChangedByUserCallbackFunction = () => byUser++;
+		speed.Reset();
+		speed.slider.value = 0.3f;
+		Assert.Equal(1, byUser);
 
 		MicronutrientSlider micronutrients = MakeSlider<MicronutrientSlider>();
 		micronutrients.maxValue = 2;

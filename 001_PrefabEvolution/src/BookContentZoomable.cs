@@ -211,7 +211,7 @@ public class BookContentZoomable : BookContent
   
   /// <summary>
   /// Without a ratio the real texture size is used; with one, a huge synthetic size carries only
-  /// the aspect, so a ratio of 2 gives 1000000000 by 2000000000.
+  /// the aspect, so a ratio of 2 gives 1000000 by 2000000.
   /// </summary>
   public virtual void FitTexture(float ratio = -1f)
   {
@@ -231,12 +231,12 @@ public class BookContentZoomable : BookContent
     {
       if(ratio >= 1f)
       {
-        textureWidth = 1000000000;
+        textureWidth = 1000000;
         textureHeight = (int) (textureWidth * ratio);
       }
       else
       {
-        textureHeight = 1000000000;
+        textureHeight = 1000000;
         textureWidth = (int) (textureHeight / ratio);
       }
     }
@@ -260,7 +260,7 @@ public class BookContentZoomable : BookContent
         croppedSize = new Vector2(viewSize.x, viewSize.x / fullScreenSize.x * fullScreenSize.y);
         // Offsets the overflowing image along its long axis: centerPercent 0.5 centers it, 0 and 1
         // shift it by half the overflow either way.
-        thumbPosition = (centerPercent - 0.5f) * new Vector2(0, actualDimensions.y - uiPanel.finalClipRegion.w);
+        thumbPosition = (centerPercent - 0.5f) * new Vector2(0, croppedSize.y - uiPanel.finalClipRegion.w);
       }
       else
         croppedSize = new Vector2(viewSize.y / fullScreenSize.y * fullScreenSize.x, viewSize.y);
@@ -273,7 +273,7 @@ public class BookContentZoomable : BookContent
       if(scaleMode == BookContentScaleMode.Envelope)
       {
         croppedSize = new Vector2(viewSize.y / fullScreenSize.y * fullScreenSize.x, viewSize.y);
-        thumbPosition = (centerPercent - 0.5f) * new Vector2(uiPanel.finalClipRegion.z - actualDimensions.x, 0);
+        thumbPosition = (centerPercent - 0.5f) * new Vector2(uiPanel.finalClipRegion.z - croppedSize.x, 0);
       }
       else
         croppedSize = new Vector2(viewSize.x, viewSize.x / fullScreenSize.x * fullScreenSize.y);

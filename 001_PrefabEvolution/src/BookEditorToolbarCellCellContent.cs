@@ -90,6 +90,7 @@ public class BookEditorToolbarCellCellContent : BookEditorCellContentReference
 		// Refreshes the editor on the same cell so its buttons reflect the new content.
 		BookEditorToolbarCellEditor.instance.SetCellData (cellData);
 		BookEditor.ReconstructBook (0);
+		BookEditor.SaveUndoState ();
 	}
 	
 	protected override void DeleteCellButtonCallback ()

@@ -476,7 +476,10 @@ public class CoreUILayout : MonoBehaviour
 		_coreUITextButton = ResourceSupplier.LoadGameObject("nested/CoreUITextButton");
 		_coreUITextButtonHighlighted = ResourceSupplier.LoadGameObject("nested/CoreUITextButtonHighlighted");
 		
+		_coreUITermWebLink = ResourceSupplier.LoadGameObject("CoreUIWebLink");
 		_coreUITermEventLink = ResourceSupplier.LoadGameObject("CoreUIEventLink");
+		_coreUITermEventButton = ResourceSupplier.LoadGameObject("CoreUIEventButton");
+		_coreUITermEventIcon = ResourceSupplier.LoadGameObject("CoreUIEventIcon");
 
 		// Applies the loaded user settings and fills layoutSize and textSize before any setter
 		// asks for them.

@@ -167,8 +167,7 @@ public class CoreUIOptionsMenu
 	
 	private static Sprite GetSoundIcon ()
 	{
-		// Both branches return the ICON_SOUND_OFF sprite.
-		return CoreBasePrefs.soundMuted ? CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF) : CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF);
+		return CoreBasePrefs.soundMuted ? CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF) : CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_ON);
 	}
 
 

@@ -13,8 +13,9 @@ public class CoreUISpeedSlider : CoreUISlider {
 		set {
 			value =  Mathf.Clamp(value, 0, maxValue);
 			if (slider != null) {
-				// Inverse of the getter, applied after clamping to 0..maxValue.
-				slider.value = value < 1 ? Mathf.Sqrt(value) * 0.5f : Mathf.Pow((value-1) / (maxValue-1) * 15 + 1, 1/4f) * 0.5f;
+				// Inverse of the getter, applied after clamping to 0..maxValue; percentValue marks the
+				// change as the script's.
+				percentValue = value < 1 ? Mathf.Sqrt(value) * 0.5f : Mathf.Pow((value-1) / (maxValue-1) * 15 + 1, 1/4f) * 0.5f;
 			}
 		}
 	}
